@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AnalyticMessages
+{
+    /// <summary>
+    /// Logs "USER_ACTION_EVENTS:{ Open &lt;name&gt;} ", trailing space included.
+    /// </summary>
+    public static void AnalyticsOpenBuilding(string name)
+    {
+        UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Open " + name + "} ");
+    }
+}

@@ -1,0 +1,11 @@
+namespace BonusPickup
+{
+    public enum PickupType
+    {
+        None,
+        Health,
+        Armor,
+        Antipolice,
+        Gem
+    }
+}

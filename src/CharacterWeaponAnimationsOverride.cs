@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// дополнительные анимации, привязанные к оружию.
+/// </summary>
+public class CharacterWeaponAnimationsOverride : MonoBehaviour
+{
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// MONEY is 0, and ZERO_MISSIONS_COMPLETE is the last, with value 7.
+/// </summary>
+public enum ConditionType
+{
+	MONEY,
+	VALUE,
+	MISSION_COMPLETE,
+	GUN_AVAILABLE,
+	HAS_GUN_AND_AMMO,
+	CURRENT_NUMBER_MISSION_COMPLETE,
+	ALL_MISSIONS_COMPLETE,
+	ZERO_MISSIONS_COMPLETE
+}

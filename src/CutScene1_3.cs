@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Places the player on foot with traffic and walkers off. End turns them back on, restores the UI
+/// and joystick, and completes mission 1.
+/// </summary>
+public class CutScene1_3 : MonoBehaviour
+{
+    [SerializeField]
+    private Transform m_PlayerPos;
+
+    private void Start()
+    {
+        MissionsDialogs.StartMissionDialog(0, 10);
+
+        TSTrafficSpawner.I.WorkingSpawner(false, true);
+        WalkerMetaController.I.IsSpawningOnDistance = false;
+
+        PlayerController.I.VehicleControl.SetDeadVehicle();
+        Player.Info.TF.position = m_PlayerPos.position;
+        Player.Info.TF.rotation = m_PlayerPos.rotation;
+
+        Player.Info.Inventory.Clothes.UnEquipNewCloth(ClothKinds.JasonD);
+    }
+
+    [Obfuscator.Attribute.DoNotRename]
+    public void End()
+    {
+        UIGamePanel.I.gameObject.SetActive(true);
+        FreeLookCam.I.MakeSimple(CameraState.HANDLE);
+        TSTrafficSpawner.I.WorkingSpawner(true, true);
+        WalkerMetaController.I.IsSpawningOnDistance = true;
+        MobileJoystick.I.Show();
+        MiniKostilMissionController.I.COMPLETE_MISSION(1);
+    }
+}

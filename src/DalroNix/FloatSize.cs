@@ -1,0 +1,10 @@
+using System;
+
+namespace DalroNix
+{
+    public enum FloatSize
+    {
+        Double,
+        Single
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace House
+{
+    [Serializable]
+    public class ShopWeaponCategory : TemplateCategory<ShopWeapon>
+    {
+        public WeaponsSubTypes Category;
+
+        public override void Init()
+        {
+            // Takes ID and Name from the static weapons data, keyed by the enum's integer value.
+            IdentifierClass buf = StaticDataObjects.Weapons.GetData((int)Category);
+            ID = buf.ID;
+            Name = buf.Name;
+            // Each model must be initialised after the category itself.
+            for (int i = Models.Count - 1; i >= 0; i--) { Models[i].Init(); }
+        }
+    }
+}

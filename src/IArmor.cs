@@ -1,0 +1,7 @@
+/// <summary>
+/// Settable, so implementers must accept a whole replacement ValueInfo.
+/// </summary>
+public interface IArmor
+{
+    ValueInfo ArmorPoints { get; set;}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives an element the typed pool it belongs to.
+/// </summary>
+public interface IBindPoolWithElement<T>
+{
+	void SetPool(IPool<T> pool);
+}

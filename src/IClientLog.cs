@@ -1,0 +1,7 @@
+/// <summary>
+/// A single bool turns logging on or off.
+/// </summary>
+public interface IClientLog
+{
+    void SetLog(bool state);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A read-only key of type T.
+/// </summary>
+public interface IGetKey<T>
+{
+	T Key { get;}
+}

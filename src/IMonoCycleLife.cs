@@ -1,0 +1,9 @@
+public interface IMonoCycleLife
+{
+	/// <summary>
+	/// Both hooks are plain methods, so some caller must invoke them.
+	/// </summary>
+	void Tick();
+
+	void Init();
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public interface IWrapperIK
+{
+	bool IsEndMove { get; }
+
+	/// <summary>
+	/// Tells the caller which update loop should drive UpdateIK.
+	/// </summary>
+	TypeUpdate GetTypeUpdate { get; }
+
+	void Init();
+
+	void UpdateIK(Animator animator);
+
+	void Reset();
+}

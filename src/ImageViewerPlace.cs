@@ -1,0 +1,9 @@
+public enum ImageViewerPlace
+{
+	/// <summary>
+	/// BeforeGamePanel is 0 and the default.
+	/// </summary>
+	BeforeGamePanel,
+	AfterGamePanel,
+	AfterPausePanel
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public struct InfoAboutDeathUnit
+{
+	// Fields
+	public GameObject Killer;
+	
+	public GameObject Victim;
+}

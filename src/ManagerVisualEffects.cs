@@ -1,0 +1,7 @@
+using UnityEngine;
+
+///<summary> Менеджер быстргого вызова визуальных эффектов</summary>
+public class ManagerVisualEffects : MonoBehaviour
+{
+    
+}

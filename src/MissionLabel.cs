@@ -1,0 +1,9 @@
+public enum MissionLabel
+{
+	/// <summary>
+	/// Completed is 0, so an unset label reads as completed.
+	/// </summary>
+	Completed,
+	Failed,
+	Canceled
+}

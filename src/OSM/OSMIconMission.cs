@@ -1,0 +1,12 @@
+namespace OSM
+{
+    public enum OSMIconMission
+    {
+        Courier,
+        Car,
+        Kill,
+        CrushTruck,
+        Cops,
+        Race
+    }
+}

@@ -1,0 +1,387 @@
+using OSM;
+using UnityEngine;
+using MovementEffects;
+
+
+namespace OSM
+{
+    /// <summary>
+    /// Delivery mission: a marked car spawns at the final checkpoint. Car death, player death or
+    /// the timer running out fail the mission. Entering MainCheckPoint goes to the inherited
+    /// Callback_Enter_CheckpointMission.
+    /// </summary>
+    public class OSMMissionCarSteal : OSMMissionTemplate
+    {
+        VehicleInfo DesiredCar;
+        IconFollower MarkCar;
+        public OSMMissionCarSteal(OSMMissionInfo _info)
+        {
+            Info = _info;
+        }
+
+        void GenerateCar()
+        {
+            Vector3 position = WaypointsCars.I.GetFinalCheckpoint().position;
+            // A new Quaternion is all zeros; setting eulerAngles replaces it with a fixed 270
+            // degree yaw.
+            Quaternion rotation = new Quaternion(); rotation.eulerAngles = new Vector3(0, 270, 0);
+
+            DesiredCar = VehiclesMiscStaticData.Create(position, rotation);
+
+            Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
+            _mark.localScale = Vector3.one * 30;
+            MarkCar = _mark.gameObject.GetComponent<IconFollower>();
+            MarkCar.SetTarget(DesiredCar.transform);
+
+            // Create can hand back an inactive object, so it is switched on here.
+            if (!DesiredCar.GO.activeSelf)
+            {
+                DesiredCar.GO.SetActive(true);
+            }
+        }
+
+        override protected void LoadMissionData()
+        {
+            // The timer runs only in Time mode. UnloadMissionData removes it under the same check,
+            // so TypeMissionMod must not change while loaded.
+            if ( Info.TypeMissionMod == OSMTypeMissionMod.Time )
+            {
+                OSMTimeController.I.SetTimeToEvent(Info.CurrentTimer);
+                OSMTimeController.I.TimedEvent += Callback_TimeMissionLeft;
+            }
+
+            // Must come first: the arrow and the OnDeath subscription below dereference
+            // DesiredCar.
+            GenerateCar();
+            CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+
+            DesiredCar.LifeControlVehicle.OnDeath += Callback_CarDestroyed;
+
+            WaypointsCars.I.MainCheckPoint.Enter += Callback_Enter_CheckpointMission;
+
+            // Подписки на функции договорного авто
+            PlayerController.I.VehicleControl.InVeh += Callback_InCar;
+            PlayerController.I.VehicleControl.OutVeh += Callback_OutCar;
+
+            // Если игрок умрет, то миссия сразу проваливается
+            Player.Info.LifeControl.OnDeath += Callback_PlayerDeath;
+
+            UpdateUI();
+        }
+
+        private void Callback_PlayerDeath(GameObject obj)
+        {
+            Callback_Fail();
+        }
+
+        void Callback_OutCar(VehicleInfo info)
+        {
+            // Leaving the marked car points the arrow back at it and shows the circle and the
+            // mark. Entering it hides them.
+            if (info == DesiredCar)
+            {
+                CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+
+                WaypointsCars.I.ShowFinalCheckpoint();
+
+                MarkCar.gameObject.SetActive(true);
+            }
+        }
+
+        void Callback_InCar(VehicleInfo info)
+        {
+            if (info == DesiredCar)
+            {
+                    CheckPointArrow.Instance.SetTarget(info.transform);
+
+                    WaypointsCars.I.HideFinalCheckpoint();
+
+                    MarkCar.gameObject.SetActive(false);
+            }
+        }
+
+        void Callback_CarDestroyed(GameObject obj)
+        {
+            Callback_Fail();
+        }
+
+        void Callback_TimeMissionLeft(System.TimeSpan time)
+        {
+            Info.CurrentTimer = time;
+
+            UpdateUI();
+
+            // Less than or equal, so the tick that lands exactly on zero fails the mission.
+            if (Info.CurrentTimer.TotalSeconds <= 0)
+            {
+                Callback_Fail();
+            }
+        }
+
+        override protected void UnloadMissionData()
+        {
+            if (DesiredCar != null)
+            {
+                DesiredCar.LifeControlVehicle.OnDeath -= Callback_CarDestroyed;
+            }
+
+            CheckPointArrow.Instance.HideTarget();
+            // Отображаем круг
+            WaypointsCars.I.ShowFinalCheckpoint();
+
+            WaypointsCars.I.MainCheckPoint.Enter -= Callback_Enter_CheckpointMission;
+
+            PlayerController.I.VehicleControl.InVeh -= Callback_InCar;
+            PlayerController.I.VehicleControl.OutVeh -= Callback_OutCar;
+
+            // While lockZone is set, the black screen is left as it is.
+            if ( !TasksPanelUI.lockZone )
+			{
+				BlackScreen.Instance.Hide(1, null, false);
+			}
+
+            PlayerController.I.VehicleControl.AutoTeleportCar(false);
+
+            // Отключаем подписку
+            Player.Info.LifeControl.OnDeath -= Callback_PlayerDeath;
+
+            // Удалить объект
+
+            UnityEngine.Object.Destroy(DesiredCar.GO);
+
+            // Same Time-mode check as in LoadMissionData, so the timer is stopped only when it was
+            // started.
+            if (Info.TypeMissionMod == OSMTypeMissionMod.Time)
+            {
+                OSMTimeController.I.ForceStopTimer();
+                OSMTimeController.I.TimedEvent -= Callback_TimeMissionLeft;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Survive mission: the wanted level is set to TargetCount. When the timer reaches zero, the
+    /// inherited checkpoint handler runs. Player death fails the mission.
+    /// </summary>
+    public class OSMMissionChaosWalker : OSMMissionTemplate
+    {
+        public OSMMissionChaosWalker(OSMMissionInfo _info)
+        {
+            Info = _info;
+        }
+
+        
+        override protected void LoadMissionData()
+        {
+            // Временная метка мода
+            OSMTimeController.I.SetTimeToEvent(Info.CurrentTimer);
+            OSMTimeController.I.TimedEvent += Callback_TimeMissionLeft;
+
+            // Подписки
+            Player.Info.LifeControl.OnDeath += Callback_PlayerDeath;
+
+            // Overwrites any wanted level the player already had.
+            ControllerMiscPolice.I.Stars = Info.TargetCount;
+
+            Debug.Log("TODO: FREEZE STARS RESURRECTION");
+
+            UpdateUI();
+        }
+
+        private void Callback_TimeMissionLeft(System.TimeSpan time)
+        {
+            Info.CurrentTimer = time;
+
+            UpdateUI();
+
+            if (Info.CurrentTimer.TotalSeconds <= 0)
+            {
+                Debug.Log("AA");
+                Callback_Enter_CheckpointMission();
+            }
+        }
+
+        override protected void UnloadMissionData()
+        {
+
+            // Отключаем подписку
+            Player.Info.LifeControl.OnDeath -= Callback_PlayerDeath;
+
+            if (Info.TypeMissionMod == OSMTypeMissionMod.Time)
+            {
+                OSMTimeController.I.ForceStopTimer();
+                OSMTimeController.I.TimedEvent -= Callback_TimeMissionLeft;
+            }
+
+            // Resets to 0 on unload, not to the level held before the mission.
+            ControllerMiscPolice.I.Stars = 0;
+
+            Debug.Log("TODO: FREEZE STARS RESURRECTION");
+        }
+
+        private void Callback_PlayerDeath(GameObject obj)
+        {
+            Callback_Fail();
+        }
+    }
+
+    /// <summary>
+    /// Checkpoint mission: the marked car spawns at MainCheckPoint. Entering MainCheckPoint
+    /// advances the route and adds time. CheckpointsCars.Finish goes to the inherited handler.
+    /// </summary>
+    public class OSMMissionCheckPoints : OSMMissionTemplate
+    {
+        VehicleInfo DesiredCar;
+        IconFollower MarkCar;
+        public OSMMissionCheckPoints(OSMMissionInfo _info)
+        {
+            Info = _info;
+        }
+
+        void GenerateCar()
+        {
+            Vector3 position = CheckpointsCars.I.MainCheckPoint.transform.position;
+            Quaternion rotation = new Quaternion(); rotation.eulerAngles = new Vector3(0, 270, 0);
+
+            DesiredCar = VehiclesMiscStaticData.Create(0, position, rotation);
+
+            Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
+            _mark.localScale = Vector3.one * 30;
+            MarkCar = _mark.gameObject.GetComponent<IconFollower>();
+            MarkCar.SetTarget(DesiredCar.transform);
+
+            if (!DesiredCar.GO.activeSelf)
+            {
+                DesiredCar.GO.SetActive(true);
+            }
+        }
+
+        override protected void LoadMissionData()
+        {
+            if ( Info.TypeMissionMod == OSMTypeMissionMod.Time )
+            {
+                OSMTimeController.I.SetTimeToEvent(Info.CurrentTimer);
+                OSMTimeController.I.TimedEvent += Callback_TimeMissionLeft;
+            }
+
+            GenerateCar();
+
+            CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+
+            DesiredCar.LifeControlVehicle.OnDeath += Callback_CarDestroyed;
+
+
+            CheckpointsCars.I.MainCheckPoint.Enter += Callback_Enter_MainCheckpoint;
+
+            CheckpointsCars.I.Finish += Callback_Enter_CheckpointMission;
+
+            // Подписки на функции договорного авто
+            PlayerController.I.VehicleControl.InVeh += Callback_InCar;
+            PlayerController.I.VehicleControl.OutVeh += Callback_OutCar;
+
+            // Если игрок умрет, то миссия сразу проваливается
+            Player.Info.LifeControl.OnDeath += Callback_PlayerDeath;
+
+            UpdateUI();
+        }
+
+        private void Callback_Enter_MainCheckpoint()
+        {
+            // The handler detaches itself and rejoins only when ContinueLoop returns false. Once
+            // it returns true, further entries no longer advance the route.
+            CheckpointsCars.I.MainCheckPoint.Enter -= Callback_Enter_MainCheckpoint;
+            CheckpointsCars.I.ProgressNext();
+            // The cast truncates: 7.9 added seconds become 7.
+            OSMTimeController.I.AddTimeToTimer(new System.TimeSpan(0, 0, (int)CheckpointsCars.I.GetAddedSeconds()));
+            if (!CheckpointsCars.I.ContinueLoop())
+            {
+                CheckpointsCars.I.MainCheckPoint.Enter += Callback_Enter_MainCheckpoint;
+            }
+        }
+
+        private void Callback_PlayerDeath(GameObject obj)
+        {
+            Callback_Fail();
+        }
+
+        void Callback_OutCar(VehicleInfo info)
+        {
+            if (info == DesiredCar)
+            {
+                // Даем указатель к пункту назначения и указываем
+                CheckPointArrow.Instance.SetTarget(CheckpointsCars.I.MainCheckPoint.transform);
+                
+                CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+
+                CheckpointsCars.I.ShowAllCheckpoint();
+            }
+        }
+
+        void Callback_InCar(VehicleInfo info)
+        {
+            if (info == DesiredCar)
+            {
+                CheckPointArrow.Instance.SetTarget(info.TF);
+
+                CheckpointsCars.I.HideAllCheckpoit();
+            }
+        }
+
+        void Callback_CarDestroyed(GameObject obj)
+        {
+            Callback_Fail();
+        }
+
+        void Callback_TimeMissionLeft(System.TimeSpan time)
+        {
+            Info.CurrentTimer = time;
+
+            UpdateUI();
+
+            if (Info.CurrentTimer.TotalSeconds <= 0)
+            {
+                Callback_Fail();
+            }
+        }
+
+        override protected void UnloadMissionData()
+        {
+            if (DesiredCar != null)
+            {
+                DesiredCar.LifeControlVehicle.OnDeath -= Callback_CarDestroyed;
+            }
+
+            CheckPointArrow.Instance.HideTarget();
+
+            CheckpointsCars.I.MainCheckPoint.Enter -= Callback_Enter_MainCheckpoint;
+            PlayerController.I.VehicleControl.InVeh -= Callback_InCar;
+            PlayerController.I.VehicleControl.OutVeh -= Callback_OutCar;
+
+            if ( !TasksPanelUI.lockZone )
+			{
+				BlackScreen.Instance.Hide(1, null, false);
+			}
+
+            PlayerController.I.VehicleControl.CancelAutoTeleport();
+
+            // Отключаем подписку
+            Player.Info.LifeControl.OnDeath -= Callback_PlayerDeath;
+
+            // Удалить объект
+
+            if (DesiredCar != null && DesiredCar.GO != null)
+            {
+                UnityEngine.Object.Destroy(DesiredCar.GO);
+            }
+
+            if (Info.TypeMissionMod == OSMTypeMissionMod.Time)
+            {
+                OSMTimeController.I.ForceStopTimer();
+                OSMTimeController.I.TimedEvent -= Callback_TimeMissionLeft;
+            }
+
+            // Runs last, so the next run starts from the first checkpoint.
+            CheckpointsCars.I.ResetCheckpoints();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace OSM
+{
+    public enum OSMQuestGiverControlState
+    {
+        Exit,
+        Enter,
+        Wait
+    }
+}

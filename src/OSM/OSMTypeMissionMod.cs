@@ -1,0 +1,8 @@
+namespace OSM
+{
+    public enum OSMTypeMissionMod
+    {
+        Timed,
+        NoTimed
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrilaVan
+{
+    public interface IWaypointBehaviour
+    {
+        void DoAction(CharacterInfo character, SimpleWaypoint task);
+    }
+}

@@ -1,0 +1,10 @@
+namespace PrilaVan
+{
+    public enum SplashTutorialType
+    {
+        CarDrive,
+        CarSeat,
+        Moving,
+        PlusButton
+    }
+}

@@ -1,0 +1,4 @@
+namespace PrilaVan
+{
+    public delegate void WaypointEvent();
+}

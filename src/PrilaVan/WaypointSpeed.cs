@@ -1,0 +1,10 @@
+namespace PrilaVan
+{
+    [System.Serializable]
+    public enum WaypointSpeed
+    {
+        None,
+        Half,
+        Full
+    }
+}

@@ -1,0 +1,9 @@
+public enum ProjectileHitEffect
+{
+    Concrete,
+    Meat,
+    Metal,
+    Wood,
+    Dirt,
+    Sand
+}

@@ -1,0 +1,6 @@
+public enum ProjectileType
+{
+    Bullet,
+    Shotgun,
+    Rocket
+}

@@ -1,0 +1,5 @@
+public enum Rule
+{
+    No,
+    TraffLight
+}

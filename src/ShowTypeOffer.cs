@@ -1,0 +1,5 @@
+public enum ShowTypeOffer
+{
+    Ad,
+    Review
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour base; it adds no behaviour of its own.
+/// </summary>
+public class SpawnerBase : MonoBehaviour
+{
+}

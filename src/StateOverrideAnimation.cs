@@ -1,0 +1,5 @@
+public enum StateOverrideAnimation
+{
+    Override,
+    None
+}

@@ -1,0 +1,7 @@
+public enum StatusModel
+{
+    Unavailable,
+    Lock,
+    Exist,
+    Available,
+}

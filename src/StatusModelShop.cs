@@ -1,0 +1,7 @@
+public enum StatusModelShop
+{
+    Unavailable,
+    NoCanBuyForCurrency,
+    Bought,
+    CanBuy
+}

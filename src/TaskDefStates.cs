@@ -1,0 +1,9 @@
+public enum TaskDefStates
+{
+    NONE,
+    START,
+    COMPLETE,
+    CANCEL,
+    FAIL,
+    ABANDONED
+}

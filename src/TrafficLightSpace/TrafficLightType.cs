@@ -1,0 +1,10 @@
+namespace TrafficLightSpace
+{
+    public enum TrafficLightType
+    {
+        Red,
+        Yellow,
+        Green,
+        NoLights
+    }
+}

@@ -1,0 +1,5 @@
+public enum TypeAttack
+{
+    Strike,
+    Shoot
+}

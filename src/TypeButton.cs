@@ -1,0 +1,8 @@
+public enum TypeButton
+{
+    Accept,
+    Cancel,
+    Exit,
+    Error,
+    Abandoned
+}

@@ -1,0 +1,10 @@
+public enum TypeCharacterLimb
+{
+    Head,
+    Hand,
+    Leg,
+    Foot,
+    Arm,
+    Body,
+    Neck
+}

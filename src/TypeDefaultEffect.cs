@@ -1,0 +1,5 @@
+public enum TypeDefaultEffect
+{
+    Damage,
+    Force
+}

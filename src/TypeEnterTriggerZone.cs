@@ -1,0 +1,7 @@
+public enum TypeEnterTriggerZone
+{
+    Player,
+    PlayerVehicle,
+    PlayerOrPlayerVehicle,
+    Unique,
+}

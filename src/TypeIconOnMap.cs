@@ -1,0 +1,5 @@
+public enum TypeIconOnMap
+{
+    LimitDistance_Near,
+    LimitDistance_Every
+}

@@ -1,0 +1,6 @@
+public enum TypeLinearMove
+{
+    Idle,
+    Walk,
+    Run,
+}

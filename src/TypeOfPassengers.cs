@@ -1,0 +1,6 @@
+public enum TypeOfPassengers
+{
+    NoMatter,
+    Driver,
+    Passenger
+}

@@ -1,0 +1,5 @@
+public enum TypePackage
+{
+    FirstAid,
+    Armor
+}

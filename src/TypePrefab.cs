@@ -1,0 +1,6 @@
+public enum TypePrefab
+{
+    Game,
+    Model,
+    Info
+}

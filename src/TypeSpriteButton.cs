@@ -1,0 +1,7 @@
+public enum TypeSpriteButton
+{
+    Red,
+    Green,
+    Neutral,
+    Unique
+}

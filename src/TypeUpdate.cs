@@ -1,0 +1,8 @@
+public enum TypeUpdate
+{
+    Common,
+    Fixed,
+    OnAnimatorIK,
+    LateUpdate,
+    Update
+}

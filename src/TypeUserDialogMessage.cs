@@ -1,0 +1,5 @@
+public enum TypeUserDialogMessage
+{
+    Empty,
+    WithImage
+}

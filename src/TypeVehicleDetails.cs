@@ -1,0 +1,6 @@
+public enum TypeVehicleDetails
+{
+    Door,
+    Wheel,
+    Headlight
+}

@@ -1,0 +1,4 @@
+public interface UIRoot<T>
+{
+    void SetElement(T elem);
+}

@@ -1,0 +1,7 @@
+namespace UserMessages
+{
+    public interface IShow
+    {
+        bool Show(TypeUserMessage TypeMessage);
+    }
+}

@@ -1,0 +1,11 @@
+namespace UserMessages
+{
+    public enum TypeUserMessage
+    {
+        None,
+        Dialog,
+        Hint,
+        Offer,
+        TopDialog
+    }
+}

@@ -1,0 +1,7 @@
+public struct ViewGunSettings
+{
+   public bool Audio;
+   public bool Fire;
+   public bool Bullet;
+   public bool Shell;
+}

@@ -1,0 +1,5 @@
+public enum WeaponMode
+{
+    CUSTOM,
+    HALLWAY
+}

@@ -1,0 +1,6 @@
+public enum WeaponType
+{
+    ONE_HANDED,
+    TWO_HANDED,
+    SPECIFIC
+}

@@ -1,0 +1,9 @@
+namespace Weapons
+{
+    public enum SniperControlState
+    {
+        Off,
+        On,
+        Aim
+    }
+}

@@ -1,0 +1,6 @@
+public enum WindowState
+{
+    None,
+    Show,
+    Hide,
+}

@@ -1,4 +1,3 @@
-using Frictionless;
 
 public sealed class ClothFamily : ImprovedObjectsFamily<ClothInfo>, IGenericPoolByIntID<ClothInfo>, IGetElementByID<int, ClothInfo>
 {

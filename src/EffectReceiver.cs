@@ -12,13 +12,6 @@ public interface IEffectTest<in T> where T : IEffectType
     void Set(T effect, GameObject target);
 }
 
-public interface IEffectReceiver
-{
-    IOwner Owner { get; }
-
-    bool CanTakeEffects { get; }
-}
-
 public abstract class EffectReceiver<T> : MonoBehaviour where T : IEffectType
 {
     protected const int defUniqueEffects = 1;

@@ -2,7 +2,7 @@ using UnityEngine;
 using PromoSDK = GameAnalyticsSDK.GA_Promo;
 using Advertising;
 using UnityEngine.SceneManagement;
-using Advertising.InitAdCernel;
+using static Advertising.InitAdCernel;
 
 public class GameController : MonoBehaviour
 {

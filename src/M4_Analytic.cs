@@ -1,5 +1,4 @@
 using UnityEngine;
-using Player.Info;
 using PrilaVan;
 
 public class M4_Analytic : AbstractMissionAnalytic

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using System.Collections;
 using System.Linq;
-using UnityStandardAssets.Characters.FirstPerson;
 
 public class TutorialMissionController : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using KnifeLogic;
-using Mopsicus.InfiniteScroll;
 using System;
 using UnityEngine;
 

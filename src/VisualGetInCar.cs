@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Animations;
 
 /// <summary>
 /// Персонаж – визуальная часть анимации и проверок :

@@ -1,6 +1,5 @@
 using OSM;
 using UnityEngine;
-using MovementEffects;
 
 
 namespace OSM

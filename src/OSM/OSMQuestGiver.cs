@@ -1,4 +1,3 @@
-using SickDev.DevConsole;
 using System;
 using System.Collections;
 using System.Collections.Generic;

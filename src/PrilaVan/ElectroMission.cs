@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using LifeControl;
 using Tutorial;
 using UnityEngine.Events;
 using G;

@@ -4,13 +4,6 @@ using UnityEngine.Events;
 
 namespace PrilaVan
 {
-	public enum WaypointSpeed
-	{
-		Full,
-		HalfSpeed,
-		Stop
-	}
-
 	/// <summary>
 	/// With no target on m_Condition or m_ConditionFailed, the checks default to true and false.
 	/// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using OptimizeOnDistance;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace TrafficLightSpace
 { 

@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine: Behaviour (a component that can be enabled and disabled).
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (m_Destroyed || (object)m_GameObject == null || m_GameObject.m_IsAsset) return;
+                if (value)
+                {
+                    if (m_Awakened && m_GameObject.m_ActiveInHierarchy) EngineLoop.Activate(this);
+                }
+                else
+                {
+                    EngineLoop.Deactivate(this, false);
+                }
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return m_Enabled && (object)m_GameObject != null && m_GameObject.activeInHierarchy; }
+        }
+    }
+}

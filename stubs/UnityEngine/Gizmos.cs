@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine: Gizmos (editor drawing; nothing is drawn).
+namespace UnityEngine
+{
+    public sealed class Gizmos
+    {
+        public static void DrawSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawWireCube(Vector3 center, Vector3 size)
+        {
+        }
+    }
+}

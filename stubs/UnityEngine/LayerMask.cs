@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine: LayerMask (a fixed table of layer names: Unity's built-ins and those src names).
+
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        static readonly string[] s_Names = BuildNames();
+
+        static string[] BuildNames()
+        {
+            string[] names = new string[32];
+            names[0] = "Default";
+            names[1] = "TransparentFX";
+            names[2] = "Ignore Raycast";
+            names[4] = "Water";
+            names[5] = "UI";
+            names[8] = "Camera";
+            names[9] = "GunsCamera";
+            return names;
+        }
+
+        int m_Mask;
+
+        public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+
+        public static implicit operator LayerMask(int intVal)
+        {
+            LayerMask mask = new LayerMask();
+            mask.m_Mask = intVal;
+            return mask;
+        }
+
+        // -1 for a name that is not in the table, as in Unity.
+        public static int NameToLayer(string layerName)
+        {
+            for (int i = 0; i < s_Names.Length; i++)
+                if (s_Names[i] != null && s_Names[i] == layerName) return i;
+            return -1;
+        }
+
+        public static string LayerToName(int layer)
+        {
+            if (layer < 0 || layer >= s_Names.Length) return "";
+            return s_Names[layer] ?? "";
+        }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (string n in layerNames)
+            {
+                int layer = NameToLayer(n);
+                if (layer != -1) mask |= 1 << layer;
+            }
+            return mask;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one world per process: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh world for a test: no objects, fresh prefs in a new folder, the host's scenes registered.</summary>
+public abstract class TestWorld : IDisposable
+{
+    protected readonly string DataFolder;
+
+    protected TestWorld()
+    {
+        EngineLoop.Reset();
+        DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataFolder);
+        Scenes.Setup(DataFolder);
+    }
+
+    /// <summary>Runs n frames of the engine.</summary>
+    protected static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+            EngineLoop.RunFrame();
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+    }
+}

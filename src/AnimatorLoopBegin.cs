@@ -9,6 +9,6 @@ public class AnimatorLoopBegin : StateMachineBehaviour
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         CheatKostilForAnimatorLoop ck = animator.GetComponent<CheatKostilForAnimatorLoop>();
-        if (ck != null) ck.AAAAAAAAAAAAAAAfu();
+        if (ck != null) ck.SaveFrame();
     }
 }

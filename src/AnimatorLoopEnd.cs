@@ -9,6 +9,6 @@ public class AnimatorLoopEnd : StateMachineBehaviour
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         CheatKostilForAnimatorLoop ck = animator.GetComponent<CheatKostilForAnimatorLoop>();
-        if (ck != null) ck.AAAAAAAAAAAAAAAAAAfv();
+        if (ck != null) ck.SetFrame();
     }
 }

@@ -76,13 +76,13 @@ public class CameraSwitcher : MonoBehaviour
 	
 	void SetThirdPerson()
 	{
-		MainCamera.SetState (CameraState.HANDLE);
+		MainCamera._SetState (CameraState.HANDLE);
 		currentCamera = MainCamera;
 	}
 
 	void SetCarMode()
 	{
-		MainCamera.SetState (CameraState.AUTO_CAR);
+		MainCamera._SetState (CameraState.AUTO_CAR);
 		currentCamera = MainCamera;
 	}
 }

@@ -69,7 +69,7 @@ public class Character : MonoBehaviour
         cing.CLD.isTrigger = false;
         cing.RB.isKinematic = false;
         cing.RB.velocity = Vector3.zero;
-        cing.MoveControl.Disable();
+        cing.MoveControl.ResetCharacter();
         if (fallOnDie) cing.LifeControl.On_CMD_Fall_Cancelable(-1, -1);
     }
 
@@ -94,7 +94,7 @@ public class Character : MonoBehaviour
         // get-up.
         if (!cing.LifeControl.isLived && !cing.MoveControl.IsFallState)
         {
-            cing.MoveControl.Fall(CharacterFallState.FallBack);
+            cing.MoveControl.SetFallState(CharacterFallState.FallBack);
             cing.MoveControl.Input.AutoGetUp = false;
         }
 
@@ -115,7 +115,7 @@ public class Character : MonoBehaviour
         cing.RB.isKinematic = true;
         cing.CLD.enabled = false;
         cing.MoveControl.Input.AutoGetUp = false;
-        cing.MoveControl.Fall(CharacterFallState.FallBack);
+        cing.MoveControl.SetFallState(CharacterFallState.FallBack);
     }
 
     private void OnDisable() { CancelInvoke(); }

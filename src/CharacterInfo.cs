@@ -45,7 +45,7 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
     /// Returns true for the root object or any limb found by Init, and false for null. Needs Init
     /// to have run, because limbs is filled there.
     /// </summary>
-    public bool LimbCheck(Transform thisTransform)
+    public bool IsOwner(Transform thisTransform)
     {
         if (thisTransform == null)
             return false;

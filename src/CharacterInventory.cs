@@ -103,7 +103,7 @@ public class CharacterInventory : MonoBehaviour, IAnchor, IContainerInit<Charact
     /// </summary>
     public event Action Change;
 
-    public Transform GetEquipAnchorObject(int idSlot)
+    public Transform GetAnchor(int idSlot)
     {
         return anchorBox.GetAnchorTransform(idSlot);
     }

@@ -22,7 +22,7 @@ public class CollisionManager
             if (num2 >= 3f)
             {
                 if (ch.LifeControl != null) ch.LifeControl.ApplyDamage((int) Mathf.Clamp(num2, 0f, 20f), true, component.GO, component.Owner);
-                if (ch.MoveControl != null) ch.MoveControl.Fall(CharacterFallState.FallBack);
+                if (ch.MoveControl != null) ch.MoveControl.SetFallState(CharacterFallState.FallBack);
             }
         }
         else if (num2 >= 1.5f)
@@ -35,10 +35,10 @@ public class CollisionManager
             if (ch.GetCarControl != null && !ch.GetCarControl.CharInVehicle)
             {
                 if (ch.TF != null) ch.TF.LookAt(component.TF);
-                if (ch.MoveControl != null) ch.MoveControl.Fall(CharacterFallState.FallBack);
+                if (ch.MoveControl != null) ch.MoveControl.SetFallState(CharacterFallState.FallBack);
             }
 
-            if (ch.MoveControl != null) ch.MoveControl.Fall(CharacterFallState.FallBack);
+            if (ch.MoveControl != null) ch.MoveControl.SetFallState(CharacterFallState.FallBack);
         }
     }
 }

@@ -236,8 +236,8 @@ public class CoverSystem : MonoBehaviour
 			joystick.SetActive(true);
 			lookTpad.SetActive(true);
 			AICharCtrl.WasReachedTarget -= OnReachTargetCover;
-			PlayerController.I.DisablePlayerMoving();
-			FreeLookCam.I.SetTarget(CameraState.HANDLE);
+			PlayerController.I.TryInitTouches();
+			FreeLookCam.I._SetState(CameraState.HANDLE);
 			TutorialMissionController.Instance.ControlOpenness(true);
 			CheckPointArrow.Instance.Active();
 			charCon.Input.DisableRotation = false;
@@ -437,7 +437,7 @@ public class CoverSystem : MonoBehaviour
 		{
 			currentCoverPoint = combatLines[currentLine].linePoints[lastCoverPoint];
 			isLocked = true;
-			PlayerController.I.DisableMoving();
+			PlayerController.I.DisablingPlayer();
 			AICharCtrl.SetTarget(combatLines[currentLine].linePoints[defaultStartingPointIndex].transform);
 			lastCoverPoint = 0;
 			// Disabling the collider makes the trigger fire only once.

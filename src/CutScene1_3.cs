@@ -27,7 +27,7 @@ public class CutScene1_3 : MonoBehaviour
     public void End()
     {
         UIGamePanel.I.gameObject.SetActive(true);
-        FreeLookCam.I.MakeSimple(CameraState.HANDLE);
+        FreeLookCam.I._SetState(CameraState.HANDLE);
         TSTrafficSpawner.I.WorkingSpawner(true, true);
         WalkerMetaController.I.IsSpawningOnDistance = true;
         MobileJoystick.I.Show();

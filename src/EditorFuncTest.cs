@@ -68,6 +68,6 @@ public class EditorFuncTest : MonoBehaviour //проверка апи из вн�
     [ContextMenu("FallBack")]
     public void FallBack() // Активация состояния FallBack (связан с UI экстерна).
     {
-        PlayerController.I.PlayerTarget.MoveControl.SetFallType(CharacterFallState.FallBack);
+        PlayerController.I.PlayerTarget.MoveControl.SetFallState(CharacterFallState.FallBack);
     }
 }

@@ -114,7 +114,7 @@ public class ExplosionDamage : MonoBehaviour
                     //поставим на ноги игрока, если он упал в партер
                     CharacterInfo tmpInfo = tmpHealth.GetComponent<CharacterInfo>();
                     if (tmpInfo && tmpInfo.MoveControl)
-                        tmpInfo.MoveControl.SetState(CharacterFallState.FallBack);
+                        tmpInfo.MoveControl.SetFallState(CharacterFallState.FallBack);
                 }
                 // Because of this continue, an object with a Healther is never damaged again as a
                 // CarLife.
@@ -141,6 +141,6 @@ public class ExplosionDamage : MonoBehaviour
         float d = (Player.CurrentObjectPlayerControl.position - transform.position).magnitude;
         // Shake depends only on the player's distance, not on whether the player was hit.
         if (d <= RadiusShake)
-            FreeLookCam.I.SetShakeEffect(0.4f, .2f);
+            FreeLookCam.I.AddShakeAmount(0.4f, .2f);
     }
 }

@@ -353,11 +353,11 @@ public abstract class GroundVehDetails : VehicleDetails
 				{
 					aiController.AAAAAAAAAAAAAAAAAAAAbbr();
 				}
-				characterInfo.Character.AAAAAAAAAAAAAAAAAAAmx(thisVehInfo);
+				characterInfo.Character.TimeOut(thisVehInfo);
 			}
 			else
 			{
-				characterInfo.Character.AAAAAAAAAAAAAAAAAAAmx(thisVehInfo);
+				characterInfo.Character.TimeOut(thisVehInfo);
 				// After a crash, needReturnAI is flagged instead of resetting the AI controller
 				// here.
 				needReturnAI = true;

@@ -747,7 +747,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
 
             if(relativeVelocity.magnitude * relativeVelocityMagn >= minimumCollisionForce) {
                 if (!AIController)
-                    FreeLookCam.I.AAAAAAAAAAAAAAAAqk (0.1f, 0.1f);
+                    FreeLookCam.I.AddShakeAmount (0.1f, 0.1f);
                 // For example, 10 m/s with multiplier 1 gives a push of 0.2 units in car-local
                 // axes.
                 localVector = selfTrans.InverseTransformDirection (relativeVelocity) * (damageMultiplier / 50f);

@@ -131,7 +131,7 @@ public class IKController : MonoBehaviour
 					bool isNull = (value==null);
 					// Prefers a child "AimPoint" of the target and falls back to the target
 					// itself.
-					PointTarget = isNull ? null : value.FindFromPath("AimPoint");
+					PointTarget = isNull ? null : value.Find("AimPoint");
 					if (!isNull && PointTarget==null) PointTarget = value;
 				}
 			}

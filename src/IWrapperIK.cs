@@ -9,9 +9,9 @@ public interface IWrapperIK
 	/// </summary>
 	TypeUpdate GetTypeUpdate { get; }
 
-	void Init();
+	void AddIKElement(Animator animator);
 
-	void UpdateIK(Animator animator);
+	void IKUpdate();
 
 	void Reset();
 }

@@ -522,7 +522,7 @@ private void SetDefaultVariable()
 				    moveControl.Input.MoveDir.x = lookTargetPos.x - curPos.x; 
 				    moveControl.Input.MoveDir.z = lookTargetPos.z - curPos.z;
 				    moveControl.Input.LinearMove = 0;
-				    moveControl.ProcessMovement();
+				    moveControl.UpdateCharacter();
 
 				    curPos = moveControl.Input.TargetRotate.eulerAngles;
 				    lookTargetPos = moveControl.Input.CurRotate.eulerAngles;
@@ -557,7 +557,7 @@ private void SetDefaultVariable()
 			    }
 
 			    moveControl.Input.DisableRotation = false;
-			    moveControl.ProcessMovement();
+			    moveControl.UpdateCharacter();
 
 			    if (AITypeTarget == TypeAITarget.Dynamic)
 			    {
@@ -616,7 +616,7 @@ private void SetDefaultVariable()
 			    }
 			    
 
-				moveControl.ProcessMovement();
+				moveControl.UpdateCharacter();
 
 			    #region!!!
 			    //Проверка нужно ли искать новую цель, актуально для AITypeTarget.Dinamic
@@ -655,10 +655,10 @@ private void SetDefaultVariable()
 				    moveControl.Input.RotDir = rotTarget.position - aiObject.TF.position;
 			    }
 			    
-			    moveControl.ProcessMovement();
+			    moveControl.UpdateCharacter();
 		    }
 
-		    moveControl.ProcessMotor();
+		    moveControl.ApplyAnimationMove();
 
 		    if (AITypeControl == TypeAITransformControl.NonePositionControl)
 		    {

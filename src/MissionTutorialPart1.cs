@@ -109,7 +109,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 
 		PutPlayerInTrunk();
 
-		cam.AAAAAAAAAAAAAAAAAAApt(CameraState.FixedDirection_HANDLE);
+		cam._SetState(CameraState.FixedDirection_HANDLE);
 		joy.Hide();
 
 		SpawnCopCar(ref Cop1, StartPoint_Enemy1.position, StartPoint_Enemy1.rotation, false, 15f);
@@ -372,7 +372,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 		PlayerCar.Details.KickAllPassengers(false, false);
 		PlayerCar.Details.BlockHowTarget = false;
 
-		cam.AAAAAAAAAAAAAAAAAAApt(CameraState.HANDLE);
+		cam._SetState(CameraState.HANDLE);
 		ReleasePlayer();
 
 		Player.Info.GetCarControl.AAAAAAAAAAAAAAAAAAAAAoh();

@@ -313,15 +313,15 @@ Container.transform.SetParent(null, true);
 		
 		Fliper.Target = carInfo.RB;
 
-		FreeLookCam.I.AAAAAAAAAAAAAAAAAAApt(CameraState.FixedDirection);
-		FreeLookCam.I.AAAAAAAAAAAAAAArf(Z.TF);
+		FreeLookCam.I._SetState(CameraState.FixedDirection);
+		FreeLookCam.I.SetLookAt(Z.TF);
 
 		// A dead player is respawned at the start point. A living player is first taken out of any
 		// vehicle.
 		if (!Player.Info.LifeControl.isLived)
 		{
 			WalkLifeController.I.AAAAAAAAAAAAAAAAAAAfi();
-			Player.Info.Character.AAAAAAAAAAAAAAAAhe(PlayerStartPos.position, PlayerStartPos.rotation, true);
+			Player.Info.Character.Disable(PlayerStartPos.position, PlayerStartPos.rotation, true);
 		}
 		else
 		{
@@ -329,7 +329,7 @@ Container.transform.SetParent(null, true);
 			{
 				PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAso();
 			}
-			Player.Info.Character.AAAAAAAAAAAAAAAAhe(PlayerStartPos.position, PlayerStartPos.rotation, false);
+			Player.Info.Character.Disable(PlayerStartPos.position, PlayerStartPos.rotation, false);
 		}
 	}
 
@@ -351,7 +351,7 @@ Container.transform.SetParent(null, true);
 	private void OnCompanionReachedTarget()
 	{
 		UIGamePanel.I.gameObject.SetActive(true);
-		FreeLookCam.I.AAAAAAAAAAAAAAAAAAApt(CameraState.HANDLE);
+		FreeLookCam.I._SetState(CameraState.HANDLE);
 		TSTrafficSpawner.I.AAAAAAAAAAAAAAAAAAAth(true, true);
 		WalkerMetaController.I.IsSpawningOnDistance = true;
 		MobileJoystick.I.Show();

@@ -91,7 +91,7 @@ public class MissionTutorialPart3 : MonoBehaviour, ITask<MissionTutorialMain>
 
             motionJoy.Hide();
 
-            motionCam.MakeSimple(CameraState.HANDLE);
+            motionCam._SetState(CameraState.HANDLE);
             motionCam.TurnOff();
 
             CraneCam.gameObject.SetActive(true);
@@ -187,7 +187,7 @@ public class MissionTutorialPart3 : MonoBehaviour, ITask<MissionTutorialMain>
                     
                     motionJoy.Show();
 
-                    motionCam.MakeSimple(CameraState.HANDLE);
+                    motionCam._SetState(CameraState.HANDLE);
 
                     CheckPointArrow.Instance.ForceDisappear();
 

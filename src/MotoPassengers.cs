@@ -28,15 +28,15 @@ public class MotoPassengers : IPassengersLand
         {
             character.TF.SetParent(motoDetails.SeatF);
 
-            character.IK.Local.rightHand.AAAAAAAAAAAAAAAAAol(motoDetails.SteerR, true, 1f, 1f);
-            character.IK.Local.leftHand.AAAAAAAAAAAAAAAAAol(motoDetails.SteerL, true, 1f, 1f);
+            character.IK.Local.rightHand.SetTarget(motoDetails.SteerR, true, 1f, 1f);
+            character.IK.Local.leftHand.SetTarget(motoDetails.SteerL, true, 1f, 1f);
         }
         else
         {
             character.TF.SetParent(motoDetails.SeatR);
 
-            character.IK.Local.rightHand.AAAAAAAAAAAAAAAAAol(motoDetails.IKPointRearR, true, 1f, 1f);
-            character.IK.Local.leftHand.AAAAAAAAAAAAAAAAAol(motoDetails.IKPointRearL, true, 1f, 1f);
+            character.IK.Local.rightHand.SetTarget(motoDetails.IKPointRearR, true, 1f, 1f);
+            character.IK.Local.leftHand.SetTarget(motoDetails.IKPointRearL, true, 1f, 1f);
         }
 
         // Culling is forced off and the animator stepped once, so the hips bone has the current
@@ -58,7 +58,7 @@ public class MotoPassengers : IPassengersLand
     public void AAAAAAAAAAAAAAAAAAAAui(CharacterInfo character, VehicleInfo vehicle)
     {
         vehicle.GO.GetComponent<GroundVehicle>().linkToController.SetPassIn(false);
-        character.IK.Local.AAAAAAAAAAAAAAAAAAAAAni(false);
+        character.IK.Local.Active(false);
 
         if (character.GO == Player.Info.GO)
             character.GetComponent<Player>().enabled = true;

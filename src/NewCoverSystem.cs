@@ -275,7 +275,7 @@ public class NewCoverSystem : MonoBehaviour
         touchPad.EndTouch -= HandleTouchEnd;
         SetCombat(false);
         EnablePolice();
-        PlayerController.I.AAAAAAAAAAAAAAAAAAApg();
+        PlayerController.I.TryInitTouches();
         playerHallwayControl.OnEndShootingAnimation -= HandleShootingAnimationEnd;
         playerAI.WasReachedTarget -= HandleTargetReached;
         isRunning = false;
@@ -301,7 +301,7 @@ public class NewCoverSystem : MonoBehaviour
             touchPad.StartTouch -= HandleTouchStart;
             touchPad.EndTouch -= HandleTouchEnd;
             SetCombat(false);
-            PlayerController.I.AAAAAAAAAAAAAAAAAAApg();
+            PlayerController.I.TryInitTouches();
 
             if (playerHallwayControl != null && playerHallwayControl.gameObject != null)
             {

@@ -92,8 +92,8 @@ public class NewShootingTutorial : MonoBehaviour
         //теперь нужно выделить первый объект
         m_TargController[0].highlighted = true;
         FreeLookCam.I.LookAtDirection = -Player.Info.TF.position + m_TutorialObjects[1].transform.position;
-        FreeLookCam.I.SetState(CameraState.FixedDirection);
-        FreeLookCam.I.SmoothLookAtNameTransform(m_TutorialObjects[1].transform);
+        FreeLookCam.I._SetState(CameraState.FixedDirection);
+        FreeLookCam.I.SetLookAt(m_TutorialObjects[1].transform);
         MobileJoystick.I.Hide();
         TouchPad.I.Active(false);
         enabled = true;
@@ -123,7 +123,7 @@ public class NewShootingTutorial : MonoBehaviour
                 if (m_FlickCoroutine != null)
                 {
                     StopCoroutine(m_FlickCoroutine);
-                    m_AttackButtonPointer.SetID(0, m_SpriteOff);
+                    m_AttackButtonPointer.SetSprite(0, m_SpriteOff);
                     m_FlickCoroutine = null;
                 }
             }
@@ -133,7 +133,7 @@ public class NewShootingTutorial : MonoBehaviour
     System.Collections.IEnumerator Flick()
     {
         float timer = 0f, sign = 1f;
-        m_AttackButtonPointer.SetID(0, m_SpriteOn);
+        m_AttackButtonPointer.SetSprite(0, m_SpriteOn);
         while (true)
         {
             timer += sign * TimeManager.TimeDeltaTime;
@@ -141,14 +141,14 @@ public class NewShootingTutorial : MonoBehaviour
             {
                 timer = 1f;
                 sign = -1f;
-                m_AttackButtonPointer.SetID(0, m_SpriteOff);
+                m_AttackButtonPointer.SetSprite(0, m_SpriteOff);
             }
 
             if (timer <= 0f)
             {
                 timer = 0f;
                 sign = 1f;
-                m_AttackButtonPointer.SetID(0, m_SpriteOn);
+                m_AttackButtonPointer.SetSprite(0, m_SpriteOn);
             }
 
             yield return null;
@@ -181,7 +181,7 @@ public class NewShootingTutorial : MonoBehaviour
             if (m_FlickCoroutine != null)
             {
                 StopCoroutine(m_FlickCoroutine);
-                m_AttackButtonPointer.SetID(0, m_SpriteOff);
+                m_AttackButtonPointer.SetSprite(0, m_SpriteOff);
                 m_FlickCoroutine = null;
             }
             m_Text.gameObject.SetActive(false);
@@ -217,7 +217,7 @@ public class NewShootingTutorial : MonoBehaviour
         TouchPad.I.Active(true);
         //включаем перемещение миссии
         MobileJoystick.I.Show();
-        FreeLookCam.I.SetState(CameraState.HANDLE);
+        FreeLookCam.I._SetState(CameraState.HANDLE);
         em.EndedMission();
         PrilaVan.SplashTutorial.I.StartTutorial(PrilaVan.SplashTutorialType.Moving);
 

@@ -79,7 +79,7 @@ public class PlayerController : MonoBehaviour
         ControlCloth.SwitchPlayer(PlayerTarget);
         ControlCurrency.IntitParameters();
         TryInitTouches();
-        PlayerTarget.ChangeState(0.3f);
+        PlayerTarget.LimbSetMultPercentDamage(0.3f);
         Player.Active += oep;
         UserInterfaceCallback.ClickButtonVeh += clikifBaka;
     }
@@ -447,11 +447,11 @@ public class PlayerController : MonoBehaviour
         {
             // Every method here needs SwitchPlayer to have set a character with an inventory
             // first.
-            _character.Inventory.Clothes.ChangeCloth(cloth, we);
+            _character.Inventory.Clothes.FamilyHit(cloth, we);
         }
         public void SettingCloth(ClothKinds cloth)
         {
-            _character.Inventory.Clothes.ChangeCloth(cloth);
+            _character.Inventory.Clothes.AddAndWearCloth(cloth);
 
         }
         public bool AddClothInClothes(ClothKinds cloth)
@@ -461,7 +461,7 @@ public class PlayerController : MonoBehaviour
         }
         public bool CheckCloth(ClothKinds cloth)
         {
-            return _character.Inventory.Clothes.CheckCloth(cloth);
+            return _character.Inventory.Clothes.HasCloth(cloth);
         }
 
         void InitSetting()
@@ -473,7 +473,7 @@ public class PlayerController : MonoBehaviour
                 int f = StaticData.PD.Clothes[i];
                 if (f == 1)
                 {
-                    _character.Inventory.Clothes.SetClothInfo((ClothKinds)i);
+                    _character.Inventory.Clothes.StoreCloth((ClothKinds)i);
                 }
             }
             // ClothesOnHero is indexed by slot and holds a cloth id, or -1 for an empty slot.
@@ -482,7 +482,7 @@ public class PlayerController : MonoBehaviour
                 int f = StaticData.PD.ClothesOnHero[i];
                 if (f > -1)
                 {
-                    _character.Inventory.Clothes.ChangeCloth((ClothKinds)f, true);
+                    _character.Inventory.Clothes.FamilyHit((ClothKinds)f, true);
                 }
             }
         }

@@ -7,12 +7,12 @@ public class PlayerSoundControl : CharacterSoundControl
 
 
 	/// <summary>
-	/// Unsubscribes the same handlers EnableEvents adds, so re-enabling does not double pain
+	/// Unsubscribes the same handlers onEnable adds, so re-enabling does not double pain
 	/// sounds.
 	/// </summary>
-	protected override void DisableEvents()
+	protected override void onDisable()
 	{
-		base.DisableEvents();
+		base.onDisable();
 		var character = GetComponent<CharacterInfo>();
 		if(character.LifeControl != null)
 		{
@@ -21,9 +21,9 @@ public class PlayerSoundControl : CharacterSoundControl
 		}
 	}
 
-	protected override void EnableEvents()
+	protected override void onEnable()
 	{
-		base.EnableEvents();
+		base.onEnable();
 		var character = GetComponent<CharacterInfo>();
 		if(character.LifeControl != null)
 		{
@@ -34,12 +34,12 @@ public class PlayerSoundControl : CharacterSoundControl
 
 	void DamageEvent(object obj, DamageArgs dmgInfo)
 	{		
-		playPainSound();
+		PlayHurtSound();
 	}
 
 	void DeathEvent(object a, DeathArgs args)
 	{
-		StopPainContinues();
+		Clear();
 	}
 
 	/// <summary>
@@ -47,6 +47,6 @@ public class PlayerSoundControl : CharacterSoundControl
 	/// </summary>
 	void DeathEvent(object a)
 	{
-		StopPainContinues();
+		Clear();
 	}
 }

@@ -290,7 +290,7 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
         waitFire = new WaitForSeconds(globalWeapon.FireTime);
         waitReload = new WaitForSeconds(globalWeapon.ReloadTime);
         _dataProjectile.Setting(globalWeapon.Info, Player.Info.GO == owner.GameObj);
-        ViewControl.SetTypeBullet(owner.Anchor.GetAnchorById(globalWeapon.Info.SlotType));
+        ViewControl.SetTypeBullet(owner.Anchor.GetAnchor(globalWeapon.Info.SlotType));
         _dataProjectile.Owner = owner;
     }
 

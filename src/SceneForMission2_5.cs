@@ -49,7 +49,7 @@ public class SceneForMission2_5 : MonoBehaviour
 		PlayerController.I.ControlWeapon.ChangeWeaponAmmoAmount(WeaponsKinds.G_17, 0);
 		PlayerController.I.ControlWeapon.ForceWeaponInHands(WeaponsSubTypes.PISTOL);
 		// The player's right hand is aimed at Tommy's head bone.
-		PlayerController.I.PlayerTarget.IK.Local.rightHand.SmoothSetTarget(bone,-1,1);
+		PlayerController.I.PlayerTarget.IK.Local.rightHand.SetTargetPosition(bone,-1,1);
 		PlayerController.I.PlayerTarget.IK.Local.rightHand.Active = true;
 		
 		Dialog1();

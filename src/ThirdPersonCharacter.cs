@@ -71,7 +71,7 @@ public class ThirdPersonCharacter : MonoBehaviour
                 {
                     Input.StateMove[(int)CharacterMoveState.Stand] = 1;
                 }
-                if (AnimatorExtensions.AAAAAAAAAAAAAAAAAAyr(character.Anim, AnimHashes.b_Crouch))
+                if (AnimatorExtensions.ContainsParam(character.Anim, AnimHashes.b_Crouch))
                     character.Anim.SetBool(AnimHashes.b_Crouch, value);
             }
         }
@@ -345,7 +345,7 @@ public class ThirdPersonCharacter : MonoBehaviour
         // it.
         Input.Update(character.Anim, character.RB, character.TF);
         UpdateMovement();
-        Input.AAAAAAAAAAAAAAAAAAAAAs();
+        Input.InitDefValues();
     }
 
     private void ResetFallState()

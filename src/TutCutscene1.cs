@@ -267,7 +267,7 @@ public class TutCutscene1 : MonoBehaviour {
         player.Char.GO.SetActive(false);
         player.Char.Anim.runtimeAnimatorController = Anim;
         player.Char.GO.SetActive(true);
-        FreeLookCam.I.AAAAAAAAAAAAAAAAAAAAAeq(player.Char.TF);
+        FreeLookCam.I.MakeOverrideTarget(player.Char.TF);
     }
 
     public bool IsFire()
@@ -281,7 +281,7 @@ public class TutCutscene1 : MonoBehaviour {
     /// </summary>
     public void StartPart2() {
 
-        FreeLookCam.I.AAAAAAAAAAAAAAAAAAAAAeq(null);
+        FreeLookCam.I.MakeOverrideTarget(null);
 
         Sumki[0].SetActive(true);
         Sumki[1].SetActive(true);
@@ -389,7 +389,7 @@ public class TutCutscene1 : MonoBehaviour {
 
         Player.CurrentObjectPlayerControl = Player.Info.TF;
 
-        PlayerController.I.AAAAAAAAAAAAAAAAAAApg();
+        PlayerController.I.TryInitTouches();
     }
 
     private void ShowDialog(int dialogIndex)

@@ -168,7 +168,7 @@ public class TutorialCoverSystem : MonoBehaviour
 
     void TpadKostilForTutorial()//Костыли для тьюториала, когда игрок кликает по левой правой панели с кнопкаими(в CoverControlTouchPad)
     {
-        int result = tpad.PointerPosition(0.5f);
+        int result = tpad.GetSwipeOffsetByDirection(0.5f);
         // Picking an enemy is blocked while the move-left prompt from AfterDeath is showing.
         if (result == 0 && !moveButtonAvaliable)
         {
@@ -234,7 +234,7 @@ public class TutorialCoverSystem : MonoBehaviour
             charController.ExitCoverMethod();
             tpad.gameObject.SetActive(false);
             FreeLookCam.I.LookAtDirection = TransEx.V3Left;
-            FreeLookCam.I.SetCameraState(CameraState.HANDLE);
+            FreeLookCam.I._SetState(CameraState.HANDLE);
 
             TPCam.enabled = true;
             TPCam.tag = "MainCamera";
@@ -249,7 +249,7 @@ public class TutorialCoverSystem : MonoBehaviour
             imp.WasReachedTarget -= GoCover;
             tpChar.Input.DisableRotation = false;
             CheckPointArrow.Instance.Active();
-            PlayerController.I.LockTransition();
+            PlayerController.I.TryInitTouches();
             // Disabling stops FixedUpdate and Update. OnDisable then unsubscribes and clears the
             // button's trigger entries.
             this.enabled = false;
@@ -299,7 +299,7 @@ public class TutorialCoverSystem : MonoBehaviour
         charController.StopCover();
         // i stays within 0..linePoints.Length-1. Result 2 steps to the next point and result 1 to
         // the previous one.
-        if (tpad.PointerPosition(0.5f) == 2 && i < combatLines[lineCount].linePoints.Length - 1)
+        if (tpad.GetSwipeOffsetByDirection(0.5f) == 2 && i < combatLines[lineCount].linePoints.Length - 1)
         {
             i++;
             // CameraForward stays idle until GoCover, on arrival, clears buttonAvaliable.
@@ -318,7 +318,7 @@ public class TutorialCoverSystem : MonoBehaviour
                 handler.ReloadButton();
             }
         }
-        else if (tpad.PointerPosition(0.5f) == 1 && i > 0)
+        else if (tpad.GetSwipeOffsetByDirection(0.5f) == 1 && i > 0)
         {
             i--;
             buttonAvaliable = true;
@@ -341,7 +341,7 @@ public class TutorialCoverSystem : MonoBehaviour
                     // Holding fire with a target aims. Arrows with no target move between points,
                     // but only after the first kill. The return keeps the idle turn below from
                     // overriding either.
-                    if (tpad.PointerPosition(0.5f) == 1 || tpad.PointerPosition(0.5f) == 2 || pressed)
+                    if (tpad.GetSwipeOffsetByDirection(0.5f) == 1 || tpad.GetSwipeOffsetByDirection(0.5f) == 2 || pressed)
                     {
                         if (targetEnemy != null && pressed)
                         {
@@ -566,7 +566,7 @@ public class TutorialCoverSystem : MonoBehaviour
         }
 
         targeter.target = targetEnemy = null;
-        tpad.TriggerLeftRight();
+        tpad.Unlocker();
         // An empty line counts as cleared and advances at once.
         foreach (TutorialEnemyDude dude in combatLines[lineCount].lineEnemies)
         {
@@ -598,7 +598,7 @@ public class TutorialCoverSystem : MonoBehaviour
         {
             currentCoverPoint = combatLines[lineCount].linePoints[i];
             goToCover = true;
-            PlayerController.I.CheckTransitionOnLine();
+            PlayerController.I.DisablingPlayer();
             imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
             i = 0;
             // Disabling the collider makes entry happen once. goToCover starts EnterCover on the

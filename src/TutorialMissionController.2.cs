@@ -116,7 +116,7 @@ public class TutorialMissionController : MonoBehaviour
 		{
 			MissionsDialogs.ShowSample(4);
 			FreeLookCam.I.LookAtDirection = TransEx.V3Back;
-			FreeLookCam.I.SetState(CameraState.FixedDirection);
+			FreeLookCam.I._SetState(CameraState.FixedDirection);
 		}
 		// Zed is deactivated before being moved, then placed one unit to the warp's left while the
 		// player takes the warp point itself.

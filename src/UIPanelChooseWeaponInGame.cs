@@ -19,7 +19,7 @@ public class UIPanelChooseWeaponInGame : MonoBehaviour {
     public void SetChooseWeapon(int idx, int tpw)
     {
         // tpw indexes WeaponSpritesWeapon and must be within its length.
-        ButtonsChooseWeapon.ChangeSprite(idx, WeaponSpritesWeapon[tpw]);
+        ButtonsChooseWeapon.SetSprite(idx, WeaponSpritesWeapon[tpw]);
     }
 
     public void UpdatePanelChooseWeaponInGame(int idx, int tpw, bool isAmmoWeapon, string strNumber)

@@ -200,7 +200,7 @@ public class VehicleUserMover
 			sizeVeh.y += 1f;
 			sizeVeh.z = -2f;
 		}
-		FreeLookCam.I.AAAAAAAAAAAAAAAAAra(sizeVeh);
+		FreeLookCam.I._LockCamInCarTurn(sizeVeh);
 		isInVehicle = true;
 		if (this.InVeh != null)
 		{

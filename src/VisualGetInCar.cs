@@ -238,7 +238,7 @@ public class VisualGetInCar: MonoBehaviour
       character.CombatControl.Transition.Complete();
       // Если был в фоле, то выводим
       if(character.MoveControl.IsFallState)
-         character.MoveControl.AAAAAAAAAAAAAAAAnz(CharacterFallState.None);
+         character.MoveControl.SetFallState(CharacterFallState.None);
       //запоминаем ВРЕМЕННО машину в которую хотим сесть
       VehicleInfo tmpVehInfo = targetVehicle;
 
@@ -470,9 +470,9 @@ public class VisualGetInCar: MonoBehaviour
       GroundVehicle tmpVeh = veh.GetComponent<GroundVehicle>();
       MotoDetails md = tmpVeh.Details as MotoDetails;
       // Subtype values map to array index minus one, so subtype 1 uses entry 0.
-      character.AW.AAAAAAAAAAAAAAAnq(
+      character.AW.AnimsLogicSet(
          MotoAnimationClips.I.AnimationArrays[(int)md.MotoSubType - 1].AnimationClips);
-      character.AW.AAAAAAAAAAAAAAAAAAAAAmm();
+      character.AW.AnimReset();
       character.RB.isKinematic = true;
       Int32 hi, li;
       // Seat 0 is the front seat; any other number uses the rear pose set.
@@ -681,7 +681,7 @@ public class VisualGetInCar: MonoBehaviour
             mq = Quaternion.Euler(0, Quaternion.LookRotation(carPos - pos).eulerAngles.y, 0);
             break;
          case MotoVisualRemove.Fall:
-            character.MoveControl.AAAAAAAAAAAAAAAAnz(CharacterFallState.FallBack);
+            character.MoveControl.SetFallState(CharacterFallState.FallBack);
             break;
          default:
             // Any other removal teleports at once with no animation.
@@ -835,7 +835,7 @@ public class VisualGetInCar: MonoBehaviour
       character.RB.isKinematic = false;
       character.AI.Agent.enabled = true;
       Mode = GetVehicleMode.Detect;
-      character.MoveControl.AAAAAAAAAAAAAAAAAAAAAoc(5);
+      character.MoveControl.OnAnimEnd(5);
    }
 
    private void OnSeatDeath(GameObject deadObject)
@@ -844,7 +844,7 @@ public class VisualGetInCar: MonoBehaviour
          StopCoroutine(motoVisCor);
       if(character.Anim.isMatchingTarget)
          character.Anim.InterruptMatchTarget(false);
-      character.IK.Local.AAAAAAAAAAAAAAAAAAAAAni(false);
+      character.IK.Local.Active(false);
       character.MoveControl.Input.DisableRotation = false;
       BreakSeat();
    }
@@ -923,7 +923,7 @@ public class VisualGetInCar: MonoBehaviour
          StopCoroutine(motoVisCor);
       if(character.Anim.isMatchingTarget)
          character.Anim.InterruptMatchTarget(false);
-      character.IK.Local.AAAAAAAAAAAAAAAAAAAAAni(false);
+      character.IK.Local.Active(false);
       character.MoveControl.Input.DisableRotation = false;
       if(currentVehicle != null)
       {

@@ -146,7 +146,7 @@ public class WalkLifeController : MonoBehaviour
     {
         TimeManager.ResetTimeWalkLife(1);
         VisualDamagePanel.SetActive(false);
-        Player.Info.Character.SetState(true);
+        Player.Info.Character.Disable(true);
     }
 
     private void RestartResurrPrem(bool show_vid)

@@ -51,7 +51,7 @@ public class WalkerController : MonoBehaviour
     /// </summary>
     public void Activate(WalkerDirectionInfo info)
     {
-        Character.Character.Active(true);
+        Character.Character.Disable(true);
         Info = info;
 
         if (Character.GO == null)

@@ -25,10 +25,10 @@ namespace AnimationIK {
 		public bool IsEndMove { get { return true; } }
 	
 		/// <summary>
-		/// Must run before UpdateIK. Spine and chest are not serialized and stay null until they
+		/// Must run before IKUpdate. Spine and chest are not serialized and stay null until they
 		/// are set here.
 		/// </summary>
-		public void InitFabrikIK(Animator anim) {
+		public void AddIKElement(Animator anim) {
 			spine = anim.GetBoneTransform(HumanBodyBones.Spine);
 			chest = anim.GetBoneTransform(HumanBodyBones.Chest);
 		}
@@ -36,7 +36,7 @@ namespace AnimationIK {
 		public void Reset () {
 		}
 
-		public void UpdateIK () {
+		public void IKUpdate () {
 			if(IKPositionWeight <= 0) return;
 		
 			if(AimTarget == null || AimTransform == null) return;

@@ -30,7 +30,7 @@ namespace House
         {
             if (CanSelect(state))
             {
-                PlayerController.I.ControlCloth.SetSlotActivity((ClothKinds)this.Kind, state);
+                PlayerController.I.ControlCloth.SettingCloth((ClothKinds)this.Kind, state);
                 return true;
             }
             return false;
@@ -46,7 +46,7 @@ namespace House
 
         public bool IsUsed()
         {
-            return PlayerController.I.ControlCloth.GetSlotActivity((ClothKinds)this.Kind);
+            return PlayerController.I.ControlCloth.CheckCloth((ClothKinds)this.Kind);
         }
     }
 }

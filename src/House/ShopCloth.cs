@@ -46,7 +46,7 @@ namespace House
 			
 			// The cloth is equipped and stored before BuyEvent fires, so listeners see the new
 			// state.
-			PlayerController.I.ControlCloth.ActivateCloth(Kind);
+			PlayerController.I.ControlCloth.SettingCloth(Kind);
 			ControllerHouse.I.Clothes.AddItem(Kind);
 			
 			StaticDataObjects.Clothes.SubtypeByType(Kind, out ClothesSubTypes subType);
@@ -93,7 +93,7 @@ namespace House
 		/// </summary>
 		public bool IsBought()
 		{
-			return PlayerController.I.ControlCloth.IsActiveCloth(Kind);
+			return PlayerController.I.ControlCloth.CheckCloth(Kind);
 		}
 	}
 }

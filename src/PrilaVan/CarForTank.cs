@@ -35,7 +35,7 @@ namespace PrilaVan
 
         public IAnchor Anchor { get { return this; } }
 
-        public Transform GetFirePoint(int index)
+        public Transform GetAnchor(int index)
         {
             return m_FirePivot;
         }

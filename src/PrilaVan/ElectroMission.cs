@@ -406,7 +406,7 @@ namespace PrilaVan
             LightIn.SetActive(false);
             SunLight.I.gameObject.SetActive(true);
             PlayerController.I.PlayerTarget.transform.position = m_TeleportIfFalse.position;
-            FreeLookCam.I.AAAAAAAAAAAAAAAAAAqr(m_TeleportIfFalse);
+            FreeLookCam.I.FreeLookTargetDirection(m_TeleportIfFalse);
             AudioController.AAAAAAAAAAAAAAAAAAAmi(asiNumber);
             PlayerExitToElectro?.Invoke();
         }

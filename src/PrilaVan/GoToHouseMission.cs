@@ -125,7 +125,7 @@ namespace PrilaVan
       // player.
       Player.CurrentObjectPlayerControl.position = targetTeleport.position;
       Player.CurrentObjectPlayerControl.rotation = targetTeleport.rotation;
-      FreeLookCam.I.AAAAAAAAAAAAAAArf(looooooooook);
+      FreeLookCam.I.SetLookAt(looooooooook);
       if (PlayerMoveEndToPortal == null)
         return;
       PlayerMoveEndToPortal();

@@ -117,7 +117,7 @@ namespace PrilaVan
             yield return new WaitForSeconds(0.1f);
             
             BlackScreen.Instance.Hide(-1f, null, false);
-            FreeLookCam.I.ToBackAngleImmidiatly();
+            FreeLookCam.I.LookAtForwardTarget();
             SplashTutorial.I.AddTutorial(SplashTutorialType.CarDrive);
             
         }
@@ -128,10 +128,10 @@ namespace PrilaVan
         /// </summary>
         IEnumerator SkipFrame()
         {
-            FreeLookCam.I.ToBackAngleImmidiatly();
+            FreeLookCam.I.LookAtForwardTarget();
             yield return new WaitForEndOfFrame();
             yield return new WaitForEndOfFrame();
-            FreeLookCam.I.ToBackAngleImmidiatly();
+            FreeLookCam.I.LookAtForwardTarget();
             yield return new WaitForSeconds(3f);
             // The text language follows StaticData.RUL.
             this.ActivatePointer(true, StaticData.RUL ? "Уйди от полиции" : "Get away from the police");

@@ -66,7 +66,7 @@ namespace PrilaVan
                 if (vi == GetComponent<VehicleInfo>())
                 {
                     var tp = vi.DetailsVehicle as GroundVehDetails;
-                    FreeLookCam.I.UpdatePreferences(tp.RootDoors, tp.transform);
+                    FreeLookCam.I._MenuMoveCam(tp.RootDoors, tp.transform);
                     UIGamePanel.I.ButtonsVehicleControl.Callback += OnInput;
                 }
             };

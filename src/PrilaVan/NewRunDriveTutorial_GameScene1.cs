@@ -42,8 +42,8 @@ namespace PrilaVan
       // The vector is the car zone position minus the player position, so the camera starts facing
       // from the player toward the car.
       FreeLookCam.I.LookAtDirection = -Player.Info.TF.position + m_CarTriggerZone.transform.position;
-      FreeLookCam.I.AAAAAAAAAAAAAAAAAAApt(CameraState.FixedDirection);
-      FreeLookCam.I.AAAAAAAAAAAAAAArf(m_CarTriggerZone.transform);
+      FreeLookCam.I._SetState(CameraState.FixedDirection);
+      FreeLookCam.I.SetLookAt(m_CarTriggerZone.transform);
       m_CarTriggerZone.Enter += new System.Action(OnCarZoneEnter);
       m_CarTargetTriggerZone.Enter += new System.Action(OnCarTargetZoneEnter);
       m_VehicleInfo = m_CarSpawner.Get().GetComponent<VehicleInfo>();
@@ -66,7 +66,7 @@ namespace PrilaVan
       // Removing a newly built delegate works because delegates compare equal when they share the
       // same target and method.
       SplashTutorial.I.TutorialIsOff -= new System.Action(OnMovingTutorialOff);
-      FreeLookCam.I.AAAAAAAAAAAAAAAAAAApt(CameraState.HANDLE);
+      FreeLookCam.I._SetState(CameraState.HANDLE);
     }
 
     private void OnCarZoneEnter()

@@ -190,8 +190,8 @@ namespace PrilaVan
             StartCoroutine(EnableInputDelayed(type));
 
             m_BackgroundImage.raycastTarget = false;
-            m_InteractiveButtons.AAAAAAAAAAAAAAkg(0, false);
-            m_InteractiveButtons.AAAAAAAAAAAAAAkg(1, false);
+            m_InteractiveButtons.RaycastObject(0, false);
+            m_InteractiveButtons.RaycastObject(1, false);
         }
 
         /// <summary>
@@ -220,11 +220,11 @@ namespace PrilaVan
 
                 if (type == SplashTutorialType.CarSeat)
                 {
-                    m_InteractiveButtons.AAAAAAAAAAAAAAkg(0, true);
+                    m_InteractiveButtons.RaycastObject(0, true);
                 }
                 if (type == SplashTutorialType.PlusButton)
                 {
-                    m_InteractiveButtons.AAAAAAAAAAAAAAkg(1, true);
+                    m_InteractiveButtons.RaycastObject(1, true);
                 }
             }
         }
@@ -236,8 +236,8 @@ namespace PrilaVan
         private void OnDisable()
         {
             m_BackgroundImage.raycastTarget = true;
-            m_InteractiveButtons.AAAAAAAAAAAAAAkg(0, true);
-            m_InteractiveButtons.AAAAAAAAAAAAAAkg(1, true);
+            m_InteractiveButtons.RaycastObject(0, true);
+            m_InteractiveButtons.RaycastObject(1, true);
         }
 
         /// <summary>

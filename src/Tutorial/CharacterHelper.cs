@@ -49,7 +49,7 @@ namespace Tutorial
 		{
 			Player.Info.GetCarControl.ExitCar();
 			Player.Info.GetCarControl.ResetCurrentCar();
-			if(Player.Info.MoveControl.IsFallState) Player.Info.MoveControl.StopFallProcess(CharacterFallState.None);
+			if(Player.Info.MoveControl.IsFallState) Player.Info.MoveControl.SetFallState(CharacterFallState.None);
 		}
 		
 		/// <summary>
@@ -116,7 +116,7 @@ namespace Tutorial
 			// then is reactivated.
 			PlayerController.I.PlayerTarget.gameObject.SetActive(false);
 			SetTransformPlayerByTransform(PlayerController.I.PlayerTarget.transform, player);
-			FreeLookCam.I.SetTarget(player);
+			FreeLookCam.I.FreeLookTargetDirection(player);
 			ForceWeaponInHands(WeaponsKinds.Fists);
 			PlayerController.I.PlayerTarget.RB.velocity = Vector3.zero;
 			PlayerController.I.PlayerTarget.gameObject.SetActive(true);

@@ -240,7 +240,7 @@ namespace Tutorial
             {
                 StopCoroutine(flickCrtn);
                 flickCrtn = null;
-                m_AttackButtonPointer.AAAAAAAAAAAAAAAkx(0, m_SpriteOff);
+                m_AttackButtonPointer.SetSprite(0, m_SpriteOff);
                 m_Text.gameObject.SetActive(false);
             }
         }
@@ -309,7 +309,7 @@ namespace Tutorial
             float timer = 0;
             float sign = 1;
 
-            m_AttackButtonPointer.AAAAAAAAAAAAAAAkx(0, m_SpriteOn);
+            m_AttackButtonPointer.SetSprite(0, m_SpriteOn);
             while (true)
             {
                 timer += TimeManager.TimeDeltaTime * sign;
@@ -318,13 +318,13 @@ namespace Tutorial
                 {
                     timer = 1;
                     sign = -1;
-                    m_AttackButtonPointer.AAAAAAAAAAAAAAAkx(0, m_SpriteOff);
+                    m_AttackButtonPointer.SetSprite(0, m_SpriteOff);
                 }
                 if (timer <= 0)
                 {
                     timer = 0;
                     sign = 1;
-                    m_AttackButtonPointer.AAAAAAAAAAAAAAAkx(0, m_SpriteOn);
+                    m_AttackButtonPointer.SetSprite(0, m_SpriteOn);
                 }
 
                 yield return null;
@@ -365,7 +365,7 @@ namespace Tutorial
                 flickCrtn = null;
 
                 if (m_AttackButtonPointer != null)
-                    m_AttackButtonPointer.AAAAAAAAAAAAAAAkx(0, m_SpriteOff);
+                    m_AttackButtonPointer.SetSprite(0, m_SpriteOff);
 
                 if (m_Text != null && m_Text.gameObject != null)
                     m_Text.gameObject.SetActive(false);
@@ -416,7 +416,7 @@ namespace Tutorial
                     StopCoroutine(flickCrtn);
                     flickCrtn = null;
 
-                    m_AttackButtonPointer.AAAAAAAAAAAAAAAkx(0, m_SpriteOff);
+                    m_AttackButtonPointer.SetSprite(0, m_SpriteOff);
                     m_Text.gameObject.SetActive(false);
                 }
             }

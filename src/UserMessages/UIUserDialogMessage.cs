@@ -205,7 +205,7 @@ namespace UserMessages {
                     sprite = Accept;
                 }
                 Buttons.SetSprite(iCancel, sprite);
-                Buttons.SetActive(iAccept, isAccept);
+                Buttons.SetButtonActive(iAccept, isAccept);
             }
             // Shown only after every field is set.
             Active(true);

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class HeroTests : TestWorld
+{
+    static PointerEventData Pointer(float x, float y, float pressX, float pressY)
+    {
+        return new PointerEventData(null) { position = new Vector2(x, y), pressPosition = new Vector2(pressX, pressY) };
+    }
+
+    [Fact]
+    public void JoystickHeldGivesItsDirectionUpToFullPushAndNothingOnRelease()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        MobileJoystick joy = MobileJoystick.I;
+        int launched = 0;
+        joy.JoystickLaunched += () => launched++;
+
+        joy.OnPointerDown(Pointer(250, 325, 250, 325));
+        Assert.Equal(1, launched);
+        Assert.True(joy.IsJoyStick);
+        Assert.Equal(new Vector2(0, 0.5f), joy.MotionPoint);
+
+        joy.OnDrag(Pointer(250 + 600, 250, 250, 325));
+        Assert.Equal(new Vector2(1, 0), joy.MotionPoint);
+
+        joy.OnPointerUp(Pointer(250 + 600, 250, 250, 325));
+        Assert.False(joy.IsJoyStick);
+        Assert.Equal(Vector2.zero, joy.MotionPoint);
+
+        joy.OnPointerDown(Pointer(100, 100, 100, 100));
+        joy.Hide();
+        Assert.False(joy.IsShow);
+        Assert.Equal(Vector2.zero, joy.MotionPoint);
+    }
+
+    [Fact]
+    public void TouchPadGivesThisFramesDragAndReadsTheGestureAsTapOrSwipe()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        TouchPad pad = TouchPad.I;
+        var ends = new List<TouchPad.TouchPadArgs>();
+        int released = 0;
+        pad.EndTouch += a => ends.Add(a);
+        pad.KostilForTutorial += () => released++;
+
+        pad.OnPointerDown(Pointer(1000, 500, 1000, 500));
+        Frames(1);
+        pad.OnDrag(Pointer(1063, 500, 1000, 500));
+        // 63 px at 160 dpi (the screen reports none) is 1 cm.
+        Assert.Equal(1f, pad.PublicMotionPoint.x, 2);
+        Assert.True(pad.Dragging);
+        Assert.Equal(2, pad.GetSwipeOffsetByDirection(0.5f));
+        Frames(1);
+        Assert.Equal(Vector2.zero, pad.PublicMotionPoint);
+
+        pad.OnPointerUp(Pointer(1063, 500, 1000, 500));
+        Assert.Equal(1, released);
+        Assert.Equal(new Vector2(1063, 500), ends[0].EndPoint);
+        Assert.Equal(0, pad.GetSwipeOffsetByDirection(1.5f));
+        pad.Unlocker();
+        Assert.Equal(0, pad.GetSwipeOffsetByDirection(0.5f));
+
+        pad.OnPointerDown(Pointer(1000, 500, 1000, 500));
+        pad.OnPointerUp(Pointer(900, 500, 1000, 500));
+        Assert.Equal(1, pad.GetSwipeOffsetByDirection(0.5f));
+        Assert.Equal(new Vector2(1000, 500), pad.PrevPoint);
+    }
+
+    [Fact]
+    public void CharacterButtonsReportPressAndReleaseOfTheButtonHitOnly()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        UIPointerDownUpElements buttons = GameObject.Find("ButtonsCharControl").GetComponent<UIPointerDownUpElements>();
+        var calls = new List<string>();
+        buttons.Callback += (id, down) => calls.Add(id + (down ? " down" : " up"));
+        Sprite on = Resources.Load<Sprite>("test/on"), off = Resources.Load<Sprite>("test/off");
+        buttons.SetSprites(3, off, on);
+
+        buttons.OnPointerDown(Pointer(1800, 330, 1800, 330));
+        Assert.Same(on, buttons.Elements[3].Image.sprite);
+        buttons.OnPointerUp(Pointer(10, 10, 1800, 330));
+        Assert.Same(off, buttons.Elements[3].Image.sprite);
+        buttons.OnPointerDown(Pointer(1200, 700, 1200, 700));
+        buttons.OnPointerUp(Pointer(1200, 700, 1200, 700));
+        Assert.Equal(new[] { "3 down", "3 up" }, calls);
+
+        // Switched off for pointers, or not taking raycasts: nothing is reported.
+        buttons.SetStatePointerDownUp(3, false);
+        buttons.DownTrigger(3);
+        buttons.RaycastObject(0, false);
+        buttons.OnPointerDown(Pointer(1500, 150, 1500, 150));
+        buttons.SetButtonActive(1, false);
+        buttons.OnPointerDown(Pointer(1600, 210, 1600, 210));
+        Assert.Equal(2, calls.Count);
+
+        buttons.DownTrigger(2);
+        buttons.ResetClicks();
+        buttons.UpTrigger(2);
+        Assert.Equal(new[] { "3 down", "3 up", "2 down" }, calls);
+    }
+
+    [Fact]
+    public void AnimatorStateEventsReachTheCharactersScriptsThroughTheWrapper()
+    {
+        AnimatorWrapper wrapper = null;
+        EngineLoop.Build(() => wrapper = new GameObject("Hero", typeof(Animator)).AddComponent<AnimatorWrapper>());
+        var seen = new List<string>();
+        wrapper.AnimStart += t => seen.Add("start " + t);
+        wrapper.AnimEnd += t => seen.Add("end " + t);
+        wrapper.AnimExit += t => seen.Add("exit " + t);
+        var events = ScriptableObject.CreateInstance<AnimatorStateEvents>();
+        events.Start = events.End = events.Exit = true;
+        events.Type = (int)CharacterEventAnimator.GetUp;
+        events.NormalTime = 0.9f;
+        Animator anim = wrapper.GetComponent<Animator>();
+
+        anim.CrossFadeInFixedTime(Animator.StringToHash("GetUp"), 0f, 0);
+        events.OnStateEnter(anim, anim.GetCurrentAnimatorStateInfo(0), 0);
+        foreach (float step in new[] { 0.5f, 0.45f, 0.05f })
+        {
+            anim.Update(step);
+            events.OnStateUpdate(anim, anim.GetCurrentAnimatorStateInfo(0), 0);
+        }
+        events.OnStateExit(anim, anim.GetCurrentAnimatorStateInfo(0), 0);
+
+        Assert.Equal(new[] { "start 1", "end 1", "exit 1" }, seen);
+    }
+
+    [Fact]
+    public void FlyingCameraReachesThePointInOneOverFlySpeedSecondsThenReportsOnce()
+    {
+        FlyingCamImproved cam = null;
+        Transform point = null;
+        EngineLoop.Build(() =>
+        {
+            cam = new GameObject("FlyingCam").AddComponent<FlyingCamImproved>();
+            point = new GameObject("CameraPoint").transform;
+            point.position = new Vector3(10, 0, 0);
+        });
+        int ended = 0;
+        cam.OnFlyEnd += () => ended++;
+        cam.FlySpeed = 0.5f;
+
+        cam.AAAAAAAAAAAAAAAAgg(point);
+        Frames(30);
+        Assert.Equal(5f, cam.transform.position.x, 1);
+        Assert.Equal(0, ended);
+        Frames(31);
+        Assert.Equal(10f, cam.transform.position.x, 3);
+        Assert.Equal(1, ended);
+        Frames(10);
+        Assert.Equal(1, ended);
+    }
+}

@@ -49,7 +49,7 @@ public abstract class AbstractMissionAnalytic : IClientLog
 
     protected void Message(string mes)
     {
-        UserAnalytics.UserMessage(tagM + mes);
+        UserAnalytics.SendEvent(tagM + mes);
     }
 
     protected void PlayerAnswerCall()

@@ -1,4 +1,3 @@
-using Analytics;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -127,20 +126,20 @@ public class AnalyticGameTime : MonoBehaviour {
         if (!manualSessionSent) {
             manualSessionSent = true;
             string eventName = string.Concat("MANUAL_SESSION");
-            UserAnalytics.AAAAAAAAAAAAAAAbdj(eventName);
+            UserAnalytics.SendEvent(eventName);
         }
     }
     void SendSessionTiming(bool early) {
         if (!sessionTimingSent) {
             sessionTimingSent = true;
             string eventName = early ? "MANUAL_SESSION_EARLY" : "MANUAL_SESSION_LATER";
-            UserAnalytics.AAAAAAAAAAAAAAAbdj(eventName);
+            UserAnalytics.SendEvent(eventName);
         }
     }
     void SendGameTimeEnd(TimeRange range) {
         // Gives, for example, "GAME_TIME_END 60-300 seconds". Bounds are rounded to whole seconds.
         string eventName = "GAME_TIME_END " + range.From.ToString("0") + "-" + range.TO.ToString("0") + " seconds";
-        UserAnalytics.AAAAAAAAAAAAAAAbdj(eventName);
+        UserAnalytics.SendEvent(eventName);
     }
     private void Update() {
         // Removes itself once every range is reported.

@@ -7,6 +7,6 @@ public class AnalyticMessages
     /// </summary>
     public static void AnalyticsOpenBuilding(string name)
     {
-        UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Open " + name + "} ");
+        UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Open " + name + "} ");
     }
 }

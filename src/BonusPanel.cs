@@ -225,12 +225,12 @@ public class BonusPanel : MonoBehaviour
 
     private void ButtonClick()
     {
-        AdGenerator.ShowRewardedAd(true, 1, new Action<bool>(BackControl));
+        AdGenerator.ShowAnyAd(true, 1, new Action<bool>(BackControl));
     }
 
     public void CheckAdsAvailable() {
 
-        if (AdGenerator.IsRewardedAdReady(true, -1))
+        if (AdGenerator.CanShowAnyAd(true, -1))
         {
             EnableBonus();
         }

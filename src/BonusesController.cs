@@ -114,11 +114,11 @@ public class BonusesController : MonoBehaviour
 
         if (playerHasFullArmor) {
 
-            UserAnalytics.LogEvent("BONUS_EVENTS:{ +1 ARMOR KIT }");
+            UserAnalytics.SendEvent("BONUS_EVENTS:{ +1 ARMOR KIT }");
         }
         else {
 
-            UserAnalytics.LogEvent("BONUS_EVENTS:{ ARMOR<50: FULL ARMOR }");
+            UserAnalytics.SendEvent("BONUS_EVENTS:{ ARMOR<50: FULL ARMOR }");
         }
     }
 
@@ -135,11 +135,11 @@ public class BonusesController : MonoBehaviour
 
         if (playerHasFullHp)
         {
-            UserAnalytics.LogEvent("BONUS_EVENTS:{ +1 MEDICAL KIT }");
+            UserAnalytics.SendEvent("BONUS_EVENTS:{ +1 MEDICAL KIT }");
         }
         else
         {
-            UserAnalytics.LogEvent("BONUS_EVENTS:{ HP<50: FULL HEAL }");
+            UserAnalytics.SendEvent("BONUS_EVENTS:{ HP<50: FULL HEAL }");
         }
     }
     
@@ -210,7 +210,7 @@ public class BonusesController : MonoBehaviour
         {
             if (arg2) return;
 
-            UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Click BonusPanel } ");
+            UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Click BonusPanel } ");
 
             UIPanel.Active(true);
             UIPanel.CheckBonuses(Bonuses);
@@ -267,7 +267,7 @@ public class BonusesController : MonoBehaviour
             UseCopBonus(this, BPargs);
             if (BPargs.Callback)
             {
-                UserAnalytics.LogEvent("BONUS_EVENTS:{ - Police Stars }");
+                UserAnalytics.SendEvent("BONUS_EVENTS:{ - Police Stars }");
             }
             // Cleared again so the shared args carry no state into the next use.
             BPargs.Callback = false;
@@ -278,7 +278,7 @@ public class BonusesController : MonoBehaviour
         public void BonusAmmo()
         {
             PlayerController.I.ControlWeapon.BonusAmmo(1);
-            UserAnalytics.LogEvent("BONUS_EVENTS:{ + ammo all weapons }");
+            UserAnalytics.SendEvent("BONUS_EVENTS:{ + ammo all weapons }");
             BonusLogicTimer();
         }
 
@@ -287,7 +287,7 @@ public class BonusesController : MonoBehaviour
             // This amount is separate from the 5000 given to the money container; change both
             // together.
             PlayerController.I.ControlCurrency.Money += 5000;
-            UserAnalytics.LogEvent("BONUS_EVENTS:{ + MONEY }");
+            UserAnalytics.SendEvent("BONUS_EVENTS:{ + MONEY }");
             BonusLogicTimer();
         }
 
@@ -302,7 +302,7 @@ public class BonusesController : MonoBehaviour
 
             BonusLogicTimer();
 
-            UserAnalytics.LogEvent("BONUS_EVENTS:{ Получен танк }");
+            UserAnalytics.SendEvent("BONUS_EVENTS:{ Получен танк }");
         }
 
         public void BonusUniqueCar()

@@ -77,7 +77,7 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
 		GameObject r = GetPrefab (ID, StaticDataObjects.GAME);
 
 		if (r == null) {
-			UserAnalytics.Report("ERROR:{ CarStaticData.CreateGameVehicleByIDAtPosition error: " + ((CarsKinds)ID).ToString() + " not exist }");
+			UserAnalytics.SendEvent("ERROR:{ CarStaticData.CreateGameVehicleByIDAtPosition error: " + ((CarsKinds)ID).ToString() + " not exist }");
 			return null;
 		}
 
@@ -89,7 +89,7 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
 		// Destroys the instance when CarInfo is missing, so a failed spawn leaves no object in the
 		// scene.
 		if (_class == null) {
-			UserAnalytics.Report("ERROR:{ CarStaticData.CreateGameVehicleByIDAtPosition error: on " + ((CarsKinds)ID).ToString() + " missing " + typeof(CarInfo) + " }");
+			UserAnalytics.SendEvent("ERROR:{ CarStaticData.CreateGameVehicleByIDAtPosition error: on " + ((CarsKinds)ID).ToString() + " missing " + typeof(CarInfo) + " }");
 			GameObject.Destroy (_output);
 			return null;
 		}

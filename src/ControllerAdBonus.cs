@@ -37,7 +37,7 @@ public class ControllerAdBonus : MonoBehaviour
         SuccessfulWatch = successfullWatch;
 
         // When no ad can be sent, the caller gets false at once and no dialog is shown.
-        if (!AdGenerator.TrySendAD(true, -1))
+        if (!AdGenerator.CanShowAnyAd(true, -1))
         {
             OnADSUnComplited();
             return;

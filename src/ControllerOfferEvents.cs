@@ -364,12 +364,12 @@ public class ControllerOfferEvents : MonoBehaviour
 
     private void showRewarded(Action<bool> act)
     {
-        AdGenerator.ShowAdRewarded(true, 1, act);
+        AdGenerator.ShowAnyAd(true, 1, act);
     }
 
     private bool thereAreRewardedAds()
     {
-        return AdGenerator.TechCanShowAdsNow(true, -1);
+        return AdGenerator.CanShowAnyAd(true, -1);
     }
 
     private bool checkEq(int value1, int value2)
@@ -430,11 +430,11 @@ public class ControllerOfferEvents : MonoBehaviour
 
         TypeOffer type = TypeOffer.FillHealth;
         OfferControl controlHelpActionHealth = new OffersBuilder(type, ShowTypeOffer.Ad, m_MsgTypeChangeHealth)
-                  .SetLabels("Мало хп", "Восстановление хп")
-                  .ShowWatchingAds(thereAreRewardedAds)
+                  .SetMessageInfo("Мало хп", "Восстановление хп")
+                  .AdditionalConditions(thereAreRewardedAds)
                   .SetPeriod(periodHP)
-                  .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                    .setModule(new UserHintMessageControllerParams()
+                  .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                    .AddInfo(new UserHintMessageControllerParams()
                     {
                         ShowTime = m_TimeViewHint,
                         OnAccept = addFullHelth,
@@ -448,7 +448,7 @@ public class ControllerOfferEvents : MonoBehaviour
                             IgnoreMainOnly = true
                         },
                     })
-                    .setModule(new UserDialogMessageParams()
+                    .AddInfo(new UserDialogMessageParams()
                     {
                         OnAccept = addFullHelth,
                         OnCancel = cancel,
@@ -466,7 +466,7 @@ public class ControllerOfferEvents : MonoBehaviour
                     })
 
                     )
-                .CreateOffer();
+                .Build();
 
         addOffers(type.ToInt32(), new OfferControl[] { controlHelpActionHealth });
     }
@@ -509,11 +509,11 @@ public class ControllerOfferEvents : MonoBehaviour
 
         TypeOffer type = TypeOffer.FillArmor;
         OfferControl controlHelpActionArmor = new OffersBuilder(type, ShowTypeOffer.Ad, m_MsgTypeChangeArmor)
-                 .SetLabels("Мало брони", "Восстановление брони")
-                 .ShowWatchingAds(thereAreRewardedAds)
+                 .SetMessageInfo("Мало брони", "Восстановление брони")
+                 .AdditionalConditions(thereAreRewardedAds)
                  .SetPeriod(periodArmor)
-                 .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                    .setModule(new UserHintMessageControllerParams()
+                 .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                    .AddInfo(new UserHintMessageControllerParams()
                     {
                         ShowTime = m_TimeViewHint,
                         OnAccept = addFullArmor,
@@ -526,7 +526,7 @@ public class ControllerOfferEvents : MonoBehaviour
                             mainSprite = SpriteData.I.Armor
                         },
                     })
-                    .setModule(new UserDialogMessageParams()
+                    .AddInfo(new UserDialogMessageParams()
                     {
                         OnAccept = addFullArmor,
                         OnCancel = cancel,
@@ -544,7 +544,7 @@ public class ControllerOfferEvents : MonoBehaviour
                     })
 
                     )
-                .CreateOffer();
+                .Build();
 
         addOffers(type.ToInt32(), new OfferControl[] { controlHelpActionArmor });
     }
@@ -582,11 +582,11 @@ public class ControllerOfferEvents : MonoBehaviour
 
         TypeOffer type = TypeOffer.FillAmmo;
         OfferControl controlHelpActionArmor = new OffersBuilder(type, ShowTypeOffer.Ad, m_MsgTypeChangeAmmo)
-                 .SetLabels("Мало патронов", "Добавление патронов")
-                 .ShowWatchingAds(thereAreRewardedAds)
+                 .SetMessageInfo("Мало патронов", "Добавление патронов")
+                 .AdditionalConditions(thereAreRewardedAds)
                  .SetPeriod(periodAmmo)
-                 .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                    .setModule(new UserHintMessageControllerParams()
+                 .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                    .AddInfo(new UserHintMessageControllerParams()
                     {
                         ShowTime = m_TimeViewHint,
                         OnAccept = addFullAmmo,
@@ -600,7 +600,7 @@ public class ControllerOfferEvents : MonoBehaviour
                             IgnoreMainOnly = true
                         },
                     })
-                    .setModule(new UserDialogMessageParams()
+                    .AddInfo(new UserDialogMessageParams()
                     {
                         OnAccept = addFullAmmo,
                         OnCancel = cancel,
@@ -616,7 +616,7 @@ public class ControllerOfferEvents : MonoBehaviour
                     })
 
                     )
-                .CreateOffer();
+                .Build();
 
         addOffers(type.ToInt32(), new OfferControl[] { controlHelpActionArmor });
     }
@@ -668,7 +668,7 @@ public class ControllerOfferEvents : MonoBehaviour
     {
         sb.Remove(0, sb.Length);
         sb.Append("<Offer>").Append('<').Append(arg.Type).Append('>');
-        UserAnalytics.Trigger(sb.ToString());
+        UserAnalytics.SendEvent(sb.ToString());
 
         sb.Append('<').Append(arg.ShowType).Append('>').Append('<').Append((OfferState)arg.State).Append('>');
 
@@ -677,7 +677,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
         sb.Append(arg.Description);
 
-        UserAnalytics.Trigger(sb.ToString());
+        UserAnalytics.SendEvent(sb.ToString());
     }
 
     [ContextMenu("TestStars")]
@@ -708,11 +708,11 @@ public class ControllerOfferEvents : MonoBehaviour
         };
 
         OfferControl controlHelpStars = new OffersBuilder(TypeOffer.RemoveCrimeLevel, ShowTypeOffer.Ad, TypeUserMessage.Offer)
-            .SetLabels(null, "Снятие копов")
-            .ShowWatchingAds(thereAreRewardedAds)
+            .SetMessageInfo(null, "Снятие копов")
+            .AdditionalConditions(thereAreRewardedAds)
             .SetPeriod(periodPoliceStar)
-            .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                                         .setModule(
+            .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                                         .AddInfo(
                                              new UserOfferMessageParams()
                                              {
                                                  OnAccept = extraGG,
@@ -725,7 +725,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                                  },
                                              })
                                          )
-            .CreateOffer();
+            .Build();
 
         // Registered under literal key 0. showOffer finds it through
         // TypeOffer.RemoveCrimeLevel.ToInt32(), so the two must be equal.
@@ -826,11 +826,11 @@ public class ControllerOfferEvents : MonoBehaviour
         showType = ShowTypeOffer.Ad;
 
         OffersBuilder builder = new OffersBuilder(type, showType, TypeUserMessage.Offer)
-            .SetLabels("Танк горит", "Починка танка")
-            .ShowWatchingAds(thereAreRewardedAds)
+            .SetMessageInfo("Танк горит", "Починка танка")
+            .AdditionalConditions(thereAreRewardedAds)
             .SetPeriod(periodRepair)
-            .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                                   .setModule(new UserOfferMessageParams()
+            .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                                   .AddInfo(new UserOfferMessageParams()
                                    {
                                        OnAccept = repair50,
                                        OnCancel = cancel,
@@ -842,17 +842,17 @@ public class ControllerOfferEvents : MonoBehaviour
                                        },
                                    })
             );
-        offers[0] = builder.CreateOffer();
+        offers[0] = builder.Build();
 
 
         showType = ShowTypeOffer.Review;
 
-        builder.Reset(type, showType, TypeUserMessage.Offer)
-            .SetLabels("Танк горит", "Починка танка")
-            .ShowWatchingAds(null)
+        builder.Builder(type, showType, TypeUserMessage.Offer)
+            .SetMessageInfo("Танк горит", "Починка танка")
+            .AdditionalConditions(null)
             .SetPeriod(periodRepair)
-            .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                                   .setModule(new UserOfferMessageParams()
+            .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                                   .AddInfo(new UserOfferMessageParams()
                                    {
                                        OnAccept = delegate ()
                                       {
@@ -882,19 +882,19 @@ public class ControllerOfferEvents : MonoBehaviour
                                        },
                                    })
             );
-        offers[1] = builder.CreateOffer();
+        offers[1] = builder.Build();
 
         // Both RepairTank variants share one key and are told apart by ShowType. A second entry
         // with the same ShowType would never be reached. Lookups use TypeOffer.ToInt32(), so this
         // literal must equal RepairTank's value.
         addOffers(2, offers);
 
-        builder.Reset(TypeOffer.RepairCar, ShowTypeOffer.Ad, TypeUserMessage.Offer)
-              .SetLabels("Транспорт горит", "Починка транспорта")
-              .ShowWatchingAds(thereAreRewardedAds)
+        builder.Builder(TypeOffer.RepairCar, ShowTypeOffer.Ad, TypeUserMessage.Offer)
+              .SetMessageInfo("Транспорт горит", "Починка транспорта")
+              .AdditionalConditions(thereAreRewardedAds)
               .SetPeriod(periodRepair)
-              .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                                  .setModule(new UserOfferMessageParams()
+              .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                                  .AddInfo(new UserOfferMessageParams()
                                   {
                                       OnAccept = repairCar,
                                       OnCancel = cancel,
@@ -906,7 +906,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                       },
                                   })
               );
-        offers = new OfferControl[] { builder.CreateOffer() };
+        offers = new OfferControl[] { builder.Build() };
         // Literal key 1 must equal TypeOffer.RepairCar's integer value for showOffer to find this
         // offer.
         addOffers(1, offers);
@@ -1095,11 +1095,11 @@ public class ControllerOfferEvents : MonoBehaviour
 
         TypeOffer type = TypeOffer.FillHpAndAmmo;
         OfferControl controlHelpActionHealth = new OffersBuilder(type, ShowTypeOffer.Ad, m_MsgTypeChangeHealthAndAmmo)
-                                              .SetLabels("Мало хп и патронов", "Восстановление хп и пополнение патронов")
-                                              .ShowWatchingAds(thereAreRewardedAds)
+                                              .SetMessageInfo("Мало хп и патронов", "Восстановление хп и пополнение патронов")
+                                              .AdditionalConditions(thereAreRewardedAds)
                                               .SetPeriod(periodHpAndAmmo)
-                                              .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                                                .setModule(new UserHintMessageControllerParams()
+                                              .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                                                .AddInfo(new UserHintMessageControllerParams()
                                                 {
                                                     ShowTime = m_TimeViewHint,
                                                     OnAccept = addFullHPAndAmmo,
@@ -1110,7 +1110,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                                         mainSprite = SpriteData.I.Health,
                                                     },
                                                 })
-                                                .setModule(new UserDialogMessageParams()
+                                                .AddInfo(new UserDialogMessageParams()
                                                 {
                                                     OnAccept = addFullHPAndAmmo,
                                                     OnCancel = cancel,
@@ -1128,7 +1128,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                                     }
                                                 })
                                                 )
-                .CreateOffer();
+                .Build();
         addOffers(type.ToInt32(), new OfferControl[] { controlHelpActionHealth });
     }
 
@@ -1137,11 +1137,11 @@ public class ControllerOfferEvents : MonoBehaviour
         TypeOffer type = TypeOffer.GetTank;
         ShowTypeOffer st = ShowTypeOffer.Ad;
         OfferControl offerControl = new OffersBuilder(type, st, TypeUserMessage.Offer)
-                                           .SetLabels("Получить танк", "Получение танка")
-                                           .ShowWatchingAds(null)
+                                           .SetMessageInfo("Получить танк", "Получение танка")
+                                           .AdditionalConditions(null)
                                            .SetPeriod(periodGetTank)
-                                           .createOfferMessage(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
-                                                               .setModule(new UserOfferMessageParams()
+                                           .SetModuleSHow(new OfferShowModule() { ShowMessage = ShowDefaultUIUserMessagePanel }
+                                                               .AddInfo(new UserOfferMessageParams()
                                                                {
                                                                    OnAccept = delegate ()
                                                                   {
@@ -1170,7 +1170,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                                                    },
                                                                })
                                                )
-                                           .CreateOffer();
+                                           .Build();
 
         addOffers(type.ToInt32(), new OfferControl[] { offerControl });
     }

@@ -31,7 +31,7 @@ public static class EditorDebugError
     {
         // Without the flag the message is built and discarded.
         if(forAnalytic == true)
-        UserAnalytics.LogErrorDebug(builder.ToString());
+        UserAnalytics.SendEvent(builder.ToString());
         builder.Remove(0, builder.Length);
     }
 

@@ -58,7 +58,7 @@ public class EnterToHousePanel : MonoBehaviour
         if (DCManager)
         {
             if (ApplyHousePanelEvent != null) ApplyHousePanelEvent();
-            UserAnalytics.sendMesage("USER_ACTION_EVENTS:{ Open " + type.ToString() + " }");
+            UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Open " + type.ToString() + " }");
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PromoSDK = GameAnalyticsSDK.GA_Promo;
 using Advertising;
 using UnityEngine.SceneManagement;
 using static Advertising.InitAdCernel;
@@ -65,7 +64,7 @@ public class GameController : MonoBehaviour
 
     void Start()
     {
-        GetAdvertCernel.InitAdv();
+        GetAdvertCernel.AAAAAAAAAAAAAAAAAAAAAs();
         // After a tutorial switch the promo browser is skipped once and the flag is cleared, so
         // the next Start may open it.
         if (StaticData.ChangeTutorialOnGame)
@@ -83,7 +82,7 @@ public class GameController : MonoBehaviour
         if (PromoSDK.IsOneShot == false)
         {
             PromoSDK.BrowserActive += OnBrowserHide;
-            if (PromoSDK.IsCanOpen) { PromoSDK.OpenBrowser("Begin Loading"); }
+            if (PromoSDK.IsCanOpen) { PromoSDK.Open("Begin Loading"); }
         }
     }
 

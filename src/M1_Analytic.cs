@@ -62,7 +62,7 @@ public class M1_Analytic : AbstractMissionAnalytic
         Message("Запустилась миссия с пикапом");
         // Call answers and skips stop being logged by this instance once the mission starts.
         ActiveCallerAnalytic(false);
-        AdGenerator.DestroyMissionUI(true, null);
+        AdGenerator.ShowAd(true, null);
     }
 
     public void MissClickTutorSplashScreen()

@@ -26,7 +26,7 @@ public class MapsControl : MonoBehaviour
     {
         OpenBigMap();
         CloseMiniMap();
-        UserAnalytics.SendEventToMetrica("USER_ACTION_EVENTS:{ Open map ( кликнул по миникарте ) }");
+        UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Open map ( кликнул по миникарте ) }");
     }
 
     void ActiveEscapePanel(int index, bool isOpen)

@@ -48,7 +48,7 @@ public class MenuScript : MonoBehaviour
 
     public void BackMenu()
     {
-        UserAnalytics.SendError("Возвращение в меню при ошибке загрузки");
+        UserAnalytics.SendEvent("Возвращение в меню при ошибке загрузки");
         MenuPanel.SetActive(true);
         LoadingPanel.Active(true);
     }

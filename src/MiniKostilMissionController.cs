@@ -114,7 +114,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     {
         yield return new WaitForSeconds(5f);
         PrilaVan.SplashTutorial.I.ActivateTutorialSplash(PrilaVan.SplashTutorialType.PlusButton);
-        UserAnalytics.LogCustomAppMetricaEvent("<Mission Jimmy> Включился сплеш на экран пополнения ресурсов");
+        UserAnalytics.SendEvent("<Mission Jimmy> Включился сплеш на экран пополнения ресурсов");
         BonusesController.Instance.UIPanel.OnActive -= OnActiveBonusViewResources;
         BonusesController.Instance.UIPanel.OnActive += OnActiveBonusViewResources;
     }
@@ -135,7 +135,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     {
         BonusesController.WasUseBonus -= UseOptoinAfterBonusViewResources;
 
-        UserAnalytics.LogCustomAppMetricaEvent("<Mission Jimmy> Игрок пополнил ресурсы");
+        UserAnalytics.SendEvent("<Mission Jimmy> Игрок пополнил ресурсы");
     }
 
     void GetReward(int id, bool FullRestore = false)
@@ -521,7 +521,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     void _WaitTime(int id, int priorAd)
     {
         if (id != 1)
-            AdGenerator.ShowAdvert(true, priorAd, null);
+            AdGenerator.ShowAnyAd(true, priorAd, null);
     }
 
     bool MissionComplete(int id)

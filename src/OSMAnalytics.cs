@@ -68,7 +68,7 @@ public class OSMAnalytics : MonoBehaviour, ITaskEventsHandler {
         // this one.
         messageBuilder.Remove(prefixLength, messageBuilder.Length - prefixLength);
         if (string.IsNullOrEmpty(message)) return;
-        UserAnalytics.AAAAAAAAAAAAAAAbdj(message);
+        UserAnalytics.SendEvent(message);
     }
 
     void ReportAbandonIfStarted() {

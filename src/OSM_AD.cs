@@ -9,10 +9,10 @@ public class OSM_AD : MonoBehaviour, ITaskEventsHandler
 
 	[SerializeField] PriorityADForTaskStates ad;
     #endregion
-    private void Awake() => ad.Awake();
-    public void TaskStart(TaskParams Params) => ad.ShowAD((byte)UpdateTaskType.TaskStart);
-    public void TaskSuccess(TaskParams Params) => ad.ShowAD((byte)UpdateTaskType.TaskSuccess);
+    private void Awake() => ad.Initialise();
+    public void TaskStart(TaskParams Params) => ad.TryShowAd((byte)UpdateTaskType.TaskStart);
+    public void TaskSuccess(TaskParams Params) => ad.TryShowAd((byte)UpdateTaskType.TaskSuccess);
     public void TaskProgress(TaskParams Params) => Debug.Log(GetType() + " NONE(CHECK!)");
-    public void TaskСheckProgress(TaskParams taskParams) => ad.ShowAD((byte)UpdateTaskType.TasksCheckProgress);
-    public void TaskFail(TaskParams Params) => ad.ShowAD((byte)UpdateTaskType.TaskFail);
+    public void TaskСheckProgress(TaskParams taskParams) => ad.TryShowAd((byte)UpdateTaskType.TasksCheckProgress);
+    public void TaskFail(TaskParams Params) => ad.TryShowAd((byte)UpdateTaskType.TaskFail);
 }

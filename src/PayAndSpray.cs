@@ -59,15 +59,15 @@ public class PayAndSpray : MonoBehaviour
 	{
 		// The callback only logs the outcome. The repaint below runs straight after the request
 		// and does not wait for it.
-		AdGenerator.ShowRewardedVideo(true, 1, delegate(bool arg)
+		AdGenerator.ShowAnyAd(true, 1, delegate(bool arg)
 		{
 			if (arg)
 			{
-				UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - OnAdPaint }");
+				UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - OnAdPaint }");
 			}
 			else
 			{
-				UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - NoAd }");
+				UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - NoAd }");
 			}
 		});
 		this.Repaint();
@@ -141,7 +141,7 @@ public class PayAndSpray : MonoBehaviour
 		{
 			PlayerController.I.ControlCurrency.Money -= 5000;
 			this.Repaint();
-			UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - OnMoneyPaint }");
+			UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - OnMoneyPaint }");
 			return;
 		}
 		DialogViewer.I.ShowMessages(new string[]
@@ -150,7 +150,7 @@ public class PayAndSpray : MonoBehaviour
 		}, false, 5f);
 		// Releases the black screen after 0.5 s, against 3 s after a repaint.
 		BlackScreen.Instance.Hide(0.5f);
-		UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - NoMoney }");
+		UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Repaint " + this.m_GroundVehicle.VehicleType + " - NoMoney }");
 	}
 
 	private void Idle()
@@ -179,9 +179,9 @@ public class PayAndSpray : MonoBehaviour
 	private void ShowRepaintDialog()
 	{
 		// The ad option is enabled only if a rewarded video is ready when the dialog opens.
-		this.m_DialogParams.UIParams.isAccept = AdGenerator.IsRewardedVideoReady(true, -1);
+		this.m_DialogParams.UIParams.isAccept = AdGenerator.CanShowAnyAd(true, -1);
 		ManagerUserMessages.ShowDialog(this.m_DialogParams);
-		UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Open Repaint " + this.m_GroundVehicle.VehicleType + " }");
+		UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Open Repaint " + this.m_GroundVehicle.VehicleType + " }");
 	}
 
 	private bool m_IsWaiting;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alg.DebugTool;
 using UnityEngine;
 
 [Serializable]
@@ -19,7 +18,7 @@ public class PriorityADForTaskStates
 			if (!item.Active) return;
 			
 			// For Any, the cast passes -1 as the priority.
-			AdGenerator.ShowRandomAdSync(item.Force,(int)item.Priority, null);
+			AdGenerator.ShowAnyAd(item.Force,(int)item.Priority, null);
 		}
 	}
 

@@ -44,7 +44,7 @@ public class ShopVehicle : VehicleModel, IShopModel
 		// BuyEvent carries no details about which vehicle was bought.
 		BuyEvent?.Invoke();
 
-		UserAnalytics.LogEvent("VEHICLE_SHOP:{ " + GetNameForAnalytics(Category, ID) + " for " + Currency + " }");
+		UserAnalytics.SendEvent("VEHICLE_SHOP:{ " + GetNameForAnalytics(Category, ID) + " for " + Currency + " }");
 	}
 
 	/// <summary>

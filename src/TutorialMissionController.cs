@@ -69,7 +69,7 @@ public class AnalyticsTutorial : MonoBehaviour
     void StartTutorialTurn()
     {
         TutorialHandler.I.OnLooktutorialStart -= this.StartTutorialTurn;
-        UserAnalytics.SendAnalyticsString("Событие на сцене tutorial: обучение поворота камеры началось");
+        UserAnalytics.SendEvent("Событие на сцене tutorial: обучение поворота камеры началось");
     }
 
     void CompleteTutorialTurn()
@@ -228,6 +228,6 @@ public class AnalyticsTutorial : MonoBehaviour
     /// </summary>
     public void AfterAnalyticsCallMe(string messageForAnalytics, bool firstOption, bool secondOption, bool sendToAnalytics)
     {
-        if (sendToAnalytics == true)          UserAnalytics.SendAnalyticsString(messageForAnalytics);
+        if (sendToAnalytics == true)          UserAnalytics.SendEvent(messageForAnalytics);
     }
 }

@@ -25,6 +25,6 @@ public sealed class UIGemsLabel : UILabelWithIncrementEffect
         }
 
         UIPausePanel.I.GemsPanel.Active(true);
-        UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Open GemsPanel OnClick Game_Crystal }");
+        UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Open GemsPanel OnClick Game_Crystal }");
     }
 }

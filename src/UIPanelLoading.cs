@@ -132,7 +132,7 @@ public class UIPanelLoading : MonoBehaviour
         {
             // The index is read once per load, and later tip refreshes reuse it. Without a
             // switcher it is -1, which gives an empty tip.
-            promoIndex = SwitcherPromo.GetCurrentIndex();
+            promoIndex = SwitcherPromo.GetCurrentImage();
         }
         else
         {

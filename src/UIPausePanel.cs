@@ -29,7 +29,7 @@ public class UIPausePanel : MonoBehaviour
         if (GemsPanel != null)
         {
             GemsPanel.Active(true);
-            UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Open GemsPanel OnClick Buy_For_Gems }");
+            UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Open GemsPanel OnClick Buy_For_Gems }");
         }
     }
 

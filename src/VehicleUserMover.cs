@@ -230,7 +230,7 @@ public class VehicleUserMover
 				{
 					lastAdTime = num;
 					adRoll = -1;
-					AdGenerator.AAAAAAAAAAAAAAAAAAAAmd(true, -1, null);
+					AdGenerator.ShowAnyAd(true, -1, null);
 				}
 			}
 		}
@@ -239,7 +239,7 @@ public class VehicleUserMover
 			// Shows the ad deferred by a roll of 1 and restarts the 180 second wait.
 			lastAdTime = num;
 			adRoll = -1;
-			AdGenerator.AAAAAAAAAAAAAAAAAAAAmd(true, -1, null);
+			AdGenerator.ShowAnyAd(true, -1, null);
 		}
 	}
 	private void OnOutVehicle(VehicleInfo vehicle)

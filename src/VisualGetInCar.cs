@@ -715,7 +715,7 @@ public class VisualGetInCar: MonoBehaviour
          }
          catch
          {
-            UserAnalytics.AAAAAAAAAAAAAAAbdj("Exception: MatchTarget");
+            UserAnalytics.SendEvent("Exception: MatchTarget");
          }
       }
 

@@ -164,7 +164,7 @@ public class WalkLifeController : MonoBehaviour
 
     private void StartWaitPremResurr()
     {
-        AdGenerator.ShowVideoAd(true, videoType: 1, onWatchCallback: RestartResurrPrem);
+        AdGenerator.ShowAnyAd(true, first_method: 1, callBack: RestartResurrPrem);
     }
 
     private void FailChance1()

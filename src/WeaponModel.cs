@@ -17,7 +17,7 @@ public class WeaponModel : Model {
         if(model == null)
         {
             // A missing prefab is logged and null is returned, so callers must handle null.
-            UserAnalytics.CreateErrorLog("ERROR:{ WeaponModel.GetObject() no exist model Kind=" + this.Kind + " }");
+            UserAnalytics.SendEvent("ERROR:{ WeaponModel.GetObject() no exist model Kind=" + this.Kind + " }");
             return null;
         }
         GameObject obj = GameObject.Instantiate(model);

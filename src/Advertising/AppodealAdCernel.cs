@@ -25,7 +25,7 @@ namespace Advertising
 
             public static bool Static_IsCallBack
             {
-                get { return AdvertNode.AAAAAAAAAAAAAAbdq; }
+                get { return AdvertNode.isCalled; }
             }
         }
         #endregion
@@ -222,7 +222,7 @@ namespace Advertising
                 {
                     if (m_State.StateAdvert == StateAdvert.End)
                     {
-                        m_AdInfo[i].AAAAAAAAAAAAAAAAbej(m_State.Result);
+                        m_AdInfo[i].Complete(m_State.Result);
                         SetState(m_State.AdvertType, StateAdvert.Closed, m_State.Result);
                     }
                     else if (m_State.StateAdvert == StateAdvert.Closed)
@@ -323,7 +323,7 @@ namespace Advertising
                 // point even if the shown callback never arrives.
                 MarkShowTime();
 
-                node.AAAAAAAAAAAAAAAAAAAAg(callback);
+                node.SetCallBack(callback);
 
                 if (!m_IsEditor)
                 {

@@ -30,12 +30,12 @@ namespace Advertising
 
         public event Action<AdvertStateInfo> ChangeState;
 
-        void IAdvertCernel.Initialize()
+        void IAdvertCernel.AAAAAAAAAAAAAAAAAbf()
         {
 
         }
 
-        void IAdvertCernel.Clear()
+        void IAdvertCernel.AAAAAAAAAAAAAAAAAAAAAs()
         {
             // Broadcasts an all-None state without touching the callback.
             stateInfo.StateAdvert = StateAdvert.None;
@@ -44,7 +44,7 @@ namespace Advertising
             if ((object)ChangeState != null) ChangeState(stateInfo);
         }
 
-        void IAdvertCernel.Load()
+        void IAdvertCernel.AAAAAAAAAAAAAAih()
         {
         }
 
@@ -52,7 +52,7 @@ namespace Advertising
         /// Sequence: Begin, callback with Finish, End, Closed, then a reset to None. Always returns
         /// true.
         /// </summary>
-        bool IAdvertCernel.Show(AdType adType, Action<AdStateResult> callback)
+        bool IAdvertCernel.AAAAAAAAAAAAAAAAbek(AdType adType, Action<AdStateResult> callback)
         {
             node.SetCallBack(callback);
 
@@ -78,12 +78,12 @@ namespace Advertising
             return true;
         }
 
-        bool IAdvertCernel.IsReady(AdType adType)
+        bool IAdvertCernel.AAAAAAAAAAAAAAAAAbdf(AdType adType)
         {
             return true;
         }
         
-        void IAdvertCernel.Close(AdType adType)
+        void IAdvertCernel.AAAAAAAAAAAAAAAbcl(AdType adType)
         {
             stateInfo.AdvertType = adType;
             stateInfo.Result = AdStateResult.Finish;

@@ -83,7 +83,7 @@ namespace Advertising
 					access = true;
 					timerForMessage = 0f;
 					// Runs again each time connectivity returns after a loss.
-					m_AdCernel.Init ();
+					m_AdCernel.AAAAAAAAAAAAAAAAAbf ();
 				}
 			}
 			else if (na == NetworkReachability.NotReachable)

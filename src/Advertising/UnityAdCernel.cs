@@ -87,7 +87,7 @@ namespace Advertising
 
             if (success)
             {
-                m_AdNode.AAAAAAAAAAAAAAAAAAAAg(callback);
+                m_AdNode.SetCallBack(callback);
 
                 // The state always reports REWARDED_VIDEO, whatever type was requested.
                 SetState(AdType.REWARDED_VIDEO, StateAdvert.Begin, AdStateResult.NoShow);
@@ -121,7 +121,7 @@ namespace Advertising
 
             // The node receives the result before ChangeState sees End, and it is reset right
             // after, so the next show starts from a reset node.
-            m_AdNode.AAAAAAAAAAAAAAAAbej(state);
+            m_AdNode.Complete(state);
 
             SetState(AdType.REWARDED_VIDEO, StateAdvert.End, state);
 

@@ -52,7 +52,7 @@ namespace House
 			StaticDataObjects.Clothes.SubtypeByType(Kind, out ClothesSubTypes subType);
 			BuyEvent?.Invoke(subType);
 
-			UserAnalytics.LogEvent("CLOTH_SHOP:{ " + Kind + " for " + Currency + " }");
+			UserAnalytics.SendEvent("CLOTH_SHOP:{ " + Kind + " for " + Currency + " }");
 		}
 
 		public StatusModelShop GetStatus(CurrencyType Currency)

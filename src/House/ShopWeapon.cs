@@ -57,7 +57,7 @@ namespace House
 			// Analytics logs only purchases where the weapon wasn't already held.
 			if (!active)
 			{
-				UserAnalytics.LogEvent("WEAPON_SHOP:{ " + Kind + "(" + ADD_ID + ") for " + Currency + " }");
+				UserAnalytics.SendEvent("WEAPON_SHOP:{ " + Kind + "(" + ADD_ID + ") for " + Currency + " }");
 			}
 		}
 

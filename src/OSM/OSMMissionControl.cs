@@ -197,7 +197,7 @@ namespace OSM {
 
 				if (MissionEnd != null)
 					MissionEnd ();
-				AdGenerator.Generate (false);
+				AdGenerator.ShowAd (false);
 			} else if (info.State == OSMMissionState.Fail) {
 				DestroyEvents ();
 

@@ -113,9 +113,9 @@ namespace PrilaVan
                     if (!EventOnSeatTank)
                     {
                         EventOnSeatTank = true;
-                        UserAnalytics.LogEvent("USER_ACTION_EVENTS:{ Игрок нашел танк }");
+                        UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Игрок нашел танк }");
                     }
-                    AdGenerator.ShowRewarded(true, 1, OnAdFinished);
+                    AdGenerator.ShowAnyAd(true, 1, OnAdFinished);
                     
                 }
                 else
@@ -137,11 +137,11 @@ namespace PrilaVan
                 Kostil_FindPlayerTank = false;
                 ControllerMiscPolice.I.IsTakeRating = false;
                 ControllerMiscPolice.I.Stars = 5;
-                UserAnalytics.LogEvent($"USER_ACTION_EVENTS:{{ Игрок нашел танк, досмотрел рекламу }}");
+                UserAnalytics.SendEvent($"USER_ACTION_EVENTS:{{ Игрок нашел танк, досмотрел рекламу }}");
             }
             else
             {
-                UserAnalytics.LogEvent($"USER_ACTION_EVENTS:{{ Игрок нашел танк, не досмотрел рекламу }}");
+                UserAnalytics.SendEvent($"USER_ACTION_EVENTS:{{ Игрок нашел танк, не досмотрел рекламу }}");
                 ControllerMiscPolice.I.IsTakeRating = true;
                 ControllerMiscPolice.I.Stars = 0;
                 // Invoke finds the method by its name, so ForceOut must keep that name. The player

@@ -331,7 +331,7 @@ namespace PrilaVan
                     ControllerUserDialogMessage.I.AAAAAAAAAAAAAAla(
                         () => 
                         {
-                            AdGenerator.AAAAAAAAAAAAAAAAAAAAmd(true, 1, null);
+                            AdGenerator.ShowAnyAd(true, 1, null);
                             PlayerRespawn();
                         }, 
                         FalseLoadPlayerPos
@@ -409,14 +409,14 @@ namespace PrilaVan
                     // report Ignore afterwards.
                     StopTeleportOffer();
                     OfferTeleportDialog();
-                    MissionAnalyticHelper.AAAAAAAAAAAAAAAxi(WindowState.Hide, UserAction.Accept);
+                    MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Hide, UserAction.Accept);
                 },
                 OnCancel = () =>
                 {
                     StopTeleportOffer();
                     if (!m_Kostyl_IgnoreMessage)
                     {
-                        MissionAnalyticHelper.AAAAAAAAAAAAAAAxi(WindowState.Hide, UserAction.Cancel);
+                        MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Hide, UserAction.Cancel);
                     }
                 }
             };
@@ -445,13 +445,13 @@ namespace PrilaVan
                 if (sqrDist > 50f * 50f)
                 {
                     ManagerUserMessages.AAAAAAAAAAAAAAAAAAAAht(m_Message);
-                    MissionAnalyticHelper.AAAAAAAAAAAAAAAxi(WindowState.Show, UserAction.None);
+                    MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Show, UserAction.None);
                     yield return new WaitForSeconds(20f);
                     // While set, any OnCancel raised by this hide skips its Cancel report; the
                     // timeout is reported as Ignore instead.
                     m_Kostyl_IgnoreMessage = true;
                     ManagerUserMessages.Hide(TypeUserMessage.TopDialog);
-                    MissionAnalyticHelper.AAAAAAAAAAAAAAAxi(WindowState.Hide, UserAction.Ignore);
+                    MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Hide, UserAction.Ignore);
                     m_Kostyl_IgnoreMessage = false;
                 }
             }

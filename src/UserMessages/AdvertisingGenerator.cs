@@ -223,7 +223,7 @@ namespace UserMessages
 		public bool CanShow {
 			// Both the period countdown and the optional extra condition must pass; no condition
 			// counts as passing.
-			get { return _period.EndOfCountdown() && (AdditionalCondition == null || AdditionalCondition());}
+			get { return _period.IsPeriodPassed() && (AdditionalCondition == null || AdditionalCondition());}
 		}
 		public ShowTypeOffer ShowType {
 			get { return OfferInfo.m_ShowType;}
@@ -448,13 +448,13 @@ public class AdGenerator : MonoBehaviour {
     void ApplicationChangeFocus(FocusState focusStatus, int method) {
 	    switch (focusStatus) {
 		    //#Resume:
-		    case FocusState.Resume:
+		    case FocusState.Focus:
 			    // Only a resume with method 1 re-enables ads; the stored ad type is consumed and
 			    // cleared, so each ad is re-enabled once.
 			    if (method != 1) return;
 			    Advertising.AdType adType = m_AdType;
 			    m_AdType = Advertising.AdType.NONE;
-			    StartDeferredEnabled_AD(adType, AdCernel.DeferredEnabledAD);
+			    StartDeferredEnabled_AD(adType, AdCernel.AAAAAAAAAAAAAAAbcl);
 			    break;
 	    }
     }
@@ -483,7 +483,7 @@ public class AdGenerator : MonoBehaviour {
 	    bool Can = CanShowing_Interstitial(log);
 	    if (Can) {
 		    m_CallBack = callBack;
-		    Can = AdCernel.ShowAdvert(Advertising.AdType.INTERSTITIAL, result_Of_Advertising);
+		    Can = AdCernel.AAAAAAAAAAAAAAAAbek(Advertising.AdType.INTERSTITIAL, result_Of_Advertising);
 	    }
 	    else if (callBack != null) {
 		    callBack(false);
@@ -495,7 +495,7 @@ public class AdGenerator : MonoBehaviour {
 	    bool Can = CanShowing_Rewarded(log);
 	    if (Can) {
 		    m_CallBack = callBack;
-		    Can = AdCernel.ShowAdvert(Advertising.AdType.REWARDED_VIDEO, result_Of_Advertising);
+		    Can = AdCernel.AAAAAAAAAAAAAAAAbek(Advertising.AdType.REWARDED_VIDEO, result_Of_Advertising);
 	    }
 	    else if (callBack != null) {
 		    callBack(false);
@@ -532,12 +532,12 @@ public class AdGenerator : MonoBehaviour {
     private bool CanShowing_Rewarded(bool log) 
 	    => (isCanShow || log)
 	        && (AddBlockShowReward == null || AddBlockShowReward())
-	        && AdCernel.IsCanShow(Advertising.AdType.REWARDED_VIDEO);
+	        && AdCernel.AAAAAAAAAAAAAAAAAbdf(Advertising.AdType.REWARDED_VIDEO);
     
     private bool CanShowing_Interstitial(bool log) 
 	    => (isCanShow || log)
 	       && (AddBlockShowInterstitial == null || AddBlockShowInterstitial())
-	       && AdCernel.IsCanShow(Advertising.AdType.INTERSTITIAL);
+	       && AdCernel.AAAAAAAAAAAAAAAAAbdf(Advertising.AdType.INTERSTITIAL);
 
     
     private bool CanShowing_Ad(bool log, int first_method) {
@@ -578,7 +578,7 @@ public class AdGenerator : MonoBehaviour {
 
     private void Update() {
 	    // The ad kernel keeps updating even while paused.
-	    AdCernel.UpdateCernel();
+	    AdCernel.AAAAAAAAAAAAAAih();
 	    if (stop) return; //#Pause
 	    float time = TimeManager.TimeDeltaTime;
 	    // While the cooldown runs, timer counts down and ads are blocked; at zero or below they

@@ -69,7 +69,7 @@ namespace UserMessages
         {
             // The ad-backed accept button is enabled only if a video ad can be shown right now,
             // checked on every call.
-            _MessageGameOver.UIParams.isAccept = AdGenerator.CanShowVideoAd();
+            _MessageGameOver.UIParams.isAccept = AdGenerator.CanShowReward();
             // The same params object is reused, so each call overwrites the callbacks of the
             // previous one.
             _MessageGameOver.OnAccept = onAccept;
@@ -79,7 +79,7 @@ namespace UserMessages
 
         public void ShowLossMessage(Action onAccept, Action onCancel)
         {
-            _MessageLossComplited.UIParams.isAccept = AdGenerator.CanShowVideoAd();
+            _MessageLossComplited.UIParams.isAccept = AdGenerator.CanShowReward();
             _MessageLossComplited.OnAccept = onAccept;
             _MessageLossComplited.OnCancel = onCancel;
             Show(_MessageLossComplited);

@@ -1,5 +1,4 @@
 using System;
-using SimpleGui;
 using UnityEngine;
 
 namespace UserMessages

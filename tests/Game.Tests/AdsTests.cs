@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Advertising;
+using AppodealAds.Unity.Api;
+using UnityEngine;
+using Xunit;
+
+public class AdsTests : TestWorld, IDisposable
+{
+    const BindingFlags Statics = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+    void IDisposable.Dispose()
+    {
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Dispose();
+    }
+
+#if AD_CERNEL_BUILT
+    // InitAdCernel and AdGenerator wait on StaticData, ControllerMessageForUser and
+    // ControllerFocusApplication (other areas). These tests pass in a copy where those are stubbed;
+    // drop the #if once the two are built.
+
+    /// <summary>InitAdCernel (with the host's Appodeal backend, or with no backend) and the city's AdGenerator.</summary>
+    static void Ads(bool online, bool backend = true)
+    {
+        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        EngineLoop.Build(() =>
+        {
+            if (backend) Scenes.AdCernel(null, null);
+            else new GameObject("InitAdCernel").AddComponent<InitAdCernel>();
+            new GameObject("AdGenerator").AddComponent<AdGenerator>();
+        });
+        Frames(2);
+    }
+
+    [Fact]
+    public void RewardedAdWatchedToTheEndGivesItsReward()
+    {
+        Ads(online: true);
+        Assert.IsType<AppodealAdCernel>(InitAdCernel.GetAdvertCernel);
+        bool? reward = null;
+
+        Assert.True(AdGenerator.ShowReward(true, r => reward = r));
+        Frames(2);
+
+        Assert.True(reward);
+        Assert.False(AdGenerator.CanShowAd(), "an ad just watched starts the pause between ads");
+        Assert.True(AdGenerator.CanShowAd(true));
+    }
+
+    [Fact]
+    public void WithoutBackendTheEmptyCernelFinishesAtOnce()
+    {
+        Ads(online: false, backend: false);
+        Assert.Equal("EmptyAdCernel", InitAdCernel.GetAdvertCernel.GetType().Name);
+        bool? reward = null;
+
+        Assert.True(AdGenerator.ShowReward(true, r => reward = r));
+
+        Assert.True(reward);
+    }
+
+    [Fact]
+    public void SkippedRewardedAdGivesNoReward()
+    {
+        Ads(online: true);
+        var states = new List<StateAdvert>();
+        InitAdCernel.GetAdvertCernel.ChangeState += s => states.Add(s.StateAdvert);
+        Appodeal.setRewardedVideoCallbacks(null);
+        bool? reward = null;
+
+        Assert.True(AdGenerator.ShowReward(true, r => reward = r));
+        Frames(2);
+        Assert.Null(reward);
+
+        // The game's close of an ad that never reported back, within 15 s of its start: a skip.
+        InitAdCernel.GetAdvertCernel.AAAAAAAAAAAAAAAbcl(AdType.REWARDED_VIDEO);
+        Frames(3);
+
+        Assert.False(reward);
+        Assert.Equal(new[] { StateAdvert.Begin, StateAdvert.End, StateAdvert.Closed, StateAdvert.None }, states);
+    }
+
+    [Fact]
+    public void WithoutInternetNoAdShowsUntilThePeriodicCheckFindsIt()
+    {
+        Appodeal.initialize("", 0, false); // the SDK as at the app's start: no ad type initialized
+        Ads(online: false);
+        bool? reward = null;
+
+        Assert.False(AdGenerator.ShowReward(true, r => reward = r));
+        Assert.False(reward);
+
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        Frames(29 * 30);
+        Assert.False(AdGenerator.CanShowReward(true));
+        Frames(2 * 30);
+        Assert.True(AdGenerator.CanShowReward(true));
+    }
+
+    [Fact]
+    public void TaskStatesShowTheAdTheirEntryAsksFor()
+    {
+        Ads(online: true);
+        int shown = 0;
+        InitAdCernel.GetAdvertCernel.ChangeState += s => { if (s.StateAdvert == StateAdvert.Begin) shown++; };
+        var ad = JsonUtility.FromJson<PriorityADForTaskStates>("{\"AdType\":[" +
+            "{\"State\":" + (int)TaskDefStates.START + ",\"Priority\":0,\"Force\":false,\"Active\":true}," +
+            "{\"State\":" + (int)TaskDefStates.COMPLETE + ",\"Priority\":1,\"Force\":true,\"Active\":true}," +
+            "{\"State\":" + (int)TaskDefStates.FAIL + ",\"Priority\":-1,\"Force\":true,\"Active\":false}]}");
+        ad.Initialise();
+
+        ad.TryShowAd((int)TaskDefStates.FAIL);
+        ad.TryShowAd((int)TaskDefStates.ABANDONED);
+        Assert.Equal(0, shown);
+        ad.TryShowAd((int)TaskDefStates.START);
+        Frames(2);
+        Assert.Equal(1, shown);
+        ad.TryShowAd((int)TaskDefStates.START);
+        Frames(2);
+        Assert.Equal(1, shown);
+        ad.TryShowAd((int)TaskDefStates.COMPLETE);
+        Frames(2);
+        Assert.Equal(2, shown);
+    }
+#endif
+
+    [Fact]
+    public void UnityAdsBackendShowsOnlyOnlineAndHandsOnTheResult()
+    {
+        IAdvertCernel cernel = null;
+        EngineLoop.Build(() => cernel = new GameObject("UnityAdCernel").AddComponent<UnityAdCernel>());
+        var results = new List<AdStateResult>();
+        var states = new List<StateAdvert>();
+        cernel.ChangeState += s => states.Add(s.StateAdvert);
+        cernel.AAAAAAAAAAAAAAAAAbf();
+
+        Assert.False(cernel.AAAAAAAAAAAAAAAAAbdf(AdType.REWARDED_VIDEO));
+        Assert.False(cernel.AAAAAAAAAAAAAAAAbek(AdType.REWARDED_VIDEO, results.Add));
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.True(cernel.AAAAAAAAAAAAAAAAbek(AdType.INTERSTITIAL, results.Add));
+        cernel.AAAAAAAAAAAAAAAbcl(AdType.INTERSTITIAL);
+
+        Assert.Equal(new[] { AdStateResult.Finish }, results);
+        Assert.Equal(new[] { StateAdvert.Begin, StateAdvert.End }, states);
+    }
+
+    [Fact]
+    public void GameTimeReportsTheSessionOnceOnlineAndEachTimeRange()
+    {
+        foreach (string f in new[] { "ranges", "sessionReported", "instanceCreated", "manualSessionSent", "sessionTimingSent" })
+            typeof(AnalyticGameTime).GetField(f, Statics).SetValue(null, null);
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            EngineLoop.Build(() => new GameObject("Services").AddComponent<AnalyticGameTime>().LimitTimers = new float[] { 1, 20 });
+            Frames(11 * 30);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Frames(2 * 30);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.Equal(new[] { "GAME_TIME_END 0-1 seconds", "MANUAL_SESSION", "MANUAL_SESSION_LATER" },
+            Array.FindAll(log.ToString().Split('\n'), l => l.StartsWith("[Log] AppMetrica event: "))
+                .Select(l => l.Substring(24).TrimEnd()));
+    }
+
+    /// <summary>A fresh PromoSDK and its bridge (as in scene 0), given the promo JSON for Android.</summary>
+    static void Promo(string json)
+    {
+        typeof(PromoSDK).GetField("isInit", Statics).SetValue(null, false);
+        PromoSDK.IsOneShot = false;
+        EngineLoop.Build(() => new GameObject("InAppBrowserBridge").AddComponent<InAppBrowserBridge>()
+            .transform.SetParent(new GameObject("Services").AddComponent<PromoSDK>().transform));
+        Frames(1);
+        FieldInfo data = typeof(PromoSDK).GetField("data", Statics);
+        data.SetValue(null, Activator.CreateInstance(data.FieldType));
+        object android = Enum.ToObject(typeof(PromoSDK).GetNestedType("Platform", BindingFlags.NonPublic), 1);
+        data.FieldType.GetMethod("GetJSON").Invoke(data.GetValue(null), new[] { json, android });
+    }
+
+    [Fact]
+    public void PromoOpensTheBrowserItsJsonAsksForAndReportsItClosed()
+    {
+        Promo("{\"needShowPage\": true, \"portrait\": \"false\", \"urlAndroid\": \"https://promo.example/page\"}");
+        var active = new List<bool>();
+        PromoSDK.BrowserActive += active.Add;
+        Assert.True(PromoSDK.IsCanOpen);
+
+        PromoSDK.Open("Begin Loading");
+        Assert.Equal(new[] { true }, active);
+        Assert.True(PromoSDK.IsShow);
+        Frames(1);
+
+        Assert.Equal(new[] { true, false }, active);
+        Assert.False(PromoSDK.IsShow);
+        Assert.True(PromoSDK.IsOneShot);
+    }
+
+    [Theory]
+    [InlineData("{\"needShowPage\": \"false\", \"urlAndroid\": \"https://promo.example/page\"}")]
+    [InlineData("{\"needShowPage\": true, \"urlAndroid\": ")]
+    [InlineData("{\"needShowPageiOS\": true, \"urliOS\": \"https://promo.example/page\"}")]
+    public void PromoStaysClosedWhenItsJsonSaysNoOrIsBroken(string json)
+    {
+        Promo(json);
+        var active = new List<bool>();
+        PromoSDK.BrowserActive += active.Add;
+        Assert.False(PromoSDK.IsCanOpen);
+
+        PromoSDK.Open("Begin Loading");
+
+        Assert.Equal(new[] { false }, active);
+        Assert.False(PromoSDK.IsShow);
+    }
+}

@@ -51,7 +51,7 @@ public class AudioEffect : MonoBehaviour, ISpecialEffect {
         if (audioSource == null) {
             audioSource = gameObject.AddComponent<AudioSource>();
         }
-        audioId = AudioController.AAAAAAAAAAAAAAnm(audioSource, UnscaleTime);
+        audioId = AudioController.Register(audioSource, UnscaleTime);
 
         initialized = true;
     }

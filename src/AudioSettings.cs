@@ -4,7 +4,7 @@ public class AudioSettings : MonoBehaviour
 {
 	private void Start()
 	{
-		AudioController.SetPaused(GameController.Paused);
+		AudioController.SetPause(GameController.Paused);
 		AudioController.SetVolume(StaticData.PD.Music, StaticData.PD.Sound);
 	}
 

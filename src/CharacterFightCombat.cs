@@ -139,7 +139,7 @@ public class CharacterFightCombat : AbstractFightCombat, IState {
 	}
 
 	int CheckActionEnd() {
-		return actionModule.IsPause();
+		return actionModule.CanAct();
 	}
 
 	int CheckPickUpEnd() {

@@ -134,7 +134,7 @@ public class CharacterRangeCombat : AbstractFightCombat, IState {
 	}
 
 	int CheckActionEnd() {
-        return actionModule.IsPause();
+        return actionModule.CanAct();
 	}
 
 	int CheckPickUpEnd() {

@@ -90,13 +90,13 @@ public class CharacterSoundControl : MonoBehaviour
     /// </summary>
     protected virtual void onEnable()
     {               
-        AudioController.SetNewClip(npc_audioSource, false);
+        AudioController.Register(npc_audioSource, false);
         Clear();
     }
     
     protected virtual void onDisable()
     {
-        AudioController.StopClip(npc_audioSource);
+        AudioController.StopSound(npc_audioSource);
         StopAllCoroutines();
     }
 

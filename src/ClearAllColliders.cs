@@ -18,7 +18,7 @@ public class ClearAllColliders : MonoBehaviour{
         return;
 
         // GetComponentsInChildren also returns colliders on TargetForFindChilds itself.
-        Collider[] collidersToDestroy = TargetForFindChilds.GetComponentsInChildren<Collider>(IncludeInactive,IncludeInner);
+        Collider[] collidersToDestroy = TargetForFindChilds.GetComponentsInChildren<Collider>(IncludeInactive);
         if (Application.isPlaying)
         {
             for (int i = 0; i < collidersToDestroy.Length; i++)

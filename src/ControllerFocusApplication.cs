@@ -62,13 +62,22 @@ public class ControllerFocusApplication : MonoBehaviour
             instance.OnApplicationFocus(focus);
     }
 
+    /// <summary>
+    /// Drops the focus option kept for the next return.
+    /// </summary>
+    public static void ClearQueue()
+    {
+        if (Can)
+            instance.option = NothingOption;
+    }
+
     void Awake()
     {
         // Only the first instance is kept. A later duplicate removes just this component, not its
         // GameObject.
         if (instance != null)
         {
-            EditorDebugError.DuplicateInstance(this.GetType(), instance.gameObject, gameObject);
+            EditorDebugError._Dublicate(this.GetType(), instance.gameObject, gameObject);
             Destroy(this);
             return;
         }
@@ -138,17 +147,17 @@ public class ControllerFocusApplication : MonoBehaviour
         // Remembers whether the game was already paused, so Resume restores that state instead of
         // always unpausing.
         wasPaused = GameController.Paused;
-        GameController.SetPause(true);
+        GameController.SetPause_t(true);
         AudioController.Pause(true);
-        TimerController.Instance.Freeze(true);
+        TimerController.Instance.Pause(true);
         DialogViewer.I.DeepPaused = true;
     }
 
     void Resume()
     {
         AudioController.Pause(false);
-        TimerController.Instance.Freeze(false);
-        GameController.SetPause(wasPaused);
+        TimerController.Instance.Pause(false);
+        GameController.SetPause_t(wasPaused);
         DialogViewer.I.DeepPaused = false;
         isPaused = false;
         isAdvert = false;

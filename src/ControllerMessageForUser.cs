@@ -31,7 +31,7 @@ public class ControllerMessageForUser : MonoBehaviour
   {
     if (I != null)
     {
-      EditorDebugError.LogRepeat(GetType(), I.gameObject, this.gameObject, false);
+      EditorDebugError._Dublicate(GetType(), I.gameObject, this.gameObject, false);
       Destroy(this);
       return;
     }
@@ -79,8 +79,8 @@ public class ControllerMessageForUser : MonoBehaviour
     {
       return;
     }
-    ControllerFocusApplication.DelayAppPause();
+    ControllerFocusApplication.ResumeGame();
     // Reports focus with type 2, which OnChangeFocus treats as closing the panel.
-    ControllerFocusApplication.SetFocusApp(FocusState.Focus,2);
+    ControllerFocusApplication.RaiseChangeFocus(FocusState.Focus,2);
   }
 }

@@ -194,7 +194,7 @@ public class ControllerMiscPolice : MonoBehaviour {
 
 	void Update()
 	{
-		if(TransactTimer.HasReachedRuntime())
+		if(TransactTimer.UpdateAndReset())
 		{
 			UpdateTransaction();
 		}
@@ -204,7 +204,7 @@ public class ControllerMiscPolice : MonoBehaviour {
 		{
 			if (!YOU_SEE)
 			{
-				if(timerCheck.HasReachedInterval())
+				if(timerCheck.UpdateAndReset())
 				{
 					// For example, with speed 1 at level 3, the rating drops by 3 each time the
 					// interval elapses.
@@ -212,7 +212,7 @@ public class ControllerMiscPolice : MonoBehaviour {
 				}
 			}
 			else {
-				timerCheck.SetZero();
+				timerCheck.Reset();
 			}
 		}
 	}

@@ -148,7 +148,7 @@ public class ControllerOfferEvents : MonoBehaviour
         // throw.
         if (transferData.TypeMessage == TypeUserMessage.Hint)
         {
-            id_ActionHint = TimerController.AddAction((transferData as UserHintMessageControllerParams).ShowTime, ActionHint, true);
+            id_ActionHint = TimerController.SetTimer((transferData as UserHintMessageControllerParams).ShowTime, ActionHint, true);
         }
 
         ManagerUserMessages.ChangeMessageData(transferData);
@@ -336,7 +336,7 @@ public class ControllerOfferEvents : MonoBehaviour
                 // fire later for a closed hint.
                 if (!arg)
                 {
-                    id_ActionHint = TimerController.RemoveTimerById(id_ActionHint);
+                    id_ActionHint = TimerController.StopTimer(id_ActionHint);
                 }
             };
         }
@@ -1333,7 +1333,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
         if (!ignoreTimeBetween)
         {
-            if (!m_TimeBetweenOffers.CanEvent())
+            if (!m_TimeBetweenOffers.IsPeriodPassed())
             {
                 return;
             }

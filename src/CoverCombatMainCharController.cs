@@ -84,7 +84,7 @@ public class CoverCombatMainCharController : CheatKostilForAnimatorLoop
         animator.SetBool("reload", true);
         if (Reload != null)
         {
-            AudioController.PlayEffect(Reload, animator.transform.position, 1, 1f, -1f);
+            AudioController.PlayAtPosition(Reload, animator.transform.position, 1, 1f, -1f);
         }
     }
 

@@ -38,7 +38,7 @@ public class DataParser
                 var arr2 = s.Split(new[] { separatorBetweenKeyValue });
                 if (arr2.Length != 2)
                 {
-                    EditorDebugError.PrintBad(typeof(DataParser), "record(key=value) is null", false);
+                    EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is null", false);
                     continue;
                 }
                 if (string.IsNullOrEmpty(arr2[1])) continue;
@@ -271,8 +271,8 @@ public class DataParser
             foreach (var s in arrStr)
             {
                 var arr = s.Split(new[] { separatorBetweenKeyValue });
-                if (arr.Length != 2) EditorDebugError.PrintBad(typeof(DataParser), "record(key=value) is null", false);
-                else if(!TryParsePair(result, arr[0], arr[1])) EditorDebugError.PrintBad(typeof(DataParser), "record(key=value) is BAD", false);
+                if (arr.Length != 2) EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is null", false);
+                else if(!TryParsePair(result, arr[0], arr[1])) EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is BAD", false);
             }
         }
         return result;

@@ -19,7 +19,7 @@ public static class EditorDebugError
         Debug(send_analytics);
     }
 
-    public static void _Dublicate(System.Type type, GameObject first_object, GameObject duble_object, bool send_analytics)
+    public static void _Dublicate(System.Type type, GameObject first_object, GameObject duble_object, bool send_analytics = false)
     {
         // Unity's bool test is false for null and destroyed GameObjects, which yields an empty
         // name.
@@ -41,7 +41,7 @@ public static class EditorDebugError
         Debug(send_analytics);
     }
 
-    public static void ErrorMore(System.Type type, string message, bool send_analytics)
+    public static void ErrorMore(System.Type type, string message, bool send_analytics = false)
     {
         builder.Append("ERROR ").Append(type).Append(": ").Append(message);
         Debug(send_analytics);

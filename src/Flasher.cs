@@ -27,7 +27,7 @@ public class Flasher
 		{
 			if (state)
 			{
-				id = AudioController.AAAAAAAAAAAAAAnm(Source, false);
+				id = AudioController.Register(Source, false);
 			}
 			else
 			{

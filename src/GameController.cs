@@ -93,23 +93,23 @@ public class GameController : MonoBehaviour
             // Unsubscribing on close limits the handler to one open/close cycle per subscription.
             PromoSDK.BrowserActive -= OnBrowserHide;
         }
-        ControllerFocusApplication.SetPauseEvent_SendTick(!active);
+        ControllerFocusApplication.SetFocus(!active);
     }
 
     public void RestartGame()
     {
-        StaticData.OutPlayerInfoAboutMission();
+        StaticData.SavePD();
         GameObject go = Instantiate(Resources.Load("UI/LoadingPanel", typeof(GameObject))) as GameObject;
         // The loading panel goes under the menu canvas before the load starts, then tracks the
         // load's progress.
         go.transform.SetParent(GameMenu.Instance.CanvasRoot, false);
-        AsyncOperation op = SceneLoadAnalytics.LoadSceneAndSendAnalytics(2);
-        go.GetComponent<UIPanelLoading>().ShowPanel(op);
+        AsyncOperation op = SceneLoadAnalytics.SceneLoadAsync(2);
+        go.GetComponent<UIPanelLoading>().StartLoading(op);
     }
 
     void OnApplicationQuit()
     {
-        StaticData.OutPlayerInfoAboutMission();
+        StaticData.SavePD();
     }
 
     public static bool Paused = false;

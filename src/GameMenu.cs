@@ -39,8 +39,8 @@ public class GameMenu : MonoBehaviour {
     }
 
     public void GoToMainMenu() {
-        // Static game data is reset before the scene load starts.
-        StaticData.ResetDataGame();
-        SceneLoadAnalytics.LoadScene(1);
+        // The player's data is saved before the scene load starts.
+        StaticData.SavePD();
+        SceneLoadAnalytics.SceneLoad(1);
     }
 }

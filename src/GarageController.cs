@@ -193,16 +193,16 @@ public class GarageController : MonoBehaviour
         {
             // The stored values are read before their keys are removed, otherwise they would be
             // lost. A missing slot count falls back to 3.
-            ParseCountSlots(StaticData.UDP(COUNT_HOUSE_VEHICLES_KEY, 3.ToString()));
-            ParseVehicles(StaticData.UDP(HOUSE_VEHICLES_KEY, string.Empty));
+            ParseCountSlots(StaticData.LoadPlayerData(COUNT_HOUSE_VEHICLES_KEY, 3.ToString()));
+            ParseVehicles(StaticData.LoadPlayerData(HOUSE_VEHICLES_KEY, string.Empty));
 
-            StaticData.RemoveKey(HOUSE_VEHICLES_KEY);
-            StaticData.RemoveKey(COUNT_HOUSE_VEHICLES_KEY);
+            StaticData.DeleteDataInPrefs(HOUSE_VEHICLES_KEY);
+            StaticData.DeleteDataInPrefs(COUNT_HOUSE_VEHICLES_KEY);
 
             // Registers functions that build the strings for these keys from the current list,
             // rather than fixed values.
-            StaticData.SaveValue(HOUSE_VEHICLES_KEY, null, new Func<string>(ToStringAllVehciles), false);
-            StaticData.SaveValue(COUNT_HOUSE_VEHICLES_KEY, null, new Func<string>(() => { return countSlots.ToString(); }), false);
+            StaticData.AddDataInPrefs(HOUSE_VEHICLES_KEY, null, new Func<string>(ToStringAllVehciles), false);
+            StaticData.AddDataInPrefs(COUNT_HOUSE_VEHICLES_KEY, null, new Func<string>(() => { return countSlots.ToString(); }), false);
         }
 
         /// <summary>

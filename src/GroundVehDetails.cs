@@ -152,7 +152,7 @@ public abstract class GroundVehDetails : VehicleDetails
 
 	private void AddAimPoint(Vector3 pos)
 	{
-		Transform transform = TransformExtensions.AAAAAAAAAAAAAAAAAAAAAys(base.transform, "AimPoint");
+		Transform transform = TransformExtensions.FindNextGeneration(base.transform, "AimPoint");
 		if (transform == null)
 		{
 			GameObject obj = new GameObject("AimPoint");

@@ -327,7 +327,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
         source.clip = clip;
         source.loop = loop;
         source.spatialBlend = 1;
-        AudioController.AAAAAAAAAAAAAAnm (source, false);
+        AudioController.Register(source, false);
         return source;
     }
     #region Effects

@@ -7,5 +7,5 @@ public interface IMyManager
 
 	bool IsUsed { get; }
 
-	void Init();
+	void ManagedUpdate();
 }

@@ -6,4 +6,11 @@ public interface IPoolable
 	void OnSpawn();
 
 	void OnDespawn();
+
+	/// <summary>
+	/// Release runs when the object goes back into its pool, Destruction when the pool lets it go.
+	/// </summary>
+	void Release();
+
+	void Destruction();
 }

@@ -511,7 +511,7 @@ private void SetDefaultVariable()
 			    if (lookTarget == null)
 			    {
 				    SetLookTarget(null);
-				    EditorDebugError.LogErrorKeyValue(GetType(), "LookTarget is null", false);
+				    EditorDebugError.ErrorMore(GetType(), "LookTarget is null", false);
 			    }
 			    else
 			    {

@@ -24,7 +24,7 @@ public class InteractiveVehicleStore : MonoBehaviour {
     for (int i = 0; i < InteractiveZones.Length; i++)  {
       // The spawn height becomes the returned terrain value plus 0.1, so the vehicle starts just
       // above the ground.
-      InteractiveZones[i].Position.y = ControllerTerrain.GetPositionTerrainInTheory(ref InteractiveZones[i].Position) + 0.1f;
+      InteractiveZones[i].Position.y = ControllerTerrain.SampleHeight(ref InteractiveZones[i].Position) + 0.1f;
       triggerZone = Instantiate(TriggerPrefab, InteractiveZones[i].PositionTriggerZone, InteractiveZones[i].Qua);
     }
 

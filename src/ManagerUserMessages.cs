@@ -70,7 +70,7 @@ public class ManagerUserMessages : MonoBehaviour
     {
         if (I != null)
         {
-            EditorDebugError.SendError(GetType(), I.gameObject, this.gameObject);
+            EditorDebugError._Dublicate(GetType(), I.gameObject, this.gameObject);
             // Only this component is destroyed, not its GameObject. The first instance stays the
             // target of static calls.
             Destroy(this);

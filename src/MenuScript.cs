@@ -80,8 +80,8 @@ public class MenuScript : MonoBehaviour
 
         StaticData.LoadAllAsset();
 
-        StaticData.ApplyChanges();
-        LoadingPanel.ILoadProgress(operation, true, false);
+        StaticData.SaveChanges();
+        LoadingPanel.StartLoading(operation, true, false);
     }
 
 
@@ -102,7 +102,7 @@ public class MenuScript : MonoBehaviour
 
         int tmpIndx = skipTutorial ? IndexTutorial : IndexGame;
 
-        operation = SceneLoadAnalytics.LoadLevelSceneAsync(tmpIndx);
+        operation = SceneLoadAnalytics.SceneLoadAsync(tmpIndx);
         
     }
 }

@@ -199,7 +199,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     void CompleteMission_MK(int id, bool FullRestore = false)
     {
         waitTimeAfterBeginMission = true;
-        AudioController.PlayMultypleSound2D(m_AudioClip, Vector3.zero);
+        AudioController.PlayAtPosition(m_AudioClip, Vector3.zero);
 
         ControllerMiscPolice.I.MaxStar = 5;
         ControllerMiscPolice.I.MinStar = 0;

@@ -127,12 +127,12 @@ public class MobilePhoneControl : MonoBehaviour
     void Start()
     {
         if (PhoneAudioSource != null)
-            AudioController.SetAsync(PhoneAudioSource, false);
+            AudioController.Register(PhoneAudioSource, false);
         else
         {
             // With no AudioSource on this object, one is taken from AudioController and parented
             // here.
-            AudioController.GetSourceSFXAsync(out PhoneAudioSource, false);
+            AudioController.GetAudioSource(out PhoneAudioSource, false);
             if (PhoneAudioSource != null)
             {
                 PhoneAudioSource.transform.SetParent(transform);

@@ -34,10 +34,10 @@ public class MobilePhoneUI : MonoBehaviour
     void Start()
     {
         if (PhoneAudioSource != null)
-            AudioController.SetAsync(PhoneAudioSource, false);
+            AudioController.Register(PhoneAudioSource, false);
         else
         {
-            AudioController.GetSourceSFXAsync(out PhoneAudioSource, false);
+            AudioController.GetAudioSource(out PhoneAudioSource, false);
             if (PhoneAudioSource != null)
             {
                 PhoneAudioSource.transform.SetParent(transform);

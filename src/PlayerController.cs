@@ -55,7 +55,7 @@ public class PlayerController : MonoBehaviour
     }
     void OnDestroy()
     {
-        GlobalEventInGame.ResetAll();        
+        GlobalEventInGame.ResetGlobalEvents();        
     }
 
     // Use this for initialization

@@ -45,7 +45,7 @@ public class PlayerCrosshair : MonoBehaviour
 			// FakeAimPoint is moved on every read, 1.6 up and 10 ahead of the player, even while a
 			// real target exists.
 			FakeAimPoint.position = transform.position + Vector3.up*1.6f + transform.forward*10f;
-			return targetTransform == null ? FakeAimPoint : TransformExtensions.m_child (targetTransform, "AimPoint");
+			return targetTransform == null ? FakeAimPoint : TransformExtensions.FindNextGeneration(targetTransform, "AimPoint");
 		}
 	}
 

@@ -103,7 +103,7 @@ public class PrefabsData
             // which Get still passes to Resources.Load.
             default:
                 returnValue = string.Empty;
-                EditorDebugError.AAAAAAAAAAAAAAAAqe(typeof(PrefabsData), "GetPath's name not exist. If Cars, check \"public const int CountCars\"", true);
+                EditorDebugError.ErrorMore(typeof(PrefabsData), "GetPath's name not exist. If Cars, check \"public const int CountCars\"", true);
                 break;
         }
         return returnValue;

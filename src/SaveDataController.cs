@@ -64,7 +64,7 @@ public class SaveDataController : MonoBehaviour
         // Saves every frame after the deadline until EndSavePD re-arms it.
         if (tempTime <= Time.unscaledTime)
         {
-            StaticData.SaveData();
+            StaticData.SavePD();
         }
     }
 }

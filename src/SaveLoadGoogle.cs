@@ -11,7 +11,7 @@ public class SaveLoadGoogle : ILocalLoad<string, string>
     {
         StaticData.EndSavePD -= OnEndSave;
         StaticData.EndSavePD += OnEndSave;
-        StaticData.AAAAAAAAAAAAAAAArf(OnLoad);
+        StaticData.AddActionForLoad(OnLoad);
     }
 
     private void OnEndSave()
@@ -25,8 +25,8 @@ public class SaveLoadGoogle : ILocalLoad<string, string>
     private void OnDataLoaded(byte[] bytes)
     {
         // The whole dictionary is replaced before the next StaticData call runs.
-        data = StaticData.AAAAAAAAAAAAAAAAArw(bytes);
-        StaticData.AAAAAAAAAAAAAAsg();
+        data = StaticData.UploadLiveData(bytes);
+        StaticData.LoadPD();
     }
 
     public void DeleteElement(string key)

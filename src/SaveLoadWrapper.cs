@@ -52,19 +52,19 @@ public class SaveLoadWrapper
 
     private static void SetDefault()
     {
-        StaticData.AAAAAAAAAAAAAAAAAAAqt(null, null);
+        StaticData.ChangeLocalDataSave(null, null);
     }
 
     private static void SetGoogle()
     {
         var saveLoadGoogle = new SaveLoadGoogle();
-        StaticData.AAAAAAAAAAAAAAAAAAAqt(saveLoadGoogle, null);
+        StaticData.ChangeLocalDataSave(saveLoadGoogle, null);
     }
 
     private static void SetApple()
     {
         var saveLoadApple = new SaveLoadApple();
         // The Apple object implements both load and save, so it fills both slots.
-        StaticData.AAAAAAAAAAAAAAAAAAAqt(saveLoadApple, saveLoadApple);
+        StaticData.ChangeLocalDataSave(saveLoadApple, saveLoadApple);
     }
 }

@@ -88,11 +88,11 @@ public class SceneForMission2_5 : MonoBehaviour
 	public void KillTommy()
 	{
 		// Three shots at 0, 0.2 and 0.4 s, each played at Z's position at the moment it fires.
-		AudioController.PlayAudioClip(shotAudio,Z.TF.position);
-		TimerController.NewTimer(0.2f, delegate(){
-		AudioController.PlayAudioClip(shotAudio,Z.TF.position);
-		TimerController.NewTimer(0.2f, delegate(){
-		AudioController.PlayAudioClip(shotAudio,Z.TF.position);});});
+		AudioController.PlayAtPosition(shotAudio,Z.TF.position);
+		TimerController.SetTimer(0.2f, delegate(){
+		AudioController.PlayAtPosition(shotAudio,Z.TF.position);
+		TimerController.SetTimer(0.2f, delegate(){
+		AudioController.PlayAtPosition(shotAudio,Z.TF.position);});});
 		// FallBack starts 4.0 s into the clip on the default layer.
 		Tommy.Anim.PlayInFixedTime("FallBack",-1, 4.0f);
 		PlayerController.I.ControlWeapon.FireControllStop(WeaponsKinds.G_17, false);

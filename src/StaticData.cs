@@ -76,6 +76,20 @@ public class StaticData
         RUL= Application.systemLanguage == SystemLanguage.Russian;
     }
 
+    /// <summary>
+    /// Loads the game's data before the player's saves are read: the language and its strings,
+    /// the vehicles' traffic and colour lists and the mission tree.
+    /// </summary>
+    public static void LoadAllAsset()
+    {
+        GetRussionLanguage();
+        ConstStrings.LangChanged();
+        VehiclesMiscStaticData.Prefabs();
+        Debug.Log("Game data loaded: " + StaticMissionData.MainTreeMissions.Count + " missions, "
+            + VehiclesMiscStaticData.GetIdentifierCount((int)CategoryVehicle.CAR) + " cars, "
+            + VehiclesMiscStaticData.GetIdentifierCount((int)CategoryVehicle.MOTORCYCLE) + " motorcycles");
+    }
+
 
     #endregion
 
@@ -169,9 +183,9 @@ public class StaticData
     /// <typeparam name="T">Type</typeparam>
     static T LoadValue<T>(ref string value, T defaultValue)
     {
-        // defaultValue is passed by ref so that Parse writes the result into it. The default comes
-        // back wherever Parse leaves it unchanged.
-        DataParser.Parse(value, ref defaultValue);
+        // defaultValue is passed by ref so that TryParsePropertis writes the result into it. The
+        // default comes back wherever TryParsePropertis leaves it unchanged.
+        DataParser.TryParsePropertis(value, ref defaultValue);
         return defaultValue;
     }
 
@@ -208,7 +222,7 @@ public class StaticData
     /// </summary>
     static string SavesValue<T1, T2>(Dictionary<T1, T2> value)
     {
-        return DataParser.ParseCombiningToString(value, '=', '|');
+        return DataParser.ParsePairValues(value, '=', '|');
     }
 
     /// <summary>
@@ -216,7 +230,7 @@ public class StaticData
     /// </summary>
     static string SavesValue<T1, T2>(Dictionary<T1, List<T2>> value)
     {
-        return DataParser.ParseCombiningToString(value, ',', '=', '|');
+        return DataParser.ToStringListPairValue(value, ',', '=', '|');
     }
 
     /// <summary>
@@ -268,7 +282,7 @@ public class StaticData
     /// <param name="data">dictionary with values(not null) which loaded</param>
     static Dictionary<T1, T2> ParseIntersect<T1, T2>(ref string value, Dictionary<T1, T2> data)
     {
-        var temp = DataParser.Parse<T1, T2>(value, '=', '|');
+        var temp = DataParser.ParsePairValues<T1, T2>(value, '=', '|');
         // Only keys already present in the default dictionary are copied. A saved key outside the
         // range is dropped, and a default key missing from the save keeps its default. With
         // CountKinds = 3 the keys are 0, 1 and 2, so a saved key 5 is ignored.
@@ -285,7 +299,7 @@ public class StaticData
     /// <param name="data">dictionary with values(not null) which loaded</param>
     static Dictionary<T1, List<T2>> ParseIntersect<T1, T2>(ref string value, Dictionary<T1, List<T2>> data)
     {
-        var temp = DataParser.Parse<T1, T2>(ref value, ',', '=', '|');
+        var temp = DataParser.ParseListPairValue<T1, T2>(ref value, ',', '=', '|');
         if (temp.Count > 0) foreach (var k in temp.Keys) if (data.ContainsKey(k)) data[k] = temp[k];
         return data;
     }
@@ -305,7 +319,7 @@ public class StaticData
         //LOAD
         LoadProgress();
 
-        PD.RestoreEmptyPD();
+        PD.AAAAAAAAAAAAAAry();
         // After loading, PrevVersionGame holds the VersionGame value read from storage.
         PD.PrevVersionGame = PD.VersionGame;
 
@@ -458,7 +472,7 @@ public class StaticData
         Dictionary<string, string> localmem = LocalMemSaveData();
         // '@' joins a key to its value and '~' joins the pairs, matching the constants at the top.
         // UploadLiveData splits with the same pair, so both sides must change together.
-        return DataParser.ParseCombiningToString(localmem, '@', '~');
+        return DataParser.ParsePairValues(localmem, '@', '~');
     }
 
     /// <summary>
@@ -466,7 +480,7 @@ public class StaticData
     /// </summary>
     public static byte [] SaveGameDataForCloudSave()
     {
-        return DataParser.ParseCombiningToByteArray(LocalMemSaveData(), '@', '~');
+        return DataParser.ParsePairValuesToByte(LocalMemSaveData(), '@', '~');
     }
 
     /// <summary>
@@ -474,7 +488,7 @@ public class StaticData
     /// </summary>
     public static Dictionary<string, string> UploadLiveData(string data)
     {
-        return DataParser.Parse<string, string>(data, '@', '~');
+        return DataParser.ParsePairValues<string, string>(data, '@', '~');
     }
 
     /// <summary>
@@ -482,7 +496,7 @@ public class StaticData
     /// </summary>
     public static Dictionary<string, string> UploadLiveData(byte[] data)
     {
-        return DataParser.Parse<string, string>(data, '@', '~');
+        return DataParser.ParsePairBytes<string, string>(data, '@', '~');
     }
 
     /// <summary>

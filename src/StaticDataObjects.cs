@@ -10,4 +10,9 @@ public class StaticDataObjects
     public static WeaponStaticData Weapons = new WeaponStaticData();
     public static CarStaticData Cars = new CarStaticData();
     public static MotoStaticData Moto = new MotoStaticData();
+
+    /// <summary>
+    /// The kind of vehicle prefab that goes into the game world.
+    /// </summary>
+    public const int GAME = (int)PrefabTypeVehicle.Game;
 }

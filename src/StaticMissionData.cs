@@ -68,7 +68,7 @@ public static class StaticMissionData
 
     private static bool LogBadParse()
     {
-        EditorDebugError.MyLogError(typeof(StaticMissionData), "Bad parse Missions/MissionTree", true);
+        EditorDebugError.ErrorMore(typeof(StaticMissionData), "Bad parse Missions/MissionTree", true);
         return true;
     }
 
@@ -139,7 +139,7 @@ public static class StaticMissionData
         using (var stream = new FileStream(Application.dataPath + "/GameResources/newstuff/Resources/Missions/MissionTree.txt", FileMode.Truncate))
         {
             string json = JsonUtility.ToJson(MainTreeMissions);
-            byte[] info = DataParser.StringToBytes(ref json);
+            byte[] info = DataParser.ParseToByte(ref json);
             stream.Write(info, 0, info.Length);
         }
     }

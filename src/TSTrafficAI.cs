@@ -1712,13 +1712,13 @@ public class TSTrafficAI : MonoBehaviour
         }
         if (nearestPlayerIndex >= nearestPlayerTransformList.Count)
         {
-            EditorDebugError.DebugError(GetType(), "GetNearestPlayerDistance num >= count", true);
+            EditorDebugError.ErrorMore(GetType(), "GetNearestPlayerDistance num >= count", true);
             nearestPlayerIndex = -1;
         }
 
         if (Player.Info.TF == null || playerSensor == null || me_TF == null || myTF == null)
         {
-            EditorDebugError.DebugError(GetType(), "GetNearestPlayerDistance WHERE IS NULL", true);
+            EditorDebugError.ErrorMore(GetType(), "GetNearestPlayerDistance WHERE IS NULL", true);
             return nearestPlayerDist;
         }
 
@@ -1743,7 +1743,7 @@ public class TSTrafficAI : MonoBehaviour
         {
             if (hitInfo.transform == null)
             {
-                EditorDebugError.DebugError(GetType(), "GetNearestPlayerDistance raycastHit.transform IS NULL", true);
+                EditorDebugError.ErrorMore(GetType(), "GetNearestPlayerDistance raycastHit.transform IS NULL", true);
                 return nearestPlayerDist;
             }
             // Only a hit on the tracked object counts. It returns the hit distance and restarts

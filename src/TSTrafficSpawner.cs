@@ -298,7 +298,7 @@ public class TSTrafficSpawner : MonoBehaviour
 		countVehs = ((prefabs != null) ? prefabs.Length : 0);
 		if (countVehs == 0)
 		{
-			EditorDebugError.LogError(GetType(), "CountVehs is null");
+			EditorDebugError.ErrorMore(GetType(), "CountVehs is null");
 			base.enabled = false;
 			return;
 		}
@@ -414,7 +414,7 @@ public class TSTrafficSpawner : MonoBehaviour
 			I = this;
 			return;
 		}
-		EditorDebugError.LogDuplicate(GetType(), I.gameObject, base.gameObject);
+		EditorDebugError._Dublicate(GetType(), I.gameObject, base.gameObject);
 		Object.Destroy(this);
 	}
 
@@ -453,7 +453,7 @@ public class TSTrafficSpawner : MonoBehaviour
 						currentVehicle.AI.NavigateToWaypoints.ClearReservations();
 						currentVehicle.AI.SetAIActive(false);
 						currentVehicle.AI.forcedRespawn = false;
-						currentVehicle.linkToController.Reset1(currentVehicle.linkToController.GetOutput().canControl);
+						currentVehicle.linkToController.Reset1(currentVehicle.linkToController.GetOutput().canControl, false);
 						currentVehicle.Details.KickAllPassengers(ignoreHP: true);
 					}
 				}

@@ -186,7 +186,7 @@ public class ThirdPersonCharacter : MonoBehaviour
     MasterTimer mt = new MasterTimer(1, 1, 1);
     private void Update()
     {
-        if (mt.AAAAAAAAAAAAAAAAAAzi())
+        if (mt.UpdateAndCheckEnd())
         {
             if (CheckSpeed)
                 CheckSpeedFall();
@@ -215,7 +215,7 @@ public class ThirdPersonCharacter : MonoBehaviour
                         SetFallState(CharacterFallState.GetUp);
                 }
             }
-            mt.AAAAAAAAAAAAAAAAbac();
+            mt.AAANNNNAME_NO_TIMERSSSSS();
         }
         if (prevFall != info.FallState)
         {

@@ -164,11 +164,11 @@ public class TutorialMissionController : MonoBehaviour
 	/// </summary>
 	public void SkipLevel()
 	{
-		StaticData.ResetInOut();
+		StaticData.SavePD();
 		GameObject Loader = (GameObject)GameObject.Instantiate(Resources.Load("UI/LoadingPanel", typeof(GameObject)));
 		Loader.transform.SetParent(GameMenu.Instance.CanvasRoot, false);
-		var a = SceneLoadAnalytics.LoadSceneAsync(2);
-		Loader.GetComponent<UIPanelLoading>().Set(a, true);
+		var a = SceneLoadAnalytics.SceneLoadAsync(2);
+		Loader.GetComponent<UIPanelLoading>().StartLoading(a, true);
 	}
 	void CompleteTutorial()
 	{
@@ -178,11 +178,11 @@ public class TutorialMissionController : MonoBehaviour
 		// The flag is written before the load starts.
 		PlayerPrefs.SetInt("Tutorial", 1);
 		StaticData.ChangeTutorialOnGame = true;
-		StaticData.ResetInOut();
+		StaticData.SavePD();
 		GameObject Loader = (GameObject)GameObject.Instantiate(Resources.Load("UI/LoadingPanel", typeof(GameObject)));
 		Loader.transform.SetParent(GameMenu.Instance.CanvasRoot, false);
-		var a = SceneLoadAnalytics.LoadSceneAsync(2);
-		Loader.GetComponent<UIPanelLoading>().Set(a, true);
+		var a = SceneLoadAnalytics.SceneLoadAsync(2);
+		Loader.GetComponent<UIPanelLoading>().StartLoading(a, true);
 	}
 
 	public void EditorPass()

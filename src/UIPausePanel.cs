@@ -82,13 +82,25 @@ public class UIPausePanel : MonoBehaviour
         if (gameObject.activeSelf != state)
             gameObject.SetActive(state);
 
-        GameController.Pause(state);
+        GameController.SetPause_t(state);
         Activity?.Invoke(id, _isActive);
 
         // The popped panel is reopened last, which re-enters this handler with true.
         if (old > -1 && old < allPanels.Length)
             allPanels[old].Active(true);
         
+    }
+
+    /// <summary>
+    /// Closes the open panel, if any, and hides the pause panel at once; the panels are set up
+    /// first if that has not happened yet.
+    /// </summary>
+    public void HideInstantly()
+    {
+        if (!_init)
+            InitPanels();
+        switchPanel(current, false);
+        gameObject.SetActive(false);
     }
 
     public void switchPanel(int id, bool activ)

@@ -428,7 +428,7 @@ public class UIShopAndHouse : IPanelElementUI
             // A random delay between 5 and endDestroy seconds spreads out the releases, so objects
             // are not all freed at once.
             foreach (var v in models.Values)
-                DeferredReleaseObjects.I.Deferred(v, UnityEngine.Random.Range(5.0f, endDestroy));                
+                DeferredReleaseObjects.I.Release(v, UnityEngine.Random.Range(5.0f, endDestroy));                
         }
 
         /// <summary>
@@ -441,7 +441,7 @@ public class UIShopAndHouse : IPanelElementUI
             if (lastGO != null)
                 lastGO.SetActive(true);
             foreach (var v in models.Values)
-                    DeferredReleaseObjects.I.Stop(v);
+                    DeferredReleaseObjects.I.Cancel(v);
         }
 
         public void Clear()

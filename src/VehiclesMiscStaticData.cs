@@ -362,7 +362,7 @@ public class VehiclesMiscStaticData
                 return "Game/VisualEffects/Sparks";
 
             default:
-                EditorDebugError.Msg(typeof(PrefabsData), "GetPath's name not exist. If Cars, check \"public const int CountCars\"", true);
+                EditorDebugError.ErrorMore(typeof(PrefabsData), "GetPath's name not exist. If Cars, check \"public const int CountCars\"", true);
                 return string.Empty;
         }
     }

@@ -393,7 +393,7 @@ public sealed class WalkerMetaController : MonoBehaviour
          I = this;
       }else
       {
-         EditorDebugError.Log(this.GetType(), I.gameObject, this.gameObject);
+         EditorDebugError._Dublicate(this.GetType(), I.gameObject, this.gameObject);
          Destroy(this);
          return;
       }

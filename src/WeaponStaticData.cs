@@ -33,9 +33,9 @@ public class WeaponStaticData : TemplateStaticData<WeaponInfo, WeaponData>
 
         // Prefabs are loaded only after itemsList is fully built, because they are looked up per
         // item.
-        InitPrefabs((int)TypePrefab.Icon, itemsList, "Weapons/Game/", false, true);
-        InitPrefabs((int)TypePrefab.WeaponScene, itemsList, "Weapons/Models/", true, true);
-        InitPrefabs((int)TypePrefab.WeaponScene3DModel, itemsList, "Weapons/Models/", true, true);
+        InitPrefabs((int)TypePrefab.Game, itemsList, "Weapons/Game/", false, true);
+        InitPrefabs((int)TypePrefab.Model, itemsList, "Weapons/Models/", true, true);
+        InitPrefabs((int)TypePrefab.Info, itemsList, "Weapons/Models/", true, true);
     }
 
     public Stats[] ViewStats(WeaponsKinds elem)

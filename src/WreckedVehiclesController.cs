@@ -207,7 +207,7 @@ public class WreckedVehiclesController : MonoBehaviour
             wreck.hull = Object.Instantiate(prefab);
             if (wreck.hull == null)
             {
-                EditorDebugError.LogError(GetType(), "Wreck vehicle is not Instantiate");
+                EditorDebugError.ErrorMore(GetType(), "Wreck vehicle is not Instantiate");
                 return false;
             }
             

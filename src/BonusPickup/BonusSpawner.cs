@@ -89,7 +89,7 @@ namespace BonusPickup
 				int t = Random.Range(0,prefabPickups.Length);
 				Vector3 pos = spawnpoints[i];
 				// Places the pickup 1 unit above the terrain height at that point.
-				pos.y = ControllerTerrain.Height(ref pos) + 1f;
+				pos.y = ControllerTerrain.SampleHeight(ref pos) + 1f;
 				// The pickup stores its point index so it can free that point when collected.
 				prefabPickups[t].SetInPool(pos, TransEx.RotZero, null).GetComponent<BonusPickup>().Set(i);
 				freePoints.RemoveAt(r);

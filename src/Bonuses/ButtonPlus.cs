@@ -58,7 +58,7 @@ namespace Bonuses
                 return;
             }
             m_TimerPreogress.Timer = 0f;
-            m_TimerOn.AAAAAAAAAAAAAAAAbac();
+            m_TimerOn.AAANNNNAME_NO_TIMERSSSSS();
             // Resets to unit scale, not to the Scale value saved in Start.
             Knopka.localScale = Vector3.one;
             int num = PlayerPrefs.GetInt("PlusScaling", 0);
@@ -98,16 +98,16 @@ namespace Bonuses
             {
                 return;
             }
-            if (m_TimerOn != null && m_TimerOn.AAAAAAAAAAAAAAAAAAzi())
+            if (m_TimerOn != null && m_TimerOn.UpdateAndCheckEnd())
             {
-                if (m_TimerPreogress != null && !m_TimerPreogress.AAAAAAAAAAAAAAAAAAAAAzh())
+                if (m_TimerPreogress != null && !m_TimerPreogress.UpdateInLoop())
                 {
                     Pulse();
                     return;
                 }
                 // Same reset as a button release, but it does not add to the stored count.
                 m_TimerPreogress.Timer = 0f;
-                m_TimerOn.AAAAAAAAAAAAAAAAbac();
+                m_TimerOn.AAANNNNAME_NO_TIMERSSSSS();
                 Knopka.localScale = Vector3.one;
             }
         }

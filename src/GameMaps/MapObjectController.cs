@@ -172,7 +172,7 @@ namespace GameMaps
             // A second instance logs an error and removes itself before creating a pool, so only
             // the first instance's pool is ever used.
             if (I == null) I = this;
-            else { EditorDebugError.LogErrorSameObject(GetType(), I.gameObject, gameObject, false); Destroy(this); return; }
+            else { EditorDebugError._Dublicate(GetType(), I.gameObject, gameObject, false); Destroy(this); return; }
             mapObjectsPool = new ObjectsPool<MapObject>(MakenRandomHero, 20);
         }
 

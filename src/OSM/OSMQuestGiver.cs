@@ -150,7 +150,7 @@ namespace OSM
                         cor = StartCoroutine(startTimer((float)(new System.TimeSpan(delay - (timeNow - timeOld)).TotalSeconds)));
                         State = OSMQuestGiverState.Wait;
 
-                        StaticData.m_Save("QuestGiverTimers");
+                        StaticData.SaveDataObject("QuestGiverTimers");
                     }
                     break;
 
@@ -198,7 +198,7 @@ namespace OSM
         {
             if (View == null)
             {
-                EditorDebugError.m_SendError(this.GetType(), "View", true);
+                EditorDebugError._NullObject(this.GetType(), "View", true);
             }
             else
             {
@@ -241,7 +241,7 @@ namespace OSM
             }
             else
             {
-                EditorDebugError.m_SendWarning(this.GetType(), " QuestGiver has NoReady state, but he is enter.", true);
+                EditorDebugError.ErrorMore(this.GetType(), " QuestGiver has NoReady state, but he is enter.", true);
             }
         }
 

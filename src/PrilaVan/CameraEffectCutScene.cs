@@ -177,7 +177,7 @@ namespace PrilaVan
         {
             if (delay > 0)
             {
-                TimerController.AddTimer(delay, nextAction, unscaleTime);
+                TimerController.SetTimer(delay, nextAction, unscaleTime);
             }
             else
             {

@@ -97,9 +97,9 @@ namespace PrilaVan
 		[Obfuscator.Attribute.DoNotRename]
 		public void ExpandRenderArea(bool cho)
 		{
-			// If cho is true, SetOrderPlane(2, 400) is called; if false, SetOrderPlane(0, 1).
+			// If cho is true, SetDistanceMode(2, 400) is called; if false, SetDistanceMode(0, 1).
 			// ZedEscapedYay restores the false setting.
-			OptimizeOnDistance.DisableRenderOnDistance.I.SetOrderPlane(cho ? 2 : 0, cho ? 400 : 1);
+			OptimizeOnDistance.DisableRenderOnDistance.I.SetDistanceMode(cho ? 2 : 0, cho ? 400 : 1);
 		}
 		public static void AngryWave2on_OnCancelling()
 		{
@@ -320,14 +320,14 @@ namespace PrilaVan
 				return;
 			}
 			// Waypoint checks run at m_CheckTimer's interval, not every frame.
-			if(m_CheckTimer.IsReady())
+			if(m_CheckTimer.UpdateAndCheckEnd())
 			{
 				SimpleWaypoint point = GetPoints();
 				if(point != null)
 				{
 					point.Check(playerDestination.GetIData(Player.CurrentObjectPlayerControl.position));
 				}
-				m_CheckTimer.ResetTimer();
+				m_CheckTimer.Reset();
 			}
 		}
 

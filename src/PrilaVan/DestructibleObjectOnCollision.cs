@@ -40,7 +40,7 @@ namespace PrilaVan
         {
             if (collectTimerTemps.Count == 0) return;
             // The distance scan runs only when measureCount's check passes, not every frame.
-            if (!measureCount.CustomUpdateCheck())return;
+            if (!measureCount.UpdateAndReset())return;
             Vector3 pivot = Player.CurrentObjectPlayerControl.position;
             
             for (int i = collectTimerTemps.Count - 1; i >= 0; i--)
@@ -108,7 +108,7 @@ namespace PrilaVan
                 rg.velocity = collision.contacts[0].normal * crushVelocity * 0.5f;
  
                 // Hidden 4 seconds after breaking.
-                TimerController.RegisterCallBack(4f,returnItem, false);
+                TimerController.SetTimer(4f,returnItem, false);
                 
                 if (Destructed != null) Destructed.Invoke(this.gameObject);
             }

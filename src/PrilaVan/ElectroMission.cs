@@ -314,7 +314,7 @@ namespace PrilaVan
         {
             playSignaling = true;
             // The alarm sounds at the exit zone, not at the destroyed objects.
-            asiNumber = AudioController.AAAAAAAAAAAAAAAAAmz(signaling, playerExitZone.transform.position, 2, 0.5f);
+            asiNumber = AudioController.PlayAtPosition(signaling, playerExitZone.transform.position, 2, 0.5f);
         }
 
         private void SetTechnoDestroyed()
@@ -327,7 +327,7 @@ namespace PrilaVan
         [DoNotRename]
         public bool ZedConditionTimer()
         {
-            return mtZed.AAAAAAAAAAAAAAAzv();
+            return mtZed.UpdateAndReset();
         }
 
         #endregion
@@ -514,12 +514,12 @@ namespace PrilaVan
             if (IsMissionEnd) return;
             // Destination checks run only when m_CheckTimer allows, and the timer restarts after
             // each check.
-            if (m_CheckTimer.AAAAAAAAAAAAAAAAAAzi())
+            if (m_CheckTimer.UpdateAndCheckEnd())
             {
                 var sw = AAAAAAAAAAAAAAAAbay();
                 if (sw != null)
                     sw.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
-                m_CheckTimer.AAAAAAAAAAAAAAAAbac();
+                m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
             }
         }
         #endregion

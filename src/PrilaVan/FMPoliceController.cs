@@ -258,7 +258,7 @@ namespace PrilaVan
 			}
 			// Despawning runs before spawning, so walkers freed this tick no longer count against
 			// the cap.
-			if (mtSpawnDespawn.IsCompleted())
+			if (mtSpawnDespawn.UpdateAndCheckEnd())
 			{
 				if (m_IsDespawningOnDistance)
 				{
@@ -270,7 +270,7 @@ namespace PrilaVan
 				}
 				mtSpawnDespawn.Reset();
 			}
-			if (mtCheckStar.IsTimeUp())
+			if (mtCheckStar.UpdateAndReset())
 			{
 				// Both star bounds are inclusive. YOU_SEE turns true when any active walker is
 				// within 50 units (2500 squared).

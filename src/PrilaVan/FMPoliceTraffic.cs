@@ -580,7 +580,7 @@ namespace PrilaVan
 
             // Despawn runs before spawn so that cars just removed free their slots in the same
             // tick's count.
-            if (mtSpawnDespawn.Elapsed ())
+            if (mtSpawnDespawn.UpdateAndCheckEnd())
             {
                 DeSpawn(m_Pool);
                 Spawn(m_Pool);
@@ -591,7 +591,7 @@ namespace PrilaVan
             // star timer.
             UpdateCars(m_Pool);
 
-            if (mtCheckStar.Elapsed())
+            if (mtCheckStar.UpdateAndCheckEnd())
             {
                 mtCheckStar.Reset();
                 Star(m_Pool, m_ActionStar);

@@ -94,7 +94,7 @@ namespace PrilaVan
       if (!m_IsVehTutor)
       {
         m_IsVehTutor = true;
-        TimerController.AAAAAAAAAAAAAAAApx(0.2f, () => SplashTutorial.I.AAAAAAAAAAAAAAAAAAAbn(SplashTutorialType.CarDrive), true);
+        TimerController.SetTimer(0.2f, () => SplashTutorial.I.AAAAAAAAAAAAAAAAAAAbn(SplashTutorialType.CarDrive), true);
       }
       m_GoToCar = true;
       ShowFenceHint();
@@ -219,12 +219,12 @@ namespace PrilaVan
     {
       // Waypoints are checked only when the timer allows it, not every frame. The timer is
       // restarted after each check.
-      if (IsMissionEnd || !m_CheckTimer.AAAAAAAAAAAAAAAAAAzi())
+      if (IsMissionEnd || !m_CheckTimer.UpdateAndCheckEnd())
         return;
       SimpleWaypoint waypoint = AAAAAAAAAAAAAAAAbay();
       if ((UnityEngine.Object) waypoint != (UnityEngine.Object) null)
         waypoint.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
-      m_CheckTimer.AAAAAAAAAAAAAAAAbac();
+      m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
     }
   }
 }

@@ -175,7 +175,7 @@ namespace PrilaVan
                 crtn = StartCoroutine(MoveLoop(textElem[typeTutor].HandShifting, m_TriangleForPlus, handCurve));
             }
 
-            GameController.AAAAAAAAAAAAAAAAAAAml(true);
+            GameController.SetPause_t(true);
 
             // Lets HideTutorial show the joystick again only if it was visible before.
             joystickIsBeenActive = MobileJoystick.I.gameObject.activeSelf;
@@ -272,7 +272,7 @@ namespace PrilaVan
                 }
             }
 
-            GameController.AAAAAAAAAAAAAAAAAAAml(false);
+            GameController.SetPause_t(false);
 
             if (joystickIsBeenActive)
             {

@@ -326,7 +326,7 @@ namespace PrilaVan
                 VersionEvents(true);
                 WalkLifeController.I.IClickedRestart = true;
 
-                TimerController.AAAAAAAAAAAAAAAApx(2f, () =>
+                TimerController.SetTimer(2f, () =>
                 {
                     ControllerUserDialogMessage.I.AAAAAAAAAAAAAAla(
                         () => 

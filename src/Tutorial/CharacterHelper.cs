@@ -129,7 +129,7 @@ namespace Tutorial
 			Vector3 temp = player.position;
 			// The height is snapped to the averaged terrain height. X, z and rotation come from
 			// the target.
-			temp.y  = ControllerTerrain.GetYPositionByAverageHieghtTerrain(ref temp);
+			temp.y  = ControllerTerrain.SampleHeight(ref temp);
 			initialPlayer.position = temp;
 			initialPlayer.rotation = player.rotation;
 		}	

@@ -58,7 +58,7 @@ namespace Tutorial
         /// </summary>
         void Update()
         {
-            if (DontRepeat.AAAAAAAAAAAAAAAzv()
+            if (DontRepeat.UpdateAndReset()
                 && Mathf.Abs(Vector3.Angle(m_TF.up, Vector3.up)) > 30)
             {
                 if (m_RB.velocity.sqrMagnitude <= 0.01f)

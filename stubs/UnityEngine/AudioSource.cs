@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: AudioBehaviour and AudioSource (no sound; isPlaying is tracked).
 // A source reports isPlaying from Play until Stop, or until its clip's length has passed (unscaled time)
-// when not looping.
+// when not looping. Pause holds it (isPlaying false) until UnPause goes on from where it was.
 namespace UnityEngine
 {
     public class AudioBehaviour : Behaviour
@@ -23,6 +23,8 @@ namespace UnityEngine
         private bool m_Playing;
         private float m_PlayStart;
         private float m_OneShotEnd = float.NegativeInfinity;
+        private bool m_Paused;
+        private float m_PausedAt;
 
         public AudioClip clip
         {
@@ -89,7 +91,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!isActiveAndEnabled)
+                if (!isActiveAndEnabled || m_Paused)
                     return false;
                 float now = Time.unscaledTime;
                 if (now <= m_OneShotEnd)
@@ -107,11 +109,32 @@ namespace UnityEngine
         {
             m_Playing = m_Clip != null;
             m_PlayStart = Time.unscaledTime;
+            m_Paused = false;
+        }
+
+        public void Pause()
+        {
+            if (!isPlaying)
+                return;
+            m_Paused = true;
+            m_PausedAt = Time.unscaledTime;
+        }
+
+        public void UnPause()
+        {
+            if (!m_Paused)
+                return;
+            m_Paused = false;
+            float held = Time.unscaledTime - m_PausedAt;
+            m_PlayStart += held;
+            if (m_OneShotEnd > float.NegativeInfinity)
+                m_OneShotEnd += held;
         }
 
         public void Stop()
         {
             m_Playing = false;
+            m_Paused = false;
             m_OneShotEnd = float.NegativeInfinity;
         }
 

@@ -1,0 +1,123 @@
+// Start-up: scene 0 (consent, then the menu), scene 1 (the menu loads the game's data and the
+// player's saves, then the city or the tutorial) and the core of the city (GameController,
+// GameMenu on the UI root with its panels, the timers, the sound, the saving and the
+// application's focus).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static partial void ConsentObjects()
+    {
+        GameObject consent = new GameObject("Consent");
+        HandlerGDPR gdpr = consent.AddComponent<HandlerGDPR>();
+        gdpr.Window = StartupChild(consent, "Window");
+        gdpr.Accept = StartupChild(gdpr.Window, "Accept").AddComponent<Button>();
+        gdpr.Decline = StartupChild(gdpr.Window, "Decline").AddComponent<Button>();
+        consent.AddComponent<HostPlayerConsent>().Accept = gdpr.Accept;
+
+        SceneLoadAnalytics loader = new GameObject("SceneLoadAnalytics").AddComponent<SceneLoadAnalytics>();
+        StartupSet(loader, "gdpr", gdpr);
+
+        // The ad and analytics services start here too, waiting on the same consent (Scenes.Ads.cs).
+        AdObjects(gdpr);
+    }
+
+    static partial void MenuObjects()
+    {
+        GameObject canvas = new GameObject("MenuCanvas", typeof(RectTransform));
+        canvas.AddComponent<Canvas>();
+        Component menu = StartupAdd(canvas, "MenuScript");
+        StartupSet(menu, "MenuPanel", StartupChild(canvas, "MenuPanel"));
+        // As the scene's SkipTutorial box: the start goes on to the city, not to the tutorial.
+        StartupSet(menu, "SkipTutorial", true);
+        StartupSet(menu, "LoadingPanel", StartupLoadingPanel(canvas.transform));
+    }
+
+    static partial void CityCore()
+    {
+        Resources.RegisterPrefab("UI/LoadingPanel", () =>
+        {
+            Component panel = StartupLoadingPanel(null);
+            return panel != null ? panel.gameObject : new GameObject("LoadingPanel");
+        });
+
+        StartupAdd(new GameObject("GameController"), "GameController");
+        new GameObject("TimerController").AddComponent<TimerController>();
+        StartupAdd(new GameObject("SaveDataController"), "SaveDataController");
+        StartupAdd(new GameObject("ControllerFocusApplication"), "ControllerFocusApplication");
+        GameObject audio = new GameObject("Audio");
+        audio.AddComponent<AudioController>();
+        StartupAdd(audio, "AudioSettings");
+
+        GameObject root = new GameObject("UIRoot", typeof(RectTransform));
+        Canvas canvas = root.AddComponent<Canvas>();
+        canvas.worldCamera = new GameObject("UICamera").AddComponent<Camera>();
+        Component menu = StartupAdd(root, "GameMenu");
+        StartupSet(menu, "Canvas", canvas);
+        StartupSet(menu, "CanvasRoot", root.transform);
+        StartupSet(menu, "ParentTakenFlyView", StartupChild(root, "TakenFlyView").transform);
+        StartupSet(menu, "GamePanel", StartupAdd(StartupChild(root, "GamePanel"), "UIGamePanel"));
+        StartupSet(menu, "PausePanel", StartupAdd(StartupChild(root, "PausePanel"), "UIPausePanel"));
+    }
+
+    /// <summary>The loading panel of the menu and of the loads from the city: the percent, the tip and the bar.</summary>
+    static Component StartupLoadingPanel(Transform parent)
+    {
+        GameObject go = new GameObject("LoadingPanel", typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        Component panel = StartupAdd(go, "UIPanelLoading");
+        StartupSet(panel, "LoadPercent", StartupChild(go, "LoadPercent").AddComponent<Text>());
+        StartupSet(panel, "LoadText", StartupChild(go, "LoadText").AddComponent<Text>());
+        StartupSet(panel, "LoadSlider", StartupChild(go, "LoadSlider").AddComponent<Slider>());
+        return panel;
+    }
+
+    static GameObject StartupChild(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name, typeof(RectTransform));
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    /// <summary>
+    /// Adds the game's component of that name. The start-up classes that use other areas' classes
+    /// are named, not written as types: until those are built they are left out and nothing is added.
+    /// </summary>
+    static Component StartupAdd(GameObject go, string type)
+    {
+        Type t = typeof(HandlerGDPR).Assembly.GetType(type);
+        return t == null ? null : go.AddComponent(t);
+    }
+
+    /// <summary>Sets an inspector field of a component, public or kept private.</summary>
+    static void StartupSet(Component target, string field, object value)
+    {
+        if (target != null) target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
+
+/// <summary>
+/// The player at the host's screen: a second after the consent window shows, taps Accept.
+/// </summary>
+public class HostPlayerConsent : MonoBehaviour
+{
+    public Button Accept;
+    public float After = 1f;
+
+    private void Update()
+    {
+        if (!Accept.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        After -= Time.unscaledDeltaTime;
+        if (After <= 0f)
+        {
+            Accept.onClick.Invoke();
+            enabled = false;
+        }
+    }
+}

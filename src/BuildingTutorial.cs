@@ -147,4 +147,8 @@ public class BuildingTutorial : MonoBehaviour, ITutorialScheme {
         }
         SelectButtonTutorialMode(null,true);        
     }
+
+    void ITutorialScheme.Initialize() { Init(); }
+    void ITutorialScheme.Begin() { ApplyTutotial(); }
+    void ITutorialScheme.End() { Stop(); }
 }

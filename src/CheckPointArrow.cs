@@ -57,7 +57,7 @@ public class CheckPointArrow : MonoBehaviour
     void ShowDistance(ArrowTarget target, float distance)
     {
         // Distance is truncated to whole metres, so 12.9 shows as "12m".
-        target.Arrow.SetDistance((int)distance + "m");
+        target.Arrow.SetText((int)distance + "m");
     }
 
 
@@ -102,7 +102,7 @@ public class CheckPointArrow : MonoBehaviour
     public void ResetTargets()
     {
         targets.Clear();
-        pullArrow.ReleaseAll();
+        pullArrow.FreeAllActive();
         if (uniqueTarget != null && uniqueTarget.Arrow.Obj != null)
             targets.Add(uniqueTarget);
     }
@@ -163,7 +163,7 @@ public class CheckPointArrow : MonoBehaviour
             node = targets[i];
             if (node.Target == target)
             {
-                pullArrow.Release(node.Arrow.Obj);
+                pullArrow.PushFree(node.Arrow.Obj);
                 targets.Remove(node);
             }
         }
@@ -171,18 +171,18 @@ public class CheckPointArrow : MonoBehaviour
 
     public void Deactivate()
     {
-        pullArrow.SetVisible(false);
+        pullArrow.SetActive(false);
     }
 
     public void Active()
     {
-        pullArrow.SetVisible(true);
+        pullArrow.SetActive(true);
     }
 
     public void Clear()
     {
         targets.Clear();
-        pullArrow.ReleaseAll();
+        pullArrow.FreeAllActive();
         if (uniqueTarget != null && uniqueTarget.Arrow.Obj != null)
             targets.Add(uniqueTarget);
     }
@@ -248,7 +248,7 @@ public class CheckPointArrow : MonoBehaviour
                 targets.RemoveAt(i);
                 continue;
             }
-            var sd = target.Arrow.GetHalfSize();
+            var sd = target.Arrow.GetSize() / 2f;
 
             UpdateDistance(target, playerPos);
             relPos = curCam.WorldToScreenPoint(target.Target.position + target.Offset);

@@ -209,8 +209,8 @@ public class CoverSystem : MonoBehaviour
 			lookAt = currentCoverPoint.transform.position;
 			joystick.SetActive(false);
 			lookTpad.SetActive(false);
-			TutorialMissionController.Instance.ControlOpenness(false);
-			CheckPointArrow.Instance.EnterStartPoint();
+			TutorialMissionController.Instance.EnableArrow(false);
+			CheckPointArrow.Instance.Deactivate();
 			if (this.OnCombatStart != null)
 			{
 				this.OnCombatStart();
@@ -238,7 +238,7 @@ public class CoverSystem : MonoBehaviour
 			AICharCtrl.WasReachedTarget -= OnReachTargetCover;
 			PlayerController.I.TryInitTouches();
 			FreeLookCam.I._SetState(CameraState.HANDLE);
-			TutorialMissionController.Instance.ControlOpenness(true);
+			TutorialMissionController.Instance.EnableArrow(true);
 			CheckPointArrow.Instance.Active();
 			charCon.Input.DisableRotation = false;
 			if (this.OnCombatEnd != null)

@@ -107,7 +107,7 @@ public class EnemyHallway : MonoBehaviour
 
 	private void Start()
 	{
-		Tutorial.CharacterHelper.AAAAAAAAAAAAAAAAAAAdd(base.gameObject, WeaponsKinds, 0);
+		Tutorial.CharacterHelper.PrepareWeaponType(base.gameObject, WeaponsKinds, 0);
 	}
 
 	private void OnDisable()

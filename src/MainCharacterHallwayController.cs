@@ -94,7 +94,7 @@ public class MainCharacterHallwayController : CheatKostilForAnimatorLoop
 		// The cover type is stored before ResetToCenter because StopShooting reads it to choose
 		// the crouch pose.
 		coverType = newCoverType;
-		AAAAAAAAAAAAAAAfu();
+		ResetToCenter();
 		switch (newCoverType)
 		{
 		case CoverType.TALL_L:

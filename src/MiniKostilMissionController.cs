@@ -113,7 +113,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     IEnumerator WaitPlusButtonFlameSplash()
     {
         yield return new WaitForSeconds(5f);
-        PrilaVan.SplashTutorial.I.ActivateTutorialSplash(PrilaVan.SplashTutorialType.PlusButton);
+        PrilaVan.SplashTutorial.I.ShowTutorial(PrilaVan.SplashTutorialType.PlusButton);
         UserAnalytics.SendEvent("<Mission Jimmy> Включился сплеш на экран пополнения ресурсов");
         BonusesController.Instance.UIPanel.OnActive -= OnActiveBonusViewResources;
         BonusesController.Instance.UIPanel.OnActive += OnActiveBonusViewResources;

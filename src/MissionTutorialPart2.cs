@@ -61,7 +61,7 @@ public class MissionTutorialPart2 : MonoBehaviour, ITask<MissionTutorialMain>
 	private void OnCheckpointEnter()
 	{
 		Checkpoint.Enter -= OnCheckpointEnter;
-		CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAAAox(Checkpoint.TF);
+		CheckPointArrow.Instance.RemoveTarget(Checkpoint.TF);
 		PlayerController.I.VehicleControl.InVeh -= OnPlayerEnterVehicle;
 		PlayerController.I.VehicleControl.OutVeh -= OnPlayerExitVehicle;
 		ShowTooltip(false);
@@ -84,7 +84,7 @@ Container.transform.SetParent(null, true);
 
 		private void PointToPlayerCar()
 		{
-			CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAju(target, default(Vector3));
+			CheckPointArrow.Instance.AddTarget(target, default(Vector3));
 
 			ShowTooltip(true, ConstStrings.GetInCar);
 			PlayerController.I.VehicleControl.InVeh += OnPlayerEnterVehicle;
@@ -116,8 +116,8 @@ Container.transform.SetParent(null, true);
 					PlaySeatInVehicle();
 			}
 			Checkpoint.Active(true);
-			CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAAAox(target);
-			CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAju(Checkpoint.TF, default(Vector3));
+			CheckPointArrow.Instance.RemoveTarget(target);
+			CheckPointArrow.Instance.AddTarget(Checkpoint.TF, default(Vector3));
 			ShowTooltip(true, StaticData.RUL ? "Едь в порт" : "Go to port");
 		}
 	}
@@ -128,8 +128,8 @@ Container.transform.SetParent(null, true);
 	private void OnPlayerExitVehicle(VehicleInfo vehicle)
 	{
 		Checkpoint.Active(false);
-		CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAAAox(Checkpoint.TF);
-		CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAju(target, default(Vector3));
+		CheckPointArrow.Instance.RemoveTarget(Checkpoint.TF);
+		CheckPointArrow.Instance.AddTarget(target, default(Vector3));
 		ShowTooltip(true, ConstStrings.GetInCar);
 	}
 
@@ -146,7 +146,7 @@ Container.transform.SetParent(null, true);
 	public void TaskStart(MissionTutorialMain task)
 	{
 		manager = task;
-		CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAAAou();
+		CheckPointArrow.Instance.Clear();
 
 		manager.Global.Crane = Crane;
 		manager.Global.Container = Container;
@@ -204,7 +204,7 @@ Container.transform.SetParent(null, true);
 				{
 					m_IsWasTutorShown = true;
 					BlackScreen.Instance.Hide(-1, null, false);
-					SplashTutorial.I.AAAAAAAAAAAAAAAAAAAbn(SplashTutorialType.CarSeat);
+					SplashTutorial.I.ShowTutorial(SplashTutorialType.CarSeat);
 					if (PlaySplashGetInCarHospital != null)
 						PlaySplashGetInCarHospital();
 				}

@@ -189,7 +189,7 @@ public class MissionTutorialPart3 : MonoBehaviour, ITask<MissionTutorialMain>
 
                     motionCam._SetState(CameraState.HANDLE);
 
-                    CheckPointArrow.Instance.ForceDisappear();
+                    CheckPointArrow.Instance.Deactivate();
 
                     // A vehicle is spawned only when both serialized references are set.
                     if (prefabVehAfterMission != null && positionVehAfterMission != null)

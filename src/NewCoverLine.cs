@@ -18,7 +18,7 @@ public class NewCoverLine
         {
             if(EnemiesInLine[i])
             {
-                if(activarte_always || (!EnemiesInLine[i].AAAAAAAAAAAAAAAAAAAej()))
+                if(activarte_always || (!EnemiesInLine[i].IsDead()))
                 {
                     EnemiesInLine[i].SetActive();
                     EnemiesInLine[i].selfHealther.OnDeath += LineIndicator_selfHealther_death;
@@ -32,10 +32,10 @@ public class NewCoverLine
     {
         for (int i = 0; i < EnemiesInLine.Length; ++i)
         {
-            if (EnemiesInLine[i] && !EnemiesInLine[i].AAAAAAAAAAAAAAAAAAAej())
+            if (EnemiesInLine[i] && !EnemiesInLine[i].IsDead())
             {
                 EnemiesInLine[i].selfHealther.AAAAAAAAAAAAAAAAAAAAAre(-1,-1);
-                EnemiesInLine[i].AAAAAAAAAAAAAAAAAsx();
+                EnemiesInLine[i].ResetEnemy();
             }
         }
     }

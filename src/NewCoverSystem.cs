@@ -102,9 +102,9 @@ public class NewCoverSystem : MonoBehaviour
             float negAbsX = deltaX > 0.0 ? -deltaX : deltaX;
             if (deltaY < 0f && deltaY < negAbsX) //пытаемся отойти назад относительно выбранного пути
             {
-                if(CurrentMission.AAAAAAAAAAAAAAAAsg())
+                if(CurrentMission.CanReturn())
                 {
-                    playerHallwayControl.AAAAAAAAAAAAAAeq();
+                    playerHallwayControl.ResetToCenter();
                     playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.PreviousCoverPoint.selfTransform);
                     CurrentMission.PreviousCoverPoint.AAAAAAAAAAAAAAAAAAAAek();
                     if (CurrentMission.PreviousCoverPoint.CameraPointTransform)
@@ -116,15 +116,15 @@ public class NewCoverSystem : MonoBehaviour
                         FlyingCamera.AAAAAAAAAAAAAAAAgg(CurrentMission.PreviousCoverPoint.CameraPointTransform);
                         FlyingCamera.OnFlyEnd += HandleFlyEnd;
                     }
-                    CurrentMission.AAAAAAAAAAAAAAAAAAArh();//переопределяем точку укрытия как ту, за которой стоит игрок (возвращаемся)
+                    CurrentMission.ReturnToPrevious();//переопределяем точку укрытия как ту, за которой стоит игрок (возвращаемся)
                     SetRunning(true);
                 }
             }
             else if (deltaX > 60f)//по горизонтали
             {
-                if(CurrentMission.AAAAAAAAAAAAAAAte()) //есть укрытие справа
+                if(CurrentMission.CanMoveRight()) //есть укрытие справа
                 {
-                    playerHallwayControl.AAAAAAAAAAAAAAeq();
+                    playerHallwayControl.ResetToCenter();
                     playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.RightNode.selfTransform);
                     CurrentMission.CurrentCoverPoint.RightNode.AAAAAAAAAAAAAAAAAAAAek();
                     if (CurrentMission.CurrentCoverPoint.RightNode.CameraPointTransform)
@@ -133,13 +133,13 @@ public class NewCoverSystem : MonoBehaviour
                         FlyingCamera.AAAAAAAAAAAAAAAAgg(CurrentMission.CurrentCoverPoint.RightNode.CameraPointTransform);
                         FlyingCamera.OnFlyEnd += HandleFlyEnd;
                     }
-                    CurrentMission.AAAAAAAAAAAAAAAAAAsa();
+                    CurrentMission.MoveRight();
                     SetRunning(true);
                 }
             }
-            else if (deltaX < -60f && CurrentMission.AAAAAAAAAAAAAAAAAAArg())//есть укрытие слева
+            else if (deltaX < -60f && CurrentMission.CanMoveLeft())//есть укрытие слева
             {
-                playerHallwayControl.AAAAAAAAAAAAAAeq();
+                playerHallwayControl.ResetToCenter();
                 playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.LeftNode.selfTransform);
                 CurrentMission.CurrentCoverPoint.LeftNode.AAAAAAAAAAAAAAAAAAAAek();
 
@@ -149,7 +149,7 @@ public class NewCoverSystem : MonoBehaviour
                     FlyingCamera.AAAAAAAAAAAAAAAAgg(CurrentMission.CurrentCoverPoint.LeftNode.CameraPointTransform);
                     FlyingCamera.OnFlyEnd += HandleFlyEnd;
                 }
-                CurrentMission.AAAAAAAAAAAAAAAAsh();
+                CurrentMission.MoveLeft();
                 SetRunning(true);
             }
         }
@@ -174,12 +174,12 @@ public class NewCoverSystem : MonoBehaviour
         FlyingCamera.FlySpeed = 0.4f;
         if (CurrentMission != null)
         {
-            CurrentMission.AAAAAAAAAAAAAAAtf();
+            CurrentMission.StartMission();
             CurrentMission.MissionCompleteEvent += EndCombat;
 
             if(CurrentMission.StartPoint)
             {
-                CurrentMission.AAAAAAAAAAAAAAAAsf();
+                CurrentMission.ResetToStartPoint();
                 playerAI.Agent.enabled = true;
                 playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.selfTransform);
 
@@ -204,7 +204,7 @@ public class NewCoverSystem : MonoBehaviour
         if (CurrentMission != null)
         {
             CurrentMission.MissionCompleteEvent -= EndCombat;
-            CurrentMission.AAAAAAAAAAAAAAsz();
+            CurrentMission.FinishMission();
 
             if (OnCombatEnd != null) OnCombatEnd();
 
@@ -343,7 +343,7 @@ public class NewCoverSystem : MonoBehaviour
     private void HandleTargetReached()
     {
         SetRunning(false);
-        playerHallwayControl.AAAAAAAAAAAAAAAAAAse(CurrentMission.CurrentCoverPoint.type);
+        playerHallwayControl.TakeCover(CurrentMission.CurrentCoverPoint.type);
         isRunning = false;
         playerTransform.position = CurrentMission.CurrentCoverPoint.selfTransform.position;
         playerTransform.rotation = CurrentMission.CurrentCoverPoint.selfTransform.rotation;

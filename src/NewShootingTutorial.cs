@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Target;
-using WT;
-using PrilaVan.GameSettings;
 #if Helper
 using PrilaVan.Helper;
 #endif
@@ -59,7 +56,7 @@ public class NewShootingTutorial : MonoBehaviour
             m_CarDet = m_ParentEquipment.GetComponentsInChildren<CarDetails>(true);
         }
         m_TargController = new List<TargeterController>(m_TutorialObjects.Count);
-        m_Text = PrilaVan.SplashTutorial.I.GetTutorialText();
+        m_Text = PrilaVan.SplashTutorial.I.GetShootingText();
         m_Text.text = StaticData.RUL ? "ЗАЖМИ" : "HOLD";
         m_AttackButtonPointer = UIGamePanel.I.AttackButton.GetComponent<UIPointerDownUpElements>();
         m_SpriteOn = UIGamePanel.I.AttackButton.ShootOn;
@@ -219,7 +216,7 @@ public class NewShootingTutorial : MonoBehaviour
         MobileJoystick.I.Show();
         FreeLookCam.I._SetState(CameraState.HANDLE);
         em.EndedMission();
-        PrilaVan.SplashTutorial.I.StartTutorial(PrilaVan.SplashTutorialType.Moving);
+        PrilaVan.SplashTutorial.I.ShowTutorial(PrilaVan.SplashTutorialType.Moving);
 
         if (PlayerTutorMove != null)
         {

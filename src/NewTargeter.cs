@@ -96,6 +96,18 @@ public class NewTargeter : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Stops the markers' animation, the prompt to shoot at the target, or lets it run again.
+    /// </summary>
+    public void HideShoot(bool hide)
+    {
+        highlighted = !hide;
+        for (int i = 0; i < ImageMarkers.Length; ++i)
+        {
+            if (ImageAnimation[i]) ImageAnimation[i].enabled = !hide;
+        }
+    }
+
     private void UpdateMarkers()
     {
         Transform TargetObj = target.transform;

@@ -90,7 +90,7 @@ public class RailsGiverArrow : MonoBehaviour
             var val = list[Random.Range(0, list.Count)];
             targetGiverTF = giversData[val].TF;
 
-            CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAju(targetGiverTF, default);
+            CheckPointArrow.Instance.AddTarget(targetGiverTF, default);
             arrowCreated = true;
             arrowEnabled = true;
         }
@@ -107,7 +107,7 @@ public class RailsGiverArrow : MonoBehaviour
         // A destroyed target compares equal to null; the flags are still cleared.
         if (targetGiverTF != null && targetGiverTF.gameObject != null)
         {
-            CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAAAox(targetGiverTF);
+            CheckPointArrow.Instance.RemoveTarget(targetGiverTF);
         }
 
         arrowEnabled = false;

@@ -28,14 +28,14 @@ public class TutorialAnimations : AnimationsInCanvas
                 playTime = Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim);
                 // Scaled by ts so the real duration stays as rolled: btwnTime 2 at ts 0.5 gives
                 // WaitForSeconds(1), which lasts 2 real seconds.
-                WAITBTWNTIME = new WaitForSeconds(btwnTime * ts);
-                WAITPLAYTIME = new WaitForSeconds(playTime * ts);
+                AAAAAAAAAAAAAAAAAAAAAka = new WaitForSeconds(btwnTime * ts);
+                AAAAAAAAAAAAAAAAki = new WaitForSeconds(playTime * ts);
             }
 
             // Frame 0 shows during the between wait; every other frame shows for one play wait.
             Target.sprite = ListSpriteSwipeImage[0];
             
-            if (ts > 0f) { yield return WAITBTWNTIME; }
+            if (ts > 0f) { yield return AAAAAAAAAAAAAAAAAAAAAka; }
             else
             {   // Pauses the image coroutine without changing the timescale, for pause menu example.  
                 float pauseEndTime = Time.realtimeSinceStartup + (RandomSpeed ? btwnTime : SpeedBetweenAnim);
@@ -46,7 +46,7 @@ public class TutorialAnimations : AnimationsInCanvas
             {                
                 Target.sprite = ListSpriteSwipeImage[i];
 
-                if (ts > 0f) {  yield return WAITPLAYTIME;  }
+                if (ts > 0f) {  yield return AAAAAAAAAAAAAAAAki;  }
                 else
                 {   // Pauses the image coroutine without changing the timescale, for pause menu example.  
                     float pauseEndTime = Time.realtimeSinceStartup + (RandomSpeed ? playTime : SpeedPlayAnim);
@@ -71,17 +71,17 @@ public class TutorialAnimations : AnimationsInCanvas
                 playTime = Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim);
                 // Not multiplied by the time scale, unlike the swipe, so these count scaled
                 // seconds.
-                WAITBTWNTIME = new WaitForSeconds(btwnTime);
-                WAITPLAYTIME = new WaitForSeconds(playTime);
+                AAAAAAAAAAAAAAAAAAAAAka = new WaitForSeconds(btwnTime);
+                AAAAAAAAAAAAAAAAki = new WaitForSeconds(playTime);
             }
-            if (ts > 0f) { yield return WAITBTWNTIME; }
+            if (ts > 0f) { yield return AAAAAAAAAAAAAAAAAAAAAka; }
             else
             {   // Pauses the image coroutine without changing the timescale, for pause menu example.  
                 float pauseEndTime = Time.realtimeSinceStartup + (RandomSpeed ? btwnTime : SpeedBetweenAnim);
                 while (Time.realtimeSinceStartup < pauseEndTime) { yield return 0; }
             }
             Target.color = EndColor;             
-            if (ts > 0f) { yield return WAITPLAYTIME;  }
+            if (ts > 0f) { yield return AAAAAAAAAAAAAAAAki;  }
             else
             {   // Pauses the image coroutine without changing the timescale, for pause menu example.  
                 float pauseEndTime = Time.realtimeSinceStartup + (RandomSpeed ? playTime : SpeedPlayAnim); 

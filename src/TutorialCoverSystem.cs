@@ -213,7 +213,7 @@ public class TutorialCoverSystem : MonoBehaviour
             joystick.SetActive(false);
             lookTpad.SetActive(false);
 
-            TutorialMissionController.Instance.BackGround(false);
+            TutorialMissionController.Instance.EnableArrow(false);
             CheckPointArrow.Instance.Deactivate();
             if (OnCombatStart != null)
                 OnCombatStart.Invoke();
@@ -577,7 +577,7 @@ public class TutorialCoverSystem : MonoBehaviour
             MoveToLeftShelvingTutor.SetActive(false);
             ImageViewer.I.AfterDead();
             CheckNextLine();
-            TutorialMissionController.Instance.BackGround(true);
+            TutorialMissionController.Instance.EnableArrow(true);
             if (KillTwoCop != null)
                 KillTwoCop.Invoke();
         }

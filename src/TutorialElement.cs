@@ -45,12 +45,12 @@ public class TutorialElement : MonoBehaviour
                 }
                 if(!AnimatedComponent.PlayOnEnable)
                 {
-                    AnimatedComponent.StartAnimationOnCanvas();
+                    AnimatedComponent.AAAAAAAAAAAAAAAhv();
                 }            
             }   
             else
             {
-                AnimatedComponent.StopAnimationOnCanvas();
+                AnimatedComponent.AAAAAAAAAAAAAAAAAAAAAhj();
             }
         }
     }

@@ -76,23 +76,23 @@ public class TutorialMissionController : MonoBehaviour
 		activeCheckPoint = checkPoints[0];
 
 		activeCheckPoint.SetActive();
-		if(arrow2 != null) arrow2.SetTarget(activeCheckPoint.transform);
+		if(arrow2 != null) arrow2.AddTarget(activeCheckPoint.transform);
 	}
 	void NextCheckPoint()
 	{
 		activeCheckPoint = checkPoints[++current];
 		
 		activeCheckPoint.SetActive();
-		if(arrow2 != null) arrow2.SetTarget(activeCheckPoint.transform);
+		if(arrow2 != null) arrow2.AddTarget(activeCheckPoint.transform);
 	}
 	public void EnableArrow(bool val)
 	{
 		if(arrow2 == null) return;
 		if(val) 
 		{
-			if(activeCheckPoint != null) arrow2.SetTarget(activeCheckPoint.transform);
+			if(activeCheckPoint != null) arrow2.AddTarget(activeCheckPoint.transform);
 		}
-		else arrow2.SetTarget(null);
+		else arrow2.Clear();
 	}
 	/// <summary>
 	/// activeCheckPoint is still the one just passed, so these Index-specific reactions run before
@@ -160,10 +160,13 @@ public class TutorialMissionController : MonoBehaviour
 		CompleteTutorial();
 	}
 	/// <summary>
-	/// Loads scene 2 without setting the "Tutorial" flag that CompleteTutorial writes.
+	/// Loads scene 2 and, like CompleteTutorial, writes the "Tutorial" flag so the next start goes
+	/// to the city.
 	/// </summary>
 	public void SkipLevel()
 	{
+		if (eSkipLevel != null) eSkipLevel();
+		PlayerPrefs.SetInt("Tutorial", 1);
 		StaticData.SavePD();
 		GameObject Loader = (GameObject)GameObject.Instantiate(Resources.Load("UI/LoadingPanel", typeof(GameObject)));
 		Loader.transform.SetParent(GameMenu.Instance.CanvasRoot, false);

@@ -52,7 +52,7 @@ namespace OSM
             // Must come first: the arrow and the OnDeath subscription below dereference
             // DesiredCar.
             GenerateCar();
-            CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+            CheckPointArrow.Instance.AddTarget(DesiredCar.TF, Vector3.zero);
 
             DesiredCar.LifeControlVehicle.OnDeath += Callback_CarDestroyed;
 
@@ -79,7 +79,7 @@ namespace OSM
             // mark. Entering it hides them.
             if (info == DesiredCar)
             {
-                CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+                CheckPointArrow.Instance.AddTarget(DesiredCar.TF, Vector3.zero);
 
                 WaypointsCars.I.ShowFinalCheckpoint();
 
@@ -91,7 +91,7 @@ namespace OSM
         {
             if (info == DesiredCar)
             {
-                    CheckPointArrow.Instance.SetTarget(info.transform);
+                    CheckPointArrow.Instance.AddTarget(info.transform);
 
                     WaypointsCars.I.HideFinalCheckpoint();
 
@@ -124,7 +124,7 @@ namespace OSM
                 DesiredCar.LifeControlVehicle.OnDeath -= Callback_CarDestroyed;
             }
 
-            CheckPointArrow.Instance.HideTarget();
+            CheckPointArrow.Instance.Clear();
             // Отображаем круг
             WaypointsCars.I.ShowFinalCheckpoint();
 
@@ -265,7 +265,7 @@ namespace OSM
 
             GenerateCar();
 
-            CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+            CheckPointArrow.Instance.AddTarget(DesiredCar.TF, Vector3.zero);
 
             DesiredCar.LifeControlVehicle.OnDeath += Callback_CarDestroyed;
 
@@ -308,9 +308,9 @@ namespace OSM
             if (info == DesiredCar)
             {
                 // Даем указатель к пункту назначения и указываем
-                CheckPointArrow.Instance.SetTarget(CheckpointsCars.I.MainCheckPoint.transform);
+                CheckPointArrow.Instance.AddTarget(CheckpointsCars.I.MainCheckPoint.transform);
                 
-                CheckPointArrow.Instance.SetTarget(DesiredCar.TF, Vector3.zero);
+                CheckPointArrow.Instance.AddTarget(DesiredCar.TF, Vector3.zero);
 
                 CheckpointsCars.I.ShowAllCheckpoint();
             }
@@ -320,7 +320,7 @@ namespace OSM
         {
             if (info == DesiredCar)
             {
-                CheckPointArrow.Instance.SetTarget(info.TF);
+                CheckPointArrow.Instance.AddTarget(info.TF);
 
                 CheckpointsCars.I.HideAllCheckpoit();
             }
@@ -350,7 +350,7 @@ namespace OSM
                 DesiredCar.LifeControlVehicle.OnDeath -= Callback_CarDestroyed;
             }
 
-            CheckPointArrow.Instance.HideTarget();
+            CheckPointArrow.Instance.Clear();
 
             CheckpointsCars.I.MainCheckPoint.Enter -= Callback_Enter_MainCheckpoint;
             PlayerController.I.VehicleControl.InVeh -= Callback_InCar;

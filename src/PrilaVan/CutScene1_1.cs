@@ -15,7 +15,7 @@ namespace PrilaVan
 
         private void Start()
         {
-            Tutorial.CharacterHelper.PositionPlayer(m_PlayerPosition);
+            Tutorial.CharacterHelper.ChangeActivePlayerAndPassenger(m_PlayerPosition);
             // Max and min are both set to 3 so the level cannot move until End is called.
             ControllerMiscPolice.I.MaxStar = 3;
             ControllerMiscPolice.I.MinStar = 3;
@@ -99,7 +99,7 @@ namespace PrilaVan
             FMPoliceController.RemoveCops();
             FMPoliceTraffic.RemoveCops();
             
-            Tutorial.CharacterHelper.PositionPlayer(m_PlayerPosition);
+            Tutorial.CharacterHelper.ChangeActivePlayerAndPassenger(m_PlayerPosition);
 
             // Index 0 is the truck and 1 to 2 are the police cars. PoliceStop relies on this
             // order, starting from 1.

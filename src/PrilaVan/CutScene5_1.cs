@@ -39,7 +39,7 @@ namespace PrilaVan
 
 		private void Start()
 		{
-			Tutorial.CharacterHelper.GoToPosition(PlayerPosition);
+			Tutorial.CharacterHelper.ChangeActivePlayerAndPassenger(PlayerPosition);
 			StartCoroutine(Zed());
 			PlayerController.I.ControlWeapon.AddWeaponToInventory(WeaponsKinds.M_2004);
 			PlayerController.I.ControlWeapon.ForceWeaponToHand(WeaponsKinds.M_2004, 0);

@@ -237,11 +237,11 @@ namespace PrilaVan
 			{
 				RectTransform rectTransform = Instantiate(m_NPCHPBar).GetComponent<RectTransform>();
 				rectTransform.GetComponent<NPCHPBar>().SetTargetSimple(originalZed.GO);
-				CheckPointArrow.Instance.AddCheckPoint(originalZed.TF, rectTransform, new Vector3(0, 2f, 0));
+				CheckPointArrow.Instance.SetUniqueTarget(originalZed.TF, rectTransform, new Vector3(0, 2f, 0));
 			}
 			else
 			{
-				CheckPointArrow.Instance.RemoveCheckPoint();
+				CheckPointArrow.Instance.DestroyUniqueTarget();
 			}
 		}
 

@@ -108,7 +108,7 @@ namespace PrilaVan
         private void OnZedDialogShown()
         {
             DialogViewer.I.OnDialogWasShown -= OnZedDialogShown;
-            NewShootingTutorial.I.AAAAAAAAAAAAAAAcc(this);
+            NewShootingTutorial.I.StartTutorial(this);
 
             // The mission's IBotMission stays off during the tutorial until AAAAAAAAAAAAAbao
             // enables it again.
@@ -154,7 +154,7 @@ namespace PrilaVan
         {
             mtZed = new MasterTimer(3, 3, 1);
             m_BuyShotgun =
-                CharacterHelper.AAAAAAAAAAAAAAbp(WeaponsSubTypes.SHOTGUN, countForShotGun, false);
+                CharacterHelper.IsPlayerHasMinAmountAmmo(WeaponsSubTypes.SHOTGUN, countForShotGun, false);
             // The shop controller is looked up only when no shotgun is owned, so
             // controllerShopWeapons is null otherwise and OnEnterWeaponShop must not run then.
             if (!m_BuyShotgun)

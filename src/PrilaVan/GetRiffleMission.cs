@@ -20,7 +20,7 @@ namespace PrilaVan
 			ProcessingEvents();
 			// If a sniper rifle is already owned, the mission does not listen to the shop and
 			// CheckBuyWeapon is true from the start.
-			buyWeapon = Tutorial.CharacterHelper.AlreadyHaveWeapon(WeaponsSubTypes.SNIPER, 10, false);
+			buyWeapon = Tutorial.CharacterHelper.IsPlayerHasMinAmountAmmo(WeaponsSubTypes.SNIPER, 10, false);
 			if (!buyWeapon)
 			{
 				House.ShopWeapon.BuyEvent += WeaponBuy;

@@ -60,7 +60,7 @@ namespace PrilaVan
         /// </summary>
         private bool IsWeaponBought()
         {
-            return Tutorial.CharacterHelper.IsBuyWeapon(m_Category, m_Count, m_CountAsCage);
+            return Tutorial.CharacterHelper.IsPlayerHasMinAmountAmmo(m_Category, m_Count, m_CountAsCage);
         }
 
         /// <summary>

@@ -671,7 +671,7 @@ namespace PrilaVan
 
         void CarsTooFar()
         {
-            Tutorial.CharacterHelper.CharacterChangeWeapon(m_Zed.gameObject, WeaponsKinds.M_2004_Collim_Muff, 0);
+            Tutorial.CharacterHelper.PrepareWeaponType(m_Zed.gameObject, WeaponsKinds.M_2004_Collim_Muff, 0);
         }
 
         bool IsPlayerInVehicle()
@@ -808,7 +808,7 @@ namespace PrilaVan
                 Security[i].NPC_AI.fightHandler.points.SetAgro(AI_NPC_AgroPoints.Agro_Something);
                 Security[i].AI.SetTarget(Player.Info.TF);
                 Security[i].AI.HuntTarget = true;
-                Tutorial.CharacterHelper.CharacterChangeWeapon(Security[i].gameObject, WeaponsKinds.G_17, 3);
+                Tutorial.CharacterHelper.PrepareWeaponType(Security[i].gameObject, WeaponsKinds.G_17, 3);
                 Security[i].LifeControl.OnDeath += delegate
                 {
                     SecurityCount--;

@@ -250,7 +250,7 @@ namespace PrilaVan
                         })) == -1)
                 )
             {
-                CheckPointArrow.Instance.AddTargetImages(currentLL.Target());
+                CheckPointArrow.Instance.AddTarget(currentLL.Target());
             }
         }
 
@@ -265,7 +265,7 @@ namespace PrilaVan
                 return;
             }
 
-            CheckPointArrow.Instance.RemoveAllTargets();
+            CheckPointArrow.Instance.ResetTargets();
         }
 
         /// <summary>

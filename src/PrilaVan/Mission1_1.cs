@@ -118,7 +118,7 @@ namespace PrilaVan
             
             BlackScreen.Instance.Hide(-1f, null, false);
             FreeLookCam.I.LookAtForwardTarget();
-            SplashTutorial.I.AddTutorial(SplashTutorialType.CarDrive);
+            SplashTutorial.I.ShowTutorial(SplashTutorialType.CarDrive);
             
         }
 

@@ -37,7 +37,7 @@ namespace PrilaVan
 			{
 				ciCops[i] = m_Cops[i].Get().GetComponent<CharacterInfo>();
 
-				Tutorial.CharacterHelper.Equip(ciCops[i].GO, WeaponsKinds.G_17, 1);
+				Tutorial.CharacterHelper.PrepareWeaponType(ciCops[i].GO, WeaponsKinds.G_17, 1);
 				ciCops[i].CombatControl.Target = Player.Info.TF;
 				ciCops[i].CombatControl.InputData.Aim = 1;
 			}

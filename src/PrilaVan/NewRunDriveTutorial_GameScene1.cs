@@ -32,13 +32,13 @@ namespace PrilaVan
 
     private void InitTutorial()
     {
-      AAAAAAAAAAAAAAAAAAAAyz(true);
+      AbleGetTank(true);
       WalkerMetaController.I.IsSpawningOnDistance = false;
       WalkerMetaController.I.AAAAAAAAAAAAAAAgh();
       FMPoliceController.AAAAAAAAAAAAAAAAAAgg();
       FMPoliceController.AAAAAAAAAAAAAAAAfh(true);
       BlackScreen.Instance.Hide(-1f, null, false);
-      Tutorial.CharacterHelper.AAAAAAAAAAAAAAAAAAAdc(m_PlayerPos);
+      Tutorial.CharacterHelper.ChangeActivePlayerAndPassenger(m_PlayerPos);
       // The vector is the car zone position minus the player position, so the camera starts facing
       // from the player toward the car.
       FreeLookCam.I.LookAtDirection = -Player.Info.TF.position + m_CarTriggerZone.transform.position;
@@ -57,8 +57,8 @@ namespace PrilaVan
       ShowDriveHint(false);
       // The handler removes itself on its first call, so the camera is set to HANDLE only once.
       SplashTutorial.I.TutorialIsOff += new System.Action(OnMovingTutorialOff);
-      SplashTutorial.I.AAAAAAAAAAAAAAAAAAAbn(SplashTutorialType.Moving);
-      AAAAAAAAAAAAAAAAAAbe();
+      SplashTutorial.I.ShowTutorial(SplashTutorialType.Moving);
+      EndInit();
     }
 
     private void OnMovingTutorialOff()
@@ -73,7 +73,7 @@ namespace PrilaVan
     {
       // The handler unsubscribes on the first entry, so the car-seat tutorial is shown once.
       m_CarTriggerZone.Enter -= new System.Action(OnCarZoneEnter);
-      SplashTutorial.I.AAAAAAAAAAAAAAAAAAAbn(SplashTutorialType.CarSeat);
+      SplashTutorial.I.ShowTutorial(SplashTutorialType.CarSeat);
       SplashTutorial.I.TutorialIsOff += new System.Action(OnCarSeatTutorialOff);
     }
 
@@ -94,7 +94,7 @@ namespace PrilaVan
       if (!m_IsVehTutor)
       {
         m_IsVehTutor = true;
-        TimerController.SetTimer(0.2f, () => SplashTutorial.I.AAAAAAAAAAAAAAAAAAAbn(SplashTutorialType.CarDrive), true);
+        TimerController.SetTimer(0.2f, () => SplashTutorial.I.ShowTutorial(SplashTutorialType.CarDrive), true);
       }
       m_GoToCar = true;
       ShowFenceHint();
@@ -112,7 +112,7 @@ namespace PrilaVan
       ShowDriveHint(false);
       // GoToCar_Condition reads false again until the player gets back in.
       m_GoToCar = false;
-      AAAAAAAAAAAAAAbal();
+      UncompleteImp();
     }
 
     private void OnCarTargetZoneEnter()
@@ -130,13 +130,13 @@ namespace PrilaVan
         PlayerGoToCheckpoint();
       WalkerMetaController.I.IsSpawningOnDistance = true;
       FMPoliceController.AAAAAAAAAAAAAAAAfh(false);
-      AAAAAAAAAAAAAAAAAAAAyz(false);
+      AbleGetTank(false);
       // Detaching the car keeps it from following its former parent's transform or lifetime.
       m_VehicleInfo.transform.SetParent((Transform) null);
       CarLife lifeControlVehicle = (object) m_VehicleInfo.LifeControlVehicle as CarLife;
       if ((UnityEngine.Object) lifeControlVehicle != (UnityEngine.Object) null)
         lifeControlVehicle.Immortal = false;
-      AAAAAAAAAAAAAAAAAbd(false, null);
+      TooltipShow(false, null);
       MiniKostilMissionController.I.COMPLETE_MISSION(1);
       // End is raised last, after every subscription and flag has been reset.
       if (End == null)
@@ -159,14 +159,14 @@ namespace PrilaVan
     private void ShowDriveHint(bool toCheckpoint)
     {
       if (toCheckpoint)
-        AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Доберись до отметки" : "Get to checkpoint");
+        TooltipShow(true, StaticData.RUL ? "Доберись до отметки" : "Get to checkpoint");
       else
-        AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Садись в тачку" : "Seat in car");
+        TooltipShow(true, StaticData.RUL ? "Садись в тачку" : "Seat in car");
     }
 
     private void ShowFenceHint()
     {
-      AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Сбей забор" : "Shoot down the fence");
+      TooltipShow(true, StaticData.RUL ? "Сбей забор" : "Shoot down the fence");
     }
 
     [DoNotRename]
@@ -221,7 +221,7 @@ namespace PrilaVan
       // restarted after each check.
       if (IsMissionEnd || !m_CheckTimer.UpdateAndCheckEnd())
         return;
-      SimpleWaypoint waypoint = AAAAAAAAAAAAAAAAbay();
+      SimpleWaypoint waypoint = GetCurrentTask();
       if ((UnityEngine.Object) waypoint != (UnityEngine.Object) null)
         waypoint.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
       m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();

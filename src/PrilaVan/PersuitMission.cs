@@ -82,7 +82,7 @@ namespace PrilaVan
             {
                 ciPolice[i] = m_Policemans[i].Get().GetComponent<CharacterInfo>();
 
-                CharacterHelper.AAAAAAAAAAAAAAAAAAAdd(ciPolice[i].GO, WeaponsKinds.G_17, 1);
+                CharacterHelper.PrepareWeaponType(ciPolice[i].GO, WeaponsKinds.G_17, 1);
 
                 policeAttack[i] = 0;
                 // Copy of i for the closure; the loop variable itself is shared across iterations.

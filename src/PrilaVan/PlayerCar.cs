@@ -151,7 +151,7 @@ namespace PrilaVan
 				return;
 			// If this purchase succeeds, the shop listeners are never attached and
 			// ConditionBuyShotgun already reports true.
-			m_BuyShotgun = Tutorial.CharacterHelper.TryBuyWeapon(global::WeaponsSubTypes.RIFLE, 120, assignSlot: false); 
+			m_BuyShotgun = Tutorial.CharacterHelper.IsPlayerHasMinAmountAmmo(global::WeaponsSubTypes.RIFLE, 120, false); 
             if (!m_BuyShotgun)
             {
                 House.ShopWeapon.BuyEvent += _ConditionBuyGun;
@@ -383,7 +383,7 @@ namespace PrilaVan
 			ControllerMiscPolice.I.Stars = 0;
 			ControllerMiscPolice.I.MaxStar = 0;
 			_StopCop(true);			
-			Tutorial.NewShootoutTutorial.I.StartShootout();
+			Tutorial.NewShootoutTutorial.I.StartTutorial();
         }
 
 		/// <summary>

@@ -97,12 +97,12 @@ namespace PrilaVan
 
         public void PoppyInvolved(Transform botPoppy)
         {
-            CharacterHelper.AAAAAAAAAAAAAAAAAAAdc(botPoppy);
+            CharacterHelper.ChangeActivePlayerAndPassenger(botPoppy);
         }
 
         public void RatInvolved(Transform botRat)
         {
-            CharacterHelper.AAAAAAAAAAAAAAAAAAAdb(botRat);
+            CharacterHelper.ChangeActivePlayerAfterRagdoll(botRat);
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace PrilaVan
             OnCompleteFullMission += (b) =>
             {
                 MapObjectController.I.AAAAAAAAAAAAAAAAAAAhk(PriorityMapIcon.Default);
-                CheckPointArrow.Instance.AAAAAAAAAAAAAAAAAAAAAs();
+                CheckPointArrow.Instance.ResetTargets();
 
                 MissionChange(b);
                 Destroy(gameObject);

@@ -207,7 +207,7 @@ namespace Tutorial
                 // keeps its prefab local layout there.
                 m_TargeterController.transform.SetParent(ImageViewer.I.Places[1].transform, false);
 
-                m_TargeterController.AAAAAAAAAAAAAAAAAeu(false);
+                m_TargeterController.TurnOn(false);
                 m_TargeterController.combatCam = FreeLookCam.I.cam;
             }
 
@@ -392,7 +392,7 @@ namespace Tutorial
                 if (m_TargeterController != null)
                 {
                     m_TargeterController.highlighted = false;
-                    m_TargeterController.AAAAAAAAAAAAAAAAAeu(false);
+                    m_TargeterController.TurnOn(false);
                 }
 
                 if (flickCrtn == null)
@@ -408,7 +408,7 @@ namespace Tutorial
                 if (m_TargeterController != null)
                 {
                     m_TargeterController.highlighted = true;
-                    m_TargeterController.AAAAAAAAAAAAAAAAAeu(true);
+                    m_TargeterController.TurnOn(true);
                 }
 
                 if (flickCrtn != null)

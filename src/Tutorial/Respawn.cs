@@ -1,7 +1,4 @@
 using PrilaVan;
-using PersonAI;
-using PersonAI.Logicbrain;
-using PersonAI.Ragdoll;
 using UnityEngine;
 
 namespace Tutorial

@@ -1,0 +1,173 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+#if TUTORIAL_BUILT
+// TutorialMissionController waits on MissionsDialogs, FreeLookCam, StaticData, GameMenu and
+// UIPanelLoading (other areas). These tests pass in a copy where those are stubbed; drop the #if
+// once they are built.
+public class TutorialTests : TestWorld
+{
+    static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
+
+    static TutorialMissionController Mission { get { return TutorialMissionController.Instance; } }
+
+    static CheckPoint Point(int index)
+    {
+        return Mission.MissionInfoObject.transform.Find("CheckPoint" + index).GetComponent<CheckPoint>();
+    }
+
+    /// <summary>The player walks into the tutorial's active checkpoint.</summary>
+    static void Pass()
+    {
+        Mission.activeCheckPoint.gameObject.SendMessage("OnTriggerEnter", GameObject.FindWithTag("Player").GetComponent<Collider>());
+    }
+
+    static PointerEventData Pointer(float x, float y)
+    {
+        return new PointerEventData(null) { position = new Vector2(x, y), pressPosition = new Vector2(x, y) };
+    }
+
+    /// <summary>Scene 3 as the menu loads it, its first frame run.</summary>
+    static void Tutorial()
+    {
+        SceneManager.LoadScene(3);
+        Frames(1);
+    }
+
+    [Fact]
+    public void AfterTurningAndWalkingThePassedCheckpointHandsOnToTheNext()
+    {
+        Tutorial();
+        var steps = new List<string>();
+        TutorialHandler.I.OnLooktutorialComplete += () => steps.Add("look");
+        TutorialHandler.I.OnMovetutorialComplete += () => steps.Add("move");
+        int doors = 0;
+        Mission.eDoor += () => doors++;
+
+        TouchPad.I.OnPointerDown(Pointer(1000, 500));
+        for (int x = 1010; x <= 1200; x += 10)
+        {
+            TouchPad.I.OnDrag(Pointer(x, 500));
+            Frames(1);
+        }
+        Assert.Equal(new[] { "look" }, steps);
+        Assert.Null(Mission.activeCheckPoint);
+
+        MobileJoystick.I.OnPointerDown(Pointer(250, 250));
+        MobileJoystick.I.OnDrag(Pointer(250, 400));
+        Frames(31);
+        Assert.Equal(new[] { "look", "move" }, steps);
+        Assert.Same(Point(0), Mission.activeCheckPoint);
+        Assert.True(Point(0).gameObject.activeSelf);
+        Assert.False(Point(1).gameObject.activeSelf);
+
+        Pass();
+        Assert.Equal(1, doors);
+        Assert.True(Point(0).isCompleted);
+        Assert.False(Point(0).gameObject.activeSelf);
+        Assert.Same(Point(1), Mission.activeCheckPoint);
+        Assert.True(Point(1).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FinishingPlaysTheLastCutSceneThenSavesThePrefAndLoadsTheCity()
+    {
+        Tutorial();
+        int ended = 0;
+        Mission.ENDENDEND += () => ended++;
+        Mission.FirstCheckpoint();
+        for (int i = 0; i < Scenes.TutorialCheckpoints; i++)
+            Pass();
+        GameObject cutScene = GameObject.Find("CutScene3").transform.Find("Scene").gameObject;
+        Assert.True(cutScene.activeSelf);
+
+        Frames(140);
+        Assert.Equal(3, Scene);
+        Assert.Equal(0, ended);
+        Frames(20);
+        Assert.Equal(1, ended);
+        Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+        Assert.Equal(2, Scene);
+    }
+
+    [Fact]
+    public void SkippingSavesThePrefAndLoadsTheCity()
+    {
+        PlayerPrefs.SetInt("Tutorial", 0);
+        Tutorial();
+        int skipped = 0;
+        Mission.eSkipLevel += () => skipped++;
+
+        GameObject.Find("Skip").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(1, skipped);
+        Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+        Frames(1);
+        Assert.Equal(2, Scene);
+    }
+
+    [Fact]
+    public void TheRoutesSeventhPointTakesPlayerAndCompanionToTheSecondPart()
+    {
+        Tutorial();
+        int part2 = 0;
+        Mission.ePart2 += () => part2++;
+        Mission.FirstCheckpoint();
+        for (int i = 0; i < 6; i++)
+            Pass();
+        Assert.Equal(0, part2);
+
+        Pass();
+        Assert.Equal(1, part2);
+        Assert.False(Mission.part1.activeSelf);
+        Assert.True(Mission.part2.activeSelf);
+        Vector3 warp = Mission.WarpGO.transform.position;
+        Assert.Equal(warp, Mission.PlayerGO.transform.position);
+        Assert.Equal(warp - Mission.WarpGO.transform.right, Mission.ZedGO.transform.position);
+        Assert.False(Mission.ZedGO.activeSelf);
+        Assert.Same(Point(7), Mission.activeCheckPoint);
+    }
+
+    [Fact]
+    public void TheArrowFollowsTheActiveCheckpointWithItsDistance()
+    {
+        Tutorial();
+        Player.CurrentObjectPlayerControl = GameObject.FindWithTag("Player").transform;
+        Transform pool = GameObject.Find("Arrows").transform;
+        Mission.FirstCheckpoint();
+        Frames(1);
+        Text distance = pool.GetChild(0).GetComponentInChildren<Text>();
+        Assert.Equal("10m", distance.text);
+
+        Pass();
+        Frames(1);
+        Assert.Equal(1, pool.childCount);
+        Assert.Equal("20m", distance.text);
+
+        Mission.EnableArrow(false);
+        Assert.False(pool.GetChild(0).gameObject.activeSelf);
+        Mission.EnableArrow(true);
+        Assert.True(pool.GetChild(0).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ACheckpointReactsOnlyToThePlayerAndOnlyOnce()
+    {
+        Tutorial();
+        Mission.FirstCheckpoint();
+        GameObject stranger = new GameObject("Stranger");
+        Collider strangerCollider = stranger.AddComponent<CapsuleCollider>();
+
+        Point(0).gameObject.SendMessage("OnTriggerEnter", strangerCollider);
+        Assert.Same(Point(0), Mission.activeCheckPoint);
+
+        Pass();
+        Point(0).gameObject.SetActive(true);
+        Point(0).gameObject.SendMessage("OnTriggerEnter", GameObject.FindWithTag("Player").GetComponent<Collider>());
+        Assert.Same(Point(1), Mission.activeCheckPoint);
+    }
+}
+#endif

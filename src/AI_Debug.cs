@@ -72,10 +72,10 @@ public class AI_Debug : MonoBehaviour {
 		CharacterInventory _inventory = NPCController.character.Inventory;
 		// The weapon is added, given 100 ammo and made current before the fight controller
 		// refreshes its stats.
-		_inventory.Weapons.AddNew(weapADD);
-		GlobalWeapon _g = _inventory.Weapons.GetGlobalWeapon (weapADD);
-		_inventory.Weapons.SetWeaponAmmo (weapADD, 100, false);
-		_inventory.Weapons.SetCurrent (weapADD, false);
+		_inventory.Weapons.AddOrActivateWeapon(weapADD);
+		GlobalWeapon _g = _inventory.Weapons.GetWeaponByFamilyInType (weapADD);
+		_inventory.Weapons.AddAmmo (weapADD, 100, false);
+		_inventory.Weapons.SetCurrentWeapon (weapADD);
 
 		NPCController.fightHandler.fightCtrl.NPC_AI_GetWeaponInstruments ();
 

@@ -17,6 +17,25 @@ public static class AnimatorExtensions
         return bone.Find(name, includeChildren);
     }
     /// <summary>
+    /// Gives the bone a child of that name, once, and returns it; null when the rig lacks the bone.
+    /// </summary>
+    public static Transform AddBone(this Animator animator, string name, HumanBodyBones boneType)
+    {
+        Transform bone = animator.GetBoneTransform(boneType);
+        if (bone == null)
+        {
+            return null;
+        }
+
+        Transform child = bone.Find(name);
+        if (child == null)
+        {
+            child = new GameObject(name).transform;
+            child.SetParent(bone, false);
+        }
+        return child;
+    }
+    /// <summary>
     /// Name match is exact and case-sensitive.
     /// </summary>
     public static bool ContainsParam(this Animator _Anim, string _ParamName)

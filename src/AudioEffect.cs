@@ -71,4 +71,28 @@ public class AudioEffect : MonoBehaviour, ISpecialEffect {
     public void AAAAAAAAAAAAAAAAwk() {
         AAAAAAAAAAAAAAAfu();
     }
+
+    public void Init() {
+        this.AAAAAAAAAAAAAAAAAbf();
+    }
+
+    public void Play() {
+        this.AAAAAAAAAAAAAAAfu();
+    }
+
+    public void Stop() {
+        this.AAAAAAAAAAAAAAAAnl();
+    }
+
+    public bool IsPlaying() {
+        return !this.AAAAAAAAAAAAAAAAAAAAAla();
+    }
+
+    public void Pause() {
+        audioSource.Pause();
+    }
+
+    public void Resume() {
+        audioSource.UnPause();
+    }
 }

@@ -245,7 +245,7 @@ public class BonusesController : MonoBehaviour
             }
             else
             {
-                Player.Info.LifeControl.AddHealthFromPackage();
+                Player.Info.LifeControl.SetFullHealth();
             }
         }
 
@@ -257,7 +257,7 @@ public class BonusesController : MonoBehaviour
             }
             else
             {
-                Player.Info.LifeControl.AddArmorFromPackage();
+                Player.Info.LifeControl.SetFullArmor();
             }
         }
         public void BonusClearWanted()
@@ -277,7 +277,7 @@ public class BonusesController : MonoBehaviour
         
         public void BonusAmmo()
         {
-            PlayerController.I.ControlWeapon.BonusAmmo(1);
+            PlayerController.I.ControlWeapon.AddCurrentAmmoMagazines(1);
             UserAnalytics.SendEvent("BONUS_EVENTS:{ + ammo all weapons }");
             BonusLogicTimer();
         }

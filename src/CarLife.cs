@@ -250,7 +250,7 @@ public class CarLife : VehicleLife, IDamageReceiver, ILife, IHealth, IArmor
    
     void OnTakenDamage(int inDmg, int receiverDmg, bool ignoreArmor, GameObject dmgSource, IOwner owner)
     {
-        args.Set(ignoreArmor, dmgSource, owner).SetDamage(inDmg, receiverDmg);
+        args.SetObjects(ignoreArmor, dmgSource, owner).SetDamage(inDmg, receiverDmg);
         GlobalTakenDamage(this, args);
     }
 
@@ -274,7 +274,7 @@ public class CarLife : VehicleLife, IDamageReceiver, ILife, IHealth, IArmor
         valueInfo.Value = lifes;
         valueInfo.Set(ref valueInfo);
 
-        lifeArgs.Set(ref valueInfo);
+        lifeArgs.SetHealth(ref valueInfo);
 
         if (Change != null)
             Change(this, lifeArgs);

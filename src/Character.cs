@@ -70,7 +70,7 @@ public class Character : MonoBehaviour
         cing.RB.isKinematic = false;
         cing.RB.velocity = Vector3.zero;
         cing.MoveControl.ResetCharacter();
-        if (fallOnDie) cing.LifeControl.On_CMD_Fall_Cancelable(-1, -1);
+        if (fallOnDie) cing.LifeControl.setCurrence(-1, -1);
     }
 
     public void Disable(Vector3 pos, Quaternion rot, bool fallOnDie = true)

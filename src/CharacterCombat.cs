@@ -295,7 +295,7 @@ public class CharacterCombat : MonoBehaviour
     {
         _target = targ;
         bool aim = _target == null;
-        _targetAimPoint = aim? null : _target.FindChildRecursively("AimPoint");
+        _targetAimPoint = aim? null : _target.FindByName("AimPoint");
 
         // A target without an "AimPoint" child is aimed at through its own transform.
         if (!aim && _targetAimPoint == null)

@@ -97,6 +97,12 @@ public class CharacterFightCombat : AbstractFightCombat, IState {
 		isActive = false;
 	}
 
+	public bool Finish {
+		get {
+			return false;
+		}
+	}
+
 
 	public void Update() {
 		if(!isActive) return;

@@ -73,6 +73,12 @@ class CharacterFightCombat2 : IState {
 		_info.Anim.CrossFadeInFixedTime(AnimHashes.CombatStates[7], 0.25f, 1);
 	}
 		
+	public bool Finish {
+		get {
+			return false;
+		}
+	}
+
 	bool CheckInCloseObstacle(out Collider[] clds) {
 		clds = null;
 		return false;
@@ -89,8 +95,8 @@ class CharacterFightCombat2 : IState {
 				// Attacking while moving only asks the mover to enter Fight, walking forward. The
 				// attack itself needs another press once in Fight.
 				input.GroundState[(int)CharacterGroundState.Fight] = 1;
-				input.StateMove[(int)CharacterStateMove.Walk] = 1;
-				input.TypeMove[(int)CharacterTypeMove.Forward] = 1;
+				input.StateMove[(int)CharacterMoveState.Stand] = 1;
+				input.TypeMove[(int)CharacterMoveType.Linear] = 1;
 			}
 
 			if(state == CharacterGroundState.Fight) {

@@ -27,7 +27,7 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
     [System.NonSerialized] public NPC_HumanAI_Controller NPC_AI;
     [System.NonSerialized] public CharacterEffectReceiver CharacterEffectReceiver;
     [System.NonSerialized] public DropOnEvents DropOnDeath;
-    [System.NonSerialized] public Weapon WeaponControl;
+    [System.NonSerialized] public IChooseWeapon WeaponControl;
     [System.NonSerialized] public Damager DamagerControl;
     public bool TakeEffects = true;
     private bool isInit;
@@ -293,7 +293,7 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
             if (InstanceSwitchWeapon)
                 return;
 
-            info.CombatControl.SwitchWeapon();
+            info.CombatControl.Equip();
         }
 
         /// <summary>
@@ -315,23 +315,23 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
             {
                 info.Inventory.Slots.UnequipSlot(weapon.Info.SlotType);
                 info.CombatControl.CurrentTypeWeapon = id;
-                info.CombatControl.SetCombatState(null);
+                info.CombatControl.SetStateWeapon(null);
 
                 if (info.IK != null)
                     info.IK.AimIK.AimTransform = null;
                 return;
             }
 
-            GameObject _go = StaticDataObjects.Weapons.GetPrefab(id);
+            GameObject _go = StaticDataObjects.Weapons.GetPrefab(id, (int)TypePrefab.Game);
             int slotType = weapon.Info.SlotType;
             if (_go != null)
             {
                 _go = UnityEngine.Object.Instantiate(_go);
-                info.Inventory.Weapons.SetSlotWeapon(weapon.Info.SlotType, _go);
+                info.Inventory.Weapons.SetEquipment(weapon.Info.SlotType, _go);
 
                 // The prefab is expected to carry an IRangeWeapon.
                 IRangeWeapon iWeapon = _go.GetComponent<IRangeWeapon>();
-                iWeapon.BindCharacterExtensions(info, weapon);
+                iWeapon.Setup(info, weapon);
 
                 if (info.IK != null)
                     info.IK.AimIK.AimTransform = iWeapon.GetView.TargetAim;
@@ -339,8 +339,8 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
                 // The type is set before the state, and the animation set is reset after it is
                 // swapped.
                 info.CombatControl.CurrentTypeWeapon = id;
-                info.CombatControl.SetCombatState(GetRangeState(iWeapon, (WeaponsKinds)weapon.TYPE));
-                info.AW.AnimsLogicSet(CharacterWeaponData.I.GetOneLogic((WeaponsKinds)weapon.TYPE).Anims);
+                info.CombatControl.SetStateWeapon(GetRangeState(iWeapon, (WeaponsKinds)weapon.TYPE));
+                info.AW.AnimsLogicSet(CharacterWeaponData.I.GetAnimations((WeaponsKinds)weapon.TYPE).Anims);
                 info.AW.AnimReset();
             }
         }
@@ -361,11 +361,11 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
                 case WeaponsKinds.ShotShower:
                 case WeaponsKinds.ShotShower_Muff:
                     {
-                        info.CombatControl.SetInFightAiming(true);
+                        info.CombatControl.OnLayer(true);
                         break;
                     }
                 default:
-                    info.CombatControl.SetInFightAiming(false);
+                    info.CombatControl.OnLayer(false);
                     break;
             }
 

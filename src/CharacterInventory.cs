@@ -94,7 +94,7 @@ public class CharacterInventory : MonoBehaviour, IAnchor, IContainerInit<Charact
         Weapons = new WeaponInventory(Slots);
         Clothes = new ClothInventory(Slots, anchorBox);
 
-        Weapons.Init(character);
+        Weapons.SetCharacterInfo(character);
         Clothes.Init(character);
     }
 

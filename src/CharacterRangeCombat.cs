@@ -114,7 +114,7 @@ public class CharacterRangeCombat : AbstractFightCombat, IState {
 	}
 
 	void Reload() {
-        weapon.Reload();
+        weapon.StartReload();
 	}
 
 	int CheckEndAttack() {

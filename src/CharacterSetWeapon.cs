@@ -1,4 +1,3 @@
-using Base.Common;
 using System.Collections;
 using UnityEngine;
 
@@ -18,9 +17,9 @@ public class CharacterSetWeapon : MonoBehaviour
         {
             // Adds, buys at 100, marks as not available for pickup, then equips with the chosen
             // skin. The component removes itself afterwards.
-            inventory.Weapons.AddWeapon(IsCurrentSetWeapon);
-            inventory.Weapons.BuyWeapon(IsCurrentSetWeapon, 100, true);
-            inventory.Weapons.Available(IsCurrentSetWeapon, false);
+            inventory.Weapons.AddOrActivateWeapon(IsCurrentSetWeapon);
+            inventory.Weapons.AddAmmo(IsCurrentSetWeapon, 100, true);
+            inventory.Weapons.ActivateWeapon(IsCurrentSetWeapon, false);
             inventory.Weapons.SetCurrentWeapon(IsCurrentSetWeapon);
             inventory.Weapons.CurrentWeapon.SkinID = SkinCurrentSetWeapon;
         }

@@ -104,9 +104,9 @@ public class ChooseWeaponController : MonoBehaviour
       }
       counter++;
       subType = (WeaponsSubTypes)MapIndexToType[index];
-      if (weapon.AvalieSubTypeWeapon(subType))
+      if (weapon.HasWeapon(subType))
       {
-        weapon.ChangeCurrentSubTypeWeapon(subType);
+        weapon.SelectWeapon(subType);
         break;
       }
     } while (counter < count);
@@ -140,7 +140,7 @@ public class ChooseWeaponController : MonoBehaviour
   }
   void UpdateManyChooseUIWeapon()
   {
-    int countActiveWeapon = weapon.GetGlobalWeaponList(ref someActiveGlobalWeapons);
+    int countActiveWeapon = weapon.GetWeapons(ref someActiveGlobalWeapons);
 
     // In deferred mode the panel highlights the pending choice, not the hero's current weapon.
     int currentType = ChangeWeaponOnHeroAfterDeactivePausePanel ? newSubtypeWeapon : (int)weapon.CurrentSubTypeWeapon;
@@ -194,7 +194,7 @@ public class ChooseWeaponController : MonoBehaviour
     if (ChangeWeaponOnHeroAfterDeactivePausePanel && changedSubtypeWeapon)
     {
       changedSubtypeWeapon = false;
-      weapon.ChangeCurrentSubTypeWeapon((WeaponsSubTypes)newSubtypeWeapon);
+      weapon.SelectWeapon((WeaponsSubTypes)newSubtypeWeapon);
     }
   }
   void CurrentWeaponChanged(GlobalWeapon gw)
@@ -286,7 +286,7 @@ public class ChooseWeaponController : MonoBehaviour
     else
     {
       prevSubtypeWeapon = (int)weapon.CurrentSubTypeWeapon;
-      weapon.ChangeCurrentSubTypeWeapon((WeaponsSubTypes)index);
+      weapon.SelectWeapon((WeaponsSubTypes)index);
     }
 
     // The previous button is cleared only when it differs, so reselecting the same weapon leaves

@@ -16,7 +16,7 @@ public struct ChooseWeaponData
         var kind = Kind = (WeaponsKinds)weapon.TYPE;
         var curr = currentWeapon;
         StatusActive = true;
-        Description = WeaponGameUtility.GetAmmoDescription(weapon.Ammo);
+        Description = WeaponGameUtility.GetCounterAmmoString(weapon.Ammo);
         IsLabel = !weapon.Info.NoAmmo;
         // Compares currentWeapon with the SubType already stored; Set does not change SubType.
         IsCurrent = curr == (int)SubType;

@@ -21,7 +21,7 @@ public class CollisionManager
             // 20; for example, 8.7 gives 8.
             if (num2 >= 3f)
             {
-                if (ch.LifeControl != null) ch.LifeControl.ApplyDamage((int) Mathf.Clamp(num2, 0f, 20f), true, component.GO, component.Owner);
+                if (ch.LifeControl != null) ch.LifeControl.setDamage((int) Mathf.Clamp(num2, 0f, 20f), true, component.GO, component.Owner);
                 if (ch.MoveControl != null) ch.MoveControl.SetFallState(CharacterFallState.FallBack);
             }
         }
@@ -31,7 +31,7 @@ public class CollisionManager
             // example, 12 × 10 = 120 gives 100.
             float num3 = 5f;
             if (component.linkToController.GetOutput().speed > 50f) num3 *= 2f;
-            if (ch.LifeControl != null) ch.LifeControl.ApplyDamage((int) Mathf.Clamp(num2 * num3, 0f, 100f), true, component.GO, component.Owner);
+            if (ch.LifeControl != null) ch.LifeControl.setDamage((int) Mathf.Clamp(num2 * num3, 0f, 100f), true, component.GO, component.Owner);
             if (ch.GetCarControl != null && !ch.GetCarControl.CharInVehicle)
             {
                 if (ch.TF != null) ch.TF.LookAt(component.TF);

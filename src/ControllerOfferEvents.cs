@@ -630,7 +630,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
     void fillAmmo()
     {
-        PlayerController.I.ControlWeapon.addAmmo(idWeaponFromAmmo, 1);
+        PlayerController.I.ControlWeapon.AddAmmo(idWeaponFromAmmo, 1);
     }
 
     /// <summary>

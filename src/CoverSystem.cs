@@ -227,7 +227,7 @@ public class CoverSystem : MonoBehaviour
 	{
 		if (isMoveItBitch)
 		{
-			charCont.StopCoverCombat();
+			charCont.Unsheltered();
 			tpad.gameObject.SetActive(false);
 			TPCam.enabled = true;
 			TPCam.tag = "MainCamera";
@@ -296,7 +296,7 @@ public class CoverSystem : MonoBehaviour
 							// of the remaining angle per step.
 							playerTransform.rotation = Quaternion.Slerp(playerTransform.rotation, Quaternion.LookRotation(lookAt - playerTransform.position), Time.fixedDeltaTime * 8f);
 							isReadyToShoot = true;
-							charCont.Pressing();
+							charCont.Fire();
 							// TapShooting fires once per hold; the flag is reset only when the
 							// button is released and no swipe is active.
 							if (!clickHold.isShooting)
@@ -311,12 +311,12 @@ public class CoverSystem : MonoBehaviour
 					}
 					else
 					{
-						charCont.AimStop();
+						charCont.NoFire();
 						if (tpad.GetSwipeOffsetByDirection(0.5f) == 2 && lastCoverPoint < combatLines[currentLine].linePoints.Length - 1 && !coverTall)
 						{
 							lastCoverPoint++;
 							isCoverStable = true;
-							charCont.HeadActionDisable();
+							charCont.NoCrouch();
 							if (OnLeaveCover != null)
 							{
 								OnLeaveCover();
@@ -340,7 +340,7 @@ public class CoverSystem : MonoBehaviour
 						{
 							lastCoverPoint--;
 							isCoverStable = true;
-							charCont.HeadActionDisable();
+							charCont.NoCrouch();
 							if (OnLeaveCover != null)
 							{
 								OnLeaveCover();
@@ -355,7 +355,7 @@ public class CoverSystem : MonoBehaviour
 				else
 				{
 					isReadyToShoot = false;
-					charCont.AimStop();
+					charCont.NoFire();
 					if (!isReadyToShoot)
 					{
 						// With no fire input, the hero faces opposite the cover point's forward.
@@ -365,9 +365,9 @@ public class CoverSystem : MonoBehaviour
 					clickHold.isShooting = false;
 				}
 			}
-			else if (!charCont.IsAiming())
+			else if (!charCont.IsReloading())
 			{
-				charCont.OHSHITAIM();
+				charCont.StartReload();
 			}
 		}
 	}
@@ -395,7 +395,7 @@ public class CoverSystem : MonoBehaviour
 		}
 		currentCoverPoint = combatLines[currentLine].linePoints[lastCoverPoint];
 		isCoverStable = true;
-		charCont.StopCoverCombat();
+		charCont.Unsheltered();
 		AICharCtrl.SetTarget(combatLines[currentLine].linePoints[lastCoverPoint].transform);
 		lookAt = currentCoverPoint.transform.position;
 		OnReachedTarget();
@@ -518,7 +518,7 @@ public class CoverSystem : MonoBehaviour
 	{
 		if (currentCoverPoint != null)
 		{
-			return currentCoverPoint.CoverPointType();
+			return currentCoverPoint.GetCoverType();
 		}
 		return CoverType.NONE;
 	}
@@ -557,7 +557,7 @@ public class CoverSystem : MonoBehaviour
 		switch (currentCoverPoint.type)
 		{
 		case CoverType.TALL_R:
-			charCont.TakeHigherCoverRight();
+			charCont.CrouchR();
 			if (this.OnCoverRight != null)
 			{
 				this.OnCoverRight();
@@ -568,7 +568,7 @@ public class CoverSystem : MonoBehaviour
 			{
 				this.OnCoverLeft();
 			}
-			charCont.TakeHigherCoverLeft();
+			charCont.CrouchL();
 			break;
 		case CoverType.TALL_B:
 			break;
@@ -577,7 +577,7 @@ public class CoverSystem : MonoBehaviour
 			{
 				this.OnCoverLow();
 			}
-			charCont.TakeLowCoverRight();
+			charCont.Crouch();
 			break;
 		}
 	}

@@ -201,11 +201,11 @@ public class EnemyHallway : MonoBehaviour
 		MoveToDeadLayer();
 		if ((bool)coverPoint)
 		{
-			coverPoint.AAAAAAAAAAAAAAAAAAes();
+			coverPoint.PointIsFree();
 		}
 		if ((bool)positionPointTemp)
 		{
-			positionPointTemp.AAAAAAAAAAAAAAAAAAes();
+			positionPointTemp.PointIsFree();
 		}
 		if ((bool)targetMarker)
 		{
@@ -257,7 +257,7 @@ public class EnemyHallway : MonoBehaviour
 		{
 			// Health is restored first because ResetEnemy does nothing unless selfHealther.isLived
 			// is true.
-			selfHealther.AAAAAAAAAAAAAAAAAAAAAre(-1, -1);
+			selfHealther.setCurrence(-1, -1);
 			ResetEnemy();
 		}
 		state = EnemyHallwayState.ACTIVE;

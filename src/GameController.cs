@@ -31,7 +31,7 @@ public class GameController : MonoBehaviour
 
     void OnDestroy()
     {
-        Healther.OnDestroySel();
+        Healther.ResetGlobalEvents();
         CarLife.ResetGlobalEvents();
     }
 

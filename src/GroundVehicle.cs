@@ -71,7 +71,7 @@ public class GroundVehicle : VehicleInfo, IReceiver, IRangeHitReceiver
 			return false;
 		}
 		impulse = 0f;
-		BulletHitPoolController.I.ShowHit(2, ref hit, ref dir);
+		BulletHitPoolController.I.AAAAAAAAAAAAAAxn(2, ref hit, ref dir);
 		return true;
 	}
 

@@ -109,12 +109,12 @@ public class HallwayMission : MonoBehaviour
 					coverPoint.PointFreeEvent += OnPointFree;
 				}
 			}
-			Lines[i].AAAAAAAAAAAAAAAAAAsh();
+			Lines[i].ClearLine();
 			Lines[i].LineIsFree += OnLineFree;
 		}
 		currentLineIndex = 0;
 		// Only the first line is passed true; the others are passed false when they are reached.
-		Lines[currentLineIndex].AAAAAAAAAAAAAAAAAAAAAry(true);
+		Lines[currentLineIndex].ActivateLine(true);
 		MissionState = HallwayMissionState.PROCESS;
 	}
 
@@ -131,7 +131,7 @@ public class HallwayMission : MonoBehaviour
 					enemyHallway.DisableEnemy();
 					if ((bool)enemyHallway.positionPointTemp)
 					{
-						enemyHallway.positionPointTemp.AAAAAAAAAAAAAAAAAAAAek();
+						enemyHallway.positionPointTemp.DeactivateHightLightEffect();
 					}
 				}
 			}
@@ -142,7 +142,7 @@ public class HallwayMission : MonoBehaviour
 				{
 					coverPoint.PointFreeEvent -= OnPointFree;
 					coverPoint.PointFreeEvent -= OnEnemyDeath;
-					coverPoint.AAAAAAAAAAAAAAAAAAAAek();
+					coverPoint.DeactivateHightLightEffect();
 				}
 			}
 			Lines[i].LineIsFree -= OnLineFree;
@@ -168,7 +168,7 @@ public class HallwayMission : MonoBehaviour
 		}
 		else
 		{
-			Lines[currentLineIndex].AAAAAAAAAAAAAAAAAAAAAry(false);
+			Lines[currentLineIndex].ActivateLine(false);
 		}
 	}
 

@@ -286,7 +286,7 @@ public class Healther : MonoBehaviour, IDamageReceiver,ILife,ILifeEvents2, IHeal
     {
         // A single DamageArgs instance is reused for every hit and for GlobalDeath, so its
         // contents change on the next hit.
-        mdmgArgs.Set(ignoreArmor, dmgSource, owner).SetDamage(inDmg, receiverDmg);
+        mdmgArgs.SetObjects(ignoreArmor, dmgSource, owner).SetDamage(inDmg, receiverDmg);
         TakenDamage(this, mdmgArgs);
         GlobalTakenDamage(this, mdmgArgs);
     }

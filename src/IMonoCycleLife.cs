@@ -3,7 +3,7 @@ public interface IMonoCycleLife
 	/// <summary>
 	/// Both hooks are plain methods, so some caller must invoke them.
 	/// </summary>
-	void Tick();
+	void Enable();
 
-	void Init();
+	void Disable();
 }

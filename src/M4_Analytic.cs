@@ -26,7 +26,7 @@ public class M4_Analytic : AbstractMissionAnalytic
         PrilaVan.PersuitMission.PlayerToCar -= PlayerToCar;
         PrilaVan.PersuitMission.PlayerRunAwayForCops -= PlayerRunAwayForCops;
 
-        LifeControl.OnDeath -= DeathPlayer;
+        Player.Info.LifeControl.OnDeath -= DeathPlayer;
 
         // Handlers are added back only when enabling, after the removal above.
         if (state)
@@ -40,7 +40,7 @@ public class M4_Analytic : AbstractMissionAnalytic
             PrilaVan.PersuitMission.PlayerToCar += PlayerToCar;
             PrilaVan.PersuitMission.PlayerRunAwayForCops += PlayerRunAwayForCops;
 
-            LifeControl.OnDeath += DeathPlayer;
+            Player.Info.LifeControl.OnDeath += DeathPlayer;
         }
     }
 

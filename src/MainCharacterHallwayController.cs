@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MainCharacterHallwayController : CheatKostilForAnimatorLoop
 {
-	private Weapon weapon;
+	private IChooseWeapon weapon;
 
 	private Animator animator;
 

@@ -28,9 +28,9 @@ public class ManagerBindHitsAndProjectiles : MonoBehaviour, IMyManager
 
 	public void ManagedUpdate()
 	{
-		// Fixed order: projectile UpdateT, then hits, then projectile ManagedUpdate, so hits
+		// Fixed order: projectile PreUpdate, then hits, then projectile ManagedUpdate, so hits
 		// always update before the projectile manager's ManagedUpdate.
-		this.projectiles.UpdateT();
+		this.projectiles.PreUpdate();
 		this.hits.ManagedUpdate();
 		this.projectiles.ManagedUpdate();
 	}

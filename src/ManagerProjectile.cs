@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using InterfaceSlave;
 
 public sealed class ManagerProjectile : MonoBehaviour, IMyManager
 {
@@ -59,7 +58,7 @@ public sealed class ManagerProjectile : MonoBehaviour, IMyManager
             else activeProj[i].PreUpdate();
         }
     }
-    public void ManualUpdate() {
+    public void ManagedUpdate() {
         for(int i = activeProj.Count - 1; i >= 0; i--)
         {
             if(activeProj[i] == null) activeProj.RemoveAt(i);

@@ -105,7 +105,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
         PlayerController.I.ControlCurrency.Money += m;
 
         if (w > 0)
-            PlayerController.I.ControlWeapon.TryAddUpgrade(w);
+            PlayerController.I.ControlWeapon.AddCurrentAmmo(w);
 
         MissionUI.Completed.Set(m, w);
     }
@@ -149,7 +149,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
             {
                 StartCoroutine(WaitPlusButtonFlameSplash());
             }
-            PlayerController.I.ControlWeapon.TrySelectUpgrade(WeaponsKinds.G_17);
+            PlayerController.I.ControlWeapon.AddWeaponData(WeaponsKinds.G_17);
             House.ControllerHouse.I.Weapons.AddItem(WeaponsKinds.G_17, 0);
             WeaponShopEnabler.I.EnableShopForWeaponType(WeaponsSubTypes.RIFLE);
 

@@ -236,7 +236,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 		Player.Info.TF.SetParent(PlayerCar.TF);
 		Player.Info.LifeControl.Immortal = true;
 
-		ChooseWeaponController.Instance.AAAAAAAAAAAAAAAAph(false);
+		ChooseWeaponController.Instance.IconChangeWeaponOnScreenWithGame(false);
 		PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsl(false);
 	}
 
@@ -249,7 +249,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 		Player.Info.MoveControl.IsCrouch = false;
 		Player.Info.LifeControl.Immortal = false;
 
-		ChooseWeaponController.Instance.AAAAAAAAAAAAAAAAph(true);
+		ChooseWeaponController.Instance.IconChangeWeaponOnScreenWithGame(true);
 		PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsl(true);
 		joy.Show();
 	}

@@ -120,7 +120,7 @@ public class NPC_AI_Main : MonoBehaviour {
         // Registration happens on every enable. If the crosshair does not exist yet, this enable
         // registers nothing.
         if (PlayerCrosshair.Instance != null && _cachedSkin != null) {
-            PlayerCrosshair.Instance.AddNpc(_cachedSkin);
+            PlayerCrosshair.Instance.Ins_ADD_MESH(_cachedSkin);
         }
     }
     #endregion

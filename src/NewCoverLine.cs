@@ -34,7 +34,7 @@ public class NewCoverLine
         {
             if (EnemiesInLine[i] && !EnemiesInLine[i].IsDead())
             {
-                EnemiesInLine[i].selfHealther.AAAAAAAAAAAAAAAAAAAAAre(-1,-1);
+                EnemiesInLine[i].selfHealther.setCurrence(-1,-1);
                 EnemiesInLine[i].ResetEnemy();
             }
         }

@@ -106,7 +106,7 @@ public class NewCoverSystem : MonoBehaviour
                 {
                     playerHallwayControl.ResetToCenter();
                     playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.PreviousCoverPoint.selfTransform);
-                    CurrentMission.PreviousCoverPoint.AAAAAAAAAAAAAAAAAAAAek();
+                    CurrentMission.PreviousCoverPoint.DeactivateHightLightEffect();
                     if (CurrentMission.PreviousCoverPoint.CameraPointTransform)
                     {
                         // Each move subscribes HandleFlyEnd, which unsubscribes itself. No second
@@ -126,7 +126,7 @@ public class NewCoverSystem : MonoBehaviour
                 {
                     playerHallwayControl.ResetToCenter();
                     playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.RightNode.selfTransform);
-                    CurrentMission.CurrentCoverPoint.RightNode.AAAAAAAAAAAAAAAAAAAAek();
+                    CurrentMission.CurrentCoverPoint.RightNode.DeactivateHightLightEffect();
                     if (CurrentMission.CurrentCoverPoint.RightNode.CameraPointTransform)
                     {
                         isCameraFlying = true;
@@ -141,7 +141,7 @@ public class NewCoverSystem : MonoBehaviour
             {
                 playerHallwayControl.ResetToCenter();
                 playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.LeftNode.selfTransform);
-                CurrentMission.CurrentCoverPoint.LeftNode.AAAAAAAAAAAAAAAAAAAAek();
+                CurrentMission.CurrentCoverPoint.LeftNode.DeactivateHightLightEffect();
 
                 if (CurrentMission.CurrentCoverPoint.LeftNode.CameraPointTransform)
                 {
@@ -367,7 +367,7 @@ public class NewCoverSystem : MonoBehaviour
         isRunning = running;
         touchPad.enabled = !running;
         crosshair.enabled = !running;
-        UIGamePanel.I.AttackButton.AAAAAAAAAAAAAAAku(!running);
+        UIGamePanel.I.AttackButton.Active(!running);
         if (OnRunning != null) OnRunning(running);
     }
 

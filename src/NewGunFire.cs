@@ -106,7 +106,7 @@ public class NewGunFire : MonoBehaviour
             Debug.Log(message: "tmpBulletHit");
             if (component != null)
             {
-                component.AAAAAAAAAAAAAAAAAAAAn(ref raycastHit, ref direction);
+                component.ShowHit(ref raycastHit, ref direction);
             }
         }
     }

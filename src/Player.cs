@@ -23,7 +23,7 @@ public class Player : MonoBehaviour
 
         if (inventoryComponent != null)
         {
-            PlayerController.I.ControlWeapon.AddWeapon(WeaponsKinds.Decider, 3000);
+            PlayerController.I.ControlWeapon.AddAmmo(WeaponsKinds.Decider, 3000);
             PlayerController.I.ControlWeapon.SelectWeapon(WeaponsKinds.Decider);
         }
     }

@@ -75,7 +75,7 @@ public class PlayerController : MonoBehaviour
             VehicleControl.SwitchPlayer(PlayerTarget);
             PlayerTarget.GetCarControl.InVehicle += hik;
         }
-        ControlWeapon.SwitchPlayer(PlayerTarget);
+        ControlWeapon.ChangeCharacter(PlayerTarget);
         ControlCloth.SwitchPlayer(PlayerTarget);
         ControlCurrency.IntitParameters();
         TryInitTouches();
@@ -148,11 +148,11 @@ public class PlayerController : MonoBehaviour
         // Runs every frame and expects MobileJoystick.I, FreeLookCam.I and TouchPad.I to exist
         // whenever this component is enabled.
         MoveControl.AnyDUpdate(MobileJoystick.I.MotionPoint, FreeLookCam.I.camTrans.rotation);
-        ControlWeapon.Update();
+        ControlWeapon.SetAim();
         if (SniperControl != null)
         {
             // The touch pad's y is negated before it reaches the scope.
-            SniperControl.Upd(-TouchPad.I.PublicMotionPoint.y, TimeManager.TimeDeltaTime);
+            SniperControl.Rotate(-TouchPad.I.PublicMotionPoint.y, TimeManager.TimeDeltaTime);
         }
     }
 

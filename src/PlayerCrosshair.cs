@@ -232,7 +232,7 @@ public class PlayerCrosshair : MonoBehaviour
 
 		// Runs even while paused or dead, so fists or no weapon never keep a lock.
 		WeaponsSubTypes weaponSubType = (WeaponsSubTypes)inv.Weapons.CurrentSubTypeWeapon;
-		if (weaponSubType == WeaponsSubTypes.NONE || weaponSubType == WeaponsSubTypes.FISTS)
+		if (weaponSubType == (WeaponsSubTypes)(-1) || weaponSubType == WeaponsSubTypes.FISTS)
 		{
 			Ins_REMOVE_TARGET ();
 		}
@@ -272,7 +272,7 @@ public class PlayerCrosshair : MonoBehaviour
 		bool _find = false;
 		Transform target = null;
 		WeaponsSubTypes weaponSubType = (WeaponsSubTypes)inv.Weapons.CurrentSubTypeWeapon;
-		if (weaponSubType != WeaponsSubTypes.NONE && weaponSubType != WeaponsSubTypes.FISTS)
+		if (weaponSubType != (WeaponsSubTypes)(-1) && weaponSubType != WeaponsSubTypes.FISTS)
 		{
 			var gWeapon = inv.Weapons.CurrentWeapon;
 			float minLength = 60 * 60;
@@ -370,7 +370,7 @@ public class PlayerCrosshair : MonoBehaviour
 				Cam.PrevState = Cam.CurrentState;
 				Cam.CurrentState = CameraState.AUTO;
 
-				Crosshair.TargetSetup (targetTransform);
+				Crosshair.GetTarget (targetTransform);
 
 				targetRotation = Quaternion.LookRotation (targetTransform.position - playerTrans.position, Vector3.up);
 
@@ -391,7 +391,7 @@ public class PlayerCrosshair : MonoBehaviour
 		targetHealther = null;
 		targetTransform = null;
 		carHealther = null;
-		Crosshair.RemoveTarget ();
+		Crosshair.LockLost ();
 
 		if(targetTransform == null)
 		{
@@ -415,7 +415,7 @@ public class PlayerCrosshair : MonoBehaviour
 	private void TOUCH_CONTROL(Vector3 touch)
 	{
 		WeaponsSubTypes weaponSubType = (WeaponsSubTypes)inv.Weapons.CurrentSubTypeWeapon;
-		if (weaponSubType != WeaponsSubTypes.NONE && weaponSubType != WeaponsSubTypes.FISTS)
+		if (weaponSubType != (WeaponsSubTypes)(-1) && weaponSubType != WeaponsSubTypes.FISTS)
 		{
 			Ray ray = MotionCamera.ScreenPointToRay (touch);
 			weaponRange = 100;

@@ -41,12 +41,25 @@ public class PlayerWeaponControl : IChooseWeapon
 
     public void ChangeWeapon(WeaponsKinds type)
     {
-        weaponInventory.ChangeWeapon(type);
+        weaponInventory.SetCurrentSlotIfChosen(type);
+    }
+
+    /// <summary>
+    /// Takes the chosen weapon of the subtype in hand.
+    /// </summary>
+    public void SelectWeapon(WeaponsSubTypes subType)
+    {
+        weaponInventory.SetCurrentWeapon(subType);
+    }
+
+    public void SelectWeapon(WeaponsKinds kind)
+    {
+        weaponInventory.SetCurrentWeapon(kind);
     }
 
     public GlobalWeapon GetByType(WeaponsSubTypes subType)
     {
-        return weaponInventory.GetByType(subType);
+        return weaponInventory.GetObjectByIndex(subType);
     }
 
     public GlobalWeapon GetByType(WeaponsKinds type)
@@ -56,14 +69,14 @@ public class PlayerWeaponControl : IChooseWeapon
         return StaticDataObjects.Weapons.SubtypeByType(type, out subType)? GetByType(subType) : null;
     }
 
-    public bool HaveWeapon(WeaponsSubTypes subType)
+    public bool HasWeapon(WeaponsSubTypes subType)
     {
-        return weaponInventory.HaveWeapon(subType);
+        return weaponInventory.HasCurrentSubtype(subType);
     }
 
-    public int CountWeapons(ref GlobalWeapon[] weapons)
+    public int GetWeapons(ref GlobalWeapon[] weapons)
     {
-        return weaponInventory.CountWeapons(ref weapons);
+        return weaponInventory.Get(ref weapons);
     }
 
     public void ReloadWp(WeaponsKinds type)
@@ -94,7 +107,7 @@ public class PlayerWeaponControl : IChooseWeapon
 
     public void AddCurrentAmmoMagazinesRPC(int count)
     {
-        weaponInventory.AddAmmoMagazinesRPC(count);
+        weaponInventory.AddAmmoMagazines(count);
     }
 
     /// <summary>
@@ -127,6 +140,18 @@ public class PlayerWeaponControl : IChooseWeapon
     }
 
     /// <summary>
+    /// Adds the weapon and the ammo; with isCages the count is in full cages.
+    /// </summary>
+    public void AddWeaponAmmo(WeaponsKinds type, int count, bool isCages)
+    {
+        if (isCages)
+        {
+            count *= StaticDataObjects.Weapons.GetInfo((int)type).MaxCountAmmoInCage;
+        }
+        AddAmmo(type, count);
+    }
+
+    /// <summary>
     /// if ammo can full, will be 'return'; else 'add ammo' ignoring having weapon (using 'add')
     /// </summary>
     public void TryToAddAmmo_Free(WeaponsKinds type, int count)
@@ -143,7 +168,7 @@ public class PlayerWeaponControl : IChooseWeapon
     /// </summary>
     public bool IsFullAmmo(WeaponsKinds type)
     {
-        var weapon = weaponInventory.GetByType(type);
+        var weapon = weaponInventory.GetWeaponByFamilyInType(type);
         return weapon != null && weapon.IsFullAmmo;
     }
 
@@ -160,7 +185,7 @@ public class PlayerWeaponControl : IChooseWeapon
 
     public AmmoInfo GetAmmoInfo(WeaponsKinds type)
     {
-        var weapon = weaponInventory.GetByType(type);
+        var weapon = weaponInventory.GetWeaponByFamilyInType(type);
         // A weapon that is not held yields a fresh AmmoInfo, so callers never receive null.
         return weapon == null ? new AmmoInfo() : weapon.Ammo;
     }
@@ -289,7 +314,7 @@ public class PlayerWeaponControl : IChooseWeapon
             {
                 // When attacking with an enabled crosshair and no locked target, FakeRaycast runs
                 // before AIMPOINT is read.
-                PlayerCrosshair.Instance.FakeRaycast();
+                PlayerCrosshair.Instance.FindTarget_TP();
             }
             CHARACTER.CombatControl.Target = PlayerCrosshair.Instance.AIMPOINT;
         }
@@ -361,7 +386,7 @@ public class PlayerWeaponControl : IChooseWeapon
     public bool HaveWeaponOpened(WeaponsKinds type, int skinId = DefaultSkin)
     {
         // True only if player data lists the kind, the inventory holds it, and the skin is opened.
-        return StaticData.PD.OpenedWeapons.ContainsKey((int)type) && weaponInventory.HaveWeapon(type) && HaveSkinOpened(type, skinId);
+        return StaticData.PD.OpenedWeapons.ContainsKey((int)type) && weaponInventory.HasWeaponByType(type) && HaveSkinOpened(type, skinId);
     }
 
     /// <summary>
@@ -372,7 +397,7 @@ public class PlayerWeaponControl : IChooseWeapon
         if (HaveSkinOpened(type, skinId))
         {
             // Player data records the skin only when the inventory accepts it.
-            if (weaponInventory.SetSkinWeaponFromTable(type, skinId))
+            if (weaponInventory.SetWeaponSkin(type, skinId))
             {
                 StaticData.PD.ChosedSkinWeapons[(int)type] = skinId;
             }
@@ -396,7 +421,7 @@ public class PlayerWeaponControl : IChooseWeapon
         // AddWeaponData and AddSkinWeapon call each other. The cycle stops only when TryAddWeapon
         // returns false on the second pass.
         AddWeaponData(type);
-        GlobalWeapon weapon = weaponInventory.GetByType(type);
+        GlobalWeapon weapon = weaponInventory.GetWeaponByFamilyInType(type);
         if (weapon != null)
         {
             // A skin that is already opened is neither re-added nor re-chosen.
@@ -417,7 +442,7 @@ public class PlayerWeaponControl : IChooseWeapon
     public void AddWeaponData(WeaponsKinds type)
     {
         GlobalWeapon weapon;
-        if (weaponInventory.TryAddWeapon(type, out weapon))
+        if (weaponInventory.AddObjectByType(type, out weapon))
         {
             // -1 marks a kind that is not opened and is promoted to 1. Any other stored value is
             // kept.

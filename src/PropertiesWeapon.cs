@@ -87,12 +87,12 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
         _coroutineBetweenShots = StartCoroutine(CoroutineBetweenShots());
         if (!_info.IsEmptyCage && CreateBullet())
         {
-            _info.SubtractBullets(-1);
-            ViewControl.Fire();
+            _info.SubtractBullets(1);
+            ViewControl.PlayShot();
         }
         else
         {
-            ViewControl.StaticFire();
+            ViewControl.PlayEmpty();
         }
 
         return true;
@@ -122,7 +122,7 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
         {
             return false;
         }
-        ViewControl.Reload();
+        ViewControl.PlayReload();
 
         // The reload runs under the between-shots handle, so StopBetweenShotsReload cancels either
         // one.
@@ -241,7 +241,7 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
     {
         Vector3 pos;
         Quaternion rot;
-        ViewControl.GetViewLocationForSpawnProjectile(out pos, out rot);
+        ViewControl.GetMuzzle(out pos, out rot);
         IProjectile bullet;
         Vector3 dir;
 
@@ -256,7 +256,7 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
             {
                 continue;
             }
-            dir = rot * MathUtils.GenerationRandomVectorCircleConsideringDispersion(_currentDispersion);
+            dir = rot * MathUtils.ComputeForwardSpreadVector(_currentDispersion);
             SetDispersion(_info.DispersionStep);
             bullet.Set(ref pos, ref dir, ref _dataProjectile);
         }
@@ -266,7 +266,7 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
 
     private void ChangeSkin()
     {
-        ViewControl.ChangeSkin(StaticDataObjects.Weapons.GetSkinMaterial(_info.SkinID));
+        ViewControl.SetMaterial(StaticDataObjects.Weapons.GetSkinMaterial(_info.SkinID));
     }
 
     /// <summary>
@@ -286,12 +286,32 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
         }
         ChangeSkin();
 
-        TakeSettingsForBullet(ManagerProjectile.GetBullets((ProjectileType)globalWeapon.Info.TypeProjectile));
+        TakeSettingsForBullet(ManagerProjectile.GetElement((ProjectileType)globalWeapon.Info.TypeProjectile));
         waitFire = new WaitForSeconds(globalWeapon.FireTime);
         waitReload = new WaitForSeconds(globalWeapon.ReloadTime);
         _dataProjectile.Setting(globalWeapon.Info, Player.Info.GO == owner.GameObj);
-        ViewControl.SetTypeBullet(owner.Anchor.GetAnchor(globalWeapon.Info.SlotType));
+        ViewControl.Attach(owner.Anchor.GetAnchor(globalWeapon.Info.SlotType));
         _dataProjectile.Owner = owner;
+    }
+
+    public void Setup(IOwner owner, GlobalWeapon weapon)
+    {
+        TakeSettings(owner, weapon);
+    }
+
+    public bool CanFire()
+    {
+        return ReadyGun == StateGun.Ready && !_info.IsEmptyCage;
+    }
+
+    public void StartReload()
+    {
+        Reload();
+    }
+
+    public bool TryFire()
+    {
+        return Attack();
     }
 
     public void TakeSettingsNoneGlobal(IOwner owner)
@@ -335,7 +355,7 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon
 
     private void StopBetweenShotsReload()
     {
-        ViewControl.StopStaticFire();
+        ViewControl.ResetView();
         if(_coroutineBetweenShots != null)
         {
             StopCoroutine(_coroutineBetweenShots);

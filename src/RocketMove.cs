@@ -93,7 +93,7 @@ public class RocketMove : MonoBehaviour {
 
                     int damageInt = (int)(Damage / dist);
                     
-                    he.ReceivngSuffering(damageInt, true, null, null);
+                    he.setDamage(damageInt, true, null, null);
                     // Only survivors are pushed. An impulse of mass * 10 gives the same speed
                     // change whatever the mass.
                     if (he.HP > 0)

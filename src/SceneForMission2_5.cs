@@ -36,18 +36,18 @@ public class SceneForMission2_5 : MonoBehaviour
 		Tommy.Anim.runtimeAnimatorController =csAnim;
 		Tommy.Anim.enabled = true;
 		Tommy.Anim.SetBool("Scared", true);
-		Z.Inventory.Weapons.AddDefaultWeapon(WeaponsKinds.G_17);
-		Z.Inventory.Weapons.AddWeaponAmmoByAssembly(WeaponsKinds.G_17, false); 
+		Z.Inventory.Weapons.AddOrActivateWeapon(WeaponsKinds.G_17);
+		Z.Inventory.Weapons.AddWeaponData(WeaponsKinds.G_17, false); 
 		// Z gets a G_17 with an ammo amount of 1.
-		Z.Inventory.Weapons.ChangeWeaponAmmoAmount(WeaponsKinds.G_17, 1 , true); 
-		Z.Inventory.Weapons.ForceWeaponInHands(WeaponsSubTypes.PISTOL); 
+		Z.Inventory.Weapons.AddAmmo(WeaponsKinds.G_17, 1 , true); 
+		Z.Inventory.Weapons.SetCurrentWeapon(WeaponsSubTypes.PISTOL); 
 		Z.CombatControl.Target = Tommy.TF;
 		Z.IK.enabled = true;
 		var bone = Tommy.Anim.GetBoneTransform(HumanBodyBones.Head);
-		PlayerController.I.ControlWeapon.AddDefaultWeapon(WeaponsKinds.G_17);
+		PlayerController.I.ControlWeapon.AddWeaponData(WeaponsKinds.G_17);
 		// The player's G_17 is set to an ammo amount of 0.
-		PlayerController.I.ControlWeapon.ChangeWeaponAmmoAmount(WeaponsKinds.G_17, 0);
-		PlayerController.I.ControlWeapon.ForceWeaponInHands(WeaponsSubTypes.PISTOL);
+		PlayerController.I.ControlWeapon.AddAmmo(WeaponsKinds.G_17, 0);
+		PlayerController.I.ControlWeapon.SelectWeapon(WeaponsSubTypes.PISTOL);
 		// The player's right hand is aimed at Tommy's head bone.
 		PlayerController.I.PlayerTarget.IK.Local.rightHand.SetTargetPosition(bone,-1,1);
 		PlayerController.I.PlayerTarget.IK.Local.rightHand.Active = true;
@@ -95,7 +95,7 @@ public class SceneForMission2_5 : MonoBehaviour
 		AudioController.PlayAtPosition(shotAudio,Z.TF.position);});});
 		// FallBack starts 4.0 s into the clip on the default layer.
 		Tommy.Anim.PlayInFixedTime("FallBack",-1, 4.0f);
-		PlayerController.I.ControlWeapon.FireControllStop(WeaponsKinds.G_17, false);
+		PlayerController.I.ControlWeapon.AddWeaponData(WeaponsKinds.G_17, false);
 		BloodTommy.SetActive(true);
 	}
 	[Obfuscator.Attribute.DoNotRename]

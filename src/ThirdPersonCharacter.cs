@@ -658,7 +658,7 @@ public class ThirdPersonCharacter : MonoBehaviour
             animator.SetLayerWeight(1, savedLayerWeight);
             var fightComp = animator.GetComponent<CharacterCombat>();
             if (fightComp != null)
-                fightComp.AAAAAAAAAAAAAAAAAAnf();
+                fightComp.ResetLayer();
         }
 
         public void Start()

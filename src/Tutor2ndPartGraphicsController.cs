@@ -39,9 +39,9 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
 
     void Update()
     {
-        // While AAAAAAAAAAAAAAev() returns false nothing is recomputed, and the prompts keep
+        // While IsMoveItBitch() returns false nothing is recomputed, and the prompts keep
         // whatever state was last shown.
-        if (CS2.AAAAAAAAAAAAAAev())
+        if (CS2.IsMoveItBitch())
         {
             if (_scripted)
             {
@@ -60,19 +60,19 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
         shootLeft = shootRight = up = left = right = tap = false;
         // Branches are tested in order and the first match wins. The enemyDudes checks select
         // which step of the sequence applies at the same position.
-        if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 0 && CS2.AAAAAAAAAAAAAAAAAeb() == 0)
+        if (CS2.GetCurrentLine() == 0 && CS2.GetCoverPosition() == 0)
         { //if in left spot, and playerIndex is same as selfIndex
-            CS2.AAAAAAAAAAAAAAex();
+            CS2.EnterForthState();
             left = true;
         }
 
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 0 && CS2.AAAAAAAAAAAAAAAAAeb() == 1 && enemyDudes[0])
+        else if (CS2.GetCurrentLine() == 0 && CS2.GetCoverPosition() == 1 && enemyDudes[0])
         {//if in right spot, and playerIndex is same as selfIndex
-            if (CS2.AAAAAAAAAAAAAAAfa())
+            if (CS2.IsAimPointExist())
             {
                 imageUp = false;
                 up = true;
-                CS2.AAAAAAAAAAAAAAAAAAAAAeg();
+                CS2.EnterFifthState();
             }
             else
             {
@@ -80,21 +80,21 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
                 {
                     imageUp = true;
                     tap = true;
-                    CS2.AAAAAAAAAAAAAAAAAAAdu();
-                    CS2.AAAAAAAAAAAAAAAAAAAAep();
-                    CS2.AAAAAAAAAAAAAAAAAAez(0);
+                    CS2.StartAiming();
+                    CS2.EnterThirdState();
+                    CS2.HighLightOn(0);
                 }
             }
 
 
         }
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 0 && CS2.AAAAAAAAAAAAAAAAAeb() == 1 && !enemyDudes[0] && enemyDudes[1])
+        else if (CS2.GetCurrentLine() == 0 && CS2.GetCoverPosition() == 1 && !enemyDudes[0] && enemyDudes[1])
         {//if in right spot, and playerIndex is same as selfIndex
-            if (CS2.AAAAAAAAAAAAAAAfa())
+            if (CS2.IsAimPointExist())
             {
                 imageUp = false;
                 up = true;
-                CS2.AAAAAAAAAAAAAAAAAAAAAeg();
+                CS2.EnterFifthState();
             }
             else
             {
@@ -102,9 +102,9 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
                 {
                     imageUp = true;
                     tap = true;
-                    CS2.AAAAAAAAAAAAAAAAAAAdu();
-                    CS2.AAAAAAAAAAAAAAAAAAAAep();
-                    CS2.AAAAAAAAAAAAAAAAAAez(1);
+                    CS2.StartAiming();
+                    CS2.EnterThirdState();
+                    CS2.HighLightOn(1);
                 }
 
 
@@ -113,21 +113,21 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
 
         }
 
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 0 && CS2.AAAAAAAAAAAAAAAAAeb() == 1 && !enemyDudes[0] && !enemyDudes[1])
+        else if (CS2.GetCurrentLine() == 0 && CS2.GetCoverPosition() == 1 && !enemyDudes[0] && !enemyDudes[1])
         {//if in right spot, and playerIndex is same as selfIndex
             imageUp = false;
             left = true;
-            CS2.AAAAAAAAAAAAAAex();
+            CS2.EnterForthState();
         }
 
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 0 && CS2.AAAAAAAAAAAAAAAAAeb() == 2 && enemyDudes[2])
+        else if (CS2.GetCurrentLine() == 0 && CS2.GetCoverPosition() == 2 && enemyDudes[2])
         {//if in right spot, and playerIndex is same as selfIndex
             
-            if (CS2.AAAAAAAAAAAAAAAfa())
+            if (CS2.IsAimPointExist())
             {
                 imageUp = false;
                 shootLeft = true;
-                CS2.AAAAAAAAAAAAAAex();
+                CS2.EnterForthState();
             }
             else
             {
@@ -135,20 +135,20 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
                 {
                     imageUp = true;
                     tap = true;
-                    CS2.AAAAAAAAAAAAAAAAAAAdu();
-                    CS2.AAAAAAAAAAAAAAAAAAAAep();
-                    CS2.AAAAAAAAAAAAAAAAAAez(2);
+                    CS2.StartAiming();
+                    CS2.EnterThirdState();
+                    CS2.HighLightOn(2);
                 }
             }
         }
 
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 1 && CS2.AAAAAAAAAAAAAAAAAeb() == 2 && enemyDudes[3])
+        else if (CS2.GetCurrentLine() == 1 && CS2.GetCoverPosition() == 2 && enemyDudes[3])
         {//if in right spot, and playerIndex is same as selfIndex
-            if (CS2.AAAAAAAAAAAAAAAfa())
+            if (CS2.IsAimPointExist())
             {
                 imageUp = false;
                 up = true;
-                CS2.AAAAAAAAAAAAAAAAAAAAAeg();
+                CS2.EnterFifthState();
             }
             else
             {
@@ -156,27 +156,27 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
                 {
                     imageUp = true;
                     tap = true;
-                    CS2.AAAAAAAAAAAAAAAAAAAdu();
-                    CS2.AAAAAAAAAAAAAAAAAAAAep();
+                    CS2.StartAiming();
+                    CS2.EnterThirdState();
                 }
-                CS2.AAAAAAAAAAAAAAAAAAez(1);
+                CS2.HighLightOn(1);
             }
             
             
         }
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 1 && CS2.AAAAAAAAAAAAAAAAAeb() == 2 && !enemyDudes[3])
+        else if (CS2.GetCurrentLine() == 1 && CS2.GetCoverPosition() == 2 && !enemyDudes[3])
         {//if leader is in middle
             right = true;
-            CS2.AAAAAAAAAAAAAAAAAAAdv();
+            CS2.EnterFirstState();
         }
 
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAeo() == 1 && CS2.AAAAAAAAAAAAAAAAAeb() == 1)
+        else if (CS2.GetCurrentLine() == 1 && CS2.GetCoverPosition() == 1)
         {//if player in middle position
-            if (CS2.AAAAAAAAAAAAAAAfa())
+            if (CS2.IsAimPointExist())
             {
                 imageUp = false;
                 up = true;
-                CS2.AAAAAAAAAAAAAAAAAAAAAeg();
+                CS2.EnterFifthState();
             }
             else
             {
@@ -184,10 +184,10 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
                 {
                     imageUp = true;
                     tap = true;
-                    CS2.AAAAAAAAAAAAAAAAAAAdu();
-                    CS2.AAAAAAAAAAAAAAAAAAAAep();
+                    CS2.StartAiming();
+                    CS2.EnterThirdState();
                 }
-                CS2.AAAAAAAAAAAAAAAAAAez(0);
+                CS2.HighLightOn(0);
             }
 
 
@@ -205,10 +205,10 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
     void UpdateFree()
     {
         shootLeft = shootRight = up = left = right = false;
-        if (CS2.AAAAAAAAAAAAAAAfa())
+        if (CS2.IsAimPointExist())
         {
             // Cover types other than these three show no shooting prompt.
-            switch (CS2.AAAAAAAAAAAAAAAAAAAds())
+            switch (CS2.CurrentCoverType())
             {
                 case CoverType.LOW:
                     up = true;
@@ -221,15 +221,15 @@ public class Tutor2ndPartGraphicsController : MonoBehaviour
                     break;
             }
         }
-        else if (CS2.AAAAAAAAAAAAAAAAAAAAAef())
+        else if (CS2.GetIsReadyToShoot())
         {
-            // Example: with AAAAAAAAAAAAAAAAdy() returning 3, an AAAAAAAAAAAAAAAAAeb() of 0 shows
+            // Example: with CurrentLinePointsCount() returning 3, a GetCoverPosition() of 0 shows
             // only right, 2 only left, and 1 both.
-            if (CS2.AAAAAAAAAAAAAAAAAeb() > 0)
+            if (CS2.GetCoverPosition() > 0)
             {
                 left = true;
             }
-            if (CS2.AAAAAAAAAAAAAAAAAeb() < CS2.AAAAAAAAAAAAAAAAdy() - 1)
+            if (CS2.GetCoverPosition() < CS2.CurrentLinePointsCount() - 1)
             {
                 right = true;
             }

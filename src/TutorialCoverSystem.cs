@@ -231,7 +231,7 @@ public class TutorialCoverSystem : MonoBehaviour
         // If something cleared inCombat during the wait, control is not handed back a second time.
         if (inCombat)
         {
-            charController.ExitCoverMethod();
+            charController.Unsheltered();
             tpad.gameObject.SetActive(false);
             FreeLookCam.I.LookAtDirection = TransEx.V3Left;
             FreeLookCam.I._SetState(CameraState.HANDLE);
@@ -291,12 +291,12 @@ public class TutorialCoverSystem : MonoBehaviour
             Time.fixedDeltaTime * 4);
         goToCoverPoint = true;
 
-        charController.CoverMove();
+        charController.Fire();
     }
 
     void CoverPointMovement()
     {
-        charController.StopCover();
+        charController.NoFire();
         // i stays within 0..linePoints.Length-1. Result 2 steps to the next point and result 1 to
         // the previous one.
         if (tpad.GetSwipeOffsetByDirection(0.5f) == 2 && i < combatLines[lineCount].linePoints.Length - 1)
@@ -304,7 +304,7 @@ public class TutorialCoverSystem : MonoBehaviour
             i++;
             // CameraForward stays idle until GoCover, on arrival, clears buttonAvaliable.
             buttonAvaliable = true;
-            charController.NewPointMovement();
+            charController.NoCrouch();
             imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
             currentCoverPoint = combatLines[lineCount].linePoints[i];
             coverTargetLookPos = currentCoverPoint.transform.position;
@@ -322,7 +322,7 @@ public class TutorialCoverSystem : MonoBehaviour
         {
             i--;
             buttonAvaliable = true;
-            charController.NewPointMovement();
+            charController.NoCrouch();
             imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
             currentCoverPoint = combatLines[lineCount].linePoints[i];
             coverTargetLookPos = currentCoverPoint.transform.position;
@@ -355,7 +355,7 @@ public class TutorialCoverSystem : MonoBehaviour
                     }
                 }
                 goToCoverPoint = false;
-                charController.StopCover();
+                charController.NoFire();
                 if (!goToCoverPoint)
                 {
                     // Faces a point one unit behind the cover point, against its forward.
@@ -369,7 +369,7 @@ public class TutorialCoverSystem : MonoBehaviour
                 // IsReloading stops the reload from restarting every physics step.
                 if (!charController.IsReloading())
                 {
-                    charController.Reload();
+                    charController.StartReload();
                 }
             }
         }
@@ -381,7 +381,7 @@ public class TutorialCoverSystem : MonoBehaviour
         // With 2 lines, lineCount goes 0→1 and the fight continues, then 1→2 and the player exits.
         if (lineCount > combatLines.Length - 1)
         {
-            charController.ExitCoverMethod();
+            charController.Unsheltered();
             StartCoroutine(ExitCover());
         }
         else
@@ -389,7 +389,7 @@ public class TutorialCoverSystem : MonoBehaviour
             i = 0;
             currentCoverPoint = combatLines[lineCount].linePoints[0];
             buttonAvaliable = true;
-            charController.ExitCoverMethod();
+            charController.Unsheltered();
             imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
             coverTargetLookPos = currentCoverPoint.transform.position;
         }
@@ -421,10 +421,10 @@ public class TutorialCoverSystem : MonoBehaviour
             {
                 case CoverType.TALL_R:
                     handler.shooting = false;
-                    charController.IdleReloadCover();
+                    charController.CrouchR();
                     break;
                 case CoverType.TALL_L:
-                    charController.CrouchShootLeft();
+                    charController.CrouchL();
                     break;
                 case CoverType.TALL_B:
                     break;

@@ -123,7 +123,7 @@ public class UIGamePanel : MonoBehaviour
         {
             VehicleButtonAttack.Callback += OnClickAttack;
             VehicleButtonAttack.SetShoot();
-            VehicleButtonAttack.switchPanelButton(TabPanelButtons.Jump, true);
+            VehicleButtonAttack.SetButtonActive((int)TabPanelButtons.Jump, true);
         }
 
         // While a pause sub-panel is open, the game panel is hidden. It is shown again when the
@@ -252,17 +252,17 @@ public class UIGamePanel : MonoBehaviour
 
     public void SetWeaponDescription(ChooseWeaponData data)
     {
-        UIChooseWeapon.Init(UIChooseWeapon.Center, (int)data.SubType, data.IsLabel, data.Description);
+        UIChooseWeapon.UpdatePanelChooseWeaponInGame(UIChooseWeapon.Center, (int)data.SubType, data.IsLabel, data.Description);
     }
 
     public void SwitchWeapon(ChooseWeaponData data)
     {
-        UIChooseWeapon.Init(UIChooseWeapon.Center, (int)data.SubType,data.IsLabel, data.Description);
+        UIChooseWeapon.UpdatePanelChooseWeaponInGame(UIChooseWeapon.Center, (int)data.SubType,data.IsLabel, data.Description);
 
         if(data.SubType == WeaponsSubTypes.FISTS)
         {
             // Fists hide the attack button and also disable element 3, which is jump.
-            AttackButton.SwitchFists();
+            AttackButton.SetHands();
             AttackButton.Active(false);
             ButtonsCharControl.SetStatePointerDownUp(3, false);
         }
@@ -278,7 +278,7 @@ public class UIGamePanel : MonoBehaviour
         // state never carries over to another weapon.
         ButtonAim.SetActive(data.SubType == WeaponsSubTypes.SNIPER);
 
-        AttackButton.switchPanelButton(TabPanelButtons.Aim, false);
+        AttackButton.SetButtonActive((int)TabPanelButtons.Aim, false);
         Weapons.SniperRifleControl.I.State = Weapons.SniperControlState.Off;
 
     }
@@ -293,7 +293,7 @@ public class UIGamePanel : MonoBehaviour
         VehiclePanel.SetActive(arg);
 
         PackagesPanel.Active(!arg);
-        AttackButton.SetVisible(!arg);
+        AttackButton.Active(!arg);
 
         CEB.switchEnable(arg);
 

@@ -46,7 +46,7 @@ public class UILabelWithIncrementEffect : UILabel
 	}
 
 	void OnActive(int status){
-		if (status == (int)eActive.ON) {
+		if (status == 1) {
 		}
 		else{
 			// Stopping the coroutine skips its own cleanup, so reset here to let the next Set

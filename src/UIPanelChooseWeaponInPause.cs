@@ -14,11 +14,11 @@ public class UIPanelChooseWeaponInPause : IPanelElementUI
 	{
         // A button is clickable when active or available. Its label and availability are refreshed
         // only while active.
-        but.Interactable(data.StatusActive || data.StatusAvailable);
+        but.SetRaycast(data.StatusActive || data.StatusAvailable);
 		but.Active(data.StatusActive);
 		if (data.StatusActive)
 		{
-			but.SetUIButton(data.IsLabel, data.IsCurrent, data.Description);
+			but.SetView(data.IsLabel, data.IsCurrent, data.Description);
 			but.SetAvailable(data.StatusAvailable);
 		}
 	}
@@ -44,7 +44,7 @@ public class UIPanelChooseWeaponInPause : IPanelElementUI
 		UIButtonChooseWeapon btn;
 		if (ButtonsChooseWeaponPanels.TryGetValue(subtype, out btn))
 		{
-			btn.SetChoosed(state);
+			btn.SetChosen(state);
 		}
 	}
 

@@ -263,7 +263,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
                 // Only the player takes the 1000 damage. NPCs are just kicked to the pool.
                 if (ci != null && ci.GO != null && ci.GO == Player.Info.GO)
                 {
-                    ci.LifeControl.ApplyDamage(1000, false, null, null);
+                    ci.LifeControl.setDamage(1000, false, null, null);
                 }
             }
         }

@@ -31,7 +31,7 @@ public class WaterKill : MonoBehaviour
             bool inv = h.isInvulnerable;
             h.isInvulnerable = false;
 
-            h.SetDamage(_InfoForKill.InDmg, true, gameObject);
+            h.SetDamage(_InfoForKill.InDmg, true, gameObject, null);
 
             h.Immortal = immortal;
             h.isInvulnerable = inv;
@@ -45,7 +45,7 @@ public class WaterKill : MonoBehaviour
                 bool immortal = h_car.Immortal;
                 h_car.Immortal = false;
 
-                h_car.SetDamage(_InfoForKill.InDmg, true, gameObject);
+                h_car.SetDamage(_InfoForKill.InDmg, true, gameObject, null);
 
                 h_car.Immortal = immortal;
             }
@@ -57,7 +57,7 @@ public class WaterKill : MonoBehaviour
 
         if (r != null)
         {
-            r.SetDamage(_InfoForKill);
+            r.TakeDamage(_InfoForKill);
         }
         else
         {
@@ -65,7 +65,7 @@ public class WaterKill : MonoBehaviour
 
             if (r2 != null)
             {
-                r2.SetDamage(_InfoForKill.InDmg, true, gameObject);
+                r2.SetDamage(_InfoForKill.InDmg, true, gameObject, null);
             }
         }
 

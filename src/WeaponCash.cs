@@ -43,7 +43,7 @@ public class WeaponCash : DropObject
         // just burns.
         if (Count > 0 && PlayerController.Can)
         {
-            PlayerController.I.ControlWeapon.TakeCash(TypeWeapon, Count);
+            PlayerController.I.ControlWeapon.AddAmmo(TypeWeapon, Count);
 
             UITakenFlyView taken = Object.Instantiate(PrefabsData.Get("TakenFlyView"), FreeLookCam.I.cam.WorldToScreenPoint(transform.position), Quaternion.identity).GetComponent<UITakenFlyView>();
 

@@ -12,9 +12,9 @@ public class WeaponData : TemplateData<WeaponInfo>
     {
         return new[]
         {
-            new Stats{ Name = StatsName[0], Value = PrilaVan.Damage > 0 ?( (float)info.Damage/(float)PrilaVan.Damage) : 0 }, 
-            new Stats{ Name = StatsName[1], Value = PrilaVan.MaxDispersion > 0 ? (1-(info.MaxDispersion/PrilaVan.MaxDispersion)) : 1}, 
-            new Stats{ Name = StatsName[2], Value = PrilaVan.MaxCountAmmoInCage > 0 ?( ((float)info.MaxCountAmmoInCage/(float)PrilaVan.MaxCountAmmoInCage)) : 0 }
+            new Stats{ Name = StatsName[0], Value = MaxStats.Damage > 0 ?( (float)info.Damage/(float)MaxStats.Damage) : 0 }, 
+            new Stats{ Name = StatsName[1], Value = MaxStats.MaxDispersion > 0 ? (1-(info.MaxDispersion/MaxStats.MaxDispersion)) : 1}, 
+            new Stats{ Name = StatsName[2], Value = MaxStats.MaxCountAmmoInCage > 0 ?( ((float)info.MaxCountAmmoInCage/(float)MaxStats.MaxCountAmmoInCage)) : 0 }
         };
     }
 

@@ -168,6 +168,83 @@ public class WeaponInventory
         return false;
     }
     
+    /// <summary>
+    /// Adds the weapon if it is not owned yet; unless keepChosen, it becomes the chosen one of its
+    /// family.
+    /// </summary>
+    public void AddWeaponData(WeaponsKinds type, bool keepChosen)
+    {
+        GlobalWeapon weapon;
+        if (AddObjectByType(type, out weapon) && !keepChosen)
+        {
+            SetCurrentSlotIfChosen(type);
+        }
+    }
+
+    /// <summary>
+    /// Unowned types are ignored. With autoReload the cage is filled from the new reserve.
+    /// </summary>
+    public void AddAmmo(WeaponsKinds type, int count, bool autoReload)
+    {
+        GlobalWeapon weapon = GetWeaponByFamilyInType(type);
+        if (weapon == null)
+        {
+            return;
+        }
+        weapon.AddAmmo(count);
+        if (autoReload)
+        {
+            weapon.Reload();
+        }
+    }
+
+    /// <summary>
+    /// Like AddAmmo, but a weapon whose reserve is already full takes nothing.
+    /// </summary>
+    public void AddAmmo_Free(WeaponsKinds type, int count, bool autoReload)
+    {
+        GlobalWeapon weapon = GetWeaponByFamilyInType(type);
+        if (weapon == null || weapon.IsFullAmmo)
+        {
+            return;
+        }
+        AddAmmo(type, count, autoReload);
+    }
+
+    /// <summary>
+    /// Gives every owned weapon the given number of full cages.
+    /// </summary>
+    public void AddAmmoMagazines(int count)
+    {
+        GlobalWeapon[] array = AllWeapons;
+        int n = GetAll(ref array);
+        for (int i = 0; i < n; i++)
+        {
+            if (array[i] != null)
+            {
+                array[i].AddAmmo(count * array[i].Info.MaxCountAmmoInCage);
+            }
+        }
+    }
+
+    public void ReloadWp(WeaponsKinds type)
+    {
+        GlobalWeapon weapon = GetWeaponByFamilyInType(type);
+        if (weapon != null)
+        {
+            weapon.Reload();
+        }
+    }
+
+    public void ReloadWp(WeaponsSubTypes subType)
+    {
+        GlobalWeapon weapon = GetObjectByIndex(subType);
+        if (weapon != null)
+        {
+            weapon.Reload();
+        }
+    }
+
     public void AddOrActivateWeapon(WeaponsKinds type)
     {
         GlobalWeapon weapon;

@@ -29,8 +29,8 @@ public class WeaponModel : Model {
     public override string GetCount() {
         // The ammo count is shown only when the weapon sits in the default slot. Otherwise the
         // text is empty.
-        if (PlayerController.I.ControlWeapon.CustomEquals(Kind, KIND_SLOT.DEFAULT))
-            return WeaponGameUtility.GetBulletCount(PlayerController.I.ControlWeapon.GetCountAmmo(Kind));
+        if (PlayerController.I.ControlWeapon.HaveWeaponOpened(Kind))
+            return WeaponGameUtility.GetCounterAmmoString(PlayerController.I.ControlWeapon.GetAmmoInfo(Kind));
         return string.Empty;
     }
     public override void Init() {

@@ -44,7 +44,7 @@ public class ZedTutorialAI : CheatKostilForAnimatorLoop {
 		
 		if(HP != null)
 		{
-			HP.SetInvincibility((-1), (-1));
+			HP.setCurrence((-1), (-1));
 		}
 		
 		// Subscriptions live only while enabled. When NextWayPoint disables this after the last

@@ -24,16 +24,16 @@ namespace House
         {
             if (CanSelect(state))
             {
-                var controller = PlayerController.I.ControlWeapon.GetInfoSlot(Kind);
+                var controller = PlayerController.I.ControlWeapon.GetByType(Kind);
                 if (controller != null) 
                 {
                     // The slot changes only when it holds another weapon, and the skin is applied
                     // either way.
                     if (controller.Info.ID != (int)Kind)
                     {
-                        PlayerController.I.ControlWeapon.SetWeaponSlot(Kind);
+                        PlayerController.I.ControlWeapon.ChangeWeapon(Kind);
                     }
-                    PlayerController.I.ControlWeapon.SetWeaponSkin(Kind, ADD_ID);
+                    PlayerController.I.ControlWeapon.ChoseSkinWeapon(Kind, ADD_ID);
                 }
                 // This returns true even when GetInfoSlot gave null and nothing changed.
                 return true;
@@ -50,7 +50,7 @@ namespace House
 
         public bool IsUsed()
         {
-            var info = PlayerController.I.ControlWeapon.GetInfoSlot(Kind);
+            var info = PlayerController.I.ControlWeapon.GetByType(Kind);
             // Used means the slot holds this kind with exactly this skin.
             return (info != null && info.TYPE == (int)Kind && info.SkinID == ADD_ID);
         }

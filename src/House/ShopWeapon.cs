@@ -41,14 +41,14 @@ namespace House
 
 			// This is read before ActivateWeapon, so it reflects ownership from before this
 			// purchase.
-			bool active = PlayerController.I.ControlWeapon.HasWeapon(Kind, ADD_ID);
+			bool active = PlayerController.I.ControlWeapon.HaveWeaponOpened(Kind, ADD_ID);
             // A weapon not yet held gets double ammo. For example, AddCountAmmo 30 adds 60 on a
             // first purchase and 30 on a repeat.
             int koef = (active) ? 1 : 2;
-			PlayerController.I.ControlWeapon.AddAmmoForWeapon(Kind, AddCountAmmo * koef);
+			PlayerController.I.ControlWeapon.AddAmmo(Kind, AddCountAmmo * koef);
 
 			// Ammo is added before the weapon is activated.
-			PlayerController.I.ControlWeapon.ActivateWeapon(Kind, ADD_ID);
+			PlayerController.I.ControlWeapon.AddSkinWeapon(Kind, ADD_ID);
 			ControllerHouse.I.Weapons.AddItem(Kind, ADD_ID);
 			
 			StaticDataObjects.Weapons.SubtypeByType(Kind, out WeaponsSubTypes subType);
@@ -98,8 +98,8 @@ namespace House
 		{
 			PlayerWeaponControl controller = PlayerController.I.ControlWeapon;
 			return (ADD_ID > 0) ? 
-				controller.IsActiveWeapon(Kind, ADD_ID) : 
-				controller.IsActiveWeapon(Kind);
+				controller.HaveWeaponOpened(Kind, ADD_ID) : 
+				controller.HaveWeaponOpened(Kind);
 		}
 	}
 }

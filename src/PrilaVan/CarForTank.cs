@@ -51,14 +51,14 @@ namespace PrilaVan
             yield return null;
             GlobalWeapon wep = new GlobalWeapon(
                 new WeaponInfo(70, 1000, "TankFire")
-                .SetShot(30, 1020, 3f, 1.75f)
+                .SetMagazine(30, 1020, 3f, 1.75f)
                 .SetSpread(0, 0, 0, 0)
                 .SetAmmo(0)
-                .SetExplosion(2, 100, 200, 500, 1)
+                .SetDamage(2, 100, 200, 500, 1)
                 .SetClip(5));
             wep.Refill();
             wep.SetShowAmmo(false);
-            m_Weapon.SetWeapon(this, wep);
+            m_Weapon.TakeSettings(this, wep);
         }
 
         void Start()
@@ -207,7 +207,7 @@ namespace PrilaVan
 
         private void Fire()
         {
-            m_Weapon.Fire();
+            m_Weapon.Attack();
         }
     }
 
@@ -283,6 +283,26 @@ class EmptyViewFireArm : IViewFireArm
     }
 
     public void SetHand(Transform hand)
+    {
+    }
+
+    public void PlayReload()
+    {
+    }
+
+    public void PlayEmpty()
+    {
+    }
+
+    public void ResetView()
+    {
+    }
+
+    public void Attach(Transform parent)
+    {
+    }
+
+    public void Detach(Transform parent)
     {
     }
 

@@ -26,24 +26,24 @@ namespace PrilaVan
 		{
 			yield return null;
 			CharacterInfo charController = m_Zed.Get().GetComponent<CharacterInfo>();
-			charController.Inventory.Weapons.AddWeaponToInventory(WeaponsKinds.M_2004);
-			charController.Inventory.Weapons.ChangeStatusWeapon(WeaponsKinds.M_2004, false);
-			charController.Inventory.Weapons.ForceWeaponToHand(WeaponsKinds.M_2004, 1, true);
-			charController.Inventory.Weapons.AddWeaponToInventory(WeaponsKinds.Fists);
-			charController.Inventory.Weapons.ChangeStatusWeapon(WeaponsKinds.Fists, false);
-			charController.Inventory.Weapons.ForceWeaponToHand(WeaponsKinds.Fists, 1, true);
+			charController.Inventory.Weapons.AddOrActivateWeapon(WeaponsKinds.M_2004);
+			charController.Inventory.Weapons.ActivateWeapon(WeaponsKinds.M_2004, false);
+			charController.Inventory.Weapons.SetCurrentWeapon(WeaponsKinds.M_2004);
+			charController.Inventory.Weapons.AddOrActivateWeapon(WeaponsKinds.Fists);
+			charController.Inventory.Weapons.ActivateWeapon(WeaponsKinds.Fists, false);
+			charController.Inventory.Weapons.SetCurrentWeapon(WeaponsKinds.Fists);
 			// Fists are forced last, so the M_2004 stays holstered until PrepareGun switches to
 			// the rifle subtype.
-			charController.Inventory.Weapons.ForceWeaponToHand(WeaponsSubTypes.FISTS);
+			charController.Inventory.Weapons.SetCurrentWeapon(WeaponsSubTypes.FISTS);
 		}
 
 		private void Start()
 		{
 			Tutorial.CharacterHelper.ChangeActivePlayerAndPassenger(PlayerPosition);
 			StartCoroutine(Zed());
-			PlayerController.I.ControlWeapon.AddWeaponToInventory(WeaponsKinds.M_2004);
-			PlayerController.I.ControlWeapon.ForceWeaponToHand(WeaponsKinds.M_2004, 0);
-			PlayerController.I.ControlWeapon.ForceWeaponToHand(WeaponsSubTypes.FISTS);
+			PlayerController.I.ControlWeapon.AddWeaponData(WeaponsKinds.M_2004);
+			PlayerController.I.ControlWeapon.SelectWeapon(WeaponsKinds.M_2004);
+			PlayerController.I.ControlWeapon.SelectWeapon(WeaponsSubTypes.FISTS);
 			WreckedVehiclesController.I.DisableAll();
 		}
 
@@ -52,9 +52,9 @@ namespace PrilaVan
 		{
 			// This relies on the M_2004 added in Start and Zed(); both characters switch by
 			// subtype, not by kind.
-			PlayerController.I.ControlWeapon.ForceWeaponToHand(WeaponsSubTypes.RIFLE);
+			PlayerController.I.ControlWeapon.SelectWeapon(WeaponsSubTypes.RIFLE);
 			CharacterInfo charInfo = m_Zed.Get().GetComponent<CharacterInfo>();
-			charInfo.Inventory.Weapons.ForceWeaponToHand(WeaponsSubTypes.RIFLE);
+			charInfo.Inventory.Weapons.SetCurrentWeapon(WeaponsSubTypes.RIFLE);
 		}
 
 		[Obfuscator.Attribute.DoNotRename]

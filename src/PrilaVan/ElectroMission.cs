@@ -366,14 +366,14 @@ namespace PrilaVan
 
             // If the shotgun is missing or has fewer than 14 rounds, it is given with 14; with 20
             // rounds nothing changes.
-            var sg = PlayerController.I.ControlWeapon.AAAAAAAAAAAAAAAou(WeaponsKinds.Stack_1798);
+            var sg = PlayerController.I.ControlWeapon.GetByType(WeaponsKinds.Stack_1798);
 
             if (sg == null || sg.Ammo.FullAmmo < countForShotGun)
             {
-                PlayerController.I.ControlWeapon.AAAAAAAAAAAAAAoy(WeaponsKinds.Stack_1798, countForShotGun);
+                PlayerController.I.ControlWeapon.AddAmmo(WeaponsKinds.Stack_1798, countForShotGun);
             }
 
-            Player.Info.Inventory.Weapons.AAAAAAAAAAAAAAAAnr(WeaponsSubTypes.SHOTGUN);
+            Player.Info.Inventory.Weapons.SetCurrentWeapon(WeaponsSubTypes.SHOTGUN);
             PlayerToElectronic?.Invoke();
         }
 

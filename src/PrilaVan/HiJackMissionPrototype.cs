@@ -1187,9 +1187,9 @@ namespace PrilaVan
             CharacterInventory csm = m_Zed.Inventory;
             if (csm != null)
             {
-                csm.Weapons.ByCurrentWeapons(WeaponsKinds.M_2004);
-                csm.Weapons.GetWeapon(WeaponsKinds.M_2004);
-                csm.Weapons.AddItem(WeaponsKinds.M_2004, false);
+                csm.Weapons.AddOrActivateWeapon(WeaponsKinds.M_2004);
+                csm.Weapons.SetCurrentWeapon(WeaponsKinds.M_2004);
+                csm.Weapons.AddWeaponData(WeaponsKinds.M_2004, false);
                 csm.Weapons.CurrentWeapon.SkinID = 0;
             }
         }

@@ -8,16 +8,16 @@ namespace Tutorial
 	{
 		public static void ForceWeaponInHands(WeaponsKinds weaponType) 
 		{
-			PlayerController.I.PlayerTarget.Inventory.Weapons.ForceWeaponInHands(weaponType);
+			PlayerController.I.PlayerTarget.Inventory.Weapons.SetCurrentWeapon(weaponType);
 		}
 		
 		public static bool IsPlayerHasConcreteWeapon(WeaponsSubTypes weaponsKinds)
 		{
 			PlayerWeaponControl control = PlayerController.I.ControlWeapon;
-			GlobalWeapon weapon = control != null ? control.GetGlobalWeaponBySubType(weaponsKinds) : null;
+			GlobalWeapon weapon = control != null ? control.GetByType(weaponsKinds) : null;
 			// True only when the control exists, the subtype maps to a global weapon, and the
 			// player holds that weapon's kind.
-			return control != null && weapon != null ? control.HasWeapon((WeaponsKinds)weapon.TYPE) : false;
+			return control != null && weapon != null ? control.HaveWeaponOpened((WeaponsKinds)weapon.TYPE) : false;
 		}
 		
 		public static bool IsPlayerHasMinAmountAmmo(WeaponsSubTypes weaponsKinds,int minAmountCount, bool isCages= false)
@@ -26,7 +26,7 @@ namespace Tutorial
 			if(minAmountCount <0) minAmountCount =0;
 			PlayerWeaponControl control = PlayerController.I.ControlWeapon;
 			if(control ==null) return false;
-			GlobalWeapon weapon = control.GetGlobalWeaponBySubType(weaponsKinds);
+			GlobalWeapon weapon = control.GetByType(weaponsKinds);
 			if(weapon == null) return false;
 			// With isCages, full magazines are compared instead of rounds.
 			if(isCages)
@@ -139,12 +139,12 @@ namespace Tutorial
 			CharacterInventory inventory = characterWithWeapon.GetComponentInChildren<CharacterInventory>(true);
 			if(inventory != null)
 			{
-				inventory.Weapons.AddDefaultWeapon(weaponType);
-				inventory.Weapons.AddWeaponAmmoByAssembly(weaponType, false);
-				inventory.Weapons.ChangeWeaponAmmoAmount(weaponType, 0 , true);
+				inventory.Weapons.AddOrActivateWeapon(weaponType);
+				inventory.Weapons.AddWeaponData(weaponType, false);
+				inventory.Weapons.AddAmmo(weaponType, 0 , true);
 				// A spear damage of 0 or less keeps the weapon's own damage.
-				if(spearDamage >0) inventory.Weapons.GetWeaponByType(weaponType).Info.Damage = spearDamage;
-				inventory.Weapons.ForceWeaponInHands(weaponType);
+				if(spearDamage >0) inventory.Weapons.GetWeaponByFamilyInType(weaponType).Info.Damage = spearDamage;
+				inventory.Weapons.SetCurrentWeapon(weaponType);
 			}
 		}
 	}

@@ -36,19 +36,19 @@ namespace Weapons
 			if (state)
 			{
 				i.MoveJoystick.Hide();
-				i.AttackButton.SetButtonVisible(1, true);
+				i.AttackButton.SetButtonActive(1, true);
 				i.ButtonsCharControl.SetSprites(0, this.m_AimOn, this.m_AimOff);
 				i.ButtonsCharControl.SetSprites(3, this.m_ReloadOn, this.m_ReloadOff);
-				i.AttackButton.SetButtonSprites(0, i.AttackButton.ShootOn, i.AttackButton.ShootOff);
-				i.AttackButton.SetButtonSprites(1, i.AttackButton.ShootOn, i.AttackButton.ShootOff);
+				i.AttackButton.SetSprites(0, i.AttackButton.ShootOn, i.AttackButton.ShootOff);
+				i.AttackButton.SetSprites(1, i.AttackButton.ShootOn, i.AttackButton.ShootOff);
 				return;
 			}
 			i.MoveJoystick.Show();
-			i.AttackButton.SetButtonVisible(1, false);
+			i.AttackButton.SetButtonActive(1, false);
 			i.ButtonsCharControl.SetSprites(0, this.m_AimOff, this.m_AimOn);
 			i.ButtonsCharControl.SetSprites(3, this.m_ReloadOff, this.m_ReloadOn);
-			i.AttackButton.SetButtonSprites(0, i.AttackButton.ShootOff, i.AttackButton.ShootOn);
-			i.AttackButton.SetButtonSprites(1, i.AttackButton.ShootOff, i.AttackButton.ShootOn);
+			i.AttackButton.SetSprites(0, i.AttackButton.ShootOff, i.AttackButton.ShootOn);
+			i.AttackButton.SetSprites(1, i.AttackButton.ShootOff, i.AttackButton.ShootOn);
 		}
 
 		public void Init(SniperRifleControl control)

@@ -1,0 +1,8 @@
+/// <summary>
+/// How a weapon's hit lands.
+/// </summary>
+public enum WeaponHitEffect
+{
+    Bullet,
+    Rocket
+}

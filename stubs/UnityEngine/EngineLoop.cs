@@ -143,6 +143,12 @@ namespace UnityEngine
         public static void Reset()
         {
             Coroutine.StopAll();
+            // The objects go as at the end of a play session: OnDisable and OnDestroy are sent.
+            foreach (GameObject go in s_Objects.ToArray())
+                if (!go.m_Destroyed && !go.m_IsAsset && go.m_Transform.m_Parent == null)
+                {
+                    try { DestroyNow(go, true); } catch (Exception) { }
+                }
             foreach (GameObject go in s_Objects)
             {
                 if (go.m_Destroyed) continue;

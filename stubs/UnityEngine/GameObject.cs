@@ -141,6 +141,7 @@ namespace UnityEngine
                 }
             }
             Component c = Construct(type);
+            UnitySerialization.FillNulls(c, 0);
             m_Components.Add(c);
             if (c is Transform) m_Transform = (Transform)c;
             EngineLoop.ComponentAdded(c);

@@ -157,6 +157,26 @@ namespace UnityEngine
             return clone;
         }
 
+        // As Unity's serializer does for a new component: serialized strings, arrays, lists and
+        // [Serializable] class fields are never null.
+        internal static void FillNulls(object obj, int depth)
+        {
+            if (depth > 7 || IsEngine(obj.GetType())) return;
+            foreach (FieldInfo f in SerializedFields(obj.GetType()))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(obj) != null || t.IsValueType || typeof(Object).IsAssignableFrom(t)) continue;
+                if (t == typeof(string)) f.SetValue(obj, "");
+                else if (t.IsArray) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
+                else if (!t.IsAbstract)
+                {
+                    object v = NewInstance(t);
+                    f.SetValue(obj, v);
+                    if (!(v is IList)) FillNulls(v, depth + 1);
+                }
+            }
+        }
+
         private static object NewInstance(Type t)
         {
             try { return Activator.CreateInstance(t, true); }

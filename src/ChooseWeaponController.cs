@@ -174,7 +174,7 @@ public class ChooseWeaponController : MonoBehaviour
   }
   void UpdateUIWeapon(GlobalWeapon gw)
   {
-    UIGamePanel.I.ChangeActiveWeaponSlots(GetChooseWeaponData(gw));
+    UIGamePanel.I.SetWeaponDescription(GetChooseWeaponData(gw));
   }
   ChooseWeaponData GetChooseWeaponData(GlobalWeapon gw)
   {

@@ -25,7 +25,7 @@ public class ControllerMessageForUser : MonoBehaviour
       prevJ = MobileJoystick.I.IsShow ? 1 : 0;
       MobileJoystick.I.Hide();
     }
-    UIMessagePanel.SetMessage(message, type);
+    UIMessagePanel.AddMessage(message, type);
   }
   void Awake()
   {
@@ -50,7 +50,7 @@ public class ControllerMessageForUser : MonoBehaviour
     if (state == FocusState.UnFocus)
     {
       // RusEng_AppPause needs two entries: index 0 for Russian, 1 otherwise.
-      UIMessagePanel.SetMessage(StaticData.RUL ? RusEng_AppPause[0] : RusEng_AppPause[1]);
+      UIMessagePanel.AddMessage(StaticData.RUL ? RusEng_AppPause[0] : RusEng_AppPause[1]);
     }
     else if (state == FocusState.Focus)
     {

@@ -389,7 +389,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
         if (MobilePhoneControl.I)
         {
             m_LastCaller = new MissionDialogCaller(zedName, type, from, act1, act2, act3);
-            MobilePhoneControl.I.CallOnTime(m_LastCaller, time);
+            MobilePhoneControl.I.AddCaller(m_LastCaller, time);
         }
     }
 

@@ -170,7 +170,7 @@ public class RaceController : MonoBehaviour
         PlayerVeh.transform.rotation = Quaternion.Euler(path.StartPositions.Rotation);
         RPV = PlayerVeh.GO.AddComponent<RacePlayerVeh>();
         RPV.End += AAAAAAAAAAAAAAAAAvo;
-        UIGamePanel.I.AAAAAAAAAAAAAAAAAjd(false);
+        UIGamePanel.I.switchCarUI(false);
         UIGamePanel.I.CEB.Active(false);
         PlayerVeh.GetComponent<CarLife>().OnDeath += OnVehicleDeath;
         PlayerVeh.GetComponent<CarLife>().Immortal = true;
@@ -246,7 +246,7 @@ public class RaceController : MonoBehaviour
             PlayerVeh.AI.AAAAAAAAAAAAAAAAAAus(path.DataPath);
             RPV.RaceNow = true;
             UIGamePanel.I.CEB.Active(true);
-            UIGamePanel.I.AAAAAAAAAAAAAAAAAjd(true);
+            UIGamePanel.I.switchCarUI(true);
         }
 
         RaceNow = true;

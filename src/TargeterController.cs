@@ -139,7 +139,7 @@ public class TargeterController : MonoBehaviour {
         {
             if (ImageAnimation[i])
             {
-                ImageAnimation[i].ResetTargeterFalse();
+                ImageAnimation[i].AAAAAAAAAAAAAAAAAAAAAhj();
                 ImageAnimation[i].enabled = false;
             }
         }

@@ -1,4 +1,3 @@
-using KnifeLogic;
 using System;
 using UnityEngine;
 
@@ -47,6 +46,11 @@ public class UIGamePanel : MonoBehaviour
     public TabButtonsControl InfoGame;
     public event Action ClickButtonMiniMap;
 
+    /// <summary>
+    /// Shows or hides the minimap, as while a mission holds the player in a car.
+    /// </summary>
+    public void ActiveMap(bool state) => MiniMap.SetActive(state);
+
 
     [Header("Misc")]
     [Header("MobileControl")]
@@ -54,6 +58,12 @@ public class UIGamePanel : MonoBehaviour
     public UIPointerDownUpElements GemsButtonLabel;
     public UIGemsPanel GemsPanel;
     public UIPanelChooseWeaponInGame UIChooseWeapon;
+    public GameObject Stars;
+
+    /// <summary>
+    /// Shows or hides the police stars.
+    /// </summary>
+    public void SwitchStarsActive(bool state) => Stars.SetActive(state);
 
 
     private void Awake()
@@ -214,6 +224,14 @@ public class UIGamePanel : MonoBehaviour
         if (arg2) return;
 
         InfoGame.Active(true);
+    }
+
+    /// <summary>
+    /// At the scene's start: the vehicle's controls hidden at once, the hero starts on foot.
+    /// </summary>
+    public void HideInstantly()
+    {
+        VehiclePanel.SetActive(false);
     }
 
     public void switchChar()

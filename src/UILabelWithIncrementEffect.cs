@@ -43,6 +43,7 @@ public class UILabelWithIncrementEffect : UILabel
 		base.InitAwake ();
 		// Routes through the setter so the cached wait matches the serialized speed.
 		Speed = speed;
+		Activity += (sender, args) => OnActive(args.Status);
 	}
 
 	void OnActive(int status){

@@ -244,7 +244,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
         if (pass == Player.Info.GO && thisVehInfo.VehicleType == CategoryVehicle.CAR)
         {
             // Only cars switch the UI and the player to vehicle controls.
-            UIGamePanel.I.ShowVehicleControls(true);
+            UIGamePanel.I.switchCarUI(true);
             PlayerController.I.VehicleControl.EnableVehicleControl(true);
         }
         

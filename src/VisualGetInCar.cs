@@ -464,7 +464,7 @@ public class VisualGetInCar: MonoBehaviour
       character.MoveControl.Input.DisableRotation = true;
 
       if (gameObject == Player.Info.GO && !force)
-         UIGamePanel.I.AAAAAAAAAAAAAAAAAjd(false);
+         UIGamePanel.I.switchCarUI(false);
 
       SetPlayerControl(false);
       GroundVehicle tmpVeh = veh.GetComponent<GroundVehicle>();
@@ -656,7 +656,7 @@ public class VisualGetInCar: MonoBehaviour
       // The vehicle is told only after the animation has fully completed.
       veh.DetailsVehicle.AddPassengerAfterAnimation(character);
       if (gameObject == Player.Info.GO)
-         UIGamePanel.I.AAAAAAAAAAAAAAAAAjd(true);
+         UIGamePanel.I.switchCarUI(true);
       SetPlayerControl(true);
    }
 

@@ -29,6 +29,15 @@ namespace GameMaps
         public void ZeroRot() { Trans.localRotation = TransEx.RotZero; }
 
         /// <summary>
+        /// Zero rotation and unit scale, for an icon taken again from the pool
+        /// </summary>
+        public void ResetLocalAllData()
+        {
+            Trans.localRotation = TransEx.RotZero;
+            Trans.localScale = TransEx.V3One;
+        }
+
+        /// <summary>
         /// Set parent
         /// </summary>
         public void SetParent(Transform parent)

@@ -70,7 +70,7 @@ namespace GameMaps
 
         public void SetIndex(int index)
         {
-            MapIcon.SetIndex(index);
+            MapIcon.SetSortingOrder(index);
             MiniMapIcon.SetIndex(index);
         }
 
@@ -91,13 +91,13 @@ namespace GameMaps
         public void StartPulsing()
         {
             MapIcon.AnimControl.StartPulsing();
-            MiniMapIcon.AnimControl.StartPulsing();
+            MiniMapIcon.AnimControl.AAAAAAAAAAAAAAAhv();
         }
 
         public void StopPulsing()
         {
             MapIcon.AnimControl.StopPulsing();
-            MiniMapIcon.AnimControl.StopPulsing();
+            MiniMapIcon.AnimControl.AAAAAAAAAAAAAAAAAAAAAhj();
         }
 
         public void PlayPulsing(float size, bool anyway)
@@ -178,7 +178,7 @@ namespace GameMaps
             if (!iconTemp.isVisible) return;
             if (iconTemp.MapIcon.isScaleable)
             {
-                iconTemp.MapIcon.Scale(NewMapController.I.mapScaleFactor * iconTemp.MapIcon.baseScale);
+                iconTemp.MapIcon.SetScale(NewMapController.I.mapScaleFactor * iconTemp.MapIcon.baseScale);
             }
             iconTemp.MapIcon.SetPos(MetricaInfo.Pos);
             // The minimap takes an offset from the player. The big map takes the world position.

@@ -202,7 +202,7 @@ namespace PrilaVan
         {
             m_State = State.StartSub;
 
-            MapObjectController.I.AAAAAAAAAAAAAAAAAAAhk(PriorityMapIcon.Mission);
+            MapObjectController.I.SetMinPriority(PriorityMapIcon.Mission);
 
             m_CurrentMission = Instantiate<SubMission>(m_SubMissions[0]);
             // World position is kept. Because the instance is a child, destroying this controller
@@ -350,7 +350,7 @@ namespace PrilaVan
             // icon priority, raises MissionChange and destroys this controller.
             OnCompleteFullMission += (b) =>
             {
-                MapObjectController.I.AAAAAAAAAAAAAAAAAAAhk(PriorityMapIcon.Default);
+                MapObjectController.I.SetMinPriority(PriorityMapIcon.Default);
                 CheckPointArrow.Instance.ResetTargets();
 
                 MissionChange(b);

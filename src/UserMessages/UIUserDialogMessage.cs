@@ -197,9 +197,9 @@ namespace UserMessages {
             if (Buttons) {
                 Buttons.SetColor(iAccept, isAccept ? Green : Gray);
                 var sprite = Default;
-                // TypeCancel Green puts the Accept sprite on the cancel button. Any other value
-                // keeps Default.
-                if (userMessages.TypeCancel == TypeSpriteButton.Cancel) {
+                // TypeCancel Red puts the Cancel sprite on the cancel button, Green the Accept sprite.
+                // Any other value keeps Default.
+                if (userMessages.TypeCancel == TypeSpriteButton.Red) {
                     sprite = Cancel;
                 } else if (userMessages.TypeCancel == TypeSpriteButton.Green) {
                     sprite = Accept;

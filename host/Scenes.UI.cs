@@ -1,0 +1,224 @@
+// The UI's part of the city: the game panel's own parts (the vehicle's and the hero's controls,
+// the info bar with health, armor, money, gems and the police stars, the minimap button and the
+// info tabs, the gems panel), the big map and the minimap with the icons' prefabs, the phone and
+// the black screen. Blank art; positions in screen pixels of the default 1920x1080 screen.
+// Classes that still wait on other areas are named, not written as types (StartupAdd): until they
+// are built, nothing is added for them.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static partial void CityUI()
+    {
+        GameObject root = GameObject.Find("UIRoot");
+        GameObject game = GameObject.Find("GamePanel");
+        GameObject pause = GameObject.Find("PausePanel");
+        if (root == null || game == null || pause == null)
+            return;
+        GamePanelParts(game, pause);
+        Maps(game, pause);
+        Phone(root, pause);
+        GameObject black = StartupChild(root, "BlackScreen");
+        Image screen = black.AddComponent<Image>();
+        screen.color = Color.black;
+        StartupSet(StartupAdd(black, "BlackScreen"), "Image", screen);
+    }
+
+    /// <summary>
+    /// The game panel's fields that are not the weapons' (Scenes.Weapons.cs): the hero's controls
+    /// of the "HeroControls" canvas, the vehicle's panel, the enter button, the minimap button with
+    /// the info tabs it opens (on the pause panel, with the gems panel), the stars and the info bar.
+    /// </summary>
+    static void GamePanelParts(GameObject game, GameObject pause)
+    {
+        Type panelType = typeof(HandlerGDPR).Assembly.GetType("UIGamePanel");
+        Component panel = panelType == null ? null : game.GetComponent(panelType);
+
+        GameObject hero = GameObject.Find("HeroControls");
+        GameObject character = StartupChild(game, "Char");
+        if (hero != null)
+        {
+            StartupSet(panel, "ButtonsCharControl", hero.transform.Find("ButtonsCharControl").GetComponent<UIPointerDownUpElements>());
+            StartupSet(panel, "LookTouchPad", hero.GetComponentInChildren<TouchPad>());
+            StartupSet(panel, "MoveJoystick", hero.GetComponentInChildren<MobileJoystick>());
+        }
+        StartupSet(panel, "Char", character);
+
+        GameObject vehicle = StartupChild(game, "VehiclePanel");
+        StartupSet(panel, "VehiclePanel", vehicle);
+        StartupSet(panel, "VehicleSeatButton", UIButtons(UIRect("VehicleSeat", vehicle.transform, new Vector2(1800, 700), new Vector2(100, 100)), 1));
+        StartupSet(panel, "ButtonsVehicleControl", UIButtons(UIRect("VehicleControl", vehicle.transform, new Vector2(200, 200), new Vector2(400, 200)), 4));
+        RectTransform enter = UIRect("CarEnterButton", game.transform, new Vector2(1800, 820), new Vector2(100, 100));
+        enter.gameObject.AddComponent<Image>();
+        StartupSet(panel, "CEB", StartupAdd(enter.gameObject, "CarEnterButton"));
+
+        StartupSet(panel, "ButtonMiniMap", UIButtons(UIRect("ButtonMiniMap", game.transform, new Vector2(150, 930), new Vector2(260, 260)), 1));
+        StartupSet(panel, "MiniMap", UIRect("MiniMap", game.transform, new Vector2(150, 930), new Vector2(260, 260)).gameObject);
+        RectTransform info = UIRect("InfoGame", pause.transform, new Vector2(960, 540), new Vector2(1920, 1080));
+        TabButtonsControl tabs = info.gameObject.AddComponent<TabButtonsControl>();
+        tabs.BackButton = UIButtons(UIRect("Back", info, new Vector2(100, 1000), new Vector2(120, 80)), 1);
+        StartupSet(panel, "InfoGame", tabs);
+        RightPanel right = UIRect("RightPanel", info, new Vector2(1700, 540), new Vector2(400, 1080)).gameObject.AddComponent<RightPanel>();
+        right.Panels = new GameObject[0];
+        right.PanelButtons = new Image[0];
+        right.MapButton = UIRect("MapButton", right.transform, new Vector2(1700, 1000), new Vector2(200, 80)).gameObject.AddComponent<Image>();
+        right.SettingsPanel = UIRect("Settings", right.transform, new Vector2(1700, 540), new Vector2(400, 800)).gameObject;
+
+        RectTransform gems = UIRect("GemsPanel", pause.transform, new Vector2(960, 540), new Vector2(1200, 800));
+        Component gemsPanel = StartupAdd(gems.gameObject, "UIGemsPanel");
+        StartupSet(gemsPanel, "InAppButtons", UIButtons(UIRect("InApps", gems, new Vector2(960, 540), new Vector2(1000, 300)), 3));
+        StartupSet(gemsPanel, "BackButton", UIButtons(UIRect("Back", gems, new Vector2(400, 900), new Vector2(120, 80)), 1));
+        StartupSet(gemsPanel, "Gems", UIRect("Gems", gems, new Vector2(960, 850), new Vector2(200, 60)).gameObject.AddComponent<Text>());
+        StartupSet(panel, "GemsPanel", gemsPanel);
+        Type pauseType = typeof(HandlerGDPR).Assembly.GetType("UIPausePanel");
+        if (pauseType != null)
+            StartupSet(pause.GetComponent(pauseType), "GemsPanel", gemsPanel);
+
+        HeroInfoBar(game, panel);
+    }
+
+    /// <summary>
+    /// "InfoBar": the hero's health and armor bars, the money and gems counters (a press on the
+    /// gems opens the gems panel) and the police stars.
+    /// </summary>
+    static void HeroInfoBar(GameObject game, Component panel)
+    {
+        RectTransform bar = UIRect("InfoBar", game.transform, new Vector2(960, 1040), new Vector2(1000, 80));
+        Component infoBar = StartupAdd(bar.gameObject, "InfoBar");
+        StartupSet(infoBar, "HealthSlider", UIBar("Health", bar, new Vector2(600, 1040)));
+        StartupSet(infoBar, "ArmorSlider", UIBar("Armor", bar, new Vector2(800, 1040)));
+        UILabelWithIncrementEffect money = UIRect("Money", bar, new Vector2(1050, 1040), new Vector2(200, 60)).gameObject.AddComponent<UILabelWithIncrementEffect>();
+        money.Label = money.gameObject.AddComponent<Text>();
+        StartupSet(infoBar, "MoneyLabel", money);
+        RectTransform gems = UIRect("Gems", bar, new Vector2(1300, 1040), new Vector2(200, 60));
+        UIPointerDownUpElements gemsButton = UIButtons(gems, 1);
+        Component gemsLabel = StartupAdd(gems.gameObject, "UIGemsLabel");
+        StartupSet(gemsLabel, "Label", UIRect("Label", gems, gems.position, gems.sizeDelta).gameObject.AddComponent<Text>());
+        StartupSet(gemsLabel, "GemsButton", gemsButton);
+        StartupSet(infoBar, "GemsLabel", gemsLabel);
+        StartupSet(panel, "GemsButtonLabel", gemsButton);
+
+        RectTransform stars = UIRect("PoliceStars", bar, new Vector2(1500, 1040), new Vector2(300, 60));
+        UISpritesDraw draw = stars.gameObject.AddComponent<UISpritesDraw>();
+        draw.Sprites = new Image[5];
+        for (int i = 0; i < draw.Sprites.Length; i++)
+            draw.Sprites[i] = UIRect(UISpritesDraw.NameSprite, stars, new Vector2(1380 + 60 * i, 1040), new Vector2(50, 50)).gameObject.AddComponent<Image>();
+        StartupSet(infoBar, "PoliceStars", draw);
+        StartupSet(panel, "Stars", stars.gameObject);
+    }
+
+    static UISlider UIBar(string name, Transform parent, Vector2 position)
+    {
+        RectTransform rt = UIRect(name, parent, position, new Vector2(180, 30));
+        UISlider slider = rt.gameObject.AddComponent<UISlider>();
+        slider.Slider = rt.gameObject.AddComponent<Slider>();
+        return slider;
+    }
+
+    /// <summary>A group of on-screen buttons with ids 0 to count - 1 on the object itself.</summary>
+    static UIPointerDownUpElements UIButtons(RectTransform rt, int count)
+    {
+        UIPointerDownUpElements buttons = rt.gameObject.AddComponent<UIPointerDownUpElements>();
+        buttons.Elements = new UIPointerDownUpElements.Element[count];
+        for (int id = 0; id < count; id++)
+        {
+            RectTransform b = UIRect("Button" + id, rt, (Vector2)rt.position + new Vector2(100 * id, 0), new Vector2(90, 90));
+            buttons.Elements[id] = new UIPointerDownUpElements.Element { ID = id, Image = b.gameObject.AddComponent<Image>() };
+        }
+        return buttons;
+    }
+
+    /// <summary>
+    /// "Maps": MapObjectController, which keeps an icon on the big map and on the minimap for each
+    /// MappedObject of the city; the big map's camera looking down and its panel (NewMapController),
+    /// the minimap's camera following the hero and its panel inside the game panel's minimap
+    /// (NewMiniMapController), and MapsControl switching between them. The icons' prefabs are
+    /// "Map/IconMap" (a sprite in the world, under the big map's camera) and "Map/IconMiniMap" (an
+    /// image on the minimap).
+    /// </summary>
+    static void Maps(GameObject game, GameObject pause)
+    {
+        Resources.RegisterPrefab("Map/IconMap", () =>
+        {
+            GameObject icon = new GameObject("IconMap");
+            GameMaps.MapIcon mapIcon = icon.AddComponent<GameMaps.MapIcon>();
+            StartupSet(mapIcon, "GO", icon);
+            mapIcon.Trans = icon.transform;
+            mapIcon.Icon = icon.AddComponent<SpriteRenderer>();
+            mapIcon.AnimControl = icon.AddComponent<GameMaps.SpriteAnimations>();
+            return icon;
+        });
+        Resources.RegisterPrefab("Map/IconMiniMap", () =>
+        {
+            GameObject icon = new GameObject("IconMiniMap", typeof(RectTransform));
+            Component miniIcon = StartupAdd(icon, "GameMaps.MiniMapIcon");
+            StartupSet(miniIcon, "GO", icon);
+            StartupSet(miniIcon, "Trans", icon.transform);
+            StartupSet(miniIcon, "Icon", icon.AddComponent<Image>());
+            StartupSet(miniIcon, "AnimControl", icon.AddComponent<AnimationsInCanvas>());
+            return icon;
+        });
+
+        GameObject maps = new GameObject("Maps");
+        Camera mapCamera = new GameObject("MapCamera").AddComponent<Camera>();
+        mapCamera.orthographic = true;
+        mapCamera.orthographicSize = 500;
+        mapCamera.transform.position = new Vector3(0, 600, 0);
+        mapCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+        GameMaps.NewMapController bigMap = maps.AddComponent<GameMaps.NewMapController>();
+        bigMap.MapCamera = mapCamera;
+        Transform info = pause.transform.Find("InfoGame");
+        bigMap.MapPanel = UIRect("BigMap", info != null ? info : game.transform, new Vector2(760, 540), new Vector2(1500, 1080)).gameObject;
+
+        Camera miniCamera = new GameObject("MiniMapCamera").AddComponent<Camera>();
+        miniCamera.orthographic = true;
+        miniCamera.orthographicSize = 40;
+        miniCamera.transform.position = new Vector3(0, 300, 0);
+        StartupAdd(miniCamera.gameObject, "MiniMapCameraFollow");
+        GameMaps.NewMiniMapController miniMap = maps.AddComponent<GameMaps.NewMiniMapController>();
+        miniMap.MiniMapCamera = miniCamera;
+        Transform mini = game.transform.Find("MiniMap");
+        miniMap.MiniMapPanel = UIRect("MiniMapPanel", mini, mini.position, ((RectTransform)mini).sizeDelta).gameObject;
+
+        Component objects = StartupAdd(maps, "GameMaps.MapObjectController");
+        StartupSet(objects, "MiniMapCamera", miniCamera);
+        StartupSet(objects, "mapIconsRoot", new GameObject("MapIcons").transform);
+        StartupSet(objects, "minimapIconsRoot", UIRect("Icons", miniMap.MiniMapPanel.transform, mini.position, ((RectTransform)mini).sizeDelta));
+        StartupSet(objects, "playerMinimapArrow", UIRect("PlayerArrow", miniMap.MiniMapPanel.transform, mini.position, new Vector2(30, 30)));
+        StartupSet(objects, "playerMapArrow", new GameObject("PlayerMapArrow").transform);
+
+        Component control = StartupAdd(maps, "MapsControl");
+        StartupSet(control, "BigMap", bigMap);
+        StartupSet(control, "MiniMap", miniMap);
+        StartupSet(control, "MapObjects", objects);
+    }
+
+    /// <summary>
+    /// "MobilePhone": MobilePhoneControl with its ringing AudioSource, and its two panels: the call
+    /// panel with answer (0) and reject (1) on the UI root (MobilePhoneUI), and the panel of the
+    /// calls that bring a mission, one of the pause panel's panels (UIPanelNewMobile: 0 answers).
+    /// </summary>
+    static void Phone(GameObject root, GameObject pause)
+    {
+        GameObject ui = StartupChild(root, "MobilePhoneUI");
+        Component phoneUI = StartupAdd(ui, "MobilePhoneUI");
+        GameObject callPanel = StartupChild(ui, "MobilePhonePanel");
+        StartupSet(phoneUI, "MobilePhonePanel", callPanel);
+        StartupSet(phoneUI, "CallerNameText", UIRect("CallerName", callPanel.transform, new Vector2(960, 700), new Vector2(400, 60)).gameObject.AddComponent<Text>());
+        StartupSet(phoneUI, "Buttons", UIButtons(UIRect("Buttons", callPanel.transform, new Vector2(860, 400), new Vector2(200, 100)), 2));
+
+        RectTransform mobile = UIRect("NewMobile", pause.transform, new Vector2(960, 540), new Vector2(600, 900));
+        Component newUI = StartupAdd(mobile.gameObject, "PrilaVan.UIPanelNewMobile");
+        StartupSet(newUI, "m_HeaderText", UIRect("Header", mobile, new Vector2(960, 900), new Vector2(500, 80)).gameObject.AddComponent<Text>());
+        RectTransform answer = UIRect("Answer", mobile, new Vector2(960, 300), new Vector2(300, 100));
+        StartupSet(newUI, "m_ButtonText", UIRect("Text", answer, answer.position, answer.sizeDelta).gameObject.AddComponent<Text>());
+        StartupSet(newUI, "m_Buttons", UIButtons(answer, 1));
+
+        GameObject phone = new GameObject("MobilePhone", typeof(AudioSource));
+        Component control = StartupAdd(phone, "MobilePhoneControl");
+        StartupSet(control, "UI", phoneUI);
+        StartupSet(control, "NewUI", newUI);
+    }
+}

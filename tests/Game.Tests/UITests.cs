@@ -1,0 +1,229 @@
+using GameMaps;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class UITests : TestWorld
+{
+    [Fact]
+    public void CashLabelRollsToTheNewValueAndRollsAgainAfterBeingHiddenMidway()
+    {
+        GameObject go = new GameObject("Money", typeof(Text));
+        UILabelWithIncrementEffect label = go.AddComponent<UILabelWithIncrementEffect>();
+        label.Label = go.GetComponent<Text>();
+        Frames(1);
+
+        label.Set(2500);
+        Frames(1);
+        Assert.Equal("1000", label.Label.text);
+        Frames(10);
+        Assert.Equal("2500", label.Label.text);
+
+        label.Set(4700);
+        go.SetActive(false);
+        go.SetActive(true);
+        label.Set(300);
+        Frames(1);
+        Assert.Equal("300", label.Label.text);
+    }
+
+    static void City()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+    }
+
+    [Fact]
+    public void TheBigMapShowsWithItsCameraAndIconsStandOnItWhereTheirObjectsAre()
+    {
+        City();
+        NewMapController map = NewMapController.I;
+        map.Show(true);
+        Assert.True(map.MapPanel.activeInHierarchy && map.MapCamera.enabled);
+
+        // Zoomed out twice as far, the icons are scaled twice to keep their size on the screen.
+        map.MapCamera.orthographicSize *= 2;
+        NewMapController.UpdatePositionIcons();
+        Assert.Equal(2f, map.mapScaleFactor);
+
+        MapIcon icon = Object.Instantiate(PrefabsData.Get("IconMap")).GetComponent<MapIcon>();
+        icon.SetParent(GameObject.Find("MapIcons").transform);
+        icon.SetPos(new Vector3(120, 3, -40));
+        // Under the map's camera, at the icons' height whatever the object's.
+        Assert.Equal(new Vector3(120, 275, -40), icon.transform.position);
+
+        map.Show(false);
+        Assert.False(map.MapPanel.activeInHierarchy || map.MapCamera.enabled);
+    }
+
+    [Fact]
+    public void IconsPulseWhileAskedAndGetTheirOwnScaleBackWhenStopped()
+    {
+        City();
+        MapIcon icon = Object.Instantiate(PrefabsData.Get("IconMap")).GetComponent<MapIcon>();
+        icon.SetScale(new Vector3(2, 2, 2));
+        GameObject mini = Object.Instantiate(PrefabsData.Get("IconMiniMap"));
+        AnimationsInCanvas miniPulse = mini.GetComponent<AnimationsInCanvas>();
+        miniPulse.TA = AnimationsInCanvas.TypeAnimation.ShrinkEnlarge;
+        Frames(1);
+
+        icon.AnimControl.StartPulsing();
+        miniPulse.AAAAAAAAAAAAAAAhv();
+        Frames(7);
+        float big = icon.transform.localScale.x, small = mini.transform.localScale.x;
+        Assert.InRange(big, 1.6f, 2.4f);
+        Assert.InRange(small, 0.8f, 1.2f);
+        Assert.NotEqual(2f, big);
+        Assert.NotEqual(1f, small);
+
+        icon.AnimControl.StopPulsing();
+        miniPulse.AAAAAAAAAAAAAAAAAAAAAhj();
+        Frames(3);
+        Assert.Equal(new Vector3(2, 2, 2), icon.transform.localScale);
+        Assert.Equal(Vector3.one, mini.transform.localScale);
+    }
+
+    [Fact]
+    public void TheInfoTabsCloseOnTheReleaseOfTheirBackButton()
+    {
+        City();
+        TabButtonsControl tabs = GameObject.Find("InfoGame").GetComponent<TabButtonsControl>();
+        // As the pause panel sets up its panels: closed.
+        tabs.SetPanelElement(0, false);
+        bool? shown = null;
+        tabs.OnActive += (id, state) => shown = state;
+        tabs.Active(true);
+        Assert.True(shown);
+
+        tabs.BackButton.DownTrigger(0);
+        Assert.True(tabs.gameObject.activeSelf);
+        tabs.BackButton.UpTrigger(0);
+        Assert.False(tabs.gameObject.activeSelf);
+        Assert.False(shown);
+    }
+
+#if UI_JOBS
+    // The jobs through the whole city. They wait on InfoBar, MappedObject, MapObjectController and
+    // MobilePhoneControl, which are built only with the classes of other areas they use
+    // (PlayerController, StaticData, FreeLookCam, MiniKostilMissionController, ...): drop the #if
+    // once those files are built.
+    static void WholeCity()
+    {
+        StaticData.LoadAllAsset();
+        StaticData.LoadPD();
+        City();
+    }
+
+    [Fact]
+    public void MoneyEarnedRollsUpOnTheGamePanel()
+    {
+        WholeCity();
+        UILabel money = GameObject.Find("InfoBar").GetComponent<InfoBar>().MoneyLabel;
+        PlayerController.CurrencyControl cash = PlayerController.I.ControlCurrency;
+        Frames(100);
+        Assert.Equal(cash.Money.ToString(), money.Label.text);
+
+        cash.Money += 2500;
+        Frames(1);
+        Assert.NotEqual(cash.Money.ToString(), money.Label.text);
+        Frames(100);
+        Assert.Equal(cash.Money.ToString(), money.Label.text);
+    }
+
+    [Fact]
+    public void AnObjectsIconFollowsItOnTheMapAndLeavesItFarFromTheHero()
+    {
+        WholeCity();
+        Vector3 hero = Player.CurrentObjectPlayerControl.position;
+        GameObject car = new GameObject("Car");
+        car.transform.position = hero + new Vector3(10, 0, 0);
+        car.AddComponent<MappedObject>().StaticPos = false;
+        Frames(2);
+        Transform icons = MapObjectController.MapIconsRoot;
+        MapIcon icon = icons.GetChild(icons.childCount - 1).GetComponent<MapIcon>();
+        Assert.Equal(new Vector3(hero.x + 10, 275, hero.z), icon.transform.position);
+
+        car.transform.position += new Vector3(0, 0, 5);
+        Frames(1);
+        Assert.Equal(new Vector3(hero.x + 10, 275, hero.z + 5), icon.transform.position);
+        Assert.True(icon.gameObject.activeSelf);
+
+        // Beyond its MaxDist (25 m) from the hero.
+        car.transform.position = hero + new Vector3(40, 0, 0);
+        Frames(1);
+        Assert.False(icon.gameObject.activeSelf);
+    }
+
+    class CountingCaller : Caller
+    {
+        public int Started, Cancelled;
+        public CountingCaller(string name) : base(name, MobilePhoneControl.CALL_TYPE_SIMPSON_CALLER) { }
+        public override void Start() { Started++; }
+        public override void Cancel() { Cancelled++; }
+    }
+
+    [Fact]
+    public void ACallRingsAfterItsDelayAndIsAnswered()
+    {
+        WholeCity();
+        GameObject panel = GameObject.Find("MobilePhoneUI").transform.Find("MobilePhonePanel").gameObject;
+        CountingCaller zed = new CountingCaller("Zed");
+        MobilePhoneControl.I.AddCaller(zed, 1f);
+        Frames(20);
+        Assert.False(panel.activeSelf);
+        Frames(20);
+        Assert.True(panel.activeSelf);
+        Assert.Equal("Zed", panel.GetComponentInChildren<Text>().text);
+
+        UIPointerDownUpElements buttons = panel.GetComponentInChildren<UIPointerDownUpElements>();
+        buttons.DownTrigger(0);
+        buttons.UpTrigger(0);
+        Assert.Equal(1, zed.Started);
+        Assert.False(panel.activeSelf);
+        Assert.Equal(MobilePhoneControl.MobileState.InMission, MobilePhoneControl.I.State);
+    }
+
+    [Fact]
+    public void AnUnansweredCallIsRejectedAfter15SecondsAndTheNextRings30SecondsLater()
+    {
+        WholeCity();
+        GameObject panel = GameObject.Find("MobilePhoneUI").transform.Find("MobilePhonePanel").gameObject;
+        Text name = panel.GetComponentInChildren<Text>();
+        MobilePhoneControl.I.AddCaller(new CountingCaller("Zed"), 0f);
+        // A second call with the same name is dropped.
+        MobilePhoneControl.I.AddCaller(new CountingCaller("Zed"), 0f);
+        MobilePhoneControl.I.AddCaller(new CountingCaller("Rat"), 0f);
+        Frames(3);
+        Assert.Equal("Zed", name.text);
+
+        Frames(15 * 30 + 3);
+        Assert.False(panel.activeSelf);
+        Frames(29 * 30);
+        Assert.False(panel.activeSelf);
+        Frames(2 * 30);
+        Assert.True(panel.activeSelf);
+        Assert.Equal("Rat", name.text);
+    }
+
+    [Fact]
+    public void TheBlackScreenFadesInAndOutAndIgnoresAFadeAskedWhileOneRuns()
+    {
+        City();
+        BlackScreen black = BlackScreen.Instance;
+        int shown = 0, hidden = 0;
+        black.Show(1f, () => shown++);
+        black.Hide(1f, () => hidden++);
+        Frames(15);
+        Assert.InRange(black.Image.color.a, 0.3f, 0.7f);
+        Frames(20);
+        Assert.Equal(1, shown);
+        Assert.True(black.Image.enabled);
+
+        black.Hide(1f, () => hidden++);
+        Frames(35);
+        Assert.Equal(1, hidden);
+        Assert.False(black.Image.enabled);
+    }
+#endif
+}

@@ -13,7 +13,7 @@ public class CutScene1_3 : MonoBehaviour
     {
         MissionsDialogs.StartMissionDialog(0, 10);
 
-        TSTrafficSpawner.I.WorkingSpawner(false, true);
+        TSTrafficSpawner.I.SetSpawning(false, true);
         WalkerMetaController.I.IsSpawningOnDistance = false;
 
         PlayerController.I.VehicleControl.SetDeadVehicle();
@@ -28,7 +28,7 @@ public class CutScene1_3 : MonoBehaviour
     {
         UIGamePanel.I.gameObject.SetActive(true);
         FreeLookCam.I._SetState(CameraState.HANDLE);
-        TSTrafficSpawner.I.WorkingSpawner(true, true);
+        TSTrafficSpawner.I.SetSpawning(true, true);
         WalkerMetaController.I.IsSpawningOnDistance = true;
         MobileJoystick.I.Show();
         MiniKostilMissionController.I.COMPLETE_MISSION(1);

@@ -132,12 +132,12 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 			StopCoroutine(cor);
 		cor = StartCoroutine(WatchPlayerCarStopped());
 
-		PlayerCar.AI.AAAAAAAAAAAAAAAAAAus(Path_Player.DataPath);
+		PlayerCar.AI.SetTarget(Path_Player.DataPath);
 		PlayerCar.AI.isNextPointFinal = false;
 		Player.Info.GetCarControl.AAAAAAAAAAAAAAAAoi();
 
-		Cop1.AI.AAAAAAAAAAAAAAAAAAus(Path_Cop1.DataPath);
-		Cop2.AI.AAAAAAAAAAAAAAAAAAus(Path_Cop2.DataPath);
+		Cop1.AI.SetTarget(Path_Cop1.DataPath);
+		Cop2.AI.SetTarget(Path_Cop2.DataPath);
 
 		MissionsDialogs.AAAAAAAAAAAAAAAAAAen(0, 8, null, false);
 		isStart = true;
@@ -316,7 +316,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 			return;
 		}
 
-		var indx = PlayerCar.AI.AAAAAAAAAAAAAAAAAAup();
+		var indx = PlayerCar.AI.GetWhatPath();
 		if (deadCar == Cop1.GO)
 		{
 			// Detaches the old car before SpawnCopCar overwrites Cop1 and subscribes the new car.
@@ -331,8 +331,8 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 			SpawnCopCar(ref Cop1, RespawnPoints.DataPath.Path[indx].Position, PlayerCar.TF.rotation, false, 15f);
 
 			// Starts two points ahead of the respawn index, or at 0 if that passes the end.
-			Cop1.AI.AAAAAAAAAAAAAAAAAAAAAub(indx + 2 < Path_Cop1.DataPath.Count ? indx + 2 : 0);
-			Cop1.AI.AAAAAAAAAAAAAAAAAAus(Path_Cop1.DataPath);
+			Cop1.AI.SetWhatPath(indx + 2 < Path_Cop1.DataPath.Count ? indx + 2 : 0);
+			Cop1.AI.SetTarget(Path_Cop1.DataPath);
 		}
 		else if (deadCar == Cop2.GO)
 		{
@@ -344,8 +344,8 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 			}
 			SpawnCopCar(ref Cop2, RespawnPoints.DataPath.Path[indx].Position, Quaternion.identity, false, 30f);
 			
-			Cop2.AI.AAAAAAAAAAAAAAAAAAAAAub(indx + 2 < Path_Cop2.DataPath.Count ? indx + 2 : 0);
-			Cop2.AI.AAAAAAAAAAAAAAAAAAus(Path_Cop2.DataPath);
+			Cop2.AI.SetWhatPath(indx + 2 < Path_Cop2.DataPath.Count ? indx + 2 : 0);
+			Cop2.AI.SetTarget(Path_Cop2.DataPath);
 		}
 	}
 	#endregion

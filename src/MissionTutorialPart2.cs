@@ -344,7 +344,7 @@ Container.transform.SetParent(null, true);
 		Z.GO.SetActive(true);
 		Z.AI.AAAAAAAAAAAAAAAAAAAAAeq(PosZ);
 		// Called again with first argument true once the companion arrives.
-		TSTrafficSpawner.I.AAAAAAAAAAAAAAAAAAAth(false, true);
+		TSTrafficSpawner.I.SetSpawning(false, true);
 		Z.AI.WasReachedTarget += OnCompanionReachedTarget;
 	}
 
@@ -352,7 +352,7 @@ Container.transform.SetParent(null, true);
 	{
 		UIGamePanel.I.gameObject.SetActive(true);
 		FreeLookCam.I._SetState(CameraState.HANDLE);
-		TSTrafficSpawner.I.AAAAAAAAAAAAAAAAAAAth(true, true);
+		TSTrafficSpawner.I.SetSpawning(true, true);
 		WalkerMetaController.I.IsSpawningOnDistance = true;
 		MobileJoystick.I.Show();
 		Z.GO.SetActive(false);

@@ -227,7 +227,7 @@ public class RaceController : MonoBehaviour
     {
         for (int i = 0; i < NPCVehicles.Length; i++)
         {
-            NpcAIs[i].AAAAAAAAAAAAAAAAAAus(path.DataPath);
+            NpcAIs[i].SetTarget(path.DataPath);
             // Staggers each rival's check timer evenly. With 4 rivals the values are 0, 0.25, 0.5
             // and 0.75.
             NpcAIs[i].timerToCheck = (1F / NPCVehicles.Length) * i;
@@ -243,7 +243,7 @@ public class RaceController : MonoBehaviour
 
         if (PlayerVeh != null)
         {
-            PlayerVeh.AI.AAAAAAAAAAAAAAAAAAus(path.DataPath);
+            PlayerVeh.AI.SetTarget(path.DataPath);
             RPV.RaceNow = true;
             UIGamePanel.I.CEB.Active(true);
             UIGamePanel.I.AAAAAAAAAAAAAAAAAjd(true);
@@ -298,7 +298,7 @@ public class RaceController : MonoBehaviour
                 NpcCicles[i]++;
                 if (NpcCicles[i] < Cicles)
                 {
-                    rival.GetComponent<TSTrafficAI>().AAAAAAAAAAAAAAAAAAus(path.DataPath);
+                    rival.GetComponent<TSTrafficAI>().SetTarget(path.DataPath);
                     if (NpcCicles[i] == Cicles - 1)
                     {
                         rival.GetComponent<TSTrafficAI>().cyclicRoute = false;

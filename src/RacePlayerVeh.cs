@@ -39,7 +39,7 @@ public class RacePlayerVeh : MonoBehaviour
     {
         if (RaceNow)
         {
-            curP = AI.AAAAAAAAAAAAAAAAAAup();
+            curP = AI.GetWhatPath();
             // Squared distance to the current checkpoint. The reach radius is the checkpoint
             // radius minus 1, or 7 when no positive radius is set. A radius of 8 is reached within
             // 7 units, which is 49 squared.
@@ -71,7 +71,7 @@ public class RacePlayerVeh : MonoBehaviour
 
     void MoveToNextCheckPoint(int index)
     {
-        AI.AAAAAAAAAAAAAAAAAAAAAub(index + 1);
+        AI.SetWhatPath(index + 1);
         // The marker sits one unit below the next checkpoint's centre.
         RaceController.I.CheckPoint.transform.position = AI.waypoints.Path[index + 1].CenterCheckPoint + Vector3.down;
         if (Change != null)

@@ -1593,7 +1593,7 @@ public class TSTrafficAI : MonoBehaviour
             // reserved connector, matching the order in which reserveNextWaypoint queued them.
             if (incrementIndex)
             {
-                lane = nextLaneSelection.nextLane;
+                lane = NavigateToWaypoints.nextTrackPath[nextPathIndex].nextLane;
                 if (lane < 0 || lane >= lanes.Length)
                 {
                     return false;
@@ -1871,6 +1871,35 @@ public class TSTrafficAI : MonoBehaviour
             default:
                 break;
         }
+    }
+
+    /// <summary>
+    /// A new driver takes over: the car goes back to driving in traffic.
+    /// </summary>
+    public void ResetDriver()
+    {
+        Mode = AIMode.Traffic;
+    }
+
+    /// <summary>
+    /// Speed for the path the car follows, as a path point's MaxSpeed sets it: a negative speed
+    /// means no limit.
+    /// </summary>
+    public void SetPathTargetSpeed(int speed)
+    {
+        limitSpeed = speed >= 0;
+        isSpeedLimited = limitSpeed;
+        maximumSpeed = limitSpeed ? speed : 250f;
+        speedLimit = maximumSpeed;
+    }
+
+    /// <summary>
+    /// The car makes for destination and stops there instead of driving its route round again.
+    /// </summary>
+    public void SetStopByDistanceToDest(Transform destination)
+    {
+        SetTarget(destination);
+        cyclicRoute = false;
     }
 
     public void DisableAI()

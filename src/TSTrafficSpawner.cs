@@ -213,7 +213,7 @@ public class TSTrafficSpawner : MonoBehaviour
 		// Lane occupation grows by (carDepth + 3) / length, e.g. (4 + 3) / 140 = 0.05. A
 		// zero-length lane adds nothing.
 		currentLaneInfo.totalOcupation += ((totalDistance != 0f) ? ((AI.carDepth + 3f) / totalDistance) : 0f);
-		AI.SetAIActive(true);
+		AI.SetVehicleActive(true);
 		vehicle.Details.ChangeRandomColor();
 		spawnPoints.RemoveAt(index);
 		spawnPointCount--;
@@ -270,7 +270,7 @@ public class TSTrafficSpawner : MonoBehaviour
 		if (activeVehicles.Remove(vehicle))
 		{
 			vehicle.Navigation.ClearReservations();
-			vehicle.AI.SetAIActive(false);
+			vehicle.AI.SetVehicleActive(false);
 			vehicle.AI.forcedRespawn = false;
 			pooledVehicles.Add(vehicle);
 		}
@@ -282,7 +282,7 @@ public class TSTrafficSpawner : MonoBehaviour
 		GroundVehicle vehicle = instance.GetComponent<GroundVehicle>();
 		vehicle.Navigation.lanes = manager.lanes;
 		vehicle.AI.brakeSpeeds = new List<TSTrafficAI.TSBrakeSpeeds>();
-		vehicle.AI.SetAIActive(false);
+		vehicle.AI.SetVehicleActive(false);
 		vehicle.LifeControl.OnAfterDeath += this.DespawnVehicle;
 		return vehicle;
 	}
@@ -396,7 +396,7 @@ public class TSTrafficSpawner : MonoBehaviour
 				if (despawnForced || !currentVehicle.AI.forcedRespawn)
 				{
 					currentVehicle.Navigation.ClearReservations();
-					currentVehicle.AI.SetAIActive(false);
+					currentVehicle.AI.SetVehicleActive(false);
 					currentVehicle.AI.forcedRespawn = false;
 					currentVehicle.GO.SetActive(false);
 					activeVehicles.RemoveAt(i);
@@ -451,10 +451,10 @@ public class TSTrafficSpawner : MonoBehaviour
 						activeVehicles.RemoveAt(i);
 						pooledVehicles.Add(currentVehicle);
 						currentVehicle.AI.NavigateToWaypoints.ClearReservations();
-						currentVehicle.AI.SetAIActive(false);
+						currentVehicle.AI.SetVehicleActive(false);
 						currentVehicle.AI.forcedRespawn = false;
 						currentVehicle.linkToController.Reset1(currentVehicle.linkToController.GetOutput().canControl, false);
-						currentVehicle.Details.KickAllPassengers(ignoreHP: true);
+						currentVehicle.Details.KickAllPassengers(toPoolPassengers: true);
 					}
 				}
 			}

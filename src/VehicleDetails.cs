@@ -492,7 +492,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
         if (Passengers[pos].Seat == 0)
         {
             GetComponent<TSNavigation>().enabled = false;
-            GetComponent<TSTrafficAI>().KillDriver();
+            GetComponent<TSTrafficAI>().DisableAI();
             return true;
         }
         return false;

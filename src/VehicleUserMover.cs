@@ -187,7 +187,7 @@ public class VehicleUserMover
 		// Traffic navigation and AI are switched off before control is taken, so they do not steer
 		// while the player drives.
 		GroundVehicle component = currentVehicle.GetComponent<GroundVehicle>();
-		component.Navigation.AAAAAAAAAAAAAAAAAAAsq(true);
+		component.Navigation.killYourself(true);
 		component.Navigation.enabled = false;
 		component.AI.Mode = TSTrafficAI.AIMode.None;
 		component.AI.enabled = false;

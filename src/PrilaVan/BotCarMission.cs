@@ -55,7 +55,7 @@ namespace PrilaVan
                 {
                     cc.NextTarget = currentwaypoint.Target().position;
 
-                    cc.AccessNextTargetAfter(currentwaypoint.Target());
+                    cc.SetTarget(currentwaypoint.Target());
                     cc.SetStopByDistanceToDest(currentwaypoint.Target());
 
                     cc.behaviorSelector = TSTrafficAI.AIMode.GoTarget;

@@ -90,7 +90,7 @@ namespace PrilaVan
         {
             // Traffic spawning is stopped and police are deactivated and removed, so only the
             // scripted cars take part.
-            TSTrafficSpawner.I.WorkingSpawner(false, true);
+            TSTrafficSpawner.I.SetSpawning(false, true);
             
             FMPoliceController.DeactivatePolice(true);
             FMPoliceTraffic.DeactivatePolice(true);    

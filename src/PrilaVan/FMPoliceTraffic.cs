@@ -752,7 +752,7 @@ namespace PrilaVan
                     // Resets to waypoint driving with no chase and no passengers, so a car reused
                     // from the pool starts as plain traffic.
                     gc.AI.NavigateToWaypoints.SetCanControl(true);
-                    gc.AI.SetChaseMode(false);
+                    gc.AI.SetVehicleActive(false);
                     gc.AI.forcedRespawn = false;
 
                     gc.linkToController.Reset1(gc.linkToController.GetOutput().canControl, false);
@@ -905,7 +905,7 @@ namespace PrilaVan
             AI.Mode = TSTrafficAI.AIMode.Traffic;
 
             nav.lanes = TSMainManager.Instance.lanes;
-            nav.InitNearby();
+            nav.RefreshWaypoints();
             TSLaneInfo lane3 = nav.lanes[nav.currentLane];
             float totalDistance = nav.lanes[nav.currentLane].totalDistance;
             // Adds this car's share to the lane occupancy that FindCreatingLane checks against
@@ -913,7 +913,7 @@ namespace PrilaVan
             // = 0.035. A zero-length lane adds nothing.
             lane3.totalOcupation += totalDistance != 0 ? (AI.carDepth + 3) / totalDistance : 0;
 
-            AI.SetChaseMode(true);
+            AI.SetVehicleActive(true);
 
             CarControllerGTA.Details.ChangeRandomColor();
 

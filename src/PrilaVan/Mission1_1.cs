@@ -78,11 +78,11 @@ namespace PrilaVan
             StartCoroutine(ReActivatePolice());
 
             // Every police car is set to Chaser, with the car spawner's transform as its
-            // crossroad.
+            // chase target.
             for (int i = 0; i < m_Police.Length; i++)
             {
                 TSTrafficAI AItraffic = m_Police[i].Get().GetComponent<TSTrafficAI>();
-                AItraffic.SetCrossRoad(m_CarSpawner.Get().transform);
+                AItraffic.SetChaseTarget(m_CarSpawner.Get().transform);
                 AItraffic.behaviorSelector = TSTrafficAI.AIMode.Chaser;
             }
 
@@ -105,11 +105,11 @@ namespace PrilaVan
         /// </summary>
         private IEnumerator ReActivatePolice()
         {
-            TSTrafficSpawner.I.WorkingSpawner(false, true);
+            TSTrafficSpawner.I.SetSpawning(false, true);
             
             yield return new WaitForSeconds(2f);
             
-            TSTrafficSpawner.I.WorkingSpawner(true, true);
+            TSTrafficSpawner.I.SetSpawning(true, true);
         }
 
         private IEnumerator TutorialDelay()
@@ -262,7 +262,7 @@ namespace PrilaVan
             OnCompleteMission += CompleteMission;
             OnMissionFailed += (GameObject o) => { CompleteMission(false); };
             
-            TSTrafficSpawner.I.WorkingSpawner(true, true);
+            TSTrafficSpawner.I.SetSpawning(true, true);
             
             this.IsMissionEnd = false;
         }

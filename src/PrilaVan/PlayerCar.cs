@@ -498,7 +498,7 @@ namespace PrilaVan
 			PlayerController.I.VehicleControl.OutVeh			+= _ExitCar;
 			IsMissionEnd = false;
 			GarageController.I.VehicleActionWithGarage += _AddVehIntoGarage;
-			TSTrafficSpawner.I._ConditionForCars(true, true);
+			TSTrafficSpawner.I.SetSpawning(true, true);
 			FMPoliceController.AllowCopAgr(false);
 			FMPoliceTraffic.IgnoreSpawnerCop(false);
 			WalkerMetaController.I.IsSpawningOnDistance = true;

@@ -20,7 +20,7 @@ namespace PrilaVan
 		private void Start()
 		{
 			Tutorial.CharacterHelper.ChangeActivePlayerAfterRagdoll(PlayerPosition);
-			TSTrafficSpawner.I.OnTriggerTraffic(false, true);
+			TSTrafficSpawner.I.SetSpawning(false, true);
 			
 			FMPoliceController.RemoveAllPoliceAtScene(true);
 			FMPoliceTraffic.RemoveAllPoliceAtTrafic(true);

@@ -39,8 +39,8 @@ namespace PrilaVan
                 // keep the chase that is already running.
                 if (component2.behaviorSelector != TSTrafficAI.AIMode.Chaser)
                 {
-                    component2.setTarget(task.Target());
-                    component2.SetDestination(task.Target());
+                    component2.SetTarget(task.Target());
+                    component2.SetChaseTarget(task.Target());
                     component2.behaviorSelector = TSTrafficAI.AIMode.Chaser;
                 }
             }
@@ -92,8 +92,8 @@ namespace PrilaVan
                 // Unlike ChaseTargetBehaviour, the target is rewritten on every call, so a moving
                 // target stays current.
                 traffic_ai.NextTarget = task.Target().position;
-                traffic_ai.setTarget(task.Target());
-                traffic_ai.SetDestination(task.Target());
+                traffic_ai.SetTarget(task.Target());
+                traffic_ai.SetChaseTarget(task.Target());
                 traffic_ai.behaviorSelector = TSTrafficAI.AIMode.Chaser;
             }
         }

@@ -293,8 +293,8 @@ public class BonusesController : MonoBehaviour
 
         public void BonusEntryTank()
         {
-            // The mission is stopped before the tank spawns.
-            MiniKostilMissionController.StopMission();
+            // The tank offer is stopped before the tank spawns.
+            MiniKostilMissionController.AddTankOffeerByAfterWinFirstBattle();
             int id = 19;
             // The spawn point is 10 units ahead of the player and 2 units up.
             Vector3 pos = Player.Info.TF.position + Player.Info.TF.forward * 10 + Vector3.up * 2;

@@ -11,7 +11,7 @@ public class CutScene1_3 : MonoBehaviour
 
     private void Start()
     {
-        MissionsDialogs.StartMissionDialog(0, 10);
+        MissionsDialogs.ShowDialog(0, 10);
 
         TSTrafficSpawner.I.WorkingSpawner(false, true);
         WalkerMetaController.I.IsSpawningOnDistance = false;

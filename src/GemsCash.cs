@@ -5,7 +5,7 @@ public class GemsCash : DropObject
 {
     protected override bool ConditionsTakeDropObject(GameObject sender)
     {
-        return ConditionsPredicates.IsActivateObject(sender);
+        return ConditionsPredicates.AAAAAAAAAAAAAAxj(sender);
     }
 
     /// <summary>

@@ -227,6 +227,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     void Awake()
     {
         I = this;
+        MissionsDialogs.Load();
     }
 
     void OnEnable()
@@ -356,7 +357,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
 
     void BeginMKCaller(int msgId, int missionId)
     {
-        MissionsDialogs.BeginMissionCaller(msgId, missionId, null, true);
+        MissionsDialogs.ShowDialog(msgId, missionId, null, true);
     }
 
     /// <summary>

@@ -139,7 +139,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 		Cop1.AI.AAAAAAAAAAAAAAAAAAus(Path_Cop1.DataPath);
 		Cop2.AI.AAAAAAAAAAAAAAAAAAus(Path_Cop2.DataPath);
 
-		MissionsDialogs.AAAAAAAAAAAAAAAAAAen(0, 8, null, false);
+		MissionsDialogs.ShowDialog(0, 8, null, false);
 		isStart = true;
 	}
 
@@ -148,7 +148,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 		Cop1.LifeControl.OnDeath -= OnFirstCopDeath;
 		Cop2.LifeControl.OnDeath -= OnFirstCopDeath;
 
-		MissionsDialogs.AAAAAAAAAAAAAAAAAAen(0, 9, null, false);
+		MissionsDialogs.ShowDialog(0, 9, null, false);
 	}
 
 	/// <summary>

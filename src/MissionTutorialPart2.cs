@@ -340,7 +340,7 @@ Container.transform.SetParent(null, true);
 
 	private void StartCompanionWalk()
 	{
-		MissionsDialogs.AAAAAAAAAAAAAAAAAAen(0, 10, null, false);
+		MissionsDialogs.ShowDialog(0, 10, null, false);
 		Z.GO.SetActive(true);
 		Z.AI.AAAAAAAAAAAAAAAAAAAAAeq(PosZ);
 		// Called again with first argument true once the companion arrives.

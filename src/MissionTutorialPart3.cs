@@ -136,29 +136,29 @@ public class MissionTutorialPart3 : MonoBehaviour, ITask<MissionTutorialMain>
         
         while (true)
         {
-            craneAngle = Crane.GetAngle();
+            craneAngle = Crane.getAngle();
 
             if (craneAngle < 180f)
             {
                 if (this.containerOnCrane == false)
                 {
-                    Crane.RotateCrane(-1f, 0f);
+                    Crane.Move(-1f, 0f);
                 }
                 else
                 {
                     if (Crane.MagnetHeight < -3f)
                     {
-                        Crane.RotateCrane(2f, 0.2f);
+                        Crane.Move(2f, 0.2f);
                     }
                     else
                     {
-                        Crane.RotateCrane(0f, 0.2f);
+                        Crane.Move(0f, 0.2f);
                     }
                 }
             }
             else if (craneAngle >= 180f && Crane.MagnetHeight >= -17f)
             {
-                Crane.RotateCrane(-1f, 0f);
+                Crane.Move(-1f, 0f);
             }
 
             // missionEnd makes the end sequence run once, even though this condition stays true on

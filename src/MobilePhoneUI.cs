@@ -81,7 +81,7 @@ public class MobilePhoneUI : MonoBehaviour
             case 0: OnAnswer(); break;
             // Only the reject button informs MiniKostilMissionController; the 15-second timeout
             // rejects without it.
-            case 1: MiniKostilMissionController.I.RejectPlayerSelection(); OnReject(); break;
+            case 1: MiniKostilMissionController.I.InvokeClickReject(); OnReject(); break;
         }
     }
 

@@ -5,7 +5,7 @@ public class MoneyCash : DropObject
 {
     protected override bool ConditionsTakeDropObject(GameObject sender)
     {
-        return ConditionsPredicates.IsActivateObject(sender);
+        return ConditionsPredicates.AAAAAAAAAAAAAAxj(sender);
     }
 
     protected override void EnterToTrigger(GameObject sender)

@@ -215,7 +215,7 @@ public class NewShootingTutorial : MonoBehaviour
         //включаем перемещение миссии
         MobileJoystick.I.Show();
         FreeLookCam.I._SetState(CameraState.HANDLE);
-        em.EndedMission();
+        em.AAAAAAAAAAAAAbao();
         PrilaVan.SplashTutorial.I.ShowTutorial(PrilaVan.SplashTutorialType.Moving);
 
         if (PlayerTutorMove != null)

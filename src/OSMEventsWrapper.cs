@@ -65,10 +65,10 @@ public class OSMEventsWrapper : MonoBehaviour
 	public void SetSubscriptions( bool enable )
 	{
 		// Removing before adding keeps repeated calls from subscribing twice.
-		OSMChangeDelegate.ChangeState -= EventsTarget.HandleUpdate;
+		OSMChangeDelegate.ChangeState -= EventsTarget.Invoke;
 		if (enable)
 		{
-			OSMChangeDelegate.ChangeState += EventsTarget.HandleUpdate;
+			OSMChangeDelegate.ChangeState += EventsTarget.Invoke;
 		}
 	}
 }

@@ -31,7 +31,7 @@ public class SceneForMission2_2 : MonoBehaviour
 
 	public void Dialog1()
 	{
-		MissionsDialogs.SayInMess(1, 3);
+		MissionsDialogs.ShowBubble(1, 3);
 	}
 	
 }

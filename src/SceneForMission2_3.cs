@@ -16,6 +16,6 @@ public class SceneForMission2_3 : MonoBehaviour
 
 	public void Dialog1()
 	{
-		MissionsDialogs.SayInMess(1, 5);
+		MissionsDialogs.ShowBubble(1, 5);
 	}
 }

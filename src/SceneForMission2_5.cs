@@ -58,7 +58,7 @@ public class SceneForMission2_5 : MonoBehaviour
 
 	public void Dialog1()
 	{
-		MissionsDialogs.SayInMess(1, 6);
+		MissionsDialogs.ShowBubble(1, 6);
 	}
 	[Obfuscator.Attribute.DoNotRename]
 
@@ -81,7 +81,7 @@ public class SceneForMission2_5 : MonoBehaviour
 
 	public void Dialog2()
 	{
-		MissionsDialogs.SayInMess(1, 7);
+		MissionsDialogs.ShowBubble(1, 7);
 	}
 	[Obfuscator.Attribute.DoNotRename]
 
@@ -102,7 +102,7 @@ public class SceneForMission2_5 : MonoBehaviour
 
 	public void Dialog3()
 	{
-		MissionsDialogs.SayInMess(1, 8);
+		MissionsDialogs.ShowBubble(1, 8);
 	}
 	[Obfuscator.Attribute.DoNotRename]
 

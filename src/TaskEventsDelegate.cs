@@ -54,27 +54,27 @@ public class TaskEventsDelegate
 	
 	private void State_Cancel(ITaskEventsHandler handler, ref TaskParams prms)
 	{
-		handler.TaskCanceled(prms);
+		handler.OnTaskCancel(prms);
 	}
 	
 	private void State_Start(ITaskEventsHandler handler,ref  TaskParams prms)
 	{
-		handler.TaskStarted(prms);
+		handler.OnTaskStart(prms);
 	}
 	
 	private void State_Complete(ITaskEventsHandler handler, ref TaskParams prms)
 	{
-		handler.TaskCompleted(prms);
+		handler.OnTaskComplete(prms);
 	}
 
 	private void State_Fail(ITaskEventsHandler handler, ref TaskParams prms)
 	{
-		handler.TaskFailed(prms);
+		handler.OnTaskFail(prms);
 	}
 
 	private void State_NextLevel(ITaskEventsHandler handler, ref TaskParams prms)
 	{
-		handler.NextLevel(prms);
+		handler.OnTaskUpdate(prms);
 	}
 	
 	private delegate void delegateState(ITaskEventsHandler handler,ref TaskParams prms);

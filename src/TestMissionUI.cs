@@ -32,7 +32,7 @@ public class TestMissionUI : MonoBehaviour
 		
 		if (MainTestPanel.IsMissionTest)
 		{
-			MiniKostilMissionController.AAAAAAAAAAAAAAAAAkr();
+			MiniKostilMissionController.DefaultAddAllWeapon();
 		}
 	}
 

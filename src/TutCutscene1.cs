@@ -395,6 +395,6 @@ public class TutCutscene1 : MonoBehaviour {
     private void ShowDialog(int dialogIndex)
     {
         // Every dialog comes from group 0, and dialogIndex picks the entry.
-        MissionsDialogs.AAAAAAAAAAAAAAAAAAen(0, dialogIndex, null, false);
+        MissionsDialogs.ShowDialog(0, dialogIndex, null, false);
     }
 }

@@ -114,7 +114,7 @@ public class TutorialMissionController : MonoBehaviour
 		}
 		if(activeCheckPoint.Index == 3) 
 		{
-			MissionsDialogs.ShowSample(4);
+			MissionsDialogs.ShowDialog(0, 4);
 			FreeLookCam.I.LookAtDirection = TransEx.V3Back;
 			FreeLookCam.I._SetState(CameraState.FixedDirection);
 		}

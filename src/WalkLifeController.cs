@@ -171,7 +171,7 @@ public class WalkLifeController : MonoBehaviour
     {
         if (IClickedRestart == false)
         {
-            UserMessages.ControllerUserDialogMessage.I.Show(StartWaitPremResurr, _FailChance);
+            UserMessages.ControllerUserDialogMessage.I.ShowGameOverMessage(StartWaitPremResurr, _FailChance);
             I.IClickedRestart = false;
         }
         else

@@ -7,7 +7,7 @@ public class WeaponCash : DropObject
 
     protected override bool ConditionsTakeDropObject(GameObject sender)
     {
-        return ConditionsPredicates.IsActivateObject(sender);
+        return ConditionsPredicates.AAAAAAAAAAAAAAxj(sender);
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ namespace OSM
             Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
             _mark.localScale = Vector3.one * 30;
             MarkCar = _mark.gameObject.GetComponent<IconFollower>();
-            MarkCar.SetTarget(DesiredCar.transform);
+            MarkCar.Init(DesiredCar.transform);
 
             // Create can hand back an inactive object, so it is switched on here.
             if (!DesiredCar.GO.activeSelf)
@@ -247,7 +247,7 @@ namespace OSM
             Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
             _mark.localScale = Vector3.one * 30;
             MarkCar = _mark.gameObject.GetComponent<IconFollower>();
-            MarkCar.SetTarget(DesiredCar.transform);
+            MarkCar.Init(DesiredCar.transform);
 
             if (!DesiredCar.GO.activeSelf)
             {

@@ -24,7 +24,7 @@ namespace PrilaVan
 
             gta = m_Veh.GetComponent<GtaStyleCarController>();
 
-            StartNextMission();
+            EndInit();
         }
 
         void StartDriving()
@@ -36,7 +36,7 @@ namespace PrilaVan
 
         void Update()
         {
-            var currentwaypoint = GetWaypoint();
+            var currentwaypoint = GetCurrentTask();
 
 
 
@@ -46,7 +46,7 @@ namespace PrilaVan
             {
                 var cc = m_Veh.GetComponent<TSTrafficAI>();
 
-                currentwaypoint.Check(vehDestination.GetValues(m_Veh.TF.position));
+                currentwaypoint.Check(vehDestination.SetPosition(m_Veh.TF.position));
 
                 //ставим цель для водителя, заглушка
 

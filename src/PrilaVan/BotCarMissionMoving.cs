@@ -39,7 +39,7 @@ namespace PrilaVan
 
         void Update()
         {
-            if (!mt.MasterTimerUpdate())
+            if (!mt.UpdateAndCheckEnd())
             {
                 return;
             }
@@ -92,7 +92,7 @@ namespace PrilaVan
 
             tf.position = Vector3.Lerp(pos1, pos2, curveRatio);
 
-            waypes.Check(tfDestination.SelfCheckPoint(tf.position));
+            waypes.Check(tfDestination.SetPosition(tf.position));
         }
     }
 }

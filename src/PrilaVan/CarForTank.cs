@@ -104,7 +104,7 @@ namespace PrilaVan
                 UserInterfaceCallback.ClickAttack -= OnClickAttack;
                 UserInterfaceCallback.ClickAttack += OnClickAttack;
                
-                MiniKostilMissionController.OnPlayerEnterTank();
+                MiniKostilMissionController.AddTankOffeerByAfterWinFirstBattle();
 
                 // While this flag is set, every entry shows a rewarded ad, and the police change
                 // waits for the result. The analytics event is sent only once per component.

@@ -260,24 +260,24 @@ namespace PrilaVan
                 startshake = false;
             } 
            
-            if (m_TimerPolice != null && m_TimerPolice.Check())
+            if (m_TimerPolice != null && m_TimerPolice.UpdateAndCheckEnd())
             {
                 Righten();
             }
             
             // The truck stop timer is only checked on frames where the forward timer does not
             // fire.
-            if (m_TimerForward != null && m_TimerForward.Check())
+            if (m_TimerForward != null && m_TimerForward.UpdateAndCheckEnd())
             {
                 Forward();
             }
-            else if (m_Timer != null && m_Timer.Check())
+            else if (m_Timer != null && m_Timer.UpdateAndCheckEnd())
             {
                 gta[0].CanControl = false;
                 gta[0].brakeInput = 40f;
             }
 
-            if (m_TimerStopPolice != null && m_TimerStopPolice.Check())
+            if (m_TimerStopPolice != null && m_TimerStopPolice.UpdateAndCheckEnd())
             {
                 PoliceStop();
             }

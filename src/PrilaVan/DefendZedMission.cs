@@ -161,7 +161,7 @@ namespace PrilaVan
 
 		protected void ProcessingEvents()
 		{
-			base.ProcessingEvents();
+			base.EndInit();
 			OnCompleteMission += EndOfMission;
 			// Every failure ends in EndOfMission(false), which also switches the sniper scope off.
 			OnMissionFailed += (GameObject o) => { EndOfMission(false); };
@@ -170,7 +170,7 @@ namespace PrilaVan
 			Weapons.SniperRifleControl.I.OnTarget += PlayerModifySight;
 			IsMissionEnd = false;
 			MissionsDialogs.ShowBubble(2, 19, null, true);
-			SetDestination(true, StaticData.RUL ? ("Достань винтовку и наведись на " + Z_a) : ("Get a sniper rifle and aim at " + Z_a));
+			TooltipShow(true, StaticData.RUL ? ("Достань винтовку и наведись на " + Z_a) : ("Get a sniper rifle and aim at " + Z_a));
 			ExpandRenderArea(true);
 			SetBlackList(true);
 		}
@@ -224,7 +224,7 @@ namespace PrilaVan
 					{
 						Weapons.SniperRifleControl.I.OnTarget -= PlayerModifySight;
 						m_ZedSeen = true;
-						SetDestination(false);
+						TooltipShow(false);
 						MissionsDialogs.ShowBubble(2, 20, null, true);
 					}
 				}
@@ -281,8 +281,8 @@ namespace PrilaVan
 			originalZed.LifeControl.OnDeath -= MissionFailedZedDead;
 			PlayerController.I.ControlHealth.Healther.OnDeath -= MissionFailedPlayerDead;
 			SetPoliceStatus();
-			RemoveSprite();
-			SetDestination(false);
+			ResetLocalWaypoint();
+			TooltipShow(false);
 			SetBlackList(false);
 		}
 		private void MissionFailedZedDead(GameObject killer)
@@ -299,18 +299,18 @@ namespace PrilaVan
 		{
 			PlayerSeeZedAnalytics();
 			SetBlackList(true);
-			SetDestination(true, StaticData.RUL ? "Сними охрану у ящиков" : "Kill enemy guards near the boxes");
+			TooltipShow(true, StaticData.RUL ? "Сними охрану у ящиков" : "Kill enemy guards near the boxes");
 		}
 		private void AngryWave1on_OnActivation()
 		{
 			MissionsDialogs.ShowBubble(2, 21, null, true);
-			SetDestination(true, StaticData.RUL ? "Убери подкрепление охранников" : "Kill enemy guards");
+			TooltipShow(true, StaticData.RUL ? "Убери подкрепление охранников" : "Kill enemy guards");
 		}
 		[Obfuscator.Attribute.DoNotRename]
 		public void WaitAfterMission_OnActivation()
 		{
 			SetBlackList(false);
-			SetDestination(false);
+			TooltipShow(false);
 		}
 
 		private void Update()
@@ -322,10 +322,10 @@ namespace PrilaVan
 			// Waypoint checks run at m_CheckTimer's interval, not every frame.
 			if(m_CheckTimer.UpdateAndCheckEnd())
 			{
-				SimpleWaypoint point = GetPoints();
+				SimpleWaypoint point = GetCurrentTask();
 				if(point != null)
 				{
-					point.Check(playerDestination.GetIData(Player.CurrentObjectPlayerControl.position));
+					point.Check(playerDestination.SetPosition(Player.CurrentObjectPlayerControl.position));
 				}
 				m_CheckTimer.Reset();
 			}
@@ -366,7 +366,7 @@ namespace PrilaVan
 		[Obfuscator.Attribute.DoNotRename]
 		public void ZedCanGoMineTanksYay()
 		{
-			SetDestination(false);
+			TooltipShow(false);
 			zedCanGoMineTanksBool = true;
 		}
 		[Obfuscator.Attribute.DoNotRename]
@@ -390,7 +390,7 @@ namespace PrilaVan
 		public void ZedInBoxesYay()
 		{
 			zedInBoxesBool = true;
-			SetDestination(true, StaticData.RUL ? "Сними охрану у цистерн." : "Kill enemy guards near the cistern.");
+			TooltipShow(true, StaticData.RUL ? "Сними охрану у цистерн." : "Kill enemy guards near the cistern.");
 		}
 		[Obfuscator.Attribute.DoNotRename]
 		public bool ZedInBoxes()

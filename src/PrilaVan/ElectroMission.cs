@@ -5,7 +5,6 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 using Tutorial;
 using UnityEngine.Events;
-using G;
 using Obfuscator.Attribute;
 
 namespace PrilaVan
@@ -64,25 +63,25 @@ namespace PrilaVan
 
         private void ShowGoToWeaponShopTask()
         {
-            AAAAAAAAAAAAAAAAAbd(true,
+            TooltipShow(true,
                 StaticData.RUL ? "Доберись до магазина оружия" : "Go to weapon shop");
         }
 
         private void ShowGoToTargetTask()
         {
-            AAAAAAAAAAAAAAAAAbd(true,
+            TooltipShow(true,
                 StaticData.RUL ? "Доберись до " + Z_a : "Go to " + Z_a);
         }
 
         private void ShowShootObjectsTask()
         {
-            AAAAAAAAAAAAAAAAAbd(true,
+            TooltipShow(true,
                 StaticData.RUL ? "Стреляй по технике!" : "Shoot at objects!");
         }
 
         private void ShowExitShopTask()
         {
-            AAAAAAAAAAAAAAAAAbd(true,
+            TooltipShow(true,
                 StaticData.RUL ? "Беги к выходу!" : "Get out shop!");
         }
 
@@ -100,7 +99,7 @@ namespace PrilaVan
             // order subscribed.
             DialogViewer.I.OnDialogWasShown += OnGoToZedDialogShown;
             BlackScreen.Instance.Hide(-1, null, false);
-            MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 10, null, true);
+            MissionsDialogs.ShowDialog(2, 10, null, true);
             DialogViewer.I.OnDialogWasShown += OnZedDialogShown;
             ZedTalking?.Invoke();
         }
@@ -123,7 +122,7 @@ namespace PrilaVan
         [DoNotRename]
         public void OnActivation_PlayerExitZone()
         {
-            AAAAAAAAAAAAAAAAAbd(false, null);
+            TooltipShow(false, null);
             ExitShop();
             ShowBlackScreen();
             SetPlayerInvulnerable(false);
@@ -202,7 +201,7 @@ namespace PrilaVan
         [DoNotRename]
         public void ZedStopShoot()
         {
-            mAI.AAAAAAAAAAAAAAAAAAAAbae();
+            mAI.StopAttack();
         }
 
         private void EnterShopInvulnerable()
@@ -238,20 +237,20 @@ namespace PrilaVan
         private void Cleanup()
         {
             ControllerOfferEvents.AAAAAAAAAAAAAAAAAAlt(false);
-            AAAAAAAAAAAAAAAAAbd(false, null);
+            TooltipShow(false, null);
 
-            AAAAAAAAAAAAAApe();
+            ResetLocalWaypoint();
             m_Zed.LifeControl.OnDeath -= OnCharacterDeath;
             PlayerController.I.ControlHealth.Healther.OnDeath -= OnCharacterDeath;
             PlayerController.I.VehicleControl.InVeh -= OnPlayerEnterVehicle;
-            AAAAAAAAAAAAAAAAAAAAyz(false);
+            AbleGetTank(false);
         }
 
 
         /// <summary>
         /// Success and failure end the same way: cleanup, then this object is destroyed.
         /// </summary>
-        protected override void AAAAAAAAAAAAAAba(bool success)
+        protected void AAAAAAAAAAAAAAba(bool success)
         {
             IsMissionEnd = true;
             Cleanup();
@@ -260,13 +259,13 @@ namespace PrilaVan
 
         private void OnPlayerEnterVehicle(VehicleInfo vehicle)
         {
-            var sw = AAAAAAAAAAAAAAAAbay();
+            var sw = GetCurrentTask();
             if (sw != null) sw.Check(new GetInData(vehicle));
         }
 
-        protected override void AAAAAAAAAAAAAAAAAAbe()
+        protected void AAAAAAAAAAAAAAAAAAbe()
         {
-            base.AAAAAAAAAAAAAAAAAAbe();
+            base.EndInit();
             ControllerOfferEvents.AAAAAAAAAAAAAAAAAAlt(true);
             PlayerController.I.VehicleControl.InVeh += OnPlayerEnterVehicle;
             OnCompleteMission += AAAAAAAAAAAAAAba;
@@ -299,7 +298,7 @@ namespace PrilaVan
             }
 
             ShowGoToWeaponShopTask();
-            AAAAAAAAAAAAAAAAAAAAyz(true);
+            AbleGetTank(true);
         }
 
         /// <summary>
@@ -379,22 +378,22 @@ namespace PrilaVan
 
         private void ShowFirstObjectDestroyedDialog()
         {
-            MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 11, null, false);
+            MissionsDialogs.ShowDialog(2, 11, null, false);
         }
 
         private void OnAllObjectsDestroyed()
         {
             NeedDestroyElectronic?.Invoke();
             // ConditionTechnoIsDestroyed stays false until this dialog invokes SetTechnoDestroyed.
-            MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 12, SetTechnoDestroyed, false);
+            MissionsDialogs.ShowDialog(2, 12, SetTechnoDestroyed, false);
             ShowExitShopTask();
-            mAI.AAAAAAAAAAAAAAAAAAAAbae();
+            mAI.StopAttack();
         }
 
         private void CancelEnterShop()
         {
             ExitShop();
-            AAAAAAAAAAAAAAAAAAAyn();
+            UncompleteLLMissions();
         }
 
         /// <summary>
@@ -449,7 +448,7 @@ namespace PrilaVan
             }
 
             controllerShopWeapons.Enter -= OnEnterWeaponShop;
-            AAAAAAAAAAAAAAAAAbd(false, null);
+            TooltipShow(false, null);
             KostylForTutorial.I.AAAAAAAAAAAAAAAAAAAAAtg();
             PlayerToWeaponShop?.Invoke();
         }
@@ -466,7 +465,7 @@ namespace PrilaVan
         public void SetOnExitTrigger()
         {
             m_Zed.AI.AAAAAAAAAAAAAAAAAAAAAeq(Player.Info.TF);
-            mAI.AAAAAAAAAAAAAAAAAAAAAeq(Player.Info.TF);
+            mAI.SetTarget(Player.Info.TF);
         }
 
         private void SetPlayerInvulnerable(bool invulnerable)
@@ -516,9 +515,9 @@ namespace PrilaVan
             // each check.
             if (m_CheckTimer.UpdateAndCheckEnd())
             {
-                var sw = AAAAAAAAAAAAAAAAbay();
+                var sw = GetCurrentTask();
                 if (sw != null)
-                    sw.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
+                    sw.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
                 m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
             }
         }

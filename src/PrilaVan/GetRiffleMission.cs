@@ -28,14 +28,14 @@ namespace PrilaVan
 		}
 		protected void ProcessingEvents()
 		{
-			base.ProcessingEvents();
+			base.EndInit();
 			PlayerController.I.VehicleControl.InVeh += MissionCheckpointCar;
 			OnCompleteMission += EndOfMission;
 			OnMissionFailed += (GameObject o) => { EndOfMission(false); };
 			PlayerController.I.ControlHealth.Healther.OnDeath += MissionFailedPlayerDead;
 			if(!buyWeapon)
 			{
-				SetDestination(true, StaticData.RUL ? "Купи снайперскую винтовку" : "Buy Sniper Riffle!");
+				TooltipShow(true, StaticData.RUL ? "Купи снайперскую винтовку" : "Buy Sniper Riffle!");
 			}
 			IsMissionEnd = false;
 		}
@@ -66,8 +66,8 @@ namespace PrilaVan
 		{
 			PlayerController.I.ControlHealth.Healther.OnDeath -= MissionFailedPlayerDead;
 			PlayerController.I.VehicleControl.InVeh -= MissionCheckpointCar;
-			RemoveSprite();
-			SetDestination(false);
+			ResetLocalWaypoint();
+			TooltipShow(false);
 		}
 		protected void EndOfMission(bool completed)
 		{
@@ -78,7 +78,7 @@ namespace PrilaVan
 
 		private void MissionCheckpointCar(VehicleInfo vehicle)
 		{
-			SimpleWaypoint point = GetPoints();
+			SimpleWaypoint point = GetCurrentTask();
 			if (point != null)
 			{
 				// Entering a vehicle is checked against the current waypoint immediately, apart
@@ -93,14 +93,14 @@ namespace PrilaVan
 			{
 				return;
 			}
-			if(m_CheckTimer.IsReady())
+			if(m_CheckTimer.UpdateAndCheckEnd())
 			{
-				SimpleWaypoint point = GetPoints();
+				SimpleWaypoint point = GetCurrentTask();
 				if(point != null)
 				{
-					point.Check(playerDestination.GetIData(PlayerController.I.PlayerTarget.TF.position));
+					point.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
 				}
-				m_CheckTimer.ResetTimer();
+				m_CheckTimer.Reset();
 			}
 		}
 	}

@@ -64,7 +64,7 @@ namespace PrilaVan
 
 		protected void InitMission()
 		{
-			base.AAAAAAAAAAAAAAAAAAbe();
+			base.EndInit();
 			PlayerController.I.VehicleControl.InVeh += OnPlayerInVehicle;
 			OnCompleteMission += EndMission;
 			// Every failure path, including player or Zed death via OnSomeoneDied, ends up in
@@ -77,7 +77,7 @@ namespace PrilaVan
 			m_Zed.LifeControl.OnDeath += OnSomeoneDied;
 			IsMissionEnd = false;
 			PlayerController.I.VehicleControl.OutVeh += OnPlayerOutVehicle;
-			AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Езжай за " + Z_om + "!" : "Go to " + Z_om + "!");
+			TooltipShow(true, StaticData.RUL ? "Езжай за " + Z_om + "!" : "Go to " + Z_om + "!");
 		}
 
 		private void OnPlayerOutVehicle(VehicleInfo vehicle)
@@ -103,8 +103,8 @@ namespace PrilaVan
 			{
 				UnityEngine.Object.Destroy(m_Zed.gameObject);
 			}
-			AAAAAAAAAAAAAApe();
-			AAAAAAAAAAAAAAAAAbd(false, null);
+			ResetLocalWaypoint();
+			TooltipShow(false, null);
 		}
 
 		protected void EndMission(bool success)
@@ -120,7 +120,7 @@ namespace PrilaVan
 		{
 			// Any vehicle entry is passed to the current waypoint as GetInData. With no waypoint,
 			// nothing happens.
-			SimpleWaypoint simpleWaypoint = AAAAAAAAAAAAAAAAbay();
+			SimpleWaypoint simpleWaypoint = GetCurrentTask();
 			if (simpleWaypoint != null)
 			{
 				simpleWaypoint.Check(new GetInData(vehicle));
@@ -134,14 +134,14 @@ namespace PrilaVan
 				return;
 			}
 			// Position checks are throttled by m_CheckTimer rather than run every frame.
-			if (m_CheckTimer.AAAAAAAAAAAAAAAAAAzi())
+			if (m_CheckTimer.UpdateAndCheckEnd())
 			{
-				SimpleWaypoint simpleWaypoint = AAAAAAAAAAAAAAAAbay();
+				SimpleWaypoint simpleWaypoint = GetCurrentTask();
 				if (simpleWaypoint != null)
 				{
-					simpleWaypoint.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
+					simpleWaypoint.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
 				}
-				m_CheckTimer.AAAAAAAAAAAAAAAAbac();
+				m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
 			}
 			// Prompt and marker handling below runs only after ZedCarCheck(true).
 			if (!zedCarCheck)
@@ -156,11 +156,11 @@ namespace PrilaVan
 				noZedTemp = noZed;
 				if (noZed)
 				{
-					AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Подбери " + Z_a + "!" : "Pick up " + Z_a + "!");
+					TooltipShow(true, StaticData.RUL ? "Подбери " + Z_a + "!" : "Pick up " + Z_a + "!");
 				}
 				else
 				{
-					AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Доберись до грузовика" : "Get to the truck");
+					TooltipShow(true, StaticData.RUL ? "Доберись до грузовика" : "Get to the truck");
 				}
 			}
 			// The marker shows only while the player's AAAAAAAAAAAAAApo() is non-null and differs
@@ -189,7 +189,7 @@ namespace PrilaVan
 			// Turning the check off also clears the on-screen prompt.
 			if (!value)
 			{
-				AAAAAAAAAAAAAAAAAbd(false, null);
+				TooltipShow(false, null);
 			}
 		}
 
@@ -197,13 +197,13 @@ namespace PrilaVan
 		public void GoToZed_OnActivation()
 		{
 			StartGoToZed();
-			AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Доберись до грузовика" : "Get to the truck");
+			TooltipShow(true, StaticData.RUL ? "Доберись до грузовика" : "Get to the truck");
 		}
 
 		private void StartGoToZed()
 		{
 			m_GetZed = true;
-			MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 17, null, true);
+			MissionsDialogs.ShowDialog(2, 17, null, true);
 			if (PlayerToZed != null)
 			{
 				PlayerToZed();

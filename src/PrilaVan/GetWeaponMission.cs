@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using WT;
-using CombatAudio;
-using Target;
 using Obfuscator.Attribute;
 
 namespace PrilaVan
@@ -50,7 +47,7 @@ namespace PrilaVan
         /// <summary>
         /// Asks the helper again each time instead of reading the buyWeapon flag.
         /// </summary>
-        protected override bool CheckMission()
+        protected bool CheckMission()
         {
             return IsWeaponBought();
         }
@@ -75,7 +72,7 @@ namespace PrilaVan
                 // Subscribes only when nothing is bought yet. The handler removes itself after a
                 // sniper purchase.
                 House.ShopWeapon.BuyEvent += OnBuyWeapon;
-                AskPlayerWithTooltip(true, (string)m_MessageKey);
+                TooltipShow(true, (string)m_MessageKey);
             }
         }
 
@@ -90,7 +87,7 @@ namespace PrilaVan
         /// </summary>
         protected new void ActivateMission()
         {
-            base.ActivateMission();
+            base.EndInit();
             // Both completion and failure end in EndInstalMission, which destroys this object.
             OnCompleteMission += EndInstalMission;
             OnMissionFailed += (GameObject GO) => EndInstalMission(false);
@@ -139,8 +136,8 @@ namespace PrilaVan
             // Removed first so that a later death no longer raises OnMissionFailed for this
             // mission.
             PlayerController.I.ControlHealth.Healther.OnDeath -= LoseGame;//отписка от смерти игрока
-            AskPlayerWithTooltip(false, null);
-            EndedMission();
+            TooltipShow(false, null);
+            ResetLocalWaypoint();
         }
 
         /// <summary>

@@ -29,19 +29,19 @@ namespace PrilaVan
 
     private void OnApplicationQuit()
     {
-      DefendZedMission.AAAAAAAAAAAAAAbbh();
-      DefendZedMission.AAAAAAAAAAAAAAAAbbn();
+      DefendZedMission.PlayerSeeZedAnalytics_OnCancelling();
+      DefendZedMission.AngryWave2on_OnCancelling();
     }
 
     protected void InitMission()
     {
-      base.AAAAAAAAAAAAAAAAAAbe();
+      base.EndInit();
       OnCompleteMission += new System.Action<bool>(OnMissionEnded);
       // Player death and any other failure end the mission the same way as an unsuccessful
       // completion.
       OnMissionFailed += new System.Action<GameObject>(o => OnMissionEnded(false));
       PlayerController.I.ControlHealth.Healther.OnDeath += new System.Action<GameObject>(OnFailObjectDeath);
-      AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Залезай на крышу" : "Get on the roof");
+      TooltipShow(true, StaticData.RUL ? "Залезай на крышу" : "Get on the roof");
       IsMissionEnd = false;
     }
 
@@ -53,8 +53,8 @@ namespace PrilaVan
     private void CleanupMission()
     {
       PlayerController.I.ControlHealth.Healther.OnDeath -= new System.Action<GameObject>(OnFailObjectDeath);
-      AAAAAAAAAAAAAApe();
-      AAAAAAAAAAAAAAAAAbd(false, null);
+      ResetLocalWaypoint();
+      TooltipShow(false, null);
     }
 
     protected void OnMissionEnded(bool success)
@@ -63,8 +63,8 @@ namespace PrilaVan
       // quit.
       if (!success)
       {
-        DefendZedMission.AAAAAAAAAAAAAAbbh();
-        DefendZedMission.AAAAAAAAAAAAAAAAbbn();
+        DefendZedMission.PlayerSeeZedAnalytics_OnCancelling();
+        DefendZedMission.AngryWave2on_OnCancelling();
       }
       IsMissionEnd = true;
       CleanupMission();
@@ -91,7 +91,7 @@ namespace PrilaVan
     private void OnScreenDarkened()
     {
       BlackScreen.Instance.Hide(2f, new System.Action(OnScreenRevealed), false);
-      AAAAAAAAAAAAAAAAAbd(false, null);
+      TooltipShow(false, null);
       TeleportPlayer();
     }
 
@@ -102,12 +102,12 @@ namespace PrilaVan
 
     private void Update()
     {
-      if (IsMissionEnd || !m_CheckTimer.AAAAAAAAAAAAAAAAAAzi())
+      if (IsMissionEnd || !m_CheckTimer.UpdateAndCheckEnd())
         return;
-      SimpleWaypoint waypoint = AAAAAAAAAAAAAAAAbay();
+      SimpleWaypoint waypoint = GetCurrentTask();
       if ((UnityEngine.Object) waypoint != (UnityEngine.Object) null)
-        waypoint.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(Player.CurrentObjectPlayerControl.position));
-      m_CheckTimer.AAAAAAAAAAAAAAAAbac();
+        waypoint.Check(playerDestination.SetPosition(Player.CurrentObjectPlayerControl.position));
+      m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
     }
 
     /// <summary>

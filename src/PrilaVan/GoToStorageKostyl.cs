@@ -25,19 +25,19 @@ namespace PrilaVan
       // m_Zed starts immortal. MakeZedImmortal is public so waypoints can change it later. A
       // Healther component on m_Zed is required.
       MakeZedImmortal(true);
-      DefendZedMission.AAAAAAAAAAAAAAAbal();
-      DefendZedMission.AAAAAAAAAAAAAAAAAAAAbag();
+      DefendZedMission.ZedSetBombAnalytics();
+      DefendZedMission.ZedSetBombAnalytics_OnCancelling();
     }
 
     private void OnApplicationQuit()
     {
-      DefendZedMission.AAAAAAAAAAAAAAbbh();
-      DefendZedMission.AAAAAAAAAAAAAAAAbbn();
+      DefendZedMission.PlayerSeeZedAnalytics_OnCancelling();
+      DefendZedMission.AngryWave2on_OnCancelling();
     }
 
     protected void InitMission()
     {
-      base.AAAAAAAAAAAAAAAAAAbe();
+      base.EndInit();
       PlayerController.I.VehicleControl.InVeh += new System.Action<VehicleInfo>(OnPlayerInVehicle);
       OnCompleteMission += new System.Action<bool>(OnMissionEnded);
       OnMissionFailed += new System.Action<GameObject>(o => OnMissionEnded(false));
@@ -53,7 +53,7 @@ namespace PrilaVan
 
     private void ShowGetInTruckHint()
     {
-      AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Садись в грузовик" : "Get in the truck");
+      TooltipShow(true, StaticData.RUL ? "Садись в грузовик" : "Get in the truck");
     }
 
     private void OnFailObjectDeath(GameObject deadObject)
@@ -69,8 +69,8 @@ namespace PrilaVan
       PlayerController.I.VehicleControl.OutVeh -= new System.Action<VehicleInfo>(OnPlayerOutVehicle);
       PlayerController.I.VehicleControl.InVeh -= new System.Action<VehicleInfo>(OnPlayerInVehicle);
       m_Zed.LifeControl.OnDeath -= new System.Action<GameObject>(OnFailObjectDeath);
-      AAAAAAAAAAAAAApe();
-      AAAAAAAAAAAAAAAAAbd(false, null);
+      ResetLocalWaypoint();
+      TooltipShow(false, null);
     }
 
     private void OnPlayerOutVehicle(VehicleInfo vehicle)
@@ -79,15 +79,15 @@ namespace PrilaVan
       // hint goes back to getting in.
       vehicle.DetailsVehicle.ExitPass(m_Zed.gameObject, MotoVisualRemove.Force, false);
       ShowGetInTruckHint();
-      AAAAAAAAAAAAAAbal();
+      UncompleteImp();
     }
 
     protected void OnMissionEnded(bool success)
     {
       if (!success)
       {
-        DefendZedMission.AAAAAAAAAAAAAAbbh();
-        DefendZedMission.AAAAAAAAAAAAAAAAbbn();
+        DefendZedMission.PlayerSeeZedAnalytics_OnCancelling();
+        DefendZedMission.AngryWave2on_OnCancelling();
       }
       IsMissionEnd = true;
       CleanupMission();
@@ -96,7 +96,7 @@ namespace PrilaVan
 
     private void OnPlayerInVehicle(VehicleInfo vehicle)
     {
-      SimpleWaypoint waypoint = AAAAAAAAAAAAAAAAbay();
+      SimpleWaypoint waypoint = GetCurrentTask();
       if (!((UnityEngine.Object) waypoint != (UnityEngine.Object) null))
         return;
       // Every vehicle entry is passed to the current waypoint, which decides whether it counts.
@@ -106,19 +106,19 @@ namespace PrilaVan
 
     private void Update()
     {
-      if (IsMissionEnd || !m_CheckTimer.AAAAAAAAAAAAAAAAAAzi())
+      if (IsMissionEnd || !m_CheckTimer.UpdateAndCheckEnd())
         return;
-      SimpleWaypoint waypoint = AAAAAAAAAAAAAAAAbay();
+      SimpleWaypoint waypoint = GetCurrentTask();
       if ((UnityEngine.Object) waypoint != (UnityEngine.Object) null)
-        waypoint.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
-      m_CheckTimer.AAAAAAAAAAAAAAAAbac();
+        waypoint.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
+      m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
     }
 
     [DoNotRename]
     public void ZedConfirmed()
     {
       m_GetZed = true;
-      MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 17, (System.Action) null, true);
+      MissionsDialogs.ShowDialog(2, 17, (System.Action) null, true);
     }
 
     [DoNotRename]
@@ -152,7 +152,7 @@ namespace PrilaVan
     public void PlayerSeatInTruck()
     {
       // Both language variants insert IMission.Mortinas_a into the factory hint.
-      AAAAAAAAAAAAAAAAAbd(true, StaticData.RUL ? "Едь к заводу " + IMission.Mortinas_a : "Go to the " + IMission.Mortinas_a + " factory");
+      TooltipShow(true, StaticData.RUL ? "Едь к заводу " + IMission.Mortinas_a : "Go to the " + IMission.Mortinas_a + " factory");
       if (PlayerToCargo == null)
         return;
       PlayerToCargo();

@@ -1,4 +1,3 @@
-using DataWorker;
 using Obfuscator.Attribute;
 using System;
 using System.Collections;
@@ -146,7 +145,7 @@ namespace PrilaVan
             SpawnerFromGlobalData[] childs = GetComponentsInChildren<SpawnerFromGlobalData>(true);
             for (int i = 0; i < childs.Length; i++)
             {
-                childs[i].Init(this);
+                childs[i].SetInstanceGO(this);
             }
         }
         
@@ -171,7 +170,7 @@ namespace PrilaVan
             if (veh1 == obj && veh1 != null)
             {
                 // The player leaving van 1 brings back the "get in the van" objective.
-                ShowWarning();
+                MissionTooltip.Show();
                 MissionGetInVan();
             }
         }
@@ -186,9 +185,9 @@ namespace PrilaVan
         /// <summary>
         /// Инициализация данных
         /// </summary>
-        protected override void CheckInit()
+        protected void CheckInit()
         {
-            base.CheckInit();
+            base.EndInit();
             OnCompleteMission += CompleteMission01;
             OnMissionFailed += delegate { CompleteMission01(false); };
             IsMissionEnd = false;
@@ -346,55 +345,55 @@ namespace PrilaVan
 
         void MissionMeetZed()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Доберись до " + Z_a + "!" : "Go to " + Z_a + "!");
+            TooltipShow(true, StaticData.RUL ? "Доберись до " + Z_a + "!" : "Go to " + Z_a + "!");
         }
 
         void MissionBuyClothes()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Доберись до магазина одежды!" : "Go to cloth shop!");
+            TooltipShow(true, StaticData.RUL ? "Доберись до магазина одежды!" : "Go to cloth shop!");
         }
 
         void MissionBuyClothesAnswer()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Подбери " + Z_a + "!" : "Pick up " + Z_a + "!");
+            TooltipShow(true, StaticData.RUL ? "Подбери " + Z_a + "!" : "Pick up " + Z_a + "!");
         }
 
         void MissionRunFromPolice()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Уйди от полиции" : "Get away from the police");
+            TooltipShow(true, StaticData.RUL ? "Уйди от полиции" : "Get away from the police");
         }
 
         void MissionGoToPort()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Езжай в порт!" : "Go to port!");
+            TooltipShow(true, StaticData.RUL ? "Езжай в порт!" : "Go to port!");
         }
 
         void MissionGetInVan()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Садись в фургон!" : "Get in the car!");
+            TooltipShow(true, StaticData.RUL ? "Садись в фургон!" : "Get in the car!");
         }
 
         void MissionGoTrackers()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Перехвати фургоны!" : "Intercept cars!");
+            TooltipShow(true, StaticData.RUL ? "Перехвати фургоны!" : "Intercept cars!");
         }
 
         void MissionBlockRoadTrackers()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Заблокируй дорогу!" : "Block the road!");
+            TooltipShow(true, StaticData.RUL ? "Заблокируй дорогу!" : "Block the road!");
         }
 
         void MissionKillSecurity()
         {
-            ShowAndSetTooltip(true, StaticData.RUL ? "Убей охрану!" : "Kill them!");
+            TooltipShow(true, StaticData.RUL ? "Убей охрану!" : "Kill them!");
         }
 
         void MissionToStealVan()
         {
             if (StaticData.RUL)
-                ShowAndSetTooltip(true, "Угони фургон!");
+                TooltipShow(true, "Угони фургон!");
             else
-                ShowAndSetTooltip(true, "Steal the van!");
+                TooltipShow(true, "Steal the van!");
         }
         #endregion
 
@@ -403,7 +402,7 @@ namespace PrilaVan
         void SaveLastMsg()
         {
             m_IsLastMsg = true;
-            lastMsg = MissionTooltip.Instance.GetText();
+            lastMsg = MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde();
         }
 
         void CheckLastMsg()
@@ -412,7 +411,7 @@ namespace PrilaVan
             {
                 // If the saved text was empty or null, the tooltip is hidden rather than shown
                 // blank.
-                ShowAndSetTooltip(!string.IsNullOrEmpty(lastMsg), lastMsg);
+                TooltipShow(!string.IsNullOrEmpty(lastMsg), lastMsg);
             }
         }
 
@@ -938,7 +937,7 @@ namespace PrilaVan
         {
             // Setting this flag stops OutOfVeh from reacting once the van has reached the port.
             isEndTarget = true;
-            ShowAndSetTooltip(false, null);
+            TooltipShow(false, null);
             if (PlayerDriveInTriggerInPort != null)
             {
                 PlayerDriveInTriggerInPort();
@@ -1039,9 +1038,9 @@ namespace PrilaVan
         void RemoveEvents()
         {
             AddListenerPlayerDead(false);
-            ClearMissionData();
+            ResetLocalWaypoint();
             ConnectTo(false);
-            ShowAndSetTooltip(false, null);
+            TooltipShow(false, null);
         }
 
         /// <summary>
@@ -1080,14 +1079,14 @@ namespace PrilaVan
         {
             // The timer limits the waypoint distance check to one run per interval, rather than
             // every frame.
-            if (m_CheckTimer.TimeToWork())
+            if (m_CheckTimer.UpdateAndCheckEnd())
             {
-                SimpleWaypoint waypoint = GetWaypoint();
+                SimpleWaypoint waypoint = GetCurrentTask();
                 if (waypoint != null)
                 {
-                    waypoint.Check(playerDestination.GetEndPointIsNear(Player.CurrentObjectPlayerControl.position));
+                    waypoint.Check(playerDestination.SetPosition(Player.CurrentObjectPlayerControl.position));
                 }
-                m_CheckTimer.ResetTimer();
+                m_CheckTimer.Reset();
             }
         }
 
@@ -1155,7 +1154,7 @@ namespace PrilaVan
                 noZed = newV;
                 if (noZed == 1)
                 {
-                    ShowWarning();
+                    MissionTooltip.Show();
                     // The current objective text is saved before it is replaced with "pick up
                     // Zed", so CheckLastMsg can restore it once Zed is in a vehicle again.
                     SaveLastMsg();

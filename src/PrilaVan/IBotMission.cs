@@ -31,7 +31,7 @@ namespace PrilaVan
             m_BotAI = m_Character.GetComponent<MissionAI>();
         }
 
-        protected override void Start()
+        protected virtual void Start()
         {
             // Stays true until the delayed first mission starts, so Update does nothing in the
             // meantime.
@@ -92,7 +92,7 @@ namespace PrilaVan
                 yield return new WaitForSeconds(delay);
             }
 
-            StartNextMission();
+            EndInit();
 
             IsMissionEnd = false;
 
@@ -111,13 +111,13 @@ namespace PrilaVan
 
 
                 if(m_BotAI != null)
-                m_BotAI.AccessTemporaryKostilBehaviour(MissionAI.TemporaryKostilBehaviour.NotFollow);
+                m_BotAI.SetBehaviour(MissionAI.TemporaryKostilBehaviour.NotFollow);
             }
         }
 
         void ActionOutVehicle(VehicleInfo car)
         {
-            var currentwaypoint = GetWaypoint();
+            var currentwaypoint = GetCurrentTask();
 
             if (currentwaypoint != null)
             {
@@ -127,7 +127,7 @@ namespace PrilaVan
 
         void ActionOnVehicle(VehicleInfo car)
         {
-            var currentwaypoint = GetWaypoint();
+            var currentwaypoint = GetCurrentTask();
             if (currentwaypoint != null)
             {
                 currentwaypoint.Check(new GetInData(car));
@@ -162,7 +162,7 @@ namespace PrilaVan
                 switch (currentwaypoint.Speed())
                 {
                     case WaypointSpeed.None:
-                        m_BotAI.SetBehaviour(TypeLinearMove.Idle, currentwaypoint.SpeedPiority());
+                        m_BotAI.SetMoveType(TypeLinearMove.Idle, currentwaypoint.SpeedPiority());
 
                         if (m_CarAI != null)
                             m_CarAI.SetPathTargetSpeed(0);
@@ -170,7 +170,7 @@ namespace PrilaVan
                         break;
 
                     case WaypointSpeed.Half:
-                        m_BotAI.SetBehaviour(TypeLinearMove.Walk, currentwaypoint.SpeedPiority());
+                        m_BotAI.SetMoveType(TypeLinearMove.Walk, currentwaypoint.SpeedPiority());
 
 
                         if (m_CarAI != null)
@@ -179,7 +179,7 @@ namespace PrilaVan
                         break;
 
                     case WaypointSpeed.Full:
-                        m_BotAI.SetBehaviour(TypeLinearMove.Run, currentwaypoint.SpeedPiority());
+                        m_BotAI.SetMoveType(TypeLinearMove.Run, currentwaypoint.SpeedPiority());
 
                         if (m_CarAI != null)
                             m_CarAI.SetPathTargetSpeed(160);
@@ -195,7 +195,7 @@ namespace PrilaVan
             // Waypoints are handled only when m_CheckTimer runs out, not every frame.
             if (m_CheckTimer.UpdateAndCheckEnd())
             {
-                var currentwaypoint = GetWaypoint();
+                var currentwaypoint = GetCurrentTask();
 
 
                 ActionForCharacter(currentwaypoint);

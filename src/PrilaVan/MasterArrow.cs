@@ -46,5 +46,10 @@ namespace PrilaVan
 
             return baseSize;
         }
+
+        public Vector2 GetHalfSize()
+        {
+            return GetSize() * 0.5f;
+        }
     }
 }

@@ -52,7 +52,7 @@ namespace PrilaVan
 
         protected void StartMission()
         {
-            base.StartMission();
+            base.EndInit();
 
             if(m_ZedSpawner != null)
                 m_Zed = m_ZedSpawner.Get().GetComponent<CharacterInfo>();
@@ -94,7 +94,7 @@ namespace PrilaVan
 
             StartCoroutine(SkipFrame());
             
-            this.ShowCarDrivingTutorial(true);
+            this.AbleGetTank(true);
             
             if(EventStartMission!=null)
                 EventStartMission();
@@ -134,7 +134,7 @@ namespace PrilaVan
             FreeLookCam.I.LookAtForwardTarget();
             yield return new WaitForSeconds(3f);
             // The text language follows StaticData.RUL.
-            this.ActivatePointer(true, StaticData.RUL ? "Уйди от полиции" : "Get away from the police");
+            this.TooltipShow(true, StaticData.RUL ? "Уйди от полиции" : "Get away from the police");
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace PrilaVan
             // ended.
             PlayerController.I.PlayerTarget.LifeControl.OnDeath -= this.OnPlayerDeath;
             
-            this.ActivatePointer(false, null);
+            this.TooltipShow(false, null);
             
             if (complete)
             {
@@ -160,21 +160,21 @@ namespace PrilaVan
             }
             
             this.IsMissionEnd = true;
-            this.Die();
+            this.ResetLocalWaypoint();
 
             if (m_Zed != null && m_Zed.GO != null)
                 Destroy(m_Zed.GO);
 
             UIGamePanel.I.CEB.Active(true);
 
-            this.ShowCarDrivingTutorial(false);
+            this.AbleGetTank(false);
             Destroy(this.gameObject);
         }
 
         [Obfuscator.Attribute.DoNotRename]
         public void PlayDialog1()
         {
-            MissionsDialogs.StartMissionDialog(0, 8);
+            MissionsDialogs.ShowDialog(0, 8);
         }
 
         [Obfuscator.Attribute.DoNotRename]
@@ -198,14 +198,14 @@ namespace PrilaVan
                 return;
 
 
-            if (m_CheckTimer != null && m_CheckTimer.Check())
+            if (m_CheckTimer != null && m_CheckTimer.UpdateAndCheckEnd())
             {
-                SimpleWaypoint waypoint = this.GetCurrentWaypoint();
+                SimpleWaypoint waypoint = this.GetCurrentTask();
 
                 if (waypoint != null)
                 {
                     /// проверка зоны достижения цели. Цель достигнута ?
-                    waypoint.Check(playerDestination.ByTransform(PlayerController.I.PlayerTarget.TF.position));
+                    waypoint.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
                 }
 
                 // Kills are only checked when the check timer fires, not every frame.
@@ -217,7 +217,7 @@ namespace PrilaVan
                 m_CheckTimer.Reset();
             }
 
-            if (m_TriggerActive != null && m_TriggerActive.Check())
+            if (m_TriggerActive != null && m_TriggerActive.UpdateAndCheckEnd())
             {
                 Enough.SetActive();
             }
@@ -256,7 +256,7 @@ namespace PrilaVan
 
         protected void StartMission()
         {
-            base.StartMission();
+            base.EndInit();
 
             // Подписка на события
             OnCompleteMission += CompleteMission;
@@ -270,7 +270,7 @@ namespace PrilaVan
         protected void CompleteMission(bool complete)
         {
             this.IsMissionEnd = true;
-            this.Die();
+            this.ResetLocalWaypoint();
 
             Destroy(this.gameObject);
         }
@@ -280,14 +280,14 @@ namespace PrilaVan
             if (this.IsMissionEnd)
                 return;
 
-            if (m_CheckTimer != null && m_CheckTimer.Check())
+            if (m_CheckTimer != null && m_CheckTimer.UpdateAndCheckEnd())
             {
-                SimpleWaypoint waypoint = this.GetCurrentWaypoint();
+                SimpleWaypoint waypoint = this.GetCurrentTask();
 
                 if (waypoint != null)
                 {
                     /// проверка зоны достижения цели. Цель достигнута ?
-                    waypoint.Check(playerDestination.ByTransform(PlayerController.I.PlayerTarget.TF.position));
+                    waypoint.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
                 }
 
                 m_CheckTimer.Reset();

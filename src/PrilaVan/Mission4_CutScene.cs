@@ -25,7 +25,7 @@ namespace PrilaVan
 		public void BlackScreenEnable()
 		{
 			BlackScreen.Instance.Hide(0.5f);
-			MissionsDialogs.End(2, 13);
+			MissionsDialogs.ShowDialog(2, 13);
 		}
 
 		public void CopsSpawn()

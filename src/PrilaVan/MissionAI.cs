@@ -1,6 +1,3 @@
-using PersonAI;
-using PersonAI.AI;
-using PersonAI.Ragdoll;
 using UnityEngine;
 
 namespace PrilaVan

@@ -75,7 +75,7 @@ namespace PrilaVan
                 Destroy(this);
             }
 
-            if (mt.MasterTimerUpdate())
+            if (mt.UpdateAndCheckEnd())
             {
                 // Removes the finished command. The next one acts in this same frame.
                 commands.RemoveAt(0);

@@ -39,7 +39,7 @@ namespace PrilaVan
         /// <summary>
         /// Success reports mission 4 and removes Zed; only failure destroys this object.
         /// </summary>
-        protected override void AAAAAAAAAAAAAAba(bool success)
+        protected void AAAAAAAAAAAAAAba(bool success)
         {
             if (success)
             {
@@ -56,7 +56,7 @@ namespace PrilaVan
             {
                 IsMissionEnd = true;
 
-                AAAAAAAAAAAAAApe();
+                ResetLocalWaypoint();
                 Destroy(gameObject);
             }
         }
@@ -66,9 +66,9 @@ namespace PrilaVan
             OnMissionFailed.Invoke(deadObject);
         }
 
-        protected override void AAAAAAAAAAAAAAAAAAbe()
+        protected void AAAAAAAAAAAAAAAAAAbe()
         {
-            base.AAAAAAAAAAAAAAAAAAbe();
+            base.EndInit();
             OnCompleteMission += AAAAAAAAAAAAAAba;
             OnMissionFailed += o => AAAAAAAAAAAAAAba(false);
             PlayerController.I.ControlHealth.Healther.OnDeath += OnCharacterDeath;
@@ -154,20 +154,20 @@ namespace PrilaVan
 
         private void ShowInVehicleDialog()
         {
-            MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 14, null, false);
+            MissionsDialogs.ShowDialog(2, 14, null, false);
 
         }
         [DoNotRename]
         public void ZedSayVesiDomoy()
         {
-            MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 15, null, false);
+            MissionsDialogs.ShowDialog(2, 15, null, false);
         }
 
         [DoNotRename]
         public void LastCheckPoint()
         {
             m_ZedinHome = true;
-            MissionsDialogs.AAAAAAAAAAAAAAAAAAen(2, 16, null, false);
+            MissionsDialogs.ShowDialog(2, 16, null, false);
         }
 
         [DoNotRename]
@@ -218,12 +218,12 @@ namespace PrilaVan
                 ciPolice[i].CombatControl.InputData.Attack = policeAttack[i];
             }
 
-            if (m_CheckTimer.AAAAAAAAAAAAAAAAAAzi())
+            if (m_CheckTimer.UpdateAndCheckEnd())
             {
-                var sw = AAAAAAAAAAAAAAAAbay();
+                var sw = GetCurrentTask();
                 if (sw != null)
-                    sw.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
-                m_CheckTimer.AAAAAAAAAAAAAAAAbac();
+                    sw.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
+                m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
             }
         }
     }

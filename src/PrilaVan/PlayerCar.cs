@@ -40,13 +40,13 @@ namespace PrilaVan
 
 			for(int i=0; i<spawners.Length; ++i)
 			{
-				spawners[i].SetupSpawn(this);
+				spawners[i].SetInstanceGO(this);
 			}
 		}
 
-		protected	override	void	StarterInit()
+		protected	void	StarterInit()
 		{
-			base.StarterInit();
+			base.EndInit();
 			base.OnCompleteMission += new Action<bool>(_MissionEnd);
 			base.OnMissionFailed += delegate (GameObject o)
 			{				
@@ -88,7 +88,7 @@ namespace PrilaVan
 			_AddZed();
 			_Start();
 			_AddShopSingle();
-			_AddArrow(true,StaticData.RUL ? "Добудь транспорт и едь к " + Z_y : "Obtain vehicle and go to " + Z_y);
+			TooltipShow(true,StaticData.RUL ? "Добудь транспорт и едь к " + Z_y : "Obtain vehicle and go to " + Z_y);
 		}
 
 		private	void	_Start()
@@ -222,8 +222,8 @@ namespace PrilaVan
 			if(m_ControllerShopWeapons != null)
 				m_ControllerShopWeapons.Enter -= new Action<int>(_ConditionEnterToShop);
 
-			_AddArrow(false);
-			_EraseBlockOfMission();
+			TooltipShow(false);
+			ResetLocalWaypoint();
 			PlayerController.I.ControlHealth.Healther.OnDeath -= new Action<GameObject>(_AllFall);
 			PlayerController.I.VehicleControl.InVeh -= new Action<VehicleInfo>(_StartMissionBigCode);
 		}
@@ -256,7 +256,7 @@ namespace PrilaVan
 		}
 		protected	void	_StartMissionBigCode(VehicleInfo vi)
 		{
-			SimpleWaypoint sw = GetCurrentScriptWaypoint();
+			SimpleWaypoint sw = GetCurrentTask();
 
 			if (sw != null)
 				sw.Check(new GetInData(vi));
@@ -269,17 +269,17 @@ namespace PrilaVan
 
 		private void	_Create_GoToZed()
 		{
-			_AddArrow(true, StaticData.RUL ? "Добудь транспорт и едь к " + Z_y : "Obtain vehicle and go to " + Z_y);
+			TooltipShow(true, StaticData.RUL ? "Добудь транспорт и едь к " + Z_y : "Obtain vehicle and go to " + Z_y);
 		}
 
 		private void	_Create_GoShop()
 		{
-			_AddArrow(true, StaticData.RUL ? "Доберись до магазина оружия" : "Go to weapon shop");
+			TooltipShow(true, StaticData.RUL ? "Доберись до магазина оружия" : "Go to weapon shop");
 		}
 
 		private	void	_Create_GoTommyBeforeTank()
 		{
-			_AddArrow(true, StaticData.RUL ? "Доберись до " + Tommy : "Go to " + Tommy);
+			TooltipShow(true, StaticData.RUL ? "Доберись до " + Tommy : "Go to " + Tommy);
 		}
 
 		/// <summary>
@@ -322,14 +322,14 @@ namespace PrilaVan
 		{
 			if(IsMissionEnd)
 				return;
-			if(m_CheckTimer.IsNext())
+			if(m_CheckTimer.UpdateAndCheckEnd())
 			{
-				SimpleWaypoint sw = GetCurrentScriptWaypoint();
+				SimpleWaypoint sw = GetCurrentTask();
 
 				if (sw != null)
-					sw.Check(playerDestination.DestinationWithPos(PlayerController.I.PlayerTarget.TF.position));
+					sw.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
 				
-				m_CheckTimer.UpdateCurrent();
+				m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
 			}
 		}
 
@@ -396,9 +396,18 @@ namespace PrilaVan
 			OnMissionFailed(who);
 		}
 
-		protected	override	void	StarterInit()
+		/// <summary>
+		/// Останавливает (true) или возобновляет (false) спавн полиции, пешей и в трафике.
+		/// </summary>
+		private void	_StopCop(bool stop)
 		{
-			base.StarterInit();
+			FMPoliceController.SetSpawnStopAll(stop);
+			FMPoliceTraffic.StopPoliceEvent(stop);
+		}
+
+		protected	void	StarterInit()
+		{
+			base.EndInit();
 			base.OnCompleteMission += new Action<bool>(_MissionEnd);
 			base.OnMissionFailed += delegate (GameObject o)
 			{				
@@ -426,7 +435,7 @@ namespace PrilaVan
 			// Touchpad is switched back from the mode set in StarterInit.
 			TouchPad.I._HideOrActivateTouchpad(0);
 			IsMissionEnd = true;
-			_EraseBlockOfMission();
+			ResetLocalWaypoint();
 			ControllerMiscPolice.I.Stars = 0;
 			ControllerMiscPolice.I.MaxStar = 5;
 			PlayerController.I.ControlHealth.Healther.OnDeath -= new Action<GameObject>(_AllFall);
@@ -438,14 +447,14 @@ namespace PrilaVan
         {
 			if(IsMissionEnd)
 				return;
-			if(m_CheckTimer.IsNext())
+			if(m_CheckTimer.UpdateAndCheckEnd())
 			{
-				SimpleWaypoint sw = GetCurrentScriptWaypoint();
+				SimpleWaypoint sw = GetCurrentTask();
 
 				if (sw != null)
-					sw.Check(playerDestination.DestinationWithPos(PlayerController.I.PlayerTarget.TF.position));
+					sw.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
 				
-				m_CheckTimer.UpdateCurrent();
+				m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
 			}
         }
 
@@ -471,13 +480,13 @@ namespace PrilaVan
 		[Obfuscator.Attribute.DoNotRename()]
 		public void ToolTipGetInVeh()
 		{
-			_AddArrow(true, ConstStrings.GetInCar);
+			TooltipShow(true, ConstStrings.GetInCar);
 		}
 
 		[Obfuscator.Attribute.DoNotRename()]
 		public void ToolTipGoToGarage()
 		{
-			_AddArrow(true, StaticData.RUL ? "Доберись до гаража" : "Go to garage");
+			TooltipShow(true, StaticData.RUL ? "Доберись до гаража" : "Go to garage");
 		}
 
 		private void	_AllFall(GameObject who)
@@ -485,9 +494,9 @@ namespace PrilaVan
 			OnMissionFailed(who);
 		}
 
-		protected	override	void	StarterInit()
+		protected	void	StarterInit()
         {
-			base.StarterInit();
+			base.EndInit();
 			base.OnCompleteMission		+= _MissionEnd;
 			base.OnMissionFailed += delegate (GameObject o)
 			{				
@@ -538,8 +547,8 @@ namespace PrilaVan
 				m_TommyCar.Get().GetComponent<CarLife>().OnDeath -= new Action<GameObject>(_AllFall);
 			}
 			PlayerController.I.ControlHealth.Healther.OnDeath -= new Action<GameObject>(_AllFall);
-			_AddArrow(false);
-			_EraseBlockOfMission();
+			TooltipShow(false);
+			ResetLocalWaypoint();
 			PlayerController.I.VehicleControl.InVeh -= new Action<VehicleInfo>(_Start);
 			PlayerController.I.VehicleControl.OutVeh -= new Action<VehicleInfo>(_ExitCar);
 			GarageController.I.VehicleActionWithGarage -= _AddVehIntoGarage;
@@ -582,7 +591,7 @@ namespace PrilaVan
 
 		protected	void	_Start(VehicleInfo vi)
 		{
-			SimpleWaypoint sw = GetCurrentScriptWaypoint();
+			SimpleWaypoint sw = GetCurrentTask();
 
 			if (sw != null)
 				sw.Check(new GetInData(vi));
@@ -597,7 +606,7 @@ namespace PrilaVan
 		{
 			if(m_Doveztachky)
 				return;
-			_StopMissionDosentWork();
+			UncompleteImp();
 			ToolTipGetInVeh();
 		}
 
@@ -605,14 +614,14 @@ namespace PrilaVan
         {
 			if(IsMissionEnd)
 				return;
-			if(m_CheckTimer.IsNext())
+			if(m_CheckTimer.UpdateAndCheckEnd())
 			{
-				SimpleWaypoint sw = GetCurrentScriptWaypoint();
+				SimpleWaypoint sw = GetCurrentTask();
 
 				if (sw != null)
-					sw.Check(playerDestination.DestinationWithPos(PlayerController.I.PlayerTarget.TF.position));
+					sw.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
 				
-				m_CheckTimer.UpdateCurrent();
+				m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
 			}
         }
     }

@@ -41,7 +41,7 @@ namespace PrilaVan
 
 		public void Dialog1()
 		{
-			MissionsDialogs.SayInMess(1, 2);
+			MissionsDialogs.ShowBubble(1, 2);
 		}
 		[Obfuscator.Attribute.DoNotRename]
 

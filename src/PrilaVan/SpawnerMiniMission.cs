@@ -37,14 +37,14 @@ namespace PrilaVan
 			{
 				return;
 			}
-			if (m_MTTimer.AAAAAAAAAAAAAAAAAAzi())
+			if (m_MTTimer.UpdateAndCheckEnd())
 			{
 				// Once every mission is active, ticks still reset the timer but activate nothing.
 				if (m_Index + 1 <= m_Missions.Count)
 				{
 					m_Missions[m_Index++].gameObject.SetActive(true);
 				}
-				m_MTTimer.AAAAAAAAAAAAAAAAbac();
+				m_MTTimer.AAANNNNAME_NO_TIMERSSSSS();
 			}
 		}
 	}

@@ -16,14 +16,14 @@ namespace PrilaVan
 		{
 			if (Mission != null)
 			{
-				Mission.SetSpawners(_value);
+				Mission.AbleDebug(_value);
 
 				// Includes inactive objects and this object itself, so Mission is called again if
 				// it sits here or below.
 				IMission[] missions = GetComponentsInChildren<IMission>(true);
 				for (int i = 0; i < missions.Length; i++)
 				{
-					missions[i].SetSpawners(_value);
+					missions[i].AbleDebug(_value);
 				}
 			}
 		}

@@ -22,12 +22,12 @@ namespace PrilaVan
                     // others fall back to the base AI.
                     if ((bool)component)
                     {
-                        component.TempBehaviour(MissionAI.TemporaryKostilBehaviour.Follow);
-                        component.SetDestination(task.Target());
+                        component.SetBehaviour(MissionAI.TemporaryKostilBehaviour.Follow);
+                        component.SetTarget(task.Target());
                     }
                     else
                     {
-                        m_Character.AI.SetDestination(task.Target());
+                        m_Character.AI.SetDestination(task.Target().position);
                     }
                     task.Check(new ChaseTargetData(m_Character.TF));
                     return;
@@ -39,8 +39,8 @@ namespace PrilaVan
                 // keep the chase that is already running.
                 if (component2.behaviorSelector != TSTrafficAI.AIMode.Chaser)
                 {
-                    component2.setTarget(task.Target());
-                    component2.SetDestination(task.Target());
+                    component2.SetTarget(task.Target());
+                    component2.SetChaseTarget(task.Target());
                     component2.behaviorSelector = TSTrafficAI.AIMode.Chaser;
                 }
             }
@@ -66,7 +66,7 @@ namespace PrilaVan
             }
             if (!m_Character.GetCarControl.CharInVehicle)
             {
-                m_Character.AI.SetDestination(task.Target());
+                m_Character.AI.SetDestination(task.Target().position);
                 destination_data.m_Position = m_Character.TF.position;
                 task.Check(destination_data);
                 if (null != traffic_ai)
@@ -92,8 +92,8 @@ namespace PrilaVan
                 // Unlike ChaseTargetBehaviour, the target is rewritten on every call, so a moving
                 // target stays current.
                 traffic_ai.NextTarget = task.Target().position;
-                traffic_ai.setTarget(task.Target());
-                traffic_ai.SetDestination(task.Target());
+                traffic_ai.SetTarget(task.Target());
+                traffic_ai.SetChaseTarget(task.Target());
                 traffic_ai.behaviorSelector = TSTrafficAI.AIMode.Chaser;
             }
         }
@@ -139,11 +139,11 @@ namespace PrilaVan
             if (!task.IsActivated())
             {
                 if (!m_Character.GetCarControl.CharInVehicle)
-                m_Character.GetComponent<MissionAI>().TriggerEnter(task.Target());
+                m_Character.GetComponent<MissionAI>().Attack(task.Target());
             }
             else
             {
-                m_Character.GetComponent<MissionAI>().TriggerOuts();
+                m_Character.GetComponent<MissionAI>().StopAttack();
             }
         }
     }

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UserMessages;
-using PersonAI;
 using GameMaps;
 
 namespace PrilaVan
@@ -72,7 +71,7 @@ namespace PrilaVan
 
             if (m_CurrentMission != null)
             {
-                m_CurrentMission.AAAAAAAAAAAAAAbak(state);
+                m_CurrentMission.SetSpawners(state);
             }
         }
 
@@ -184,7 +183,7 @@ namespace PrilaVan
             {
                 m_CurrentMission.Mission.OnCompleteMission += new System.Action<bool>(MissionComplete);
                 m_CurrentMission.Mission.OnMissionFailed += new System.Action<UnityEngine.GameObject>(CompleteMission);
-                m_CurrentMission.Mission.AAAAAAAAAAAAAAbak(IsLog);
+                m_CurrentMission.Mission.AbleDebug(IsLog);
 
                 m_CurrentMission.Mission.gameObject.SetActive(true);
                 BeginTeleportOffer();
@@ -211,7 +210,7 @@ namespace PrilaVan
 
             if (m_CurrentMission.Before != null)
             {
-                m_CurrentMission.Before.AAAAAAAAAAAAAbah();
+                m_CurrentMission.Before.P_StartCutSceneHardSwitch();
                 m_CurrentMission.Before.EndCutscene += new System.Action(StartBeforeMissionCutscene);
 
                 m_CurrentMission.Before.gameObject.SetActive(true);
@@ -306,7 +305,7 @@ namespace PrilaVan
 
                 if (m_CurrentMission.After != null)
                 {
-                    m_CurrentMission.After.AAAAAAAAAAAAAbah();
+                    m_CurrentMission.After.P_StartCutSceneHardSwitch();
                     m_CurrentMission.After.EndCutscene += new System.Action(EndabCutscene);
 
                     m_CurrentMission.After.gameObject.SetActive(true);
@@ -328,7 +327,7 @@ namespace PrilaVan
 
                 TimerController.SetTimer(2f, () =>
                 {
-                    ControllerUserDialogMessage.I.AAAAAAAAAAAAAAla(
+                    ControllerUserDialogMessage.I.ShowLossMessage(
                         () => 
                         {
                             AdGenerator.ShowAnyAd(true, 1, null);

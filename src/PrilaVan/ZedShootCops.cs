@@ -99,7 +99,7 @@ namespace PrilaVan
 			m_Transform.localPosition = Vector3.zero;
 			m_Transform.rotation = m_Parent.rotation;
 			
-			if(m_Timer != null&& m_Timer.CountDown())
+			if(m_Timer != null&& m_Timer.UpdateAndReset())
 			{ 
 				if(FightTarget == null)
 					SearchVictim();
@@ -125,7 +125,7 @@ namespace PrilaVan
 						}
 						if(Killed == 3)
 						{
-							MissionsDialogs.SayInMess(0,9);
+							MissionsDialogs.ShowBubble(0,9);
 						}
 					}
 					FightTarget = null;

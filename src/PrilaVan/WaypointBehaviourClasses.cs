@@ -22,12 +22,12 @@ namespace PrilaVan
                     // others fall back to the base AI.
                     if ((bool)component)
                     {
-                        component.TempBehaviour(MissionAI.TemporaryKostilBehaviour.Follow);
-                        component.SetDestination(task.Target());
+                        component.SetBehaviour(MissionAI.TemporaryKostilBehaviour.Follow);
+                        component.SetTarget(task.Target());
                     }
                     else
                     {
-                        m_Character.AI.SetDestination(task.Target());
+                        m_Character.AI.SetDestination(task.Target().position);
                     }
                     task.Check(new ChaseTargetData(m_Character.TF));
                     return;
@@ -66,7 +66,7 @@ namespace PrilaVan
             }
             if (!m_Character.GetCarControl.CharInVehicle)
             {
-                m_Character.AI.SetDestination(task.Target());
+                m_Character.AI.SetDestination(task.Target().position);
                 destination_data.m_Position = m_Character.TF.position;
                 task.Check(destination_data);
                 if (null != traffic_ai)
@@ -139,11 +139,11 @@ namespace PrilaVan
             if (!task.IsActivated())
             {
                 if (!m_Character.GetCarControl.CharInVehicle)
-                m_Character.GetComponent<MissionAI>().TriggerEnter(task.Target());
+                m_Character.GetComponent<MissionAI>().Attack(task.Target());
             }
             else
             {
-                m_Character.GetComponent<MissionAI>().TriggerOuts();
+                m_Character.GetComponent<MissionAI>().StopAttack();
             }
         }
     }

@@ -39,7 +39,7 @@ public class BlackScreen : MonoBehaviour
     void ClearWreckedVehicles()
     {
         if (WreckedVehiclesController.I != null)
-            WreckedVehiclesController.I.Clear();
+            WreckedVehiclesController.I.HideAllWrecks();
 
     }
     /// <summary>

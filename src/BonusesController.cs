@@ -298,7 +298,7 @@ public class BonusesController : MonoBehaviour
             int id = 19;
             // The spawn point is 10 units ahead of the player and 2 units up.
             Vector3 pos = Player.Info.TF.position + Player.Info.TF.forward * 10 + Vector3.up * 2;
-            VehiclesMiscStaticData.SpawnVehicle(0, id, pos, Player.Info.TF.rotation);
+            VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition(0, id, pos, Player.Info.TF.rotation);
 
             BonusLogicTimer();
 
@@ -312,7 +312,7 @@ public class BonusesController : MonoBehaviour
             if (!BonusesAdditional.ContainsKey(GiftType.UNIQUE_CAR))
             {
                 Vector3 pos = Player.Info.TF.position + Player.Info.TF.forward * 10 + Vector3.up * 2;
-                GameObject car = CarShopController.Instance.SpawnCar(CarsKinds.Dominator, pos, Player.Info.TF.rotation);
+                GameObject car = CarShopController.Instance.TryReturnCar(CarsKinds.Dominator, pos, Player.Info.TF.rotation);
 
                 // If SpawnCar returns null, nothing is recorded and a later call tries again.
                 if (car != null)
@@ -337,7 +337,7 @@ public class BonusesController : MonoBehaviour
                 // The player is put on foot first if they are driving this car.
                 if (Player.CurrentObjectPlayerControl == unvs.BonusObject.transform) {
 
-                    PlayerController.I.VehicleControl.PlayerOnFootCommand();
+                    PlayerController.I.VehicleControl.ForceExitVehicle();
                 }
 
                 // Kinematic and lifted 100 units so it leaves play at once, then destroyed after 3

@@ -48,7 +48,7 @@ public class CarHPBar : MonoBehaviour
             Clear();
 
         // The slider shows only while the player's current vehicle is the tracked car.
-        if (Player.Info.GetCarControl.GetVehicleInfo() != carInfo)
+        if (Player.Info.GetCarControl.AAAAAAAAAAAAAApo() != carInfo)
         {
             if (carHPSlider.gameObject.activeSelf)
                 carHPSlider.gameObject.SetActive(false);

@@ -302,7 +302,7 @@ public class CarLife : VehicleLife, IDamageReceiver, ILife, IHealth, IArmor
                 // The fire effect replaces any smoke effect.
                 VisualEffectController.KillVisualEffect(tmpVisualEffect);
 
-                tmpVisualEffect = CarVisualEffectController.VisualEffect_CarFireFX_Big(new DefaultParameters(VisualEngineEffect), false);
+                tmpVisualEffect = CarVisualEffectController.CreateFire(new DefaultParameters(VisualEngineEffect), false);
 
                 StartCoroutine(Burn());
             }
@@ -315,7 +315,7 @@ public class CarLife : VehicleLife, IDamageReceiver, ILife, IHealth, IArmor
                 smoke = true;
                 VisualEffectController.KillVisualEffect(tmpVisualEffect);
                 
-                tmpVisualEffect = CarVisualEffectController.VisualEffect_CarFireFX_Smoke(new DefaultParameters(VisualEngineEffect));
+                tmpVisualEffect = CarVisualEffectController.CreateSmoke(new DefaultParameters(VisualEngineEffect));
             }
         }
         else
@@ -337,9 +337,9 @@ public class CarLife : VehicleLife, IDamageReceiver, ILife, IHealth, IArmor
             VisualEffectController.VisualEffect_VEHICLE_EXPLODE(
             new DefaultParameters(veh.TF.position, veh.TF.rotation),
               true, true, MasterScript.rand.Next(4, 10), 1, -1, -1, -1, -1, -1);
-            WreckedVehiclesController.I.TryToSpawnWreckedCar(veh, veh.linkToController.GetDeformableMeshFilter());
+            WreckedVehiclesController.I.SpawnWreck(veh, veh.linkToController.GetDeformableMeshFilter());
         }else
-            GetComponent<WreckedTelec>().ToWash();
+            GetComponent<WreckedTelec>().SpawnCrushed();
 
         if (OnDeath != null)
             OnDeath(selfGO);

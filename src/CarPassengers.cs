@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CarPassengers : IPassengersLand
 {
-	public void GetIn(CharacterInfo passenger, VehicleInfo vehicle, int seatIndex)
+	public void SitIn(CharacterInfo passenger, VehicleInfo vehicle, int seatIndex)
 	{
 		passenger.TF.SetParent(vehicle.TF);
 		passenger.AI.enabled = false;
@@ -18,7 +18,7 @@ public class CarPassengers : IPassengersLand
 		passenger.GO.SetActive(value: true);
 	}
 
-	public void SetupAnimation(Transform seat, Animator animator)
+	public void SetupAnimator(Transform seat, Animator animator)
 	{
 	}
 }

@@ -16,31 +16,31 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
         categoryList = new List<CarStatsData>(CountCategory);
 
         // Passed as the category's default entry alongside the per-kind entries.
-        CarStatsInfo defauiltData = new CarStatsInfo(default_durability: 100, default_speed: 160, default_control: 100, default_InfoSlotPrefab: int.MinValue);
+        CarStatsInfo defauiltData = new CarStatsInfo(health: 100, speed: 160, control: 100, id: int.MinValue);
 
         // Positional arguments follow the first entry's named order: durability, speed, control,
         // kind. Each entry's InfoSlotPrefab is its CarsKinds value.
         CarStatsData item0 = new CarStatsData((int)CategoryVehicle.CAR, defauiltData,
-                                    new CarStatsInfo(default_durability: 70, default_speed: 80, default_control: 80,
-                                                default_InfoSlotPrefab: (int)CarsKinds.ALFA_TOWN) { Name = "Alfa Town", DisplayName = "City Trev" },
-                                    new CarStatsInfo(70, 80, 60, (int)CarsKinds.GREEN_SUN) { Name = "Green Sun", DisplayName = "Sunshine" },
-                                    new CarStatsInfo(70, 70, 80, (int)CarsKinds.FAMILY_PART) { Name = "Family Part", DisplayName = "Mini Drive" },
-                                    new CarStatsInfo(90, 120, 70, (int)CarsKinds.BIG_JIM) { Name = "Big Jim", DisplayName = "Maverick" },
-                                    new CarStatsInfo(70, 120, 80, (int)CarsKinds.SOLO) { Name = "Solo", DisplayName = "Road Tape" },
-                                    new CarStatsInfo(100, 100, 60, (int)CarsKinds.MOTOR_X) { Name = "Motor X", DisplayName = "Wheeler" },
-                                    new CarStatsInfo(90, 90, 70, (int)CarsKinds.STORM_RIDER) { Name = "Storm Rider", DisplayName = "Overcomer" },
-                                    new CarStatsInfo(70, 90, 70, (int)CarsKinds.BLUS) { Name = "Blues", DisplayName = "Classic Rider" },
-                                    new CarStatsInfo(70, 120, 100, (int)CarsKinds.GRAND_TURINO) { Name = "GrandTur", DisplayName = "Flash" },
-                                    new CarStatsInfo(70, 120, 70, (int)CarsKinds.MELON_SPEED) { Name = "Melon S", DisplayName = "Town Sky" },
-                                    new CarStatsInfo(70, 120, 80, (int)CarsKinds.ALFA_TOWN_SPORT) { Name = "Alfa Town Sport", DisplayName = "City Trev GT" },
-                                    new CarStatsInfo(70, 160, 70, (int)CarsKinds.DOMINATOR) { Name = "Dominator", DisplayName = "Conqueror GT" },
-                                    new CarStatsInfo(70, 140, 80, (int)CarsKinds.DISCHARGE) { Name = "Discharge", DisplayName = "Arrow" },
-                                    new CarStatsInfo(70, 160, 100, (int)CarsKinds.GRAND_TURINO_SPORT) { Name = "GrandTur Sport", DisplayName = "Flash GT" },
-                                    new CarStatsInfo(90, 120, 80, (int)CarsKinds.FIRST_AID) { Name = "AmbulanceCar", DisplayName = "First aid" },
-                                    new CarStatsInfo(80, 100, 80, (int)CarsKinds.POLICE_X) { Name = "Police X", DisplayName = "Middle Cop" },
-                                    new CarStatsInfo(100, 70, 80, (int)CarsKinds.BANK_CAR) { Name = "Bank Car", DisplayName = "Collectors Car" },
-                                    new CarStatsInfo(90, 60, 80, (int)CarsKinds.LITTLE_CARGO) { Name = "Little Cargo", DisplayName = "Small Serf" },
-                                    new CarStatsInfo(1000, 50, 50, (int)CarsKinds.BIG_CARGO) { Name = "Tank", DisplayName = "Panzer" })
+                                    new CarStatsInfo(health: 70, speed: 80, control: 80,
+                                                id: (int)CarsKinds.AlfaTown) { Name = "Alfa Town", DisplayName = "City Trev" },
+                                    new CarStatsInfo(70, 80, 60, (int)CarsKinds.GreenSun) { Name = "Green Sun", DisplayName = "Sunshine" },
+                                    new CarStatsInfo(70, 70, 80, (int)CarsKinds.FamilyPart) { Name = "Family Part", DisplayName = "Mini Drive" },
+                                    new CarStatsInfo(90, 120, 70, (int)CarsKinds.BigJim) { Name = "Big Jim", DisplayName = "Maverick" },
+                                    new CarStatsInfo(70, 120, 80, (int)CarsKinds.Solo) { Name = "Solo", DisplayName = "Road Tape" },
+                                    new CarStatsInfo(100, 100, 60, (int)CarsKinds.MotorX) { Name = "Motor X", DisplayName = "Wheeler" },
+                                    new CarStatsInfo(90, 90, 70, (int)CarsKinds.StormRider) { Name = "Storm Rider", DisplayName = "Overcomer" },
+                                    new CarStatsInfo(70, 90, 70, (int)CarsKinds.Blues) { Name = "Blues", DisplayName = "Classic Rider" },
+                                    new CarStatsInfo(70, 120, 100, (int)CarsKinds.GrandTur) { Name = "GrandTur", DisplayName = "Flash" },
+                                    new CarStatsInfo(70, 120, 70, (int)CarsKinds.MelonS) { Name = "Melon S", DisplayName = "Town Sky" },
+                                    new CarStatsInfo(70, 120, 80, (int)CarsKinds.AlfaTownSport) { Name = "Alfa Town Sport", DisplayName = "City Trev GT" },
+                                    new CarStatsInfo(70, 160, 70, (int)CarsKinds.Dominator) { Name = "Dominator", DisplayName = "Conqueror GT" },
+                                    new CarStatsInfo(70, 140, 80, (int)CarsKinds.Discharge) { Name = "Discharge", DisplayName = "Arrow" },
+                                    new CarStatsInfo(70, 160, 100, (int)CarsKinds.GrandTurSport) { Name = "GrandTur Sport", DisplayName = "Flash GT" },
+                                    new CarStatsInfo(90, 120, 80, (int)CarsKinds.AmbulanceCar) { Name = "AmbulanceCar", DisplayName = "First aid" },
+                                    new CarStatsInfo(80, 100, 80, (int)CarsKinds.Police1) { Name = "Police X", DisplayName = "Middle Cop" },
+                                    new CarStatsInfo(100, 70, 80, (int)CarsKinds.BankCar) { Name = "Bank Car", DisplayName = "Collectors Car" },
+                                    new CarStatsInfo(90, 60, 80, (int)CarsKinds.LittleCargo) { Name = "Little Cargo", DisplayName = "Small Serf" },
+                                    new CarStatsInfo(1000, 50, 50, (int)CarsKinds.Tank) { Name = "Tank", DisplayName = "Panzer" })
         {
             // StaticData.RUL selects Russian for the category and stat labels only. Vehicle names
             // stay as written.
@@ -55,11 +55,11 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
 
         // Each kind loads model, game and wrecked prefabs. Model and wrecked paths take the "M_"
         // and "W_" prefixes.
-        InitPrefabs(TYPE_MODEL, itemsList, "Vehicles/Cars/Models/M_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.Model, itemsList, "Vehicles/Cars/Models/M_", false, true);
 
-        InitPrefabs(TYPE_GAME, itemsList, "Vehicles/Cars/Game/", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.Game, itemsList, "Vehicles/Cars/Game/", false, true);
 
-        InitPrefabs(TYPE_WRECKED, itemsList, "Vehicles/Cars/Wrecked/W_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.Wrecked, itemsList, "Vehicles/Cars/Wrecked/W_", false, true);
     }
 
     public Stats[] ViewStats(int ID)

@@ -110,7 +110,7 @@ public class Character : MonoBehaviour
     /// </summary>
     private void OnDeath(GameObject dermo)
     {
-        if (cing.GetCarControl != null) cing.GetCarControl.DoExitVehicle(MotoVisualRemove.Fall, false);
+        if (cing.GetCarControl != null) cing.GetCarControl.AAAAAAAAAAAAAAAAif(MotoVisualRemove.Fall, false);
         dermo.layer = deadLayer;
         cing.RB.isKinematic = true;
         cing.CLD.enabled = false;

@@ -4,7 +4,7 @@ public class ConditionsPredicates : MonoBehaviour {
     //вызвано игроком и главный объект жив		
     public static bool AAAAAAAAAAAAAAxi(GameObject target) {
         PlayerController player = PlayerController.I;
-        return PlayerController.Can && player.VehicleControl.AAAAAAAAAAAAAAAsz(target) &&
+        return PlayerController.Can && player.VehicleControl.IsCurrentVehicle(target) &&
             player.PlayerTarget.LifeControl.isLived;
     }
 
@@ -20,7 +20,7 @@ public class ConditionsPredicates : MonoBehaviour {
         PlayerController player = PlayerController.I;
         return PlayerController.Can && (
             player.PlayerTarget.GO == target ||
-            player.VehicleControl.AAAAAAAAAAAAAAAsz(target)
+            player.VehicleControl.IsCurrentVehicle(target)
             ) &&
             player.PlayerTarget.LifeControl.isLived;
     }

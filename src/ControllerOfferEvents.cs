@@ -374,7 +374,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
     private bool checkEq(int value1, int value2)
     {
-        return checkEq(PlayerController.I.VehicleControl.GetCurrentVehicle(), value1, value2);
+        return checkEq(PlayerController.I.VehicleControl.GetVehicle(), value1, value2);
     }
 
     private bool checkEq(VehicleInfo c, int value1, int value2)

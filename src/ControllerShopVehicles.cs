@@ -26,7 +26,7 @@ public sealed class ControllerShopVehicles : ControllerShop<ShopVehicleCategory,
     /// </summary>
     public bool Buy(int IDZone, IdentifierClass id)
     {
-        GameObject find = InteractiveCarsStore.GetVehicleObject(IDZone, id);
+        GameObject find = InteractiveCarsStore.GetReservedPlace(IDZone, id);
         if (find == null)
         {
             return false;
@@ -38,7 +38,7 @@ public sealed class ControllerShopVehicles : ControllerShop<ShopVehicleCategory,
             return false;
         }
         
-        PlayerController.I.VehicleControl.ActivateVehicle(info);
+        PlayerController.I.VehicleControl.SitInVehicle(info);
         // The shop UI closes only after the vehicle has been activated.
         UI.Active(false);
         

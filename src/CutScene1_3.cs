@@ -16,7 +16,7 @@ public class CutScene1_3 : MonoBehaviour
         TSTrafficSpawner.I.WorkingSpawner(false, true);
         WalkerMetaController.I.IsSpawningOnDistance = false;
 
-        PlayerController.I.VehicleControl.SetDeadVehicle();
+        PlayerController.I.VehicleControl.ForceExitVehicle();
         Player.Info.TF.position = m_PlayerPos.position;
         Player.Info.TF.rotation = m_PlayerPos.rotation;
 

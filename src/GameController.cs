@@ -53,7 +53,7 @@ public class GameController : MonoBehaviour
 
     void Awake()
     {
-        VehiclesMiscStaticData.CalculateLimits();
+        VehiclesMiscStaticData.Prefabs();
         Debug.unityLogger.logEnabled = DebugLog;
 
         TimeManager.AddScale(1f);

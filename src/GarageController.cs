@@ -459,7 +459,7 @@ public class GarageController : MonoBehaviour
 
     private VehicleInfo UnPackVehicleGarage(CategoryVehicle category, int type, Color color)
     {
-        return VehiclesMiscStaticData.CreateVehicleForGarage((int)category, type, InnerGarageTZ.TF.position, InnerGarageTZ.TF.rotation, color);
+        return VehiclesMiscStaticData.CreateGameVehicleByIDAtPositionWithColor((int)category, type, InnerGarageTZ.TF.position, InnerGarageTZ.TF.rotation, color);
     }
 
     private void HandeTZZGarage()
@@ -563,14 +563,14 @@ public class GarageController : MonoBehaviour
             return null;
 
         // Builds the model prefab and paints it with the stored colour.
-        GameObject result = VehiclesMiscStaticData.GetVehicle((int)info.Category, info.ID, PrefabTypeVehicle.Model);
+        GameObject result = VehiclesMiscStaticData.GetPrefab((int)info.Category, info.ID, PrefabTypeVehicle.Model);
 
         if (result != null)
         {
             RandomVehicleColor dc = result.GetComponentInChildren<RandomVehicleColor>();
 
             if (dc != null)
-                dc.SetRandomColor(true, info.GetColor());
+                dc.AAAAAAAAAAAAAAAAAAAAg(true, info.GetColor());
         }
 
         return result;
@@ -591,12 +591,12 @@ public class GarageController : MonoBehaviour
 
     private void OnAnimationVisulizeNeedeGarageSloot()
     {
-        PlayerController.I.VehicleControl.StartDriveModeCoroutine(true);
+        PlayerController.I.VehicleControl.ForceExitVehicle(true);
     }
 
     private void HandleUnpackVehicle(VehicleInfo vehicle)
     {
-        PlayerController.I.VehicleControl.Get(vehicle);
+        PlayerController.I.VehicleControl.SitInVehicle(vehicle);
     }
 
     void ResetMessageGarage()

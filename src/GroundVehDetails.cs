@@ -82,7 +82,7 @@ public abstract class GroundVehDetails : VehicleDetails
 	public void ChangeRandomColor()
 	{
 		Color value = default(Color);
-		if (VehiclesMiscStaticData.AAAAAAAAAAAAAAAAqn(base.ID.Type, base.ID.ID, out value))
+		if (VehiclesMiscStaticData.GetColorRandom(base.ID.Type, base.ID.ID, out value))
 		{
 			ModelRenderer.material.color = value;
 		}
@@ -91,7 +91,7 @@ public abstract class GroundVehDetails : VehicleDetails
 
 	public override void SetColor(Color color)
 	{
-		if (VehiclesMiscStaticData.AAAAAAAAAAAAAAAAAAApx(base.ID.Type, base.ID.ID))
+		if (VehiclesMiscStaticData.IsHasColors(base.ID.Type, base.ID.ID))
 		{
 			ModelRenderer.material.color = color;
 		}
@@ -184,7 +184,7 @@ public abstract class GroundVehDetails : VehicleDetails
 	public void ChangeToSpecialColor(int col)
 	{
 		Color value = default(Color);
-		VehiclesMiscStaticData.AAAAAAAAAAAAAAAAAAAAqj(base.ID.Type, base.ID.ID, col, out value);
+		VehiclesMiscStaticData.GetColor(base.ID.Type, base.ID.ID, col, out value);
 		ModelRenderer.material.color = value;
 	}
 
@@ -322,7 +322,7 @@ public abstract class GroundVehDetails : VehicleDetails
 				Passengers.RemoveAt(i);
 				continue;
 			}
-			MotoVisualRemove mvr = ((!toPoolPassengers) ? MotoVisualRemove.Remove : MotoVisualRemove.Force);
+			MotoVisualRemove mvr = ((!toPoolPassengers) ? MotoVisualRemove.Fall : MotoVisualRemove.Force);
 			if (characterInfo.GetCarControl == null)
 			{
 				// Doors are handed out in kick order, 0, 1, 2 and so on, only to characters that

@@ -106,6 +106,13 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
     }
     private AnimationCurve curEngineCurve;
     private float curGearSpeed;
+    /// <summary>
+    /// Starts the engine sounds again.
+    /// </summary>
+    public void ReservedAudioPlay () {
+        engineSoundOn.Play ();
+        engineSoundOff.Play ();
+    }
     public void StopEngine () {
         ResetInput();
         EngineRPM = MinEngineRPM;
@@ -345,7 +352,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
         Vector3 particlePos = wheel.WCTransform.localPosition;
         // Lowered by the radius to sit at tyre contact height.
         particlePos.y -= wheel.Radius;
-        particle = CarVisualEffectController.AAAAAAAAAAAAAAAAAAAAuk (new DefaultParameters (effectName, allContactParticles, particlePos, Quaternion.identity));
+        particle = CarVisualEffectController.CreateEffect (new DefaultParameters (effectName, allContactParticles, particlePos, Quaternion.identity));
     }
     public void InitParticles () {
         GameObject particlesRoot = new GameObject ("All Contact Particles");
@@ -655,6 +662,10 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
     private bool isEndEngineRunning = true;
     public bool DontTouchCurSteerAngle;
     public void SetMaxSpeed (float value) => maxspeed = value;
+    /// <summary>
+    /// The share of the steer angle the front wheels turn by, from -1 (left) to 1 (right).
+    /// </summary>
+    public void SetSteerFactor (float factor) => steerInput = factor;
     public void UpdateGearbox () {
         // The delay is counted in frame time from Update. The shift completes on the first call
         // after it runs out.

@@ -268,12 +268,12 @@ public partial class MiniKostilMissionController : MonoBehaviour
 
     bool CurrentPlayerVehicle(CarsKinds kind)
     {
-        return PlayerController.I.VehicleControl.IsCurrentCar(kind);
+        return PlayerController.I.VehicleControl.IsCarKind(kind);
     }
 
     bool IsVehicleEquals(VehicleInfo vehicle, CarsKinds kind)
     {
-        return VehicleHelper.IsVehicleEquals(vehicle, kind);
+        return VehicleHelper.IsCar(vehicle, kind);
     }
 
     /// <summary>
@@ -461,7 +461,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     void FailCompleteMission()
     {
         HaveMission = false;
-        WreckedVehiclesController.I.RespawnNow();
+        WreckedVehiclesController.I.HideAllWrecks();
         DefaultSection();
 
         if (FailMission != null)

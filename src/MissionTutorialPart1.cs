@@ -102,7 +102,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 	private void InitMissionOld()
 	{
 		// Vehicle control stays off for the whole chase. ReleasePlayer turns it back on.
-		PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsl(false);
+		PlayerController.I.VehicleControl.SetControlActive(false);
 		// The player car must exist before the cops, because SpawnCopCar hands PlayerCar to each
 		// cop's KeepUp.
 		SpawnPlayerCar();
@@ -237,7 +237,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 		Player.Info.LifeControl.Immortal = true;
 
 		ChooseWeaponController.Instance.IconChangeWeaponOnScreenWithGame(false);
-		PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsl(false);
+		PlayerController.I.VehicleControl.SetControlActive(false);
 	}
 
 	private void ReleasePlayer()
@@ -250,7 +250,7 @@ public class MissionTutorialPart1 : MonoBehaviour, ITask<MissionTutorialMain>
 		Player.Info.LifeControl.Immortal = false;
 
 		ChooseWeaponController.Instance.IconChangeWeaponOnScreenWithGame(true);
-		PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsl(true);
+		PlayerController.I.VehicleControl.SetControlActive(true);
 		joy.Show();
 	}
 

@@ -304,7 +304,7 @@ Container.transform.SetParent(null, true);
 		carInfo.LifeControl.Immortal = false;
 		carInfo.TF.position = CarStartPos.position;
 		carInfo.TF.rotation = CarStartPos.rotation;
-		carInfo.Controller.AAAAAAAAAAAAAAvp();
+		carInfo.Controller.StopEngine();
 
 		// Removing before adding keeps a single subscription if the step runs again on the same
 		// car.
@@ -327,7 +327,7 @@ Container.transform.SetParent(null, true);
 		{
 			if (Player.Info.GetCarControl.CharInVehicle)
 			{
-				PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAso();
+				PlayerController.I.VehicleControl.ForceExitVehicle();
 			}
 			Player.Info.Character.Disable(PlayerStartPos.position, PlayerStartPos.rotation, false);
 		}

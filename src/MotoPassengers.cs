@@ -76,4 +76,10 @@ public class MotoPassengers : IPassengersLand
         // Uses the same hips offset as seating, so it can re-align a seated character.
         target.localPosition = animator.GetBoneTransform(HumanBodyBones.Hips).localPosition * -1f;
     }
+
+    void IPassengersLand.SitIn(CharacterInfo character, VehicleInfo vehicle, int seatIndex) => AAAAAAAAAAAAAAAAAAvf(character, vehicle, seatIndex);
+
+    void IPassengersLand.GetOut(CharacterInfo character, VehicleInfo vehicle) => AAAAAAAAAAAAAAAAAAAAui(character, vehicle);
+
+    void IPassengersLand.SetupAnimator(Transform root, Animator animator) => AAAAAAAAAAAAAAAAAAvg(root, animator);
 }

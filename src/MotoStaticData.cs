@@ -15,17 +15,17 @@ public class MotoStaticData : TemplateStaticData<MotoStatsInfo, MotoStatsData>
         itemsList = new List<MotoStatsInfo>(CountKinds);
         categoryList = new List<MotoStatsData>(CountCategory);
 
-        MotoStatsInfo defauiltData = new MotoStatsInfo(default_durability: 100, default_speed: 160, default_control: 100, default_InfoSlotPrefab: int.MinValue);
+        MotoStatsInfo defauiltData = new MotoStatsInfo(health: 100, speed: 160, control: 100, id: int.MinValue);
 
         // Positional arguments are durability, speed, control, then the MotoKinds value.
         MotoStatsData item0 = new MotoStatsData((int)CategoryVehicle.MOTORCYCLE, defauiltData,
-                                    new MotoStatsInfo(default_durability: 80, default_speed: 130, default_control: 70,
-                                                default_InfoSlotPrefab: (int)MotoKinds.FLASH_A) { Name = "Flash A", DisplayName = "Blaze" },
-                                    new MotoStatsInfo(100, 160, 90, (int)MotoKinds.FLASH_X_BOSTED) { Name = "Flash X Boosted", DisplayName = "Blaze Super Sport" },
-                                    new MotoStatsInfo(70, 110, 80, (int)MotoKinds.ANGRY_ANDY) { Name = "Angry Andy", DisplayName = "Road Scrapper" },
-                                    new MotoStatsInfo(100, 130, 100, (int)MotoKinds.VERY_ANGRY_ANDY) { Name = "Very Angry Andy", DisplayName = "Road Scrapper 5000" },
-                                    new MotoStatsInfo(100, 140, 100, (int)MotoKinds.DUST_INVADER) { Name = "Dust Invader", DisplayName = "Duster" },
-                                    new MotoStatsInfo(70, 110, 80, (int)MotoKinds.JUMPER) { Name = "Jumper", DisplayName = "Last Willy" })
+                                    new MotoStatsInfo(health: 80, speed: 130, control: 70,
+                                                id: (int)MotoKinds.FlashA) { Name = "Flash A", DisplayName = "Blaze" },
+                                    new MotoStatsInfo(100, 160, 90, (int)MotoKinds.FlashXBoosted) { Name = "Flash X Boosted", DisplayName = "Blaze Super Sport" },
+                                    new MotoStatsInfo(70, 110, 80, (int)MotoKinds.AngryAndy) { Name = "Angry Andy", DisplayName = "Road Scrapper" },
+                                    new MotoStatsInfo(100, 130, 100, (int)MotoKinds.VeryAngryAndy) { Name = "Very Angry Andy", DisplayName = "Road Scrapper 5000" },
+                                    new MotoStatsInfo(100, 140, 100, (int)MotoKinds.DustInvader) { Name = "Dust Invader", DisplayName = "Duster" },
+                                    new MotoStatsInfo(70, 110, 80, (int)MotoKinds.Jumper) { Name = "Jumper", DisplayName = "Last Willy" })
         {
             // StaticData.RUL localises the category and stat labels. Bike names are not localised.
             Name = StaticData.RUL ? "Байки" : "Bikes",
@@ -38,11 +38,11 @@ public class MotoStaticData : TemplateStaticData<MotoStatsInfo, MotoStatsData>
 
         // Model, game and wrecked prefabs load from "Vehicles/Bikes", using the same prefixes as
         // cars.
-        InitPrefabs(TYPE_MODEL, itemsList, "Vehicles/Bikes/Models/M_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.Model, itemsList, "Vehicles/Bikes/Models/M_", false, true);
 
-        InitPrefabs(TYPE_GAME, itemsList, "Vehicles/Bikes/Game/", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.Game, itemsList, "Vehicles/Bikes/Game/", false, true);
 
-        InitPrefabs(TYPE_WRECKED, itemsList, "Vehicles/Bikes/Wrecked/W_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.Wrecked, itemsList, "Vehicles/Bikes/Wrecked/W_", false, true);
 	}
 
     public Stats[] ViewStats(int ID)

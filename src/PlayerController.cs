@@ -72,7 +72,7 @@ public class PlayerController : MonoBehaviour
         }
         if (PlayerTarget.GetCarControl != null)
         {
-            VehicleControl.SwitchPlayer(PlayerTarget);
+            VehicleControl.Init(PlayerTarget);
             PlayerTarget.GetCarControl.InVehicle += hik;
         }
         ControlWeapon.ChangeCharacter(PlayerTarget);

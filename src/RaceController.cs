@@ -263,7 +263,7 @@ public class RaceController : MonoBehaviour
             Destroy(CheckPoint.gameObject);
             RaceNow = false;
             RaceIsSteady = false;
-            PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsp(false);
+            PlayerController.I.VehicleControl.ForceExitVehicle(false);
             // Skipped after the player died, so a dead player is not moved.
             if (returnPlayerOnEnd)
                 Player.Info.TF.position = returnPosition;

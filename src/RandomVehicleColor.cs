@@ -64,7 +64,7 @@ public class RandomVehicleColor : MonoBehaviour
                     break;
             }
 
-            VehiclesMiscStaticData.MiscInformationVehicle IV = VehiclesMiscStaticData.AAAAAAAAAAAAAAAAArd(0, ID);
+            VehiclesMiscStaticData.MiscInformationVehicle IV = VehiclesMiscStaticData.GetIdentifier(0, ID);
 
             // With no entry or no colours, the material is left unchanged. Random.Range with ints
             // excludes the upper bound, giving 0 to CountColors-1.

@@ -231,7 +231,7 @@ public class TSTrafficSpawner : MonoBehaviour
 			if (PeopleForCarController.Instance.TryGetPassenger(out peopleObject))
 			{
 				peopleObject.GetComponent<WalkerController>().enabled = false;
-				peopleObject.GetComponent<VisualGetInCar>().GetInCar(vehicle.GetComponent<VehicleInfo>());
+				peopleObject.GetComponent<VisualGetInCar>().AAAAAAAAAAAAAAAAAAAAAoj(vehicle.GetComponent<VehicleInfo>());
 			}
 			else if (!extraPassenger)
 			{
@@ -294,7 +294,7 @@ public class TSTrafficSpawner : MonoBehaviour
 	private void Initialize()
 	{
 		myTransform = base.transform;
-		GameObject[] prefabs = VehiclesMiscStaticData.GetTrafficPrefabs();
+		GameObject[] prefabs = VehiclesMiscStaticData.GetDefaultPopulation();
 		countVehs = ((prefabs != null) ? prefabs.Length : 0);
 		if (countVehs == 0)
 		{

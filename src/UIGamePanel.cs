@@ -70,7 +70,7 @@ public class UIGamePanel : MonoBehaviour
     void SwitchVehicleSeat(VehicleInfo veh)
     {
 
-        CEB.switchCar(false);
+        CEB.ShowAds(false);
         if (veh == null)
             return;
 
@@ -80,7 +80,7 @@ public class UIGamePanel : MonoBehaviour
             if (mtt != null)
             {
                 if (mtt.IsFindPlayerTank)
-                    CEB.switchCar(true);
+                    CEB.ShowAds(true);
             }
         }
 
@@ -295,7 +295,7 @@ public class UIGamePanel : MonoBehaviour
         PackagesPanel.Active(!arg);
         AttackButton.Active(!arg);
 
-        CEB.switchEnable(arg);
+        CEB.SetInCar(arg);
 
         UIChooseWeapon.ButtonsChooseWeapon.switchActive(!arg);
     }

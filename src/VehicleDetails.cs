@@ -211,7 +211,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
         {
             if (thisVehInfo.VehicleType == CategoryVehicle.MOTORCYCLE)
             {
-                charInfo.GetCarControl.SetLegToPassenger(thisVehInfo, info.Seat, true);
+                charInfo.GetCarControl.AAAAAAAAAAAAAAAAAAou(thisVehInfo, info.Seat, true);
             }
 
             AddPassengerAfterAnimation(charInfo);
@@ -222,7 +222,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
                         // On a motorcycle AddPassengerAfterAnimation is not called here, so InVeh
                         // stays false until it is called elsewhere.
                         case CategoryVehicle.MOTORCYCLE:
-                            charInfo.GetCarControl.SetLegToPassenger(thisVehInfo, info.Seat, false);
+                            charInfo.GetCarControl.AAAAAAAAAAAAAAAAAAou(thisVehInfo, info.Seat, false);
                             break;
 
                         default:
@@ -245,7 +245,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
         {
             // Only cars switch the UI and the player to vehicle controls.
             UIGamePanel.I.ShowVehicleControls(true);
-            PlayerController.I.VehicleControl.EnableVehicleControl(true);
+            PlayerController.I.VehicleControl.SetControlActive(true);
         }
         
         return true;
@@ -283,7 +283,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
 
         Passengers[num].InVeh = true;
         pass.GetCarControl.CharInVehicle = true;
-        pass.GetCarControl.SetCurrentVehInfo(GetComponent<VehicleInfo>());
+        pass.GetCarControl.AAAAAAAAAAAAAAAAAAAoi(GetComponent<VehicleInfo>());
 
         // The player entering clears the flag without restoring AI, while an NPC entering restores
         // it after 4 seconds.
@@ -297,7 +297,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
             StartCoroutine(returnAI(4.0f));
         }
 
-        interfacePass.SetPassenger(pass, thisVehInfo, Passengers[num].Seat);
+        interfacePass.SitIn(pass, thisVehInfo, Passengers[num].Seat);
 
         addPass(pass.GO);
     }
@@ -394,23 +394,23 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
                     {
                         // Standart and Fall go through the exit animation, Force snaps to pos with
                         // zero rotation, and StayStill keeps the current pose.
-                        case MotoVisualRemove.Standart: pass.GetCarControl.RemovePassengerFromVehicle(pos, thisVehInfo, mvr); break;
-                        case MotoVisualRemove.Force: pass.GetCarControl.SetTransformWithoutMoto(pos, TransEx.RotZero); break;
-                        case MotoVisualRemove.StayStill: pass.GetCarControl.SetTransformWithoutMoto(pass.TF.position, pass.TF.rotation); break;
-                        case MotoVisualRemove.Fall: pass.GetCarControl.RemovePassengerFromVehicle(pos, thisVehInfo, mvr); break;
+                        case MotoVisualRemove.Standart: pass.GetCarControl.AAAAAAAAAAAAAAAAAAAAAok(pos, thisVehInfo, mvr); break;
+                        case MotoVisualRemove.Force: pass.GetCarControl.AAAAAAAAAAAAAAAAAAAAAon(pos, TransEx.RotZero); break;
+                        case MotoVisualRemove.StayStill: pass.GetCarControl.AAAAAAAAAAAAAAAAAAAAAon(pass.TF.position, pass.TF.rotation); break;
+                        case MotoVisualRemove.Fall: pass.GetCarControl.AAAAAAAAAAAAAAAAAAAAAok(pos, thisVehInfo, mvr); break;
                     }
                 }
                 break;
 
             case CategoryVehicle.CAR:
                 {
-                    pass.GetCarControl.SetTransformWithoutMoto(pos, TransEx.RotZero);
+                    pass.GetCarControl.AAAAAAAAAAAAAAAAAAAAAon(pos, TransEx.RotZero);
                 }
                 break;
         }
         // This is reached for every vehicle type. Types other than motorcycle and car get no
         // repositioning.
-        interfacePass.RemovePassenger(pass, thisVehInfo);
+        interfacePass.GetOut(pass, thisVehInfo);
     }
     #endregion
 

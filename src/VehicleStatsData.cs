@@ -22,17 +22,17 @@ public class VehicleStatsData<T> : TemplateData<T> where T : VehicleStatsInfo
             new Stats()
             {
                 Name = statsName[0],
-                Value = PrilaVan.MaxHealth > 0 ? typeWI.MaxHealth / PrilaVan.MaxHealth : 0
+                Value = MaxStats.MaxHealth > 0 ? typeWI.MaxHealth / MaxStats.MaxHealth : 0
             },
             new Stats()
             {
                 Name = statsName[1],
-                Value = PrilaVan.MaxSpeed > 0 ? typeWI.MaxSpeed / PrilaVan.MaxSpeed : 0
+                Value = MaxStats.MaxSpeed > 0 ? typeWI.MaxSpeed / MaxStats.MaxSpeed : 0
             },
             new Stats()
             {
                 Name = statsName[2],
-                Value = PrilaVan.MaxControl > 0 ? typeWI.MaxControl / PrilaVan.MaxControl : 0
+                Value = MaxStats.MaxControl > 0 ? typeWI.MaxControl / MaxStats.MaxControl : 0
             },
         };
     }
@@ -40,14 +40,14 @@ public class VehicleStatsData<T> : TemplateData<T> where T : VehicleStatsInfo
 
 public class CarStatsData : VehicleStatsData<CarStatsInfo>
 {
-    public CarStatsData(int id, CarStatsInfo maxStats, CarStatsInfo[] items) : base(id, maxStats, items)
+    public CarStatsData(int id, CarStatsInfo maxStats, params CarStatsInfo[] items) : base(id, maxStats, items)
     {
     }
 }
 
 public class MotoStatsData : VehicleStatsData<MotoStatsInfo>
 {
-    public MotoStatsData(int id, MotoStatsInfo maxStats, MotoStatsInfo[] items) : base(id, maxStats, items)
+    public MotoStatsData(int id, MotoStatsInfo maxStats, params MotoStatsInfo[] items) : base(id, maxStats, items)
     {
     }
 }

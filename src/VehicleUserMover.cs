@@ -63,11 +63,11 @@ public class VehicleUserMover
 	}
 	public bool IsCarKind(CarsKinds kind)
 	{
-		return VehicleHelper.AAAAAAAAAAAAAAAAAAAAAAt(currentVehicle, kind);
+		return VehicleHelper.IsCar(currentVehicle, kind);
 	}
 	public bool IsMotoKind(MotoKinds kind)
 	{
-		return VehicleHelper.AAAAAAAAAAAAAAAst(currentVehicle, kind);
+		return VehicleHelper.IsMoto(currentVehicle, kind);
 	}
 	public void ExitVehicleBlockingOffers()
 	{

@@ -821,7 +821,7 @@ public class VisualGetInCar: MonoBehaviour
    {
       // Only the player's object affects vehicle controls.
       if(gameObject == Player.Info.GO)
-         PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsk(value);
+         PlayerController.I.VehicleControl.SetVehicleIcon(value);
    }
 
    public void AAAAAAAAAAAAAAAAAAAAAon(Vector3 position, Quaternion rotation)

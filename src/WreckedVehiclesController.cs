@@ -52,7 +52,7 @@ public class WreckedVehiclesController : MonoBehaviour
 
         for (var i = 0; i < categoryCount; i++)
         {
-            var vehicles = VehiclesMiscStaticData.GetVehicles(i);
+            var vehicles = VehiclesMiscStaticData.GetIdentifiersCategory(i);
             if (vehicles == null)
             {
                 continue;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using InterfaceSlave;
 
 namespace House
 {
@@ -37,7 +36,7 @@ namespace House
         /// </summary>
         public override GameObject GetObject()
         {
-            return GarageController.I.GetCarInstance(this.SlotID);
+            return GarageController.I.GetVehicleByPosition(this.SlotID);
         }
 
         /// <summary>
@@ -52,7 +51,7 @@ namespace House
         {
             if (CanSelect(state))
             {
-                GarageController.I.ActivateCar(SlotID);
+                GarageController.I.UnpackVehicle(SlotID);
                 return true;
             }
             return false;

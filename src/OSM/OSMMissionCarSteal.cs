@@ -25,7 +25,7 @@ namespace OSM
             // degree yaw.
             Quaternion rotation = new Quaternion(); rotation.eulerAngles = new Vector3(0, 270, 0);
 
-            DesiredCar = VehiclesMiscStaticData.Create(position, rotation);
+            DesiredCar = VehiclesMiscStaticData.CreateRandom(position, rotation);
 
             Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
             _mark.localScale = Vector3.one * 30;
@@ -139,7 +139,7 @@ namespace OSM
 				BlackScreen.Instance.Hide(1, null, false);
 			}
 
-            PlayerController.I.VehicleControl.AutoTeleportCar(false);
+            PlayerController.I.VehicleControl.ForceExitVehicle(false);
 
             // Отключаем подписку
             Player.Info.LifeControl.OnDeath -= Callback_PlayerDeath;
@@ -242,7 +242,7 @@ namespace OSM
             Vector3 position = CheckpointsCars.I.MainCheckPoint.transform.position;
             Quaternion rotation = new Quaternion(); rotation.eulerAngles = new Vector3(0, 270, 0);
 
-            DesiredCar = VehiclesMiscStaticData.Create(0, position, rotation);
+            DesiredCar = VehiclesMiscStaticData.CreateByKindInCategory(0, position, rotation);
 
             Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
             _mark.localScale = Vector3.one * 30;
@@ -361,7 +361,7 @@ namespace OSM
 				BlackScreen.Instance.Hide(1, null, false);
 			}
 
-            PlayerController.I.VehicleControl.CancelAutoTeleport();
+            PlayerController.I.VehicleControl.ForceExitVehicle();
 
             // Отключаем подписку
             Player.Info.LifeControl.OnDeath -= Callback_PlayerDeath;

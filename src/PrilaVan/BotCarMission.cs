@@ -29,7 +29,7 @@ namespace PrilaVan
 
         void StartDriving()
         {
-            gta.UncontrolledChangeStates();
+            gta.SetAIController(true);
         }
 
         DestinationData vehDestination = new DestinationData();

@@ -152,7 +152,7 @@ namespace PrilaVan
         [Obfuscator.Attribute.DoNotRename]
         private void ForceOut()
         {
-            PlayerController.I.VehicleControl.ForceExit();
+            PlayerController.I.VehicleControl.ForceExitVehicle();
         }
 
 

@@ -44,7 +44,7 @@ namespace PrilaVan
 			PlayerController.I.ControlWeapon.AddWeaponData(WeaponsKinds.M_2004);
 			PlayerController.I.ControlWeapon.SelectWeapon(WeaponsKinds.M_2004);
 			PlayerController.I.ControlWeapon.SelectWeapon(WeaponsSubTypes.FISTS);
-			WreckedVehiclesController.I.DisableAll();
+			WreckedVehiclesController.I.HideAllWrecks();
 		}
 
 		[Obfuscator.Attribute.DoNotRename]

@@ -935,7 +935,7 @@ namespace PrilaVan
                 if (w != null)
                 {
                     w.enabled = false;
-                    w.GetComponent<VisualGetInCar>().MoveInPoliceCar(CarControllerGTA, TypeOfPassengers.NoMatter);
+                    w.GetComponent<VisualGetInCar>().AAAAAAAAAAAAAAAAAAAAAoj(CarControllerGTA, TypeOfPassengers.NoMatter);
                 }
             }
 
@@ -962,7 +962,7 @@ namespace PrilaVan
         private void UpdateCars(ObjectPoolGeneric<GroundVehicle> pool)
         {
             // Runs only while the player is in a car and has at least one star.
-            if (PlayerController.I.VehicleControl.IsInCar() && m_Crime.Level > 0)
+            if (PlayerController.I.VehicleControl.IsInVehicle() && m_Crime.Level > 0)
             {
                 Vector3 mainTargetPos = MainTarget.position;
 
@@ -1009,7 +1009,7 @@ namespace PrilaVan
                 // This is recorded on every tick inside the range, so the else branch below runs
                 // once after the level leaves it.
                 m_LastStars = m_Crime.Level;
-                bool isInCar = PlayerController.I.VehicleControl.IsInCar();
+                bool isInCar = PlayerController.I.VehicleControl.IsInVehicle();
                 // The chase target is recomputed on the first pass, when the player gets into or
                 // out of a car, or when the target Transform is gone.
                 if (this.m_LastInCar != isInCar || m_LastInCar == null || m_ChaseTarget == null)
@@ -1022,7 +1022,7 @@ namespace PrilaVan
                     {
                         // While the player is in a car, the chase follows the car rather than the
                         // player object.
-                        m_CI_MaintTarget = PlayerController.I.PlayerTarget.GetCarControl.GetCarOrCopyControl() as GroundVehicle;
+                        m_CI_MaintTarget = PlayerController.I.PlayerTarget.GetCarControl.AAAAAAAAAAAAAApo() as GroundVehicle;
                         m_ChaseTarget = m_CI_MaintTarget.transform;
                     }
                     this.m_LastInCar = new bool?(isInCar);
@@ -1051,7 +1051,7 @@ namespace PrilaVan
                     else if ((gc.AI.Mode != TSTrafficAI.AIMode.None && !isInCar) || m_ForceKick)
                     {
                         gc.AI.Mode = TSTrafficAI.AIMode.None;
-                        gc.GetComponent<GtaStyleCarController>().NotInit();
+                        gc.GetComponent<GtaStyleCarController>().StopEngine();
                         if (gc.Details.IsAnyPassenger())
                         {
                             gc.Details.KickAllPassengers(false, false);

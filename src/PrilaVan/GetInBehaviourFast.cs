@@ -9,11 +9,11 @@ namespace PrilaVan
 		{
 			// A character already in a different vehicle leaves it first, with the motorcycle
 			// visual forcibly removed, then sits in the target as any passenger type.
-			if(m_Character.GetCarControl.CharInVehicle && (m_Character.GetCarControl.GetCurrentCar() != task.Target())) 
+			if(m_Character.GetCarControl.CharInVehicle && (m_Character.GetCarControl.AAAAAAAAAAAAAApo() != task.Target())) 
 			{
-				m_Character.GetCarControl.GetCurrentCar().DetailsVehicle.ExitPass(m_Character.gameObject, MotoVisualRemove.Force, false);
+				m_Character.GetCarControl.AAAAAAAAAAAAAApo().DetailsVehicle.ExitPass(m_Character.gameObject, MotoVisualRemove.Force, false);
 			}
-			m_Character.GetCarControl.SitInVehicleFast( task.Target().GetComponent<VehicleInfo>(), TypeOfPassengers.NoMatter);
+			m_Character.GetCarControl.AAAAAAAAAAAAAAAAAAAAAoj( task.Target().GetComponent<VehicleInfo>(), TypeOfPassengers.NoMatter);
 		}									
 		#endregion
 	}

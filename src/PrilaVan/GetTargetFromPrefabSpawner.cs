@@ -12,7 +12,7 @@ namespace PrilaVan
         /// </summary>
         private void Start()
         {
-            m_Target.SetCostilTarget(m_Object.AAAAAAAAAAAAAAbap().transform);
+            m_Target.SetCostilTarget(m_Object.Get().transform);
         }
     }
 }

@@ -88,7 +88,7 @@ namespace PrilaVan
 		{
 			if (Car1 != null)
 			{
-				VehicleInfo vehicleInfo = Car1.AAAAAAAAAAAAAAbap();
+				VehicleInfo vehicleInfo = Car1.Get();
 				if (vehicleInfo != null)
 				{
 					vehicleInfo.LifeControlVehicle.OnDeath -= OnSomeoneDied;

@@ -43,7 +43,7 @@ namespace PrilaVan
       OnMissionFailed += new System.Action<GameObject>(o => OnMissionEnded(false));
       // All three deaths go through OnFailObjectDeath to OnMissionFailed, which ends the mission
       // with success = false.
-      Car1.AAAAAAAAAAAAAAbap().LifeControlVehicle.OnDeath += new System.Action<GameObject>(OnFailObjectDeath);
+      Car1.Get().LifeControlVehicle.OnDeath += new System.Action<GameObject>(OnFailObjectDeath);
       PlayerController.I.ControlHealth.Healther.OnDeath += new System.Action<GameObject>(OnFailObjectDeath);
       m_Zed.LifeControl.OnDeath += new System.Action<GameObject>(OnFailObjectDeath);
       IsMissionEnd = false;
@@ -64,7 +64,7 @@ namespace PrilaVan
     private void CleanupMission()
     {
       // This mirrors the InitMission subscriptions. Car1 must still return its vehicle here.
-      Car1.AAAAAAAAAAAAAAbap().LifeControlVehicle.OnDeath -= new System.Action<GameObject>(OnFailObjectDeath);
+      Car1.Get().LifeControlVehicle.OnDeath -= new System.Action<GameObject>(OnFailObjectDeath);
       PlayerController.I.ControlHealth.Healther.OnDeath -= new System.Action<GameObject>(OnFailObjectDeath);
       PlayerController.I.VehicleControl.OutVeh -= new System.Action<VehicleInfo>(OnPlayerOutVehicle);
       PlayerController.I.VehicleControl.InVeh -= new System.Action<VehicleInfo>(OnPlayerInVehicle);
@@ -172,7 +172,7 @@ namespace PrilaVan
     public bool IsThisTrueCargo()
     {
       // True only while the player's current car is the vehicle from Car1.
-      return (UnityEngine.Object) Player.Info.GetCarControl.AAAAAAAAAAAAAApo() == (UnityEngine.Object) Car1.AAAAAAAAAAAAAAbap();
+      return (UnityEngine.Object) Player.Info.GetCarControl.AAAAAAAAAAAAAApo() == (UnityEngine.Object) Car1.Get();
     }
   }
 }

@@ -323,7 +323,7 @@ namespace PrilaVan
             {
                 // The stars are hidden only when the player is in a vehicle with a
                 // GtaStyleCarController. Turning this off always shows them again.
-                VehicleInfo vehicle = PlayerController.I.PlayerTarget.GetCarControl.GetCurrentVehicle();
+                VehicleInfo vehicle = PlayerController.I.PlayerTarget.GetCarControl.AAAAAAAAAAAAAApo();
                 if (vehicle != null)
                 {
                     GtaStyleCarController controller = vehicle.GetComponent<GtaStyleCarController>();
@@ -654,8 +654,8 @@ namespace PrilaVan
 
         void OwnCarForTwoStage()
         {
-            VehicleInfo vehicle = Player.Info.GetCarControl.GetCurrentVehicle();
-            VehicleInfo zedVeh = m_Zed.GetCarControl.GetCurrentVehicle();
+            VehicleInfo vehicle = Player.Info.GetCarControl.AAAAAAAAAAAAAApo();
+            VehicleInfo zedVeh = m_Zed.GetCarControl.AAAAAAAAAAAAAApo();
             if (vehicle != null)
             {
                 vehicle.GetComponent<Rigidbody>().velocity = Vector3.zero;
@@ -663,9 +663,9 @@ namespace PrilaVan
                 // zeroed before the player is ejected.
                 if (vehicle == zedVeh)//Если наша машина совпадает с машиной зеда!
                 {
-                    m_Zed.GetCarControl.DriverOut(MotoVisualRemove.Standart, false);
+                    m_Zed.GetCarControl.AAAAAAAAAAAAAAAAif(MotoVisualRemove.Standart, false);
                 }
-                Player.Info.GetCarControl.DriverOut(MotoVisualRemove.Standart, false);
+                Player.Info.GetCarControl.AAAAAAAAAAAAAAAAif(MotoVisualRemove.Standart, false);
             }
         }
 
@@ -681,7 +681,7 @@ namespace PrilaVan
 
         VehicleInfo GetPlayerVehicle()
         {
-            return Player.Info.GetCarControl.GetCurrentVehicle();
+            return Player.Info.GetCarControl.AAAAAAAAAAAAAApo();
         }
 
         /// <summary>
@@ -835,12 +835,12 @@ namespace PrilaVan
                 Car1.gameObject.SetActive(true);
                 // The cast yields null if the spawned transport is not a CarInfo. Every later use
                 // of veh1 and veh2 checks for null.
-                veh1 = Car1.GetTransport() as CarInfo;
+                veh1 = Car1.Get() as CarInfo;
             }
             if (Car2 != null)
             {
                 Car2.gameObject.SetActive(true);
-                veh2 = Car2.GetTransport() as CarInfo;
+                veh2 = Car2.Get() as CarInfo;
             }
         }
         #endregion
@@ -870,7 +870,7 @@ namespace PrilaVan
         {
             // The null check matters. With no van spawned and the player on foot, both sides of
             // the comparison would be null and the method would otherwise return true.
-            return PlayerController.I.PlayerTarget.GetCarControl.GetCurrentVehicle() == veh1 && veh1 != null;
+            return PlayerController.I.PlayerTarget.GetCarControl.AAAAAAAAAAAAAApo() == veh1 && veh1 != null;
         }
 
         [DoNotRename]
@@ -897,8 +897,8 @@ namespace PrilaVan
         {
             AddListenerGetOutOfVeh(true);
             MissionRunFromPolice();
-            Player.Info.GetCarControl.UnderPassengers(veh1, TypeOfPassengers.NoMatter);
-            m_Zed.GetCarControl.UnderPassengers(veh2, TypeOfPassengers.NoMatter);
+            Player.Info.GetCarControl.AAAAAAAAAAAAAAAAAAAAAoj(veh1, TypeOfPassengers.NoMatter);
+            m_Zed.GetCarControl.AAAAAAAAAAAAAAAAAAAAAoj(veh2, TypeOfPassengers.NoMatter);
             AddListenerVehicleDeath(true);
         }
         #endregion

@@ -142,7 +142,7 @@ namespace PrilaVan
 
                 if (m_Character.GetCarControl.CharInVehicle)
                 {
-                    var veh = m_Character.GetCarControl.GetVehicleInfoIfInVehicle();
+                    var veh = m_Character.GetCarControl.AAAAAAAAAAAAAApo();
 
                     // The car AI is cached the first time the character is seen in a vehicle and
                     // cleared once the character is out of it.

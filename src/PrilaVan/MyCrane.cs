@@ -85,7 +85,7 @@ namespace PrilaVan
             VisualGetInCar gti = PlayerController.I.PlayerTarget.GetCarControl;
             VehicleInfo vi = GetComponent<VehicleInfo>();
 
-            gti.GetInVeichle(vi, TypeOfPassengers.NoMatter);
+            gti.AAAAAAAAAAAAAAAAig(vi, TypeOfPassengers.NoMatter);
         }
 
         /// <summary>

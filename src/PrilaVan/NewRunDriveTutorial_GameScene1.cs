@@ -53,7 +53,7 @@ namespace PrilaVan
       if ((UnityEngine.Object) lifeControlVehicle != (UnityEngine.Object) null)
         lifeControlVehicle.Immortal = true;
       // This is called with true again in OnDestroy.
-      PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsl(false);
+      PlayerController.I.VehicleControl.SetControlActive(false);
       ShowDriveHint(false);
       // The handler removes itself on its first call, so the camera is set to HANDLE only once.
       SplashTutorial.I.TutorialIsOff += new System.Action(OnMovingTutorialOff);
@@ -84,7 +84,7 @@ namespace PrilaVan
       // into the car earlier does not advance the mission.
       PlayerController.I.VehicleControl.InVeh += new System.Action<VehicleInfo>(OnPlayerInVehicle);
       PlayerController.I.VehicleControl.OutVeh += new System.Action<VehicleInfo>(OnPlayerOutVehicle);
-      PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAAAAAoj(m_VehicleInfo);
+      PlayerController.I.VehicleControl.SitInVehicle(m_VehicleInfo);
     }
 
     private void OnPlayerInVehicle(VehicleInfo vehicle)
@@ -119,7 +119,7 @@ namespace PrilaVan
     {
       // Only the tutorial car counts. In any other case the zone stays subscribed, so a later
       // entry can still finish the mission.
-      if ((UnityEngine.Object) PlayerController.I.VehicleControl.AAAAAAAAAAAAAAsu() != (UnityEngine.Object) m_VehicleInfo)
+      if ((UnityEngine.Object) PlayerController.I.VehicleControl.GetVehicle() != (UnityEngine.Object) m_VehicleInfo)
         return;
       m_CarTargetTriggerZone.Enter -= new System.Action(OnCarTargetZoneEnter);
       PlayerController.I.VehicleControl.InVeh -= new System.Action<VehicleInfo>(OnPlayerInVehicle);
@@ -195,7 +195,7 @@ namespace PrilaVan
       // PlayerController may already be gone during teardown or scene unload.
       if (PlayerController.Can)
       {
-        PlayerController.I.VehicleControl.AAAAAAAAAAAAAAAAAsl(true);
+        PlayerController.I.VehicleControl.SetControlActive(true);
         PlayerController.I.VehicleControl.InVeh -= new System.Action<VehicleInfo>(OnPlayerInVehicle);
         PlayerController.I.VehicleControl.OutVeh -= new System.Action<VehicleInfo>(OnPlayerOutVehicle);
       }

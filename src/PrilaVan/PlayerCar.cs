@@ -293,13 +293,13 @@ namespace PrilaVan
 			// Если я сел в машину - обездвиживаем
 			if(state)
 			{
-				VehicleInfo vi = PlayerController.I.PlayerTarget.GetCarControl.GetCurrentCar();
+				VehicleInfo vi = PlayerController.I.PlayerTarget.GetCarControl.AAAAAAAAAAAAAApo();
 				if(vi != null)
 				{
 					GtaStyleCarController carctrl = vi.GetComponent<GtaStyleCarController>();
 					if(carctrl != null)
 					{
-						carctrl.BlockCarInvokeInTime();
+						carctrl.StopEngine();
                         UIGamePanel.I.ActiveMap(false);
 					}
 				}

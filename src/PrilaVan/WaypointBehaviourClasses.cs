@@ -32,7 +32,7 @@ namespace PrilaVan
                     task.Check(new ChaseTargetData(m_Character.TF));
                     return;
                 }
-                VehicleInfo vehicleInfo = m_Character.GetCarControl.GetCurrentVehicle();
+                VehicleInfo vehicleInfo = m_Character.GetCarControl.AAAAAAAAAAAAAApo();
                 TSTrafficAI component2 = vehicleInfo.GetComponent<TSTrafficAI>();
                 task.Check(new ChaseTargetData(m_Character.TF));
                 // Target and destination are set only when switching into Chaser, so later calls
@@ -76,7 +76,7 @@ namespace PrilaVan
             }
             else
             {
-                VehicleInfo vehicleInfo = m_Character.GetCarControl.GetCurrentVehicle();
+                VehicleInfo vehicleInfo = m_Character.GetCarControl.AAAAAAAAAAAAAApo();
                 // The traffic AI is fetched once and cached. Leaving the vehicle clears the cache,
                 // so the next vehicle gets its own component.
                 if (null == traffic_ai)
@@ -106,10 +106,10 @@ namespace PrilaVan
     {
         public void DoAction(CharacterInfo m_Character, SimpleWaypoint task)
         {
-            if (m_Character.GetCarControl.CharInVehicle && m_Character.GetCarControl.GetCurrentVehicle().transform != task.Target())
-                m_Character.GetCarControl.GetCurrentVehicle().DetailsVehicle.ExitPass(m_Character.gameObject, MotoVisualRemove.Force);
+            if (m_Character.GetCarControl.CharInVehicle && m_Character.GetCarControl.AAAAAAAAAAAAAApo().transform != task.Target())
+                m_Character.GetCarControl.AAAAAAAAAAAAAApo().DetailsVehicle.ExitPass(m_Character.gameObject, MotoVisualRemove.Force);
 
-            m_Character.GetCarControl.GetInCar(task.Target().GetComponent<VehicleInfo>(), TypeOfPassengers.NoMatter);
+            m_Character.GetCarControl.AAAAAAAAAAAAAAAAAAAAAoj(task.Target().GetComponent<VehicleInfo>(), TypeOfPassengers.NoMatter);
         }
     }
     public class GetOutBehaviour : IWaypointBehaviour
@@ -118,11 +118,11 @@ namespace PrilaVan
         {
             if (m_Character.GetCarControl.CharInVehicle)
             {
-                VehicleInfo vehicleInfo = m_Character.GetCarControl.GetCurrentVehicle();
+                VehicleInfo vehicleInfo = m_Character.GetCarControl.AAAAAAAAAAAAAApo();
                 ILinkToController<CarInputOutputData> ilink = vehicleInfo.GetComponent<ILinkToController<CarInputOutputData>>();
                 if(ilink != null)
                 if (ilink.GetOutput().speed < 10f)
-                    m_Character.GetCarControl.TryExitCar(MotoVisualRemove.Standart);
+                    m_Character.GetCarControl.AAAAAAAAAAAAAAAAif(MotoVisualRemove.Standart);
             }
         }
     }

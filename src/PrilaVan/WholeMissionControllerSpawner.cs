@@ -116,7 +116,7 @@ namespace PrilaVan
             StopTeleportOffer();
             OfflineMissionPolice();
             VersionEvents(false);
-            WreckedVehiclesController.I.AAAAAAAAAAAAAAAAAAAAAs();
+            WreckedVehiclesController.I.HideAllWrecks();
 
             
             if (m_CurrentMission != null && m_CurrentMission.gameObject != null)

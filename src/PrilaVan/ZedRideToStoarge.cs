@@ -13,7 +13,7 @@ namespace PrilaVan
 		{
 			base.Start();
 			// The truck must already be spawned and carry a GtaStyleCarController when Start runs.
-			gta = Truck.AAAAAAAAAAAAAAbap().GetComponent<GtaStyleCarController>();
+			gta = Truck.Get().GetComponent<GtaStyleCarController>();
 			gta.engineTorque = 2000f;
 			gta.maxEngineRPM = 4000f;
 			gta.MinEngineRPM = 2000f;

@@ -47,8 +47,8 @@ namespace Tutorial
 		/// </summary>
 		private static void PreparePlayerForPass()
 		{
-			Player.Info.GetCarControl.ExitCar();
-			Player.Info.GetCarControl.ResetCurrentCar();
+			Player.Info.GetCarControl.AAAAAAAAAAAAAAAAif();
+			Player.Info.GetCarControl.AAAAAAAAAAAAAAAAAAAoi(null);
 			if(Player.Info.MoveControl.IsFallState) Player.Info.MoveControl.SetFallState(CharacterFallState.None);
 		}
 		
@@ -68,10 +68,10 @@ namespace Tutorial
 					{
 						if(Player.Info.TF != Player.CurrentObjectPlayerControl)
 						{
-							VehicleInfo car = Player.Info.GetCarControl.GetCurrentCar();
+							VehicleInfo car = Player.Info.GetCarControl.AAAAAAAAAAAAAApo();
 							if(car != null && car.VehicleType == CategoryVehicle.MOTORCYCLE)
 							{
-								Player.Info.GetCarControl.SitOnMoto(MotoVisualRemove.Force,true);
+								Player.Info.GetCarControl.AAAAAAAAAAAAAAAAif(MotoVisualRemove.Force,true);
 								PreparePlayerForPass();
 								ChangeActivePlayerAfterRagdoll(player);
 								return;

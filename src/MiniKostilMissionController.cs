@@ -269,12 +269,12 @@ public partial class MiniKostilMissionController : MonoBehaviour
 
     bool CurrentPlayerVehicle(CarsKinds kind)
     {
-        return PlayerController.I.VehicleControl.IsCurrentCar(kind);
+        return PlayerController.I.VehicleControl.IsCarKind(kind);
     }
 
     bool IsVehicleEquals(VehicleInfo vehicle, CarsKinds kind)
     {
-        return VehicleHelper.IsVehicleEquals(vehicle, kind);
+        return VehicleHelper.IsCar(vehicle, kind);
     }
 
     /// <summary>
@@ -462,7 +462,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     void FailCompleteMission()
     {
         HaveMission = false;
-        WreckedVehiclesController.I.RespawnNow();
+        WreckedVehiclesController.I.HideAllWrecks();
         DefaultSection();
 
         if (FailMission != null)

@@ -198,7 +198,7 @@ public class BonusesController : MonoBehaviour
                     BonusEntryTank();
                     CallWasUsedBonus();
                 }, 0);
-            container.SetMainTime(15);
+            container.SetTime(15);
             Bonuses.Add(8, container);
         }
 
@@ -382,7 +382,7 @@ public class BonusesController : MonoBehaviour
             BonusContainer container;
             if (Bonuses.TryGetValue((int)type, out container)) {
 
-                container.ActivateBonus();
+                container.InvokeBonus();
             }
         }
 
@@ -391,7 +391,7 @@ public class BonusesController : MonoBehaviour
             BonusContainer container;
 
             // False when no container has that key.
-            return Bonuses.TryGetValue((int)type, out container) &&  container.IsActivated();
+            return Bonuses.TryGetValue((int)type, out container) &&  container.IsActive();
         }
     //---------------------------------------------------
 

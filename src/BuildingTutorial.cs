@@ -93,7 +93,7 @@ public class BuildingTutorial : MonoBehaviour, ITutorialScheme {
     {
         if(EnterToHousePanel.Instance)
         {
-            EnterToHousePanel.Instance.IncomeFreeHouse(HomeDoor.Type,HomeDoor.ID);
+            EnterToHousePanel.Instance.ShowPanel(HomeDoor.Type,HomeDoor.ID);
             // Both events are added on each door entry; UnsubscribeHousePanel removes both on
             // either answer.
             EnterToHousePanel.Instance.ApplyHousePanelEvent+=ApplyTutotial;

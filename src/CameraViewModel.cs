@@ -69,7 +69,7 @@ public class CameraViewModel : MonoBehaviour
         Active(true);
     }
 
-    public void CreateRenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite, bool releasePrevious = true)
+    public void CreateRenderTexture(int width, int height, int depth = 24, RenderTextureFormat format = RenderTextureFormat.ARGB32, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, bool releasePrevious = true)
     {
         if (releasePrevious)
         {

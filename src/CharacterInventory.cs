@@ -95,7 +95,7 @@ public class CharacterInventory : MonoBehaviour, IAnchor, IContainerInit<Charact
         Clothes = new ClothInventory(Slots, anchorBox);
 
         Weapons.SetCharacterInfo(character);
-        Clothes.Init(character);
+        Clothes.SetCharacter(character);
     }
 
     /// <summary>

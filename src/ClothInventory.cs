@@ -180,7 +180,7 @@ public class ClothInventory
     /// </summary>
     private void AddClothAnchor(ClothKinds clothKind, ClothesSlotType slotType) 
     {
-        Transform anchor = anchors.GetTransform((int)slotType);
+        Transform anchor = anchors.GetAnchorTransform((int)slotType);
 
         ModificationInventoryItem inventory = anchor.GetComponent<ModificationInventoryItem>();
 
@@ -201,8 +201,8 @@ public class ClothInventory
 
         if (inventory != null)
         {
-            ModificationInventoryItem.ModificationKey key = new ModificationInventoryItem.ModificationKey();
-            inventory.AttachItem(key, thisCloth.transform);
+            ModificationInventoryItem.ModificationKey key = new ModificationInventoryItem.ModificationKey(clothKind);
+            inventory.SetModification(key, thisCloth.transform);
         }
 
         characterSlots.AddObjectToSlot((int)slotType, thisCloth);
@@ -318,9 +318,10 @@ public class ClothInventory
     }
 
     /// <summary>
-    /// AddCloth fires only when AddObjectByType reports that the kind was added.
+    /// AddCloth fires only when AddObjectByType reports that the kind was added; the result says
+    /// whether it was.
     /// </summary>
-    public void StoreCloth(ClothKinds clothKind) 
+    public bool StoreCloth(ClothKinds clothKind) 
     {
         if (Clothes.AddObjectByType((int)clothKind)) 
         {
@@ -328,7 +329,9 @@ public class ClothInventory
             {
                 AddCloth(clothKind, true);
             }
+            return true;
         }
+        return false;
     }
 
     /// <summary>

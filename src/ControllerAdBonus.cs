@@ -43,7 +43,7 @@ public class ControllerAdBonus : MonoBehaviour
             return;
         }
 
-        ManagerUserMessages.SendUserMessageWithYNButtons(messageParams);
+        ManagerUserMessages.ShowUserMessage(messageParams);
     }
 
     void OnADSComplited()

@@ -56,7 +56,7 @@ public class ControllerEnterToBuilding : MonoBehaviour {
         if (tmpCallback != null) { tmpCallback(); }
         act.ActiveByID(tmpID);
       };
-      ManagerUserMessages.ShowDialogMessage(userMessageParams);
+      ManagerUserMessages.ShowUserMessage(userMessageParams);
     }
   }
 

@@ -151,7 +151,7 @@ public class ControllerOfferEvents : MonoBehaviour
             id_ActionHint = TimerController.SetTimer((transferData as UserHintMessageControllerParams).ShowTime, ActionHint, true);
         }
 
-        ManagerUserMessages.ChangeMessageData(transferData);
+        ManagerUserMessages.ShowUserMessage(transferData);
         Show(transferData.TypeMessage);
     }
 
@@ -163,7 +163,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
     private void hideAllMessages()
     {
-        ManagerUserMessages.HideAll();
+        ManagerUserMessages.Hide();
     }
 
     #endregion
@@ -404,7 +404,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
     void addFullHealth()
     {
-        BonusesController.Instance.RestoreHealth(false);
+        BonusesController.Instance.AddHealthFromBonus(false);
     }
 
     void Awake_hp20()
@@ -496,7 +496,7 @@ public class ControllerOfferEvents : MonoBehaviour
                 {
                     if (arg)
                     {
-                        BonusesController.Instance.RestoreArmor(false);
+                        BonusesController.Instance.AddArmorFromBonus(false);
                     }
                 });
             });
@@ -1152,7 +1152,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                                                           {
                                                                               if (arg)
                                                                               {
-                                                                                  BonusesController.Instance.GetFreshTank();
+                                                                                  BonusesController.Instance.BonusEntryTank();
                                                                               }
                                                                           });
 

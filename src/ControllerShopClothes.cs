@@ -23,7 +23,7 @@ public sealed class ControllerShopClothes : ControllerShop<ShopClothCategory, Sh
         };
         
         // Registration needs ControllerEnterToBuilding.I to be assigned before Init runs.
-        ControllerEnterToBuilding.I.Regs(ObjectType.CLOTHES_SHOP, this);
+        ControllerEnterToBuilding.I.AddBuilding(ObjectType.CLOTHES_SHOP, this);
     }
 
     /// <summary>

@@ -62,6 +62,6 @@ public sealed class ControllerShopVehicles : ControllerShop<ShopVehicleCategory,
         };
 
         // The vehicle shop registers as CARS_SHOP, including motorcycles.
-        ControllerEnterToBuilding.I.Regs(ObjectType.CARS_SHOP, this);
+        ControllerEnterToBuilding.I.AddBuilding(ObjectType.CARS_SHOP, this);
     }
 }

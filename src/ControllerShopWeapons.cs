@@ -20,7 +20,7 @@ public sealed class ControllerShopWeapons : ControllerShop<ShopWeaponCategory, S
             string.Empty
         };
 
-        ControllerEnterToBuilding.I.Regs(ObjectType.WEAPON_SHOP, this);
+        ControllerEnterToBuilding.I.AddBuilding(ObjectType.WEAPON_SHOP, this);
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ public class CutScene1_3 : MonoBehaviour
         Player.Info.TF.position = m_PlayerPos.position;
         Player.Info.TF.rotation = m_PlayerPos.rotation;
 
-        Player.Info.Inventory.Clothes.UnEquipNewCloth(ClothKinds.JasonD);
+        Player.Info.Inventory.Clothes.UnWearOnCloth(ClothKinds.JasonD);
     }
 
     [Obfuscator.Attribute.DoNotRename]

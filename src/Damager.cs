@@ -7,6 +7,6 @@ public class Damager : MonoBehaviour
 	[ContextMenu("LOD")]
 	private void EquipTestClothes()
 	{
-		GetComponent<CharacterInventory>().Clothes.AAAAAAAAAAAAAAAAAAyg(ClothKinds.JasonD);
+		GetComponent<CharacterInventory>().Clothes.AddAndWearCloth(ClothKinds.JasonD);
 	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using WorldServiceParametrs;
 
 public class EnterToHousePanel : MonoBehaviour
 {

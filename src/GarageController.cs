@@ -488,7 +488,7 @@ public class GarageController : MonoBehaviour
         VehicleInfo veh = packingVehicle;
 
         // Without a vehicle the call only enters the building.
-        ControllerEnterToBuilding.I.TryEnter(ObjectType.HOUSE, 2, () =>
+        ControllerEnterToBuilding.I.ActiveByID(ObjectType.HOUSE, 2, () =>
         {
             if (veh != null)
             {
@@ -583,7 +583,7 @@ public class GarageController : MonoBehaviour
         if (startVehInfo == null || startVehInfo.DetailsVehicle.BlockEnterToGarage)
             return;
 
-        ControllerEnterToBuilding.I.TryEnterOnVehicle(ObjectType.HOUSE, 2, () =>
+        ControllerEnterToBuilding.I.ShowUserMessage(ObjectType.HOUSE, 2, () =>
                 {
                     HandeOnPackVehicle(startVehInfo);
                 });

@@ -20,7 +20,7 @@ public class MapInteractiveObject : TriggerZone
     {
             if(ControllerEnterToBuilding.I)
             {
-                ControllerEnterToBuilding.I.EnterToBuilding(Type, ID, AnalyticMessage);
+                ControllerEnterToBuilding.I.ShowUserMessage(Type, ID, AnalyticMessage);
             }            
     }
 }

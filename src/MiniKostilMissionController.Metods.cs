@@ -112,7 +112,7 @@ public partial class MiniKostilMissionController
     void ShowOfferTank()
     {
         if (!IsTank)
-            ControllerOfferEvents.I.MenuOfferClick(TypeOffer.GetTank, true, true);
+            ControllerOfferEvents.I.showOffer(TypeOffer.GetTank, true, true);
     }
 
     /// <summary>
@@ -178,7 +178,7 @@ public partial class MiniKostilMissionController
         if (args.Type == TypeOffer.GetTank)
         {
             // Taking the tank offer marks it received and stops the schedule.
-            if (args.State == ControllerOfferEvents.State.Receive)
+            if (args.State == ControllerOfferEvents.OfferArgs.Accept)
                 AddTankOffeerByAfterWinFirstBattle();
         }
     }

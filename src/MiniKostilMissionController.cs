@@ -95,9 +95,9 @@ public partial class MiniKostilMissionController : MonoBehaviour
 
     public static void DefaultAddAllWeapon()
     {
-        WeaponShopEnabler.I.EnableShopForWeaponType(WeaponsSubTypes.SHOTGUN);
-        WeaponShopEnabler.I.EnableShopForWeaponType(WeaponsSubTypes.RIFLE);
-        WeaponShopEnabler.I.EnableShopForWeaponType(WeaponsSubTypes.SNIPER);
+        WeaponShopEnabler.I.Show(WeaponsSubTypes.SHOTGUN);
+        WeaponShopEnabler.I.Show(WeaponsSubTypes.RIFLE);
+        WeaponShopEnabler.I.Show(WeaponsSubTypes.SNIPER);
     }
 
     void SetResources(int m, int w)
@@ -141,7 +141,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
     void GetReward(int id, bool FullRestore = false)
     {
         // The shotgun shop is unlocked for every mission id, including 5.
-        WeaponShopEnabler.I.EnableShopForWeaponType(WeaponsSubTypes.SHOTGUN);
+        WeaponShopEnabler.I.Show(WeaponsSubTypes.SHOTGUN);
         
         if (id == 1)
         {
@@ -151,7 +151,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
             }
             PlayerController.I.ControlWeapon.AddWeaponData(WeaponsKinds.G_17);
             House.ControllerHouse.I.Weapons.AddItem(WeaponsKinds.G_17, 0);
-            WeaponShopEnabler.I.EnableShopForWeaponType(WeaponsSubTypes.RIFLE);
+            WeaponShopEnabler.I.Show(WeaponsSubTypes.RIFLE);
 
             SetResources(1000, 0);
         }
@@ -162,14 +162,14 @@ public partial class MiniKostilMissionController : MonoBehaviour
         else if (3 == id)
         {
             SetResources(8000, 0);
-            WeaponShopEnabler.I.EnableShopForWeaponType(WeaponsSubTypes.SNIPER);
+            WeaponShopEnabler.I.Show(WeaponsSubTypes.SNIPER);
         }
         else if (4 == id)
         {
             SetResources(10000, 0);
 
             if (ControllerInteractiveObjects.I)
-                ControllerInteractiveObjects.I.UnBlockMisisonsInteractiveObject();
+                ControllerInteractiveObjects.I.AAAAAAAAAAAAAAxk();
         }
         else if (id == 5)
         {
@@ -577,7 +577,7 @@ public partial class MiniKostilMissionController : MonoBehaviour
         m_LastCaller = null;
         fullMissionComplete = true;
 
-        ControllerInteractiveObjects.I.UnBlockMisisonsInteractiveObject();
+        ControllerInteractiveObjects.I.AAAAAAAAAAAAAAxk();
 
         // Once every mission is done, leaving a tank no longer needs to re-check missions.
         PlayerVehicleControlEvents(false);

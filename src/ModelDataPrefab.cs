@@ -1,4 +1,3 @@
-using Ground;
 using UnityEngine;
 
 /// <summary>

@@ -180,7 +180,7 @@ public class PayAndSpray : MonoBehaviour
 	{
 		// The ad option is enabled only if a rewarded video is ready when the dialog opens.
 		this.m_DialogParams.UIParams.isAccept = AdGenerator.CanShowAnyAd(true, -1);
-		ManagerUserMessages.ShowDialog(this.m_DialogParams);
+		ManagerUserMessages.ShowUserMessage(this.m_DialogParams);
 		UserAnalytics.SendEvent("USER_ACTION_EVENTS:{ Open Repaint " + this.m_GroundVehicle.VehicleType + " }");
 	}
 

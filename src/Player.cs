@@ -64,7 +64,7 @@ public class Player : MonoBehaviour
     [ContextMenu("Worker")]
     void Worker()
     {
-        Info.Inventory.Clothes.SetClothes(ClothKinds.Worker);
+        Info.Inventory.Clothes.AddAndWearCloth(ClothKinds.Worker);
     }
 
     void UpdateCurrentPosition()

@@ -456,7 +456,7 @@ public class PlayerController : MonoBehaviour
         }
         public bool AddClothInClothes(ClothKinds cloth)
         {
-            return _character.Inventory.Clothes.AddClothInClothes(cloth);
+            return _character.Inventory.Clothes.StoreCloth(cloth);
             
         }
         public bool CheckCloth(ClothKinds cloth)

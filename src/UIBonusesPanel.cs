@@ -71,7 +71,7 @@ public class UIBonusesPanel : IPanelElementUI {
                     {
                         if (countQ < quickBonusesContainersLength)
                         {
-                            if (!container.IsActivated())
+                            if (!container.IsActive())
                             {
                                 QuickBonusesContainers[countQ].CheckAdsAvailable();
                             }
@@ -86,7 +86,7 @@ public class UIBonusesPanel : IPanelElementUI {
                     {
                         if (countT < timeBonusesContainersLenght)
                         {
-                            if (!container.IsActivated())
+                            if (!container.IsActive())
                             {
                                 TimeBonusesContainers[countT].CheckAdsAvailable();
                             }
@@ -124,7 +124,7 @@ public class UIBonusesPanel : IPanelElementUI {
                                 QuickBonusesContainers[countQ].Active(true);
 
                                 QuickBonusesContainers[countQ].Setup(container.Type, container.Name, container.Numbers, container.WatchCount,
-                                    m_ButtonOn, m_ButtonOff, container.mainTime, container.ActivateBonus);
+                                    m_ButtonOn, m_ButtonOff, container.mainTime, container.InvokeBonus);
 
                                 // Handlers are only added here, so each call adds another
                                 // subscription to the same container.
@@ -144,7 +144,7 @@ public class UIBonusesPanel : IPanelElementUI {
 
                                 // Timed slots always get number 0, so they show no number.
                                 TimeBonusesContainers[countT].Setup(container.Type, container.Name, 0, container.WatchCount,
-                                    m_ButtonOn, m_ButtonOff, container.mainTime, container.ActivateBonus);
+                                    m_ButtonOn, m_ButtonOff, container.mainTime, container.InvokeBonus);
 
                                 container.GetBothTimeEvent += TimeBonusesContainers[countT].UpdateTime;
                                 container.TimeIsOutEvent += TimeBonusesContainers[countT].OnTimeIsOut;

@@ -418,7 +418,7 @@ public class UIShopAndHouse : IPanelElementUI
             if (lastGO != null)
                 lastGO.SetActive(false);
             lastGO = go;
-            CameraViewModel.I.SetObject(go);
+            CameraViewModel.I.ShowModel(go);
         }
 
         void DeferredClear()

@@ -76,12 +76,12 @@ public class VehicleUserMover
 		bool isBlock = ControllerOfferEvents.IsBlock;
 		if (!isBlock)
 		{
-			ControllerOfferEvents.AAAAAAAAAAAAAAAAAAlt(true, true);
+			ControllerOfferEvents.BlockAllOffers(true, true);
 		}
 		character.GetCarControl.AAAAAAAAAAAAAAAAif(MotoVisualRemove.Standart, false);
 		if (!isBlock)
 		{
-			ControllerOfferEvents.AAAAAAAAAAAAAAAAAAlt(false, true);
+			ControllerOfferEvents.BlockAllOffers(false, true);
 		}
 	}
 	public void ForceExitVehicle(bool instant = false)

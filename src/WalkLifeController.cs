@@ -75,7 +75,7 @@ public class WalkLifeController : MonoBehaviour
 
     void OnPlayerIsDeath()
     {
-        ManagerUserMessages.AskFailChance();
+        ManagerUserMessages.Hide();
         // Restarting the countdown on every death keeps only one EvolutionReset running.
         if(coroutineReset != null)
         {

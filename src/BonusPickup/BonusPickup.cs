@@ -68,17 +68,17 @@ namespace BonusPickup
 			// The point index from Set goes back to the spawner before the object returns to the
 			// pool.
 			BonusSpawner.I.FreeSpawnPoint(IDPos);
-			gameObject.SetInPool();			
+			transform.SendObject();			
 		}
 
 		void DoHealth()
 		{
-			BonusesController.Instance.HP (Player.Info.LifeControl.HP > 50);
+			BonusesController.Instance.AddHealthFromBonus(Player.Info.LifeControl.HP > 50);
 			Remove();
 		}
 		void DoArmor()
 		{
-			BonusesController.Instance.ARMOR (Player.Info.LifeControl.ARMOR > 50);
+			BonusesController.Instance.AddArmorFromBonus(Player.Info.LifeControl.ARMOR > 50);
 			Remove();
 		}
 

@@ -91,7 +91,7 @@ namespace BonusPickup
 				// Places the pickup 1 unit above the terrain height at that point.
 				pos.y = ControllerTerrain.SampleHeight(ref pos) + 1f;
 				// The pickup stores its point index so it can free that point when collected.
-				prefabPickups[t].SetInPool(pos, TransEx.RotZero, null).GetComponent<BonusPickup>().Set(i);
+				prefabPickups[t].Spawn(pos, TransEx.RotZero, null).GetComponent<BonusPickup>().Set(i);
 				freePoints.RemoveAt(r);
 				++currentPickups;
 			}

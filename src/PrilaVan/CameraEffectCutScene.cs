@@ -72,7 +72,7 @@ namespace PrilaVan
             if (PlayerCrosshair.Instance != null)
                 PlayerCrosshair.Instance.enabled = false;
 
-            ControllerOfferEvents.DoActivate(true, true); }
+            ControllerOfferEvents.BlockAllOffers(true, true); }
         private void CutsceneEnd()
         {
             PlayerController.I.PlayerTarget.AI.Active(false);
@@ -87,7 +87,7 @@ namespace PrilaVan
             if (PlayerCrosshair.Instance != null)
                 PlayerCrosshair.Instance.enabled = true;
 
-            ControllerOfferEvents.DoActivate(false, true);
+            ControllerOfferEvents.BlockAllOffers(false, true);
 
         }
         /// <summary>

@@ -167,8 +167,8 @@ namespace PrilaVan
             // switches it back on.
             StartCoroutine(DisableZedAINextFrame());
 
-            Player.Info.Inventory.Clothes.AAAAAAAAAAAAAAAAAAyg(ClothKinds.JasonD);
-            m_Zed.Inventory.Clothes.AAAAAAAAAAAAAAAAAAyg(ClothKinds.JasonD);
+            Player.Info.Inventory.Clothes.AddAndWearCloth(ClothKinds.JasonD);
+            m_Zed.Inventory.Clothes.AddAndWearCloth(ClothKinds.JasonD);
             AAAAAAAAAAAAAAAAAAbe();
 
             AAAAAAAAAAAAAAAAAAAAAzp();
@@ -236,7 +236,7 @@ namespace PrilaVan
 
         private void Cleanup()
         {
-            ControllerOfferEvents.AAAAAAAAAAAAAAAAAAlt(false);
+            ControllerOfferEvents.BlockAllOffers(false);
             TooltipShow(false, null);
 
             ResetLocalWaypoint();
@@ -266,7 +266,7 @@ namespace PrilaVan
         protected void AAAAAAAAAAAAAAAAAAbe()
         {
             base.EndInit();
-            ControllerOfferEvents.AAAAAAAAAAAAAAAAAAlt(true);
+            ControllerOfferEvents.BlockAllOffers(true);
             PlayerController.I.VehicleControl.InVeh += OnPlayerEnterVehicle;
             OnCompleteMission += AAAAAAAAAAAAAAba;
             OnMissionFailed += o => AAAAAAAAAAAAAAba(false);
@@ -351,7 +351,7 @@ namespace PrilaVan
                 OnAccept = () => { EnterShop(); },
                 OnCancel = () => { CancelEnterShop(); }
             };
-            ManagerUserMessages.AAAAAAAAAAAAAAAAAAAAht(message);
+            ManagerUserMessages.ShowUserMessage(message);
         }
 
         private void EnterShop()

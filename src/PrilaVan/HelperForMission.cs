@@ -12,7 +12,7 @@ namespace PrilaVan
         {
             if (BonusesController.Instance)
             {
-                BonusesController.Instance.AbleGetGiftBonus(GiftType.TANK, goReady);
+                BonusesController.Instance.BlockBonusPanelByGiftType(GiftType.TANK, goReady);
             }
 
             if (MiniKostilMissionController.I)

@@ -562,7 +562,7 @@ namespace PrilaVan
         {
             if (CheckShop())
             {
-                Player.Info.Inventory.Clothes.AddItem(ClothKinds.JasonD);
+                Player.Info.Inventory.Clothes.StoreCloth(ClothKinds.JasonD);
             }
         }
 
@@ -574,7 +574,7 @@ namespace PrilaVan
             ClothInfo[] items = StaticDataObjects.Clothes.GetData(1).Items;
             for (int i = 0; i < items.Length; i++)
             {
-                if (!Player.Info.Inventory.Clothes.CheckItem((ClothKinds)items[i].ID))
+                if (!Player.Info.Inventory.Clothes.CheckExistence((ClothKinds)items[i].ID))
                 {
                     return false;
                 }
@@ -592,9 +592,9 @@ namespace PrilaVan
             ClothInventory cl = Player.Info.Inventory.Clothes;
             for (int i = 0; i < items.Length; i++)
             {
-                if (cl.CheckItem((ClothKinds)items[i].ID))
+                if (cl.CheckExistence((ClothKinds)items[i].ID))
                 {
-                    cl.WearCloth((ClothKinds)items[i].ID, true);
+                    cl.FamilyHit((ClothKinds)items[i].ID, true);
                     return true;
                 }
             }
@@ -608,9 +608,9 @@ namespace PrilaVan
             {
                 // On failure, any worn item from set 1 is taken off. Owned items stay in the
                 // inventory.
-                if (Player.Info.Inventory.Clothes.CheckCurrentItem((ClothKinds)items[i].ID))
+                if (Player.Info.Inventory.Clothes.HasCloth((ClothKinds)items[i].ID))
                 {
-                    Player.Info.Inventory.Clothes.WearCloth((ClothKinds)items[i].ID, false);
+                    Player.Info.Inventory.Clothes.FamilyHit((ClothKinds)items[i].ID, false);
                 }
             }
         }
@@ -623,7 +623,7 @@ namespace PrilaVan
             if (isGetMask)
                 return;
             isGetMask = true;
-            m_Zed.Inventory.Clothes.CurrentCloth(ClothKinds.JasonD);
+            m_Zed.Inventory.Clothes.AddAndWearCloth(ClothKinds.JasonD);
             // The mask dialog plays only when the player had to buy the mask in this run. It is
             // skipped when an owned item was already worn.
             if (!isHaveMask)

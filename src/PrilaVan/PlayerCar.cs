@@ -514,7 +514,7 @@ namespace PrilaVan
 			WalkerMetaController.I.IsDespawningOnDistance = true;
 			// Losing Tommy's car fails the mission just as the player's death does.
 			m_TommyCar.Get().GetComponent<CarLife>().OnDeath += new Action<GameObject>(_AllFall);
-			GarageController.I.carDoor._CloseDoor();
+			GarageController.I.carDoor.CloseDoor();
 			TouchPad.I.Active(true);
 		}
 
@@ -536,7 +536,7 @@ namespace PrilaVan
 		public void OnActivation_Home()
 		{
 			Player.CurrentObjectPlayerControl.position = m_PlayerPos.position;
-			GarageController.I.carDoor._OpenGate();
+			GarageController.I.carDoor.OpenDoor();
 		}
 
 		private	void	_ClearMissionBlock()
@@ -560,7 +560,7 @@ namespace PrilaVan
 			{
 				MiniKostilMissionController.I.COMPLETE_MISSION(2);
 				PlayerController.I.PlayerTarget.MoveControl.IsCrouch = false;
-				GarageController.I.carDoor._CloseDoor();
+				GarageController.I.carDoor.CloseDoor();
 			}
 			IsMissionEnd = true;
 			// Убираем касаемо миссии!

@@ -77,7 +77,7 @@ namespace PrilaVan
 
         private void VersionEvents(bool state)
         {
-            ControllerOfferEvents.AAAAAAAAAAAAAAAAAAlt(state, true);
+            ControllerOfferEvents.BlockAllOffers(state, true);
         }
 
         /// <summary>
@@ -443,7 +443,7 @@ namespace PrilaVan
                 float sqrDist = (m_CurrentMission.TeleportToBeginMission.position - Player.CurrentObjectPlayerControl.position).sqrMagnitude;
                 if (sqrDist > 50f * 50f)
                 {
-                    ManagerUserMessages.AAAAAAAAAAAAAAAAAAAAht(m_Message);
+                    ManagerUserMessages.ShowUserMessage(m_Message);
                     MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Show, UserAction.None);
                     yield return new WaitForSeconds(20f);
                     // While set, any OnCancel raised by this hide skips its Cancel report; the

@@ -1,0 +1,213 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UserMessages;
+using Xunit;
+
+public class ShopTests : TestWorld
+{
+    static GameObject City()
+    {
+        SceneManager.LoadScene(2);
+        Frames(2);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+        return GameObject.Find("UserMessages");
+    }
+
+    static UIPointerDownUpElements Buttons(GameObject panel)
+    {
+        return panel.transform.Find("Buttons").GetComponent<UIPointerDownUpElements>();
+    }
+
+    static void Click(UIPointerDownUpElements buttons, int id)
+    {
+        buttons.DownTrigger(id);
+        buttons.UpTrigger(id);
+    }
+
+    static UserDialogMessageParams Dialog(string text, List<string> log)
+    {
+        return new UserDialogMessageParams
+        {
+            OnAccept = () => log.Add(text + " accept"),
+            OnCancel = () => log.Add(text + " cancel"),
+            UIParams = new UserMessageUIParams { main = text, accept = "Yes", cancel = "No", isAccept = true }
+        };
+    }
+
+    [Fact]
+    public void DialogShowsItsTextAndItsButtonAnswersTheLastMessage()
+    {
+        GameObject panel = City().transform.Find("DialogMessage").gameObject;
+        var log = new List<string>();
+
+        ManagerUserMessages.ShowUserMessage(Dialog("first", log));
+        Assert.True(panel.activeSelf);
+        ManagerUserMessages.ShowUserMessage(Dialog("second", log));
+        Assert.Equal(new[] { "first cancel" }, log);
+        Assert.Equal("second", panel.transform.Find("MainMesageOnly").GetComponent<Text>().text);
+
+        Click(Buttons(panel), 1);
+        Assert.False(panel.activeSelf);
+        Assert.Equal(new[] { "first cancel", "second accept" }, log);
+
+        // Answered once: hiding it again calls nothing.
+        ManagerUserMessages.Hide(TypeUserMessage.Dialog);
+        Assert.Equal(2, log.Count);
+    }
+
+    [Fact]
+    public void MessagesWithoutCallbacksOrOfAnotherKindAreNotShownAndHidingCancels()
+    {
+        Transform root = City().transform;
+        var log = new List<string>();
+
+        ManagerUserMessages.ShowUserMessage(new UserDialogMessageParams { UIParams = new UserMessageUIParams { main = "x" } });
+        Assert.False(root.Find("DialogMessage").gameObject.activeSelf);
+        // Dialog settings on the offer panel: the panel refuses them.
+        ManagerUserMessages.ShowUserMessage(new UserOfferMessageParams { OnAccept = () => log.Add("offer") });
+        Assert.False(root.Find("OfferMessage").gameObject.activeSelf);
+
+        ManagerUserMessages.ShowUserMessage(Dialog("top", log).AsTop());
+        ManagerUserMessages.Hide();
+        Assert.False(root.Find("TopDialogMessage").gameObject.activeSelf);
+        Assert.Equal(new[] { "top cancel" }, log);
+    }
+
+    [Fact]
+    public void OfferPanelShowsOnlyTheLayoutOfItsOffer()
+    {
+        Transform offer = City().transform.Find("OfferMessage");
+        bool taken = false;
+
+        ManagerUserMessages.ShowUserMessage(new UserOfferMessageParams
+        {
+            OnAccept = () => taken = true,
+            OnCancel = () => { },
+            UIParams = new UserOfferMessageUIParams { Type = TypeOffer.RepairTank, ShowType = ShowTypeOffer.Review, ButtonAcceptMessage = "Repair" }
+        });
+        Assert.True(offer.gameObject.activeSelf);
+        Transform layout = offer.Find("RepairTank");
+        Assert.True(layout.gameObject.activeSelf);
+        Assert.False(offer.Find("RepairCar").gameObject.activeSelf);
+        Assert.True(layout.Find("Review").gameObject.activeSelf);
+        Assert.Equal("Repair", layout.Find("AcceptText").GetComponent<Text>().text);
+
+        Click(layout.Find("Buttons").GetComponent<UIPointerDownUpElements>(), 1);
+        Assert.True(taken);
+        Assert.False(offer.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HintAndQuickMessageCloseThemselvesAfterTheirTime()
+    {
+        City();
+        Transform hint = GameObject.Find("ControllerHintMessage").transform.Find("Hint");
+        ControllerHintMessage.ShowMessage(new UserMessageUIParams { main = "hint" }, 1f);
+        QuickMessageController.Instance.ShowQuickMessage("quick", 2f);
+        Assert.True(hint.gameObject.activeSelf);
+        Assert.Equal("quick", QuickMessageController.Instance.MessageText.text);
+
+        Frames(Mathf.CeilToInt(1.2f / Time.deltaTime));
+        Assert.False(hint.gameObject.activeSelf);
+        Assert.True(QuickMessageController.Instance.QuickMessagePanel.activeSelf);
+        Frames(Mathf.CeilToInt(1f / Time.deltaTime));
+        Assert.False(QuickMessageController.Instance.QuickMessagePanel.activeSelf);
+    }
+
+    [Fact]
+    public void PreviewPutsTheModelOnItsPlaceAndTurnsItUntilHidden()
+    {
+        City();
+        GameObject model = new GameObject("Model");
+        new GameObject("Body").AddComponent<MeshRenderer>().transform.SetParent(model.transform, false);
+        CameraViewModel.I.CreateRenderTexture(64, 64);
+        CameraViewModel.I.ShowModel(model);
+
+        Transform place = CameraViewModel.I.transform.Find("PlaceModel");
+        Assert.Same(place, model.transform.parent);
+        Assert.Equal(Vector3.zero, model.transform.localPosition);
+        Assert.NotNull(CameraViewModel.I.RenderTexture);
+        Quaternion before = place.rotation;
+        Frames(10);
+        Assert.NotEqual(before, place.rotation);
+
+        CameraViewModel.I.Active(false);
+        before = place.rotation;
+        Frames(10);
+        Assert.Equal(before, place.rotation);
+    }
+
+    [Fact]
+    public void BonusCountsItsTimeOnlyOnceTakenAndRunsOut()
+    {
+        int taken = 0, outs = 0;
+        var bonus = new BonusContainer("TANK", GiftType.TANK, BonusType.InMoment, 1, 0, () => taken++);
+        bonus.SetTime(2);
+        bonus.TimeIsOutEvent += t => outs++;
+        Assert.False(bonus.Tick());
+
+        bonus.InvokeBonus();
+        Assert.Equal(1, taken);
+        Assert.True(bonus.IsActive());
+        Assert.True(bonus.Tick());
+        Assert.True(bonus.Tick());
+        Assert.Equal(1, outs);
+        Assert.False(bonus.IsActive());
+
+        // Without a callback it can't be taken.
+        var empty = new BonusContainer("X", GiftType.MONEY, BonusType.InMoment);
+        empty.InvokeBonus();
+        Assert.False(empty.IsActive());
+    }
+
+    [Fact]
+    public void TakeBonusPanelAnswersWithItsButtonsAndCloses()
+    {
+        City();
+        GameObject go = GameObject.Find("PausePanel").transform.Find("TakeBonusPanel").gameObject;
+        TakeBonusPanel panel = go.GetComponent<TakeBonusPanel>();
+        var answers = new List<bool>();
+        panel.TakeBonusEvent += a => answers.Add(a);
+
+        panel.ShowPanel("Tank?", null);
+        Assert.True(go.activeSelf);
+        Assert.False(panel.BonusImage.enabled);
+        Click(panel.Buttons, 1);
+        Assert.False(go.activeSelf);
+        panel.ShowPanel("Tank?", null);
+        Click(panel.Buttons, 0);
+        Assert.Equal(new[] { false, true }, answers);
+    }
+
+    [Fact]
+    public void PlusButtonStopsPulsingAfterFivePressesEvenAfterARestart()
+    {
+        City();
+        GameObject plus = GameObject.Find("BonusPlusButton");
+        Bonuses.ButtonPlus button = plus.GetComponent<Bonuses.ButtonPlus>();
+        UIPointerDownUpElements trigger = plus.GetComponent<UIPointerDownUpElements>();
+        for (int i = 0; i < 4; i++)
+            Click(trigger, 0);
+        Assert.True(button.enabled);
+        Assert.Equal(Vector3.one, plus.transform.localScale);
+        Click(trigger, 0);
+        Assert.False(button.enabled);
+        Assert.Equal(5, PlayerPrefs.GetInt("PlusScaling", 0));
+
+        // The count is kept: the next city starts with the button still.
+        SceneManager.LoadScene(2);
+        Frames(2);
+        Assert.False(GameObject.Find("BonusPlusButton").GetComponent<Bonuses.ButtonPlus>().enabled);
+    }
+}
+
+static class ShopTestParams
+{
+    /// <summary>The same message as a top dialog.</summary>
+    public static UserTopDialogMessageParams AsTop(this UserDialogMessageParams p)
+    {
+        return new UserTopDialogMessageParams { OnAccept = p.OnAccept, OnCancel = p.OnCancel, UIParams = p.UIParams };
+    }
+}

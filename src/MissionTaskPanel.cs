@@ -42,7 +42,7 @@ public class MissionTaskPanel : MonoBehaviour
     public void Show(MissionTaskInfo Info)
     {
         Active(true);
-        MissionIcon.sprite = IconsData.Get(Info.icon);
+        MissionIcon.sprite = IconsData.GetIconMission(Info.icon);
         Name.text = Info.Name;
         Giver.text = Info.Giver;
         Description.text = Info.Description;

@@ -57,6 +57,12 @@ public class OSMAnalytics : MonoBehaviour, ITaskEventsHandler {
     public void AAAAAAAAAAAAAAAAAms(TaskParams taskParams) { //SAbandon
         HandleTaskEvent(ref taskParams);
     }
+
+    void ITaskEventsHandler.OnTaskStart(TaskParams taskParams) { HandleTaskEvent(ref taskParams); }
+    void ITaskEventsHandler.OnTaskUpdate(TaskParams taskParams) { HandleTaskEvent(ref taskParams); }
+    void ITaskEventsHandler.OnTaskComplete(TaskParams taskParams) { HandleTaskEvent(ref taskParams); }
+    void ITaskEventsHandler.OnTaskFail(TaskParams taskParams) { HandleTaskEvent(ref taskParams); }
+    void ITaskEventsHandler.OnTaskCancel(TaskParams taskParams) { HandleTaskEvent(ref taskParams); }
     #endregion
 
     void SendTaskEvent(string taskName, string state) {

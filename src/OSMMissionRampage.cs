@@ -12,7 +12,7 @@ public class OSMMissionRampage : OSMMissionTemplate
 
   public OSMMissionRampage(OSMMissionInfo _info)
   {
-    AAAAAAAAAAAAAAAAAAbg = _info;
+    Info = _info;
   }
 
   private void OnGlobalDamage(object sender, DamageArgs args)
@@ -33,53 +33,53 @@ public class OSMMissionRampage : OSMMissionTemplate
 
   private void AddDamage(int damage)
   {
-    AAAAAAAAAAAAAAAAAAbg.CurrentCount += damage;
-    AAAAAAAAAAAAAAAAAAAAbz();
+    Info.CurrentCount += damage;
+    InvokeChange();
     // Reaching or passing the target counts. For example, with a target of 500 and a count of 480,
     // a hit of 30 gives 510 and triggers the call.
-    if (AAAAAAAAAAAAAAAAAAbg.CurrentCount < AAAAAAAAAAAAAAAAAAbg.TargetCount)
+    if (Info.CurrentCount < Info.TargetCount)
       return;
-    AAAAAAAAAAAAAAAcu();
+    m_Complete();
   }
 
-  protected override void AAAAAAAAAAAAAAAAAAAAca()
+  protected override void m_Start()
   {
-    if (AAAAAAAAAAAAAAAAAAbg.TypeMissionMod == OSMTypeMissions.Time)
+    if (Info.TypeMissionMod == OSMTypeMissionMod.Timed)
     {
-      OSMTimeController.I.AAAAAAAAAAAAAAAAAAAce(AAAAAAAAAAAAAAAAAAbg.CurrentTimer, false);
+      OSMTimeController.I.StartTimer(Info.CurrentTimer, false);
       OSMTimeController.I.TimedEvent += new UnityEngine.Events.UnityAction<TimeSpan>(OnTimerTick);
     }
     Healther.GlobalTakenDamage += new EventHandler<DamageArgs>(OnGlobalDamage);
     CarLife.GlobalTakenDamage += new EventHandler<DamageArgs>(OnGlobalDamage);
     Player.Info.LifeControl.OnDeath += new Action<GameObject>(OnPlayerDeath);
-    AAAAAAAAAAAAAAAAAAAAbz();
+    InvokeChange();
   }
 
   private void OnTimerTick(TimeSpan timeLeft)
   {
-    AAAAAAAAAAAAAAAAAAbg.CurrentTimer = timeLeft;
-    AAAAAAAAAAAAAAAAAAAAbz();
+    Info.CurrentTimer = timeLeft;
+    InvokeChange();
     // Zero or any negative remaining time triggers the call.
-    if (AAAAAAAAAAAAAAAAAAbg.CurrentTimer.TotalSeconds > 0.0)
+    if (Info.CurrentTimer.TotalSeconds > 0.0)
       return;
-    AAAAAAAAAAAAAAAct();
+    m_Fail();
   }
 
-  protected override void AAAAAAAAAAAAAAAAAAAAAAx()
+  protected override void Cancel()
   {
     // This mirrors the subscriptions in setup. The timer is stopped and unhooked only in Time
     // mode, just as it was hooked.
     Healther.GlobalTakenDamage -= new EventHandler<DamageArgs>(OnGlobalDamage);
     CarLife.GlobalTakenDamage -= new EventHandler<DamageArgs>(OnGlobalDamage);
     Player.Info.LifeControl.OnDeath -= new Action<GameObject>(OnPlayerDeath);
-    if (AAAAAAAAAAAAAAAAAAbg.TypeMissionMod != OSMTypeMissions.Time)
+    if (Info.TypeMissionMod != OSMTypeMissionMod.Timed)
       return;
-    OSMTimeController.I.AAAAAAAAAAAAAAAAAAAAAci();
+    OSMTimeController.I.StopTimer();
     OSMTimeController.I.TimedEvent -= new UnityEngine.Events.UnityAction<TimeSpan>(OnTimerTick);
   }
 
   private void OnPlayerDeath(GameObject deadObject)
   {
-    AAAAAAAAAAAAAAAct();
+    m_Fail();
   }
 }

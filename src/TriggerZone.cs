@@ -5,7 +5,7 @@ using UnityEngine;
 /// Zone that reports the player, or the vehicle he drives, coming in and going out. One object at
 /// a time is tracked (see TriggerElement).
 /// </summary>
-public class TriggerZone : TriggerElement
+public class TriggerZone : TriggerElement, IContactEnter
 {
     public event Action Enter;
     /// <summary>

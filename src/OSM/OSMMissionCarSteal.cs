@@ -7,7 +7,7 @@ namespace OSM
     /// <summary>
     /// Delivery mission: a marked car spawns at the final checkpoint. Car death, player death or
     /// the timer running out fail the mission. Entering MainCheckPoint goes to the inherited
-    /// Callback_Enter_CheckpointMission.
+    /// m_Complete.
     /// </summary>
     public class OSMMissionCarSteal : OSMMissionTemplate
     {
@@ -25,7 +25,7 @@ namespace OSM
             // degree yaw.
             Quaternion rotation = new Quaternion(); rotation.eulerAngles = new Vector3(0, 270, 0);
 
-            DesiredCar = VehiclesMiscStaticData.Create(position, rotation);
+            DesiredCar = VehiclesMiscStaticData.CreateRandom(position, rotation);
 
             Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
             _mark.localScale = Vector3.one * 30;
@@ -39,13 +39,13 @@ namespace OSM
             }
         }
 
-        override protected void LoadMissionData()
+        override protected void m_Start()
         {
-            // The timer runs only in Time mode. UnloadMissionData removes it under the same check,
+            // The timer runs only in Time mode. Cancel removes it under the same check,
             // so TypeMissionMod must not change while loaded.
-            if ( Info.TypeMissionMod == OSMTypeMissionMod.Time )
+            if ( Info.TypeMissionMod == OSMTypeMissionMod.Timed )
             {
-                OSMTimeController.I.SetTimeToEvent(Info.CurrentTimer);
+                OSMTimeController.I.StartTimer(Info.CurrentTimer, false);
                 OSMTimeController.I.TimedEvent += Callback_TimeMissionLeft;
             }
 
@@ -56,7 +56,7 @@ namespace OSM
 
             DesiredCar.LifeControlVehicle.OnDeath += Callback_CarDestroyed;
 
-            WaypointsCars.I.MainCheckPoint.Enter += Callback_Enter_CheckpointMission;
+            WaypointsCars.I.MainCheckPoint.Enter += m_Complete;
 
             // Подписки на функции договорного авто
             PlayerController.I.VehicleControl.InVeh += Callback_InCar;
@@ -65,12 +65,12 @@ namespace OSM
             // Если игрок умрет, то миссия сразу проваливается
             Player.Info.LifeControl.OnDeath += Callback_PlayerDeath;
 
-            UpdateUI();
+            InvokeChange();
         }
 
         private void Callback_PlayerDeath(GameObject obj)
         {
-            Callback_Fail();
+            m_Fail();
         }
 
         void Callback_OutCar(VehicleInfo info)
@@ -101,23 +101,23 @@ namespace OSM
 
         void Callback_CarDestroyed(GameObject obj)
         {
-            Callback_Fail();
+            m_Fail();
         }
 
         void Callback_TimeMissionLeft(System.TimeSpan time)
         {
             Info.CurrentTimer = time;
 
-            UpdateUI();
+            InvokeChange();
 
             // Less than or equal, so the tick that lands exactly on zero fails the mission.
             if (Info.CurrentTimer.TotalSeconds <= 0)
             {
-                Callback_Fail();
+                m_Fail();
             }
         }
 
-        override protected void UnloadMissionData()
+        override protected void Cancel()
         {
             if (DesiredCar != null)
             {
@@ -128,7 +128,7 @@ namespace OSM
             // Отображаем круг
             WaypointsCars.I.ShowFinalCheckpoint();
 
-            WaypointsCars.I.MainCheckPoint.Enter -= Callback_Enter_CheckpointMission;
+            WaypointsCars.I.MainCheckPoint.Enter -= m_Complete;
 
             PlayerController.I.VehicleControl.InVeh -= Callback_InCar;
             PlayerController.I.VehicleControl.OutVeh -= Callback_OutCar;
@@ -148,11 +148,11 @@ namespace OSM
 
             UnityEngine.Object.Destroy(DesiredCar.GO);
 
-            // Same Time-mode check as in LoadMissionData, so the timer is stopped only when it was
+            // Same Time-mode check as in m_Start, so the timer is stopped only when it was
             // started.
-            if (Info.TypeMissionMod == OSMTypeMissionMod.Time)
+            if (Info.TypeMissionMod == OSMTypeMissionMod.Timed)
             {
-                OSMTimeController.I.ForceStopTimer();
+                OSMTimeController.I.StopTimer();
                 OSMTimeController.I.TimedEvent -= Callback_TimeMissionLeft;
             }
         }
@@ -170,10 +170,10 @@ namespace OSM
         }
 
         
-        override protected void LoadMissionData()
+        override protected void m_Start()
         {
             // Временная метка мода
-            OSMTimeController.I.SetTimeToEvent(Info.CurrentTimer);
+            OSMTimeController.I.StartTimer(Info.CurrentTimer, false);
             OSMTimeController.I.TimedEvent += Callback_TimeMissionLeft;
 
             // Подписки
@@ -184,31 +184,31 @@ namespace OSM
 
             Debug.Log("TODO: FREEZE STARS RESURRECTION");
 
-            UpdateUI();
+            InvokeChange();
         }
 
         private void Callback_TimeMissionLeft(System.TimeSpan time)
         {
             Info.CurrentTimer = time;
 
-            UpdateUI();
+            InvokeChange();
 
             if (Info.CurrentTimer.TotalSeconds <= 0)
             {
                 Debug.Log("AA");
-                Callback_Enter_CheckpointMission();
+                m_Complete();
             }
         }
 
-        override protected void UnloadMissionData()
+        override protected void Cancel()
         {
 
             // Отключаем подписку
             Player.Info.LifeControl.OnDeath -= Callback_PlayerDeath;
 
-            if (Info.TypeMissionMod == OSMTypeMissionMod.Time)
+            if (Info.TypeMissionMod == OSMTypeMissionMod.Timed)
             {
-                OSMTimeController.I.ForceStopTimer();
+                OSMTimeController.I.StopTimer();
                 OSMTimeController.I.TimedEvent -= Callback_TimeMissionLeft;
             }
 
@@ -220,7 +220,7 @@ namespace OSM
 
         private void Callback_PlayerDeath(GameObject obj)
         {
-            Callback_Fail();
+            m_Fail();
         }
     }
 
@@ -242,7 +242,7 @@ namespace OSM
             Vector3 position = CheckpointsCars.I.MainCheckPoint.transform.position;
             Quaternion rotation = new Quaternion(); rotation.eulerAngles = new Vector3(0, 270, 0);
 
-            DesiredCar = VehiclesMiscStaticData.Create(0, position, rotation);
+            DesiredCar = VehiclesMiscStaticData.CreateByKindInCategory(0, position, rotation);
 
             Transform _mark = GameObject.Instantiate(PrefabsData.Get("Icon")).transform;
             _mark.localScale = Vector3.one * 30;
@@ -255,11 +255,11 @@ namespace OSM
             }
         }
 
-        override protected void LoadMissionData()
+        override protected void m_Start()
         {
-            if ( Info.TypeMissionMod == OSMTypeMissionMod.Time )
+            if ( Info.TypeMissionMod == OSMTypeMissionMod.Timed )
             {
-                OSMTimeController.I.SetTimeToEvent(Info.CurrentTimer);
+                OSMTimeController.I.StartTimer(Info.CurrentTimer, false);
                 OSMTimeController.I.TimedEvent += Callback_TimeMissionLeft;
             }
 
@@ -272,7 +272,7 @@ namespace OSM
 
             CheckpointsCars.I.MainCheckPoint.Enter += Callback_Enter_MainCheckpoint;
 
-            CheckpointsCars.I.Finish += Callback_Enter_CheckpointMission;
+            CheckpointsCars.I.Finish += m_Complete;
 
             // Подписки на функции договорного авто
             PlayerController.I.VehicleControl.InVeh += Callback_InCar;
@@ -281,7 +281,7 @@ namespace OSM
             // Если игрок умрет, то миссия сразу проваливается
             Player.Info.LifeControl.OnDeath += Callback_PlayerDeath;
 
-            UpdateUI();
+            InvokeChange();
         }
 
         private void Callback_Enter_MainCheckpoint()
@@ -300,7 +300,7 @@ namespace OSM
 
         private void Callback_PlayerDeath(GameObject obj)
         {
-            Callback_Fail();
+            m_Fail();
         }
 
         void Callback_OutCar(VehicleInfo info)
@@ -328,22 +328,22 @@ namespace OSM
 
         void Callback_CarDestroyed(GameObject obj)
         {
-            Callback_Fail();
+            m_Fail();
         }
 
         void Callback_TimeMissionLeft(System.TimeSpan time)
         {
             Info.CurrentTimer = time;
 
-            UpdateUI();
+            InvokeChange();
 
             if (Info.CurrentTimer.TotalSeconds <= 0)
             {
-                Callback_Fail();
+                m_Fail();
             }
         }
 
-        override protected void UnloadMissionData()
+        override protected void Cancel()
         {
             if (DesiredCar != null)
             {
@@ -353,6 +353,7 @@ namespace OSM
             CheckPointArrow.Instance.Clear();
 
             CheckpointsCars.I.MainCheckPoint.Enter -= Callback_Enter_MainCheckpoint;
+            CheckpointsCars.I.Finish -= m_Complete;
             PlayerController.I.VehicleControl.InVeh -= Callback_InCar;
             PlayerController.I.VehicleControl.OutVeh -= Callback_OutCar;
 
@@ -373,9 +374,9 @@ namespace OSM
                 UnityEngine.Object.Destroy(DesiredCar.GO);
             }
 
-            if (Info.TypeMissionMod == OSMTypeMissionMod.Time)
+            if (Info.TypeMissionMod == OSMTypeMissionMod.Timed)
             {
-                OSMTimeController.I.ForceStopTimer();
+                OSMTimeController.I.StopTimer();
                 OSMTimeController.I.TimedEvent -= Callback_TimeMissionLeft;
             }
 

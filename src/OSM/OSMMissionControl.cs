@@ -145,7 +145,7 @@ namespace OSM {
 			// forwarded.
 			MissionInstance.Change += ResendUpdate;
 			MissionInstance.ChangeState += CheckState;
-			MissionInstance.StartMission();
+			MissionInstance.BeginMission();
 		}
 
 
@@ -157,7 +157,7 @@ namespace OSM {
 			MissionInstance.CancelMission();
 			if (MissionRestart != null)
 				MissionRestart(LastGiverID);
-			OSMQuestGiverControl.ResetButton();
+			OSMQuestGiverControl.m_QuestGiverExited();
 		}
 
 		public static void CancelMission(){

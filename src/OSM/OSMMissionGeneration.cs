@@ -23,7 +23,7 @@ namespace OSM {
 				{
 					return delegate(InfoAboutDeathUnit arg) {
 						// Counts player kills only while the player is in any vehicle.
-						return arg.Killer != null && !arg.Victim.CompareTag("Player") && PlayerController.I.VehicleControl.IsInVehicle && arg.Killer.CompareTag("Player");
+						return arg.Killer != null && !arg.Victim.CompareTag("Player") && PlayerController.I.VehicleControl.IsInVehicle() && arg.Killer.CompareTag("Player");
 					};
 				}
 			}
@@ -33,10 +33,14 @@ namespace OSM {
 
 		public static OSMMissionInfo GetMissionFromInfo(OSMTypeMission ID, int GiverID)
 		{
-			// Survival has no case below, so it gets only these starter fields.
 			OSMMissionInfo newInfo = StarterMisson((int)ID, GiverID);
 			switch (ID)
 			{
+			case OSMTypeMission.Survival:
+				{
+					Survival(ref newInfo);
+					break;
+				}
 			case OSMTypeMission.Courier:
 				{
 					Courier(ref newInfo);

@@ -22,9 +22,9 @@ namespace OSM {
 			if (Conditions.Invoke(deadUnitInfo)) {
 				Info.CurrentCount++;
 				// The update goes out before Complete, so listeners see the final count.
-				CallUpdate ();
+				InvokeChange ();
 				if (Info.CurrentCount >= Info.TargetCount)
-					Complete ();
+					m_Complete ();
 			}
 		}
 
@@ -36,7 +36,7 @@ namespace OSM {
 		}
 
 		//стартуем квест и подписываемся на событие о том, что юнит умер
-		protected override void StarterMission()
+		protected override void m_Start()
 		{
 			if (Info.TypeMissionMod == OSMTypeMissionMod.Timed)
 			{
@@ -46,23 +46,23 @@ namespace OSM {
 
 			Healther.GlobalDeath += OnDeadUnit;
 			Player.Info.LifeControl.OnDeath += ControlOnDeath;
-			CallUpdate ();
+			InvokeChange ();
 		}
 
 		private void TimerTik (TimeSpan newTime)
 		{
 			Info.CurrentTimer = newTime;
-			CallUpdate();
+			InvokeChange();
 			// <= rather than == also catches a tick that overshoots zero.
 			if(Info.CurrentTimer.TotalSeconds <= 0)
 			{
-				Fail();
+				m_Fail();
 			}
 		}
 
-		protected override void StopperMission()
+		protected override void Cancel()
 		{
-			// Mirrors every subscription made in StarterMission, using the same Timed check.
+			// Mirrors every subscription made in m_Start, using the same Timed check.
 			Healther.GlobalDeath -= OnDeadUnit;
 			Player.Info.LifeControl.OnDeath -= ControlOnDeath;
 			if (Info.TypeMissionMod == OSMTypeMissionMod.Timed)
@@ -74,7 +74,7 @@ namespace OSM {
 
 		private void ControlOnDeath (GameObject obj)
 		{
-			Fail ();
+			m_Fail ();
 		}
 	}
 }

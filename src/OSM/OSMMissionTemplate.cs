@@ -53,18 +53,18 @@ namespace OSM
                 Change();
         }
 
-        public event UnityEngine.Events.UnityAction Change;
+        public override event UnityEngine.Events.UnityAction Change;
 
-        public event UnityEngine.Events.UnityAction ChangeState;
+        public override event UnityEngine.Events.UnityAction ChangeState;
 
-        public OSMMissionInfo Info { get { return info; } }
+        public override ref OSMMissionInfo Info { get { return ref info; } }
 
-        public void BeginMission()
+        public override void BeginMission()
         {
             State = OSMMissionState.Start;
         }
 
-        public void CancelMission()
+        public override void CancelMission()
         {
             State = OSMMissionState.Cancel;
         }

@@ -35,7 +35,7 @@ namespace OSM
 
             if (Info.TypeMissionMod == OSMTypeMissionMod.Timed)
             {
-                Timer.text = OSMTimeController.m_GetStringTime(Info.CurrentTimer);
+                Timer.text = OSMTimeController.GetStringFromTimeSpane(Info.CurrentTimer);
                 // The ratio is taken on ticks, so 30 s of a 60 s timer gives 0.5.
                 ProgressTimer.value = (float)Info.CurrentTimer.Ticks / Info.TargetTimer.Ticks;
             }

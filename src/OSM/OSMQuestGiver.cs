@@ -80,7 +80,7 @@ namespace OSM
                 case OSMQuestGiverState.MissionStart:
                     stopCoroutine();
 
-                    OSMMissionControl.m_CreateMission(Info.MissionInfo);
+                    OSMMissionControl.StartMission(Info.MissionInfo);
 
                     OSMMissionControl.MissionComplete += OnMissionComplete;
                     OSMMissionControl.MissionFail += OnMissionFail;
@@ -97,7 +97,7 @@ namespace OSM
                 case OSMQuestGiverState.EmptyMission:
                     // A new mission is picked and the state moves straight on to Ready, so
                     // EmptyMission never stays the current state.
-                    info.MissionInfo = OSMMissionControl.m_GetRandomMission(info.ID, info.OSMMiniMissionList);
+                    info.MissionInfo = OSMMissionControl.GetRandom(info.ID, info.OSMMiniMissionList);
                     State = OSMQuestGiverState.Ready;
                     break;
 

@@ -40,7 +40,7 @@ namespace OSM
         {
             this.Active(true);
             // Stops a countdown left running by an earlier wait panel before this one is filled.
-            OSMTimeController.I.m_StopTimer();
+            OSMTimeController.I.StopTimer();
 
             if (!PanelOSMQuestGiverUI.activeSelf)
             {
@@ -128,7 +128,7 @@ namespace OSM
                 {
                     TimeSpan ts = new TimeSpan(ticks);
                     OnChangeTime(ts);
-                    OSMTimeController.I.m_BeginCountDown(ts, true);
+                    OSMTimeController.I.StartTimer(ts, true);
                     OSMTimeController.I.TimedEvent += OnChangeTime;
                     OSMTimeController.I.TimerEnd += OnTimerEnd;
                 }
@@ -156,12 +156,12 @@ namespace OSM
         {
             OSMTimeController.I.TimedEvent -= OnChangeTime;
             OSMTimeController.I.TimerEnd -= OnTimerEnd;
-            TimerWait.text = OSMTimeController.m_GetStringTime(TimeSpan.Zero);
+            TimerWait.text = OSMTimeController.GetStringFromTimeSpane(TimeSpan.Zero);
         }
 
         void OnChangeTime(TimeSpan ts)
         {
-            TimerWait.text = OSMTimeController.m_GetStringTime(ts);
+            TimerWait.text = OSMTimeController.GetStringFromTimeSpane(ts);
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace OSM
         {
             if (PanelNotAvailable.activeSelf)
             {
-                OSMTimeController.I.m_StopTimer();
+                OSMTimeController.I.StopTimer();
                 OSMQuestGiverControl.Change -= Show;
             }
             if (PanelOSMQuestGiverUI.activeSelf)

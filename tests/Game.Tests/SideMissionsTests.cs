@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using OSM;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SideMissionsTests : TestWorld
+{
+    /// <summary>
+    /// The city's mission timer counts a time limit down frame by frame, tells the time left and
+    /// ends once at zero; stopped, it holds; a scaled timer halts on pause, an unscaled one runs on.
+    /// </summary>
+    [Fact]
+    public void CityTimerCountsDownToItsEndAndHoldsWhenStoppedOrPaused()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        OSMTimeController timer = OSMTimeController.I;
+        Assert.NotNull(timer);
+        TimeSpan left = TimeSpan.MaxValue;
+        int ends = 0;
+        timer.TimedEvent += t => left = t;
+        timer.TimerEnd += () => ends++;
+
+        timer.StartTimer(TimeSpan.FromSeconds(1), false);
+        Frames(15);
+        Assert.InRange(left.TotalSeconds, 0.4, 0.6);
+        timer.AddTimeToTimer(TimeSpan.FromSeconds(1));
+        Frames(30);
+        Assert.Equal(0, ends);
+        Frames(20);
+        Assert.Equal(TimeSpan.Zero, left);
+        Assert.Equal(1, ends);
+        Frames(5);
+        Assert.Equal(1, ends);
+
+        timer.StartTimer(TimeSpan.FromSeconds(1), false);
+        Frames(3);
+        timer.StopTimer();
+        TimeSpan held = left;
+        Frames(60);
+        Assert.Equal(held, left);
+        Assert.Equal(1, ends);
+
+        Time.timeScale = 0;
+        try
+        {
+            timer.StartTimer(TimeSpan.FromSeconds(1), false);
+            Frames(60);
+            Assert.Equal(1, ends);
+            timer.StartTimer(TimeSpan.FromSeconds(1), true);
+            Frames(40);
+            Assert.Equal(2, ends);
+        }
+        finally
+        {
+            Time.timeScale = 1;
+        }
+        Assert.Equal("02:05", OSMTimeController.GetStringFromTimeSpane(TimeSpan.FromSeconds(125.7)));
+    }
+
+    /// <summary>
+    /// Task events reach OSMAnalytics as "OSM:{ name STATE }"; a task started while another is
+    /// still started, or left started when the object goes, is reported abandoned.
+    /// </summary>
+    [Fact]
+    public void AnalyticsReportTaskStatesAndAbandonedTasks()
+    {
+        ITaskEventsHandler analytics = new GameObject("Analytics").AddComponent<OSMAnalytics>();
+        Frames(1);
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            analytics.OnTaskStart(Task("Courier", TaskDefStates.START));
+            analytics.OnTaskComplete(Task("Courier", TaskDefStates.COMPLETE));
+            analytics.OnTaskStart(Task("Rampage", TaskDefStates.START));
+            analytics.OnTaskStart(Task("Survival", TaskDefStates.START));
+            UnityEngine.Object.Destroy(((Component)analytics).gameObject);
+            Frames(1);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        string[] events = Array.FindAll(log.ToString().Split('\n'), l => l.Contains("AppMetrica event: "));
+        Assert.Equal(new[]
+        {
+            "OSM:{ Courier START }", "OSM:{ Courier COMPLETE }", "OSM:{ Rampage START }",
+            "OSM:{ Rampage ABANDONED }", "OSM:{ Survival START }", "OSM:{ Survival ABANDONED }",
+        }, Array.ConvertAll(events, l => l.Substring(l.IndexOf("OSM:")).TrimEnd('\r')));
+    }
+
+#if SIDE_MISSIONS_BUILT
+    // The side missions wait on StaticData, PlayerController, Player, VehicleInfo, TriggerZone and
+    // the other classes left out while the vehicles' and people's classes they need are not built.
+    // These tests pass in a copy where those are stubbed; drop the #if once they are built.
+
+    /// <summary>
+    /// With the saved timers loaded, a giver whose wait is over offers a mission from its list on
+    /// its panel; one that finished a mission a moment ago waits out its delay, shown on the panel.
+    /// </summary>
+    [Fact]
+    public void QuestGiverOffersAMissionFromItsListOrWaitsOutItsSavedTimer()
+    {
+        StaticData.LoadPD();
+        StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.Ticks;
+        SceneManager.LoadScene(2);
+        Frames(2);
+        OSMQuestGiver giver = GameObject.Find("QuestGiver1").GetComponent<OSMQuestGiver>();
+        Assert.Equal(OSMQuestGiverState.Ready, giver.Info.State);
+        OSMMissionInfo offer = giver.Info.MissionInfo;
+        Assert.Contains(offer.TypeMission, Scenes.SideMissionLists[1]);
+        Assert.Equal(1, offer.GiverID);
+
+        OSMQuestGiverControl.m_QuestGiverEntered(giver);
+        Assert.Equal(offer.Name, OSMQuestGiverUI.I.Name.text);
+        OSMQuestGiverUI.I.CancelMission();
+
+        OSMQuestGiver waiting = GameObject.Find("QuestGiver2").GetComponent<OSMQuestGiver>();
+        Assert.Equal(OSMQuestGiverState.Wait, waiting.Info.State);
+        OSMQuestGiverControl.m_QuestGiverEntered(waiting);
+        Assert.StartsWith("00:5", OSMQuestGiverUI.I.TimerWait.text);
+    }
+
+    /// <summary>
+    /// Each generated mission is of the type asked for, from its giver, ready, and pays money;
+    /// a timed one runs on a full timer, an untimed one has none; courier and survival are always
+    /// timed, races never, with one or two laps.
+    /// </summary>
+    [Fact]
+    public void GeneratedMissionsKeepTheirLimitsAndAlwaysPayMoney()
+    {
+        foreach (OSMTypeMission type in Enum.GetValues(typeof(OSMTypeMission)))
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                OSMMissionInfo info = OSMMissionGeneration.GetMissionFromInfo(type, 2);
+                Assert.Equal(type, info.TypeMission);
+                Assert.Equal(2, info.GiverID);
+                Assert.Equal(OSMMissionState.Ready, info.State);
+                Assert.True(info.Reward.Rewards["money"] > 0);
+                Assert.InRange(info.Difficulty, 0, 10);
+                Assert.Equal(info.TargetTimer, info.CurrentTimer);
+                bool timed = info.TypeMissionMod == OSMTypeMissionMod.Timed;
+                Assert.Equal(timed, info.TargetTimer > TimeSpan.Zero);
+                if (type == OSMTypeMission.Courier || type == OSMTypeMission.Survival)
+                    Assert.True(timed);
+                if (type == OSMTypeMission.AutoRace || type == OSMTypeMission.MotoRace)
+                {
+                    Assert.False(timed);
+                    Assert.InRange(info.TargetCount, 1, 2);
+                }
+                if (type == OSMTypeMission.KillingPeople)
+                    Assert.Contains(info.TargetCount, new[] { 10, 15, 20 });
+            }
+        }
+    }
+#endif
+
+    static TaskParams Task(string name, TaskDefStates state)
+    {
+        TaskParams task = new TaskParams();
+        task.Set(name, state);
+        return task;
+    }
+}

@@ -129,7 +129,7 @@ public class AI_Ctrl_AgroPoints
             // FightingState is not added again while the NPC is already fighting.
             if(handler.ctrl.currState != AI_NPC_States.FightingState)
             {
-                handler.ctrl.AddState(AI_NPC_States.FightingState, 1, false);
+                handler.ctrl.taskManager.SetTask(AI_NPC_States.FightingState, 1, false);
             }
         }
         } catch

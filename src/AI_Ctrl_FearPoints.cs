@@ -123,11 +123,11 @@ public class AI_Ctrl_FearPoints
 
             if(pointFear == AI_NPC_FearPoints.Fear_MassivePanic || pointFear == AI_NPC_FearPoints.Fear_OnTarget)
             {
-                handler.ctrl.AddState(AI_NPC_States.FearState, 4, false);
+                handler.ctrl.taskManager.SetTask(AI_NPC_States.FearState, 4, false);
             }
             else
             {
-                handler.ctrl.AddState(AI_NPC_States.FearState, 1, false);
+                handler.ctrl.taskManager.SetTask(AI_NPC_States.FearState, 1, false);
             }
         }
     }

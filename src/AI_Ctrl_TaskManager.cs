@@ -91,7 +91,7 @@ public class AI_Ctrl_TaskManager
 	{
 		if (simpleTask)
 		{
-			controller.simpleTaskHandler.AAAAAAAAAAAAAAAAAbba(task, force);
+			controller.simpleTaskHandler.SetSimpleTask(task, force);
 			return;
 		}
 		switch (state)
@@ -100,10 +100,10 @@ public class AI_Ctrl_TaskManager
 			controller.fearHandler.StartTask(task, force);
 			break;
 		case AI_NPC_States.FightingState:
-			controller.fightHandler.AAAAAAAAAAAAAAAAAbba(task, force);
+			controller.fightHandler.AddTaskFight(task, force);
 			break;
 		case AI_NPC_States.FreedomState:
-			controller.freedomHandler.AAAAAAAAAAAAAAAAAbba(task, force);
+			controller.freedomHandler.SetFreedomTask(task, force);
 			break;
 		}
 	}
@@ -117,16 +117,16 @@ public class AI_Ctrl_TaskManager
 		switch (state)
 		{
 		case AI_NPC_States.CurrentState:
-			controller.simpleTaskHandler.AAAAAAAAAAAAAAAAAAAbal(task, exitOrder);
+			controller.simpleTaskHandler.InformOfExit(task, exitOrder);
 			break;
 		case AI_NPC_States.FearState:
 			controller.fearHandler.ExitTask(task, exitOrder);
 			break;
 		case AI_NPC_States.FightingState:
-			controller.fightHandler.AAAAAAAAAAAAAAAAAAAAzy(task, exitOrder);
+			controller.fightHandler.EndTask(task, exitOrder);
 			break;
 		case AI_NPC_States.FreedomState:
-			controller.freedomHandler.AAAAAAAAAAAAAAAAAAAzp(task, exitOrder);
+			controller.freedomHandler.InformOfExit(task, exitOrder);
 			break;
 		}
 		ApplyExitOrder(exitOrder);
@@ -149,7 +149,7 @@ public class AI_Ctrl_TaskManager
 	{
 		if (clearSimpleTasks)
 		{
-			controller.simpleTaskHandler.tasks.AAAAAAAAAAAAAAAAAAAzu();
+			controller.simpleTaskHandler.Cancel();
 		}
 		// OnlyExit clears currState before SetTask, so the relevant state is entered from
 		// NullState.

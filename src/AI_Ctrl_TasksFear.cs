@@ -20,7 +20,7 @@ public class AI_Ctrl_TasksFear {
 	public void IdleState()
 	{
         ctrlWalker.AI.TypeMove = TypeLinearMove.Idle;
-        ctrlWalker.AI.StopMove();
+        ctrlWalker.AI.Stop();
         // This also ends UpdatePosRun, UpdateRunning and pending PerformTask coroutines; posRunCor
         // and runningCor keep their old handles.
         handler.ctrl.StopAllCoroutines();
@@ -54,7 +54,7 @@ public class AI_Ctrl_TasksFear {
 
         // Runs once after the delay; the coroutine is not stored, so only StopAllCoroutines
         // cancels it.
-        handler.ctrl.taskManager.NPCToTask(AI_NPC_States.FearState, (int)typo, handler.ctrl.relevantForce);
+        handler.ctrl.taskManager.SetTask(AI_NPC_States.FearState, (int)typo, handler.ctrl.relevantForce);
     }
 
     public void UpdatePosRunning()
@@ -72,7 +72,7 @@ public class AI_Ctrl_TasksFear {
         if(a < 70)
         {
             ctrlWalker.Info.inverseDirection = !ctrlWalker.Info.inverseDirection;
-            ctrlWalker.UpdateDirection();
+            ctrlWalker.ForwardWalking();
         }
     }
 
@@ -85,12 +85,12 @@ public class AI_Ctrl_TasksFear {
         }
 
         SetAnimFeared();
-        handler.ctrl.npc_SoundController.ScreamRandomSound();
+        handler.ctrl.npc_SoundController.PlayFearSound();
 
         UpdatePosRunning();
 
         ctrlWalker.AI.TypeMove = TypeLinearMove.Run;
-        ctrlWalker.AI.SetPath();
+        ctrlWalker.AI.Resume();
 		
         posRunCor = handler.ctrl.StartCoroutine(UpdatePosRun());
 
@@ -104,16 +104,16 @@ public class AI_Ctrl_TasksFear {
             handler.ctrl.StopCoroutine(posRunCor);
             posRunCor = null;
         }
-        ctrlWalker.AI.StopMove();
+        ctrlWalker.AI.Stop();
     }
 
     public void FearAndNotLineRunStart(AI_NPC_FearScenario setScenario)
     {
         SetAnimFeared();
-        handler.ctrl.npc_SoundController.ScreamRandomSound();
+        handler.ctrl.npc_SoundController.PlayFearSound();
 
         ctrlWalker.AI.TypeMove = TypeLinearMove.Run;
-        ctrlWalker.AI.SetPath();
+        ctrlWalker.AI.Resume();
 		
         // Any earlier run loop is stopped so only one retargets the agent.
         if(runningCor != null)
@@ -151,8 +151,8 @@ public class AI_Ctrl_TasksFear {
     public void VocalAndWalkingStop(AI_NPC_FearScenario setScenario)
     {
         ctrlWalker.AI.TypeMove = TypeLinearMove.Idle;
-        ctrlWalker.AI.StopMove();
-        handler.ctrl.npc_SoundController.PlayRandomSoundVariant();
+        ctrlWalker.AI.Stop();
+        handler.ctrl.npc_SoundController.PlayFearTarget();
 
         handler.ctrl.character.Anim.CrossFadeInFixedTime(AnimHashes.FearStates[Random.Range(0, 2)], 1.0f, 0); //0,1     
 

@@ -34,8 +34,8 @@ public class AI_Ctrl_TasksFearHandler
 	public void Init(NPC_HumanAI_Controller controller)
 	{
 		ctrl = controller;
-		points.AAAAAAAAAAAAAAAAAAAyz(this);
-		tasks.AAAAAAAAAAAAAAAAAbbd(this);
+		points.SetHandler(this);
+		tasks.SetHandler(this);
 	}
 
 	public void Reset()
@@ -50,8 +50,8 @@ public class AI_Ctrl_TasksFearHandler
 		ctrl.nextFearTask = AI_NPC_FearScenario.Null;
 		currentZone = AI_NPC_FearZones.DangerZone;
 		dangerTF = null;
-		points.AAAAAAAAAAAAAAAAAbax();
-		tasks.AAAAAAAAAAAAAAAAAbax();
+		points.ResetPoints();
+		tasks.IdleState();
 	}
 
 	public void StartTask(int task, bool force)
@@ -73,16 +73,16 @@ public class AI_Ctrl_TasksFearHandler
 		switch (ctrl.setFearTask)
 		{
 		case AI_NPC_FearScenario.ScenarioFearAndLineRun:
-			tasks.AAAAAAAAAAAAAAAAAAAAzv(ctrl.setFearTask);
+			tasks.FearAndLineRunStart(ctrl.setFearTask);
 			break;
 		case AI_NPC_FearScenario.ScenarioFearAndNotLineRun:
-			tasks.AAAAAAAAAAAAAbby(ctrl.setFearTask);
+			tasks.FearAndNotLineRunStart(ctrl.setFearTask);
 			break;
 		case AI_NPC_FearScenario.ScenarioFearStopAndScream:
-			tasks.AAAAAAAAAAAAAAAAAAAzk(ctrl.setFearTask);
+			tasks.VocalAndWalkingStop(ctrl.setFearTask);
 			break;
 		case AI_NPC_FearScenario.ScenarioRandomFear:
-			tasks.AAAAAAAAAAAAAAAbay();
+			tasks.RandomIfFeared();
 			break;
 		}
 	}
@@ -95,7 +95,7 @@ public class AI_Ctrl_TasksFearHandler
 			ReturnToWalk(exitOrder);
 			break;
 		case AI_NPC_FearScenario.ScenarioFearAndLineRun:
-			tasks.AAAAAAAAAAAAAAbbr();
+			tasks.FearAndLineRunEnd();
 			break;
 		}
 		ctrl.currFearTask = AI_NPC_FearScenario.Null;

@@ -22,7 +22,7 @@ public class AI_Ctrl_TasksFight
         handler.ctrl.StopAllCoroutines();
         walker.AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Static;
         walker.IgnoreWalking = false;
-        walker.AI.StopMove();
+        walker.AI.Stop();
         walker.AI.autoStopDisable = false;
         setSlap = false;
     }
@@ -43,7 +43,7 @@ public class AI_Ctrl_TasksFight
                 handler.targetTF = Player.CurrentObjectPlayerControl;
             }
 
-            handler.fightCtrl.NPC_EngageFight();
+            handler.fightCtrl.NPC_AI_GetFightMode();
             setSlap = true;
             SetCurrFightScenario(setScenario);   
         }
@@ -75,7 +75,7 @@ public class AI_Ctrl_TasksFight
         var targetTransform = handler.targetTF;
         if(targetTransform == null)
         {
-            handler.ctrl.taskManager.BackToStateStart(true);
+            handler.ctrl.taskManager.ExitToRelevant(true);
             return;
         }
 
@@ -83,7 +83,7 @@ public class AI_Ctrl_TasksFight
         // Only targets tagged Player or AI are slapped; anything else returns to the state start.
         if(tagTarget != "Player" && tagTarget != "AI")
         {
-                handler.ctrl.taskManager.BackToStateStart(true);
+                handler.ctrl.taskManager.ExitToRelevant(true);
                 return;
         }
 

@@ -42,7 +42,7 @@ public class AI_Ctrl_TasksFightHandler
         ctrl = setController;
         tasks.SetHandler(this);
         points = new AI_Ctrl_AgroPoints(this);
-        fightCtrl.SetHandler(this);
+        fightCtrl.NPC_AI_GetHandler(this);
     }
 //------------------------
     public void ResetFight()
@@ -108,10 +108,10 @@ public class AI_Ctrl_TasksFightHandler
 
     void OnExitScenario(AI_NPC_ExitOrderTypo orderExit)
     {
-        fightCtrl.NPC_StopFight();
+        fightCtrl.NPC_AI_StopControl();
         tasks.walker.IgnoreWalking = false;
         tasks.walker.AI.TypeMove = TypeLinearMove.Idle;
-        tasks.walker.StopMove();
+        tasks.walker.AI.Stop();
         ResetFight();
     }
 
@@ -132,7 +132,7 @@ public class AI_Ctrl_TasksFightHandler
         // TargetUpdate repeats this check every frame.
         if(targetTransform == null || !targetTransform.gameObject.activeSelf)
         {
-            ctrl.taskManager.ExitFromTask(AI_NPC_States.FightingState, 0, AI_NPC_ExitOrderTypo.ExitToRelevant);
+            ctrl.taskManager.ExitState(AI_NPC_States.FightingState, 0, AI_NPC_ExitOrderTypo.ExitToRelevant);
             return;
         }
 

@@ -53,7 +53,7 @@ public class AI_Ctrl_TasksFreedom
     IEnumerator AfterTimeToCancel(float timeDelay, bool needLine)
     {
         yield return new WaitForSeconds(timeDelay);
-        FreedomStatus.ctrl.taskManager.SetFreedomLine(needLine);
+        FreedomStatus.ctrl.taskManager.ExitToRelevant(needLine);
         
     }
 
@@ -61,7 +61,7 @@ public class AI_Ctrl_TasksFreedom
     IEnumerator CVL_AfterTimeNewState(AI_NPC_FreedomScenario type, float timeDelay)
     {
         yield return new WaitForSeconds(timeDelay);
-        FreedomStatus.ctrl.taskManager.ChangeCAINewState(AI_NPC_States.FreedomState, (int)type, FreedomStatus.ctrl.relevantForce);
+        FreedomStatus.ctrl.taskManager.SetTask(AI_NPC_States.FreedomState, (int)type, FreedomStatus.ctrl.relevantForce);
     }
 
     //---------
@@ -121,12 +121,12 @@ public class AI_Ctrl_TasksFreedom
 
             if (probability == 0)
             {
-                FreedomStatus.ctrl.taskManager.ChangeCAINewState(AI_NPC_States.FreedomState, (int)AI_NPC_FreedomScenario.ScenarioSaySomething, false);
+                FreedomStatus.ctrl.taskManager.SetTask(AI_NPC_States.FreedomState, (int)AI_NPC_FreedomScenario.ScenarioSaySomething, false);
             }
 
             else if (probability > 0)
             {
-                FreedomStatus.ctrl.taskManager.ChangeCAINewState(AI_NPC_States.FreedomState, (int)AI_NPC_FreedomScenario.ScenarioLookAtTF, false);
+                FreedomStatus.ctrl.taskManager.SetTask(AI_NPC_States.FreedomState, (int)AI_NPC_FreedomScenario.ScenarioLookAtTF, false);
             }
 
         }
@@ -207,7 +207,7 @@ public class AI_Ctrl_TasksFreedom
         // Stops, turns toward the target for 4 seconds, and after 1 second switches to
         // ScenarioSaySomething.
         line.AI.TypeMove = TypeLinearMove.Idle;
-        line.AI.DestinationAlternate();
+        line.AI.Stop();
 
         FreedomStatus.ctrl.StartCoroutine(TargetLookAndAI_GO());
         FreedomStatus.ctrl.StartCoroutine(CVL_AfterTimeNewState(AI_NPC_FreedomScenario.ScenarioSaySomething, 1));
@@ -223,7 +223,7 @@ public class AI_Ctrl_TasksFreedom
         // Devil NPCs always use the humiliate line; other NPCs pick one of two lines at even odds.
         if (FreedomStatus.ctrl.npc_main.npc_AI_Behavior == AI_NPC_BehaviorTypes.Devil)
         {
-            FreedomStatus.ctrl.npc_SoundController.Devil_HumilateLastWords();
+            FreedomStatus.ctrl.npc_SoundController.PlaySayAgro();
         }
         else
         {
@@ -231,11 +231,11 @@ public class AI_Ctrl_TasksFreedom
             
             if(randomNPC_Line == 0)
             {
-                FreedomStatus.ctrl.npc_SoundController.NPC_TalkingKnown();
+                FreedomStatus.ctrl.npc_SoundController.PlaySayHello();
             }
             else if(randomNPC_Line != 0)
             {
-                FreedomStatus.ctrl.npc_SoundController.NPC_TalkingUnknown();
+                FreedomStatus.ctrl.npc_SoundController.PlaySayQuestion();
             }
         }
 
@@ -249,7 +249,7 @@ public class AI_Ctrl_TasksFreedom
     //Стоять, не двигаться, не болтать
     public void Idle(AI_NPC_FreedomScenario _type)
     {
-        line.AI.DestinationAlternate();
+        line.AI.Stop();
         line.AI.TypeMove = TypeLinearMove.Idle;
 
         TransmitFreedomState(_type);
@@ -261,7 +261,7 @@ public class AI_Ctrl_TasksFreedom
     //Стоять, не двигаться
     public void WalkDefault(AI_NPC_FreedomScenario _type)
     {
-        line.AI.DestinationAlternate();
+        line.AI.Stop();
         line.AI.TypeMove = TypeLinearMove.Idle;
         // Unlike Idle, this also drops the route.
         line.LostLine();
@@ -276,8 +276,8 @@ public class AI_Ctrl_TasksFreedom
         ResetLookAt();
 
         line.AI.TypeMove = TypeLinearMove.Walk;
-        line.AI.DefaultSpeed();
-        line.CurveWalkOn();
+        line.AI.Resume();
+        line.UpdatePositions();
 
         TransmitFreedomState(_type);
     }
@@ -323,7 +323,7 @@ public class AI_Ctrl_TasksFreedom
 
                         Debug.Log(_targetGO);
 
-                        FreedomStatus.ctrl.ChangeCAINewState(AI_NPC_States.FightingState, (int)AI_NPC_FightScenario.ScenarioWalkFight, false);
+                        FreedomStatus.ctrl.taskManager.SetTask(AI_NPC_States.FightingState, (int)AI_NPC_FightScenario.ScenarioFight, false);
                     }
                 }
             }
@@ -341,11 +341,11 @@ public class AI_Ctrl_TasksFreedom
 
         if (chancePushing == 0)
         {
-            FreedomStatus.ctrl.npc_SoundController.NPC_Curse();
+            FreedomStatus.ctrl.npc_SoundController.PlaySayAgro();
         }
 
         line.AI.TypeMove = TypeLinearMove.Idle;
-        line.AI.DestinationAlternate();
+        line.AI.Stop();
         FreedomStatus.ctrl.StartCoroutine(AfterTimeToCancel(2, false));
 
         TransmitFreedomState(_type);

@@ -14,7 +14,7 @@ public class AI_Ctrl_TasksSimple
 
     public void OrderToDeath()
     {
-        SimpleHandler.ctrl.npc_SoundController.NPC_LastWord();
+        SimpleHandler.ctrl.npc_SoundController.PlayDeadSound();
 
         // Death and car push both set irresistibleForceActive; car push also sets pushCar.
         SimpleHandler.ctrl.irresistibleForceActive = true;
@@ -23,7 +23,7 @@ public class AI_Ctrl_TasksSimple
 
     public void PushWithCar()
     {
-        SimpleHandler.ctrl.npc_SoundController.NPC_CarCurse();
+        SimpleHandler.ctrl.npc_SoundController.PlayPushSound();
 
         SimpleHandler.ctrl.irresistibleForceActive = true;
         SimpleHandler.ctrl.pushCar = true;
@@ -36,7 +36,7 @@ public class AI_Ctrl_TasksSimple
         // a second call restores the original direction.
         line.Info.inverseDirection = !line.Info.inverseDirection;
 
-        line.CurveWalkOn();
+        line.UpdatePositions();
     }
 
     /// <summary>

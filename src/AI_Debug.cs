@@ -61,7 +61,7 @@ public class AI_Debug : MonoBehaviour {
 
 
 	public void Weap_AddPistol(){
-		NPCController.AI_EquipWeapon (WeaponsKinds.G_17, AI_EquipmentType.RangeWeap, 2f, 15);
+		NPCController.NPC_RangeWeaponTable (WeaponsKinds.G_17, AI_EquipmentType.RangeWeap, 2f, 15);
 		NPCController.fightHandler.fightCtrl.NPC_AI_GetInstruments ();
 	}
 
@@ -85,7 +85,7 @@ public class AI_Debug : MonoBehaviour {
 		Debug.Log ("TEST");
 
 		Debug.Log (NPCController.character.AI.Agent.updateRotation);
-		NPCController.character.MoveControl.DirectionSet ();
+		NPCController.character.MoveControl.UpdateCharacter ();
 	}
 
 	public void Panick_Order(){
@@ -101,53 +101,53 @@ public class AI_Debug : MonoBehaviour {
 
 
 	public void Order_FightingMode(){
-		NPCController.Order_ChangeTask (AI_NPC_States.CurrentState, 3, forceTask);
+		NPCController.taskManager.SetTask (AI_NPC_States.CurrentState, 3, forceTask);
 	}
 
 	public void Order_AI(){
 		Debug.Log ("Order: Go walk");
-		NPCController.Order_ChangeTask (AI_NPC_States.FreedomState, 1, forceTask);
+		NPCController.taskManager.SetTask (AI_NPC_States.FreedomState, 1, forceTask);
 	}
 
 	public void Order_Folow(){
-		NPCController.Order_ChangeTask (AI_NPC_States.CurrentState, 2, forceTask);
+		NPCController.taskManager.SetTask (AI_NPC_States.CurrentState, 2, forceTask);
 	}
 
 	public void Order_Fear(){
 		NPCController.fearHandler.dangerTF = dangerTF;
 			Debug.Log ("Order:Fear on Lines");
-			NPCController.Order_ChangeTask (AI_NPC_States.FearState, 1, forceTask);
+			NPCController.taskManager.SetTask (AI_NPC_States.FearState, 1, forceTask);
 	}
 	 
 	public void Order_Idle(){
 		Debug.Log ("Order:Idle");
-		NPCController.Order_ChangeTask (AI_NPC_States.FreedomState, 7, forceTask);
+		NPCController.taskManager.SetTask (AI_NPC_States.FreedomState, 7, forceTask);
 	}
 
 	public void AddAgro(){
 		// The fixed amount 25 is stored on the points object before the call.
 		NPCController.fightHandler.points.agroSomething = 25;
-		NPCController.fightHandler.points.AddFightPoints(AI_NPC_AgroPoints.Agro_Something);
+		NPCController.fightHandler.points.AddPoint(AI_NPC_AgroPoints.Agro_Something);
 	}
 
 	public void AddFear(){
 		NPCController.fearHandler.points.fearSomething = fearPoint;
-		NPCController.fearHandler.points.AddFearPoints(AI_NPC_FearPoints.Fear_Something, (AI_NPC_FearPoints)fearPoint);	
+		NPCController.fearHandler.points.AddPoint(AI_NPC_FearPoints.Fear_Something, (AI_NPC_FearPoints)fearPoint);	
 	}
 
 	public void SubtractFear(){
 		// Same call as AddFear. Only the stored fearSomething value is negated; the cast argument
 		// is still the positive fearPoint.
 		NPCController.fearHandler.points.fearSomething = -fearPoint;
-		NPCController.fearHandler.points.AddFearPoints(AI_NPC_FearPoints.Fear_Something, (AI_NPC_FearPoints)fearPoint);	
+		NPCController.fearHandler.points.AddPoint(AI_NPC_FearPoints.Fear_Something, (AI_NPC_FearPoints)fearPoint);	
 	}
 
 	public void Get_Damage(){
-		NPCController.character.LifeControl.Hit (damage, false);
+		NPCController.character.LifeControl.setDamage (damage, false);
 	}
 
 	public void Get_Damage_Dead(){
-		NPCController.character.LifeControl.Hit (10000, false);
+		NPCController.character.LifeControl.setDamage (10000, false);
 	}
 
 	public void Attack_LookAt(){
@@ -155,15 +155,15 @@ public class AI_Debug : MonoBehaviour {
 	}
 
 	public void SimpleFight(){
-		NPCController.Order_ChangeTask (AI_NPC_States.FightingState, 1, forceTask);
+		NPCController.taskManager.SetTask (AI_NPC_States.FightingState, 1, forceTask);
 	}
 
 	public void Exit_ToState(){
-		NPCController.Order_ChangeTask (states, task, forceTask);
+		NPCController.taskManager.SetTask (states, task, forceTask);
 
 	}
 
 	public void Exit_ToOwner(){
-		NPCController.Order_ExitTo (states, task, exitTypo);
+		NPCController.taskManager.ExitState (states, task, exitTypo);
 	}
 }

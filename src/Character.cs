@@ -50,7 +50,7 @@ public class Character : MonoBehaviour
 			yield return new WaitForSeconds(timeToGoInVehicle);
 			if (cing.NPC_AI != null)
 			{
-				WalkerMetaController.I.RegisterWalker(cing.GO);
+				WalkerMetaController.I.AddPerson(cing.GO);
 				cing.NPC_AI.lines.enabled = true;
 				cing.NPC_AI.taskManager.SetTask(cing.NPC_AI.relevantState, cing.NPC_AI.relevantTaskName, cing.NPC_AI.relevantForce);
 			}

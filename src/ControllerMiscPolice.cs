@@ -81,7 +81,7 @@ public class ControllerMiscPolice : MonoBehaviour {
 				return;
 			}
 			m_rating.Level = value;
-            args.StarsFromPool(m_rating.Level);
+            args.CrimeLevel1(m_rating.Level);
             SendChange();
         }
     }
@@ -101,7 +101,7 @@ public class ControllerMiscPolice : MonoBehaviour {
 			if (oldStar != m_rating.Level) {
                 // Star data goes into args only when the level actually moved, but Change is sent
                 // either way.
-                args.StarsFromPool(m_rating.Level);
+                args.CrimeLevel1(m_rating.Level);
             }
             SendChange();
         }
@@ -120,7 +120,7 @@ public class ControllerMiscPolice : MonoBehaviour {
 			m_rating.CrimeLevel.MaxStar = value;
 			m_rating.Level = m_rating.Level; // trigger udpate
 			if (oldStar != m_rating.Level) {
-                args.StarsFromPool(m_rating.Level);
+                args.CrimeLevel1(m_rating.Level);
             }
             SendChange();
         }
@@ -138,12 +138,12 @@ public class ControllerMiscPolice : MonoBehaviour {
 		int TransRating = TransactRating == -1000 ? 0 : TransactRating;
 
 		// Applies the single pending value collected since the last transaction, then clears it.
-		args.SetRating(
-            m_rating.AddRatingValue(TransRating),
-            m_rating.GetRatingValue()
+		args.CurrentCrimeRating1(
+            m_rating.AddAndUpdate(TransRating),
+            m_rating.RatingForNextStar()
         );
 
-        args.StarsFromPool(m_rating.Level);
+        args.CrimeLevel1(m_rating.Level);
         SendChange();
 		TransactRating = -1000;
 	}
@@ -185,7 +185,7 @@ public class ControllerMiscPolice : MonoBehaviour {
 	{
 		// Accumulates; the flag turns true once the total reaches 1.
 		BustedValue += value;
-		args.Busted(BustedValue, BustedValue >= 1f);
+		args.Busted1(BustedValue, BustedValue >= 1f);
 		SendChange();
 	}
 	

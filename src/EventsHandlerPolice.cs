@@ -165,7 +165,7 @@ public class EventsHandlerPolice : MonoBehaviour
 			{
 				ev = EventIncreasePoliceRating.SimpleKill;
 			}
-			Misc.AddToStars((int)ev);
+			Misc.UpdateRating((int)ev);
 		}
 	}
 
@@ -179,7 +179,7 @@ public class EventsHandlerPolice : MonoBehaviour
 			{
 				ev = EventIncreasePoliceRating.CopFire;
 			}
-			Misc.AddToStars((int)ev);
+			Misc.UpdateRating((int)ev);
 		}
 	}
 
@@ -194,7 +194,7 @@ public class EventsHandlerPolice : MonoBehaviour
 			{
 				ev = EventIncreasePoliceRating.CopFire;
 			}
-			Misc.AddToStars((int)ev);
+			Misc.UpdateRating((int)ev);
 		}
 	}
 }

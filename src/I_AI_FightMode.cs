@@ -1,9 +1,10 @@
 public interface I_AI_FightMode
 {
 	/// <summary>
-	/// Exit takes no controller, so implementations keep anything needed from Enter.
+	/// NPC_AI_StopMode takes no controller, so implementations keep anything needed from
+	/// NPC_AI_GetController.
 	/// </summary>
-	void Enter(NPC_AI_FightController controller);
+	void NPC_AI_GetController(NPC_AI_FightController controller);
 
-	void Exit();
+	void NPC_AI_StopMode();
 }

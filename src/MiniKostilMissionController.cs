@@ -594,8 +594,8 @@ public partial class MiniKostilMissionController : MonoBehaviour
         ControllerMiscPolice.I.MinStar = 0;
         ControllerMiscPolice.I.MaxStar = 5;
 
-        PrilaVan.FMPoliceController.SetDefaultPoliceMode(false);
-        PrilaVan.FMPoliceTraffic.MissionActiveThenNoPolice(false);
+        PrilaVan.FMPoliceController.SetSpawnStopAll(false);
+        PrilaVan.FMPoliceTraffic.StopPoliceEvent(false);
     }
 
    

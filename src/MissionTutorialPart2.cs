@@ -320,7 +320,7 @@ Container.transform.SetParent(null, true);
 		// vehicle.
 		if (!Player.Info.LifeControl.isLived)
 		{
-			WalkLifeController.I.AAAAAAAAAAAAAAAAAAAfi();
+			WalkLifeController.I._UnSetRagdoll();
 			Player.Info.Character.Disable(PlayerStartPos.position, PlayerStartPos.rotation, true);
 		}
 		else
@@ -342,7 +342,7 @@ Container.transform.SetParent(null, true);
 	{
 		MissionsDialogs.AAAAAAAAAAAAAAAAAAen(0, 10, null, false);
 		Z.GO.SetActive(true);
-		Z.AI.AAAAAAAAAAAAAAAAAAAAAeq(PosZ);
+		Z.AI.SetTarget(PosZ);
 		// Called again with first argument true once the companion arrives.
 		TSTrafficSpawner.I.AAAAAAAAAAAAAAAAAAAth(false, true);
 		Z.AI.WasReachedTarget += OnCompanionReachedTarget;

@@ -73,7 +73,7 @@ public class NPC_AI_FightController {
 		meleeDMG = AINPC_FightMelee_DefaultDMG;
 
 		foreach (AI_EquipmentWeapon _w in handler.ctrl.weapon) {
-			if (_w.type == AI_EquipmentType.Melee) {
+			if (_w.type == AI_EquipmentType.MeleeWeap) {
 				meleeAtkSpeed = _w.attackSpeed;
 				meleeDMG = _w.weapDMG;
 			}
@@ -99,6 +99,6 @@ public class NPC_AI_FightController {
 		handler.ctrl.StopAllCoroutines ();
 		mode.NPC_AI_StopMode ();
 		mode = null;
-		handler.ctrl.taskManager.Exit_ToState (AI_NPC_States.FightingState, 0, AI_NPC_ExitOrderTypo.ExitToRelevant);
+		handler.ctrl.taskManager.ExitState (AI_NPC_States.FightingState, 0, AI_NPC_ExitOrderTypo.ExitToRelevant);
 	}
 }

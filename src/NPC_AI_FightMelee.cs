@@ -64,7 +64,7 @@ public class NPC_AI_FightMelee : I_AI_FightMode {
 	void NPC_AI_Hitting(){
 		Debug.Log ("AI: Start Hit");
 		NPCFightController.walker.AI.TypeMove = TypeLinearMove.Idle;
-		NPCFightController.walker.AI.AI_StopAgent ();
+		NPCFightController.walker.AI.Stop ();
 
 		// Starting at full speed lets the first swing check pass on the first frame.
 		meleeCurTimer = NPCFightController.meleeAtkSpeed;
@@ -116,12 +116,12 @@ public class NPC_AI_FightMelee : I_AI_FightMode {
 
 		Debug.Log ("AI: Follow");
 		NPCFightController.walker.AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
-		NPCFightController.walker.AI.AI_SetDynamicTarget (NPCFightController.handler.targetTF);
+		NPCFightController.walker.AI.SetTarget (NPCFightController.handler.targetTF);
 
 		NPCFightController.walker.IgnoreWalking = true;
 		NPCFightController.walker.AI.autoStopDisable = true;
 		NPCFightController.walker.AI.TypeMove = TypeLinearMove.Run;
-		NPCFightController.walker.AI.AI_ResumeAgent ();
+		NPCFightController.walker.AI.Resume ();
 
 
 	}

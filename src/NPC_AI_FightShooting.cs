@@ -27,9 +27,9 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
     /// Equips the NPC's own weapon and restarts the range loop; any earlier loop is stopped first
     /// so two loops never run at once.
     /// </summary>
-    public void AI_StartFightMode(NPC_AI_FightController npcFight) {
+    public void NPC_AI_GetController(NPC_AI_FightController npcFight) {
         npc_fight = npcFight;
-        npc_fight.handler.ctrl.character.Inventory.Weapons.ChoiceWeapon(npc_fight.handler.ctrl.npcWeapon);
+        npc_fight.handler.ctrl.character.Inventory.Weapons.SetCurrentWeapon(npc_fight.handler.ctrl.npcWeapon);
         if (shootRoutine != null) npc_fight.handler.ctrl.StopCoroutine(shootRoutine);
         shootRoutine = npc_fight.handler.ctrl.StartCoroutine(CheckRange());
     }
@@ -38,7 +38,7 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
     /// Resetting the previous band to Null makes the next start run its band's behaviour even if
     /// the target is in the same band as before.
     /// </summary>
-    public void AI_StopFightMode() {
+    public void NPC_AI_StopMode() {
         if (shootRoutine != null) npc_fight.handler.ctrl.StopCoroutine(shootRoutine);
         if (priorityShootRoutine != null) npc_fight.handler.ctrl.StopCoroutine(priorityShootRoutine);
         if (attackRoutine != null) npc_fight.handler.ctrl.StopCoroutine(attackRoutine);
@@ -47,7 +47,7 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
         priorityShoot = false;
         alliesIsClose = false;
         // Switches back to fists when the fight ends.
-        npc_fight.handler.ctrl.character.Inventory.Weapons.ChoiceWeapon(WeaponsKinds.Fists);
+        npc_fight.handler.ctrl.character.Inventory.Weapons.SetCurrentWeapon(WeaponsKinds.Fists);
     }
 
     /// <summary>
@@ -122,7 +122,7 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
     private void FightMelee() {
         StopAllRoutine();
         npc_fight.walker.AI.TypeMove = TypeLinearMove.Idle;
-        npc_fight.walker.AI.TryStopWalking();
+        npc_fight.walker.AI.Stop();
         // The shooting loop runs only while priorityShoot is true; set it before starting or the
         // coroutine ends at once.
         priorityShoot = true;
@@ -153,7 +153,7 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
     }
 
     private void FightShooting() {
-        npc_fight.walker.AI.TryStopWalking();
+        npc_fight.walker.AI.Stop();
         priorityShoot = true;
         StopAllRoutine();
         attackRoutine = npc_fight.handler.ctrl.StartCoroutine(LookTargetAndShooting());
@@ -212,7 +212,7 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
     /// the next cooldown.
     /// </summary>
     private void AttackTarget() {
-        if (alliesIsClose) { alliesIsClose = false; npc_fight.walker.AI.TryStopWalking();}
+        if (alliesIsClose) { alliesIsClose = false; npc_fight.walker.AI.Stop();}
         npc_fight.handler.ctrl.character.CombatControl.Target = npc_fight.handler.targetTF;
         npc_fight.handler.ctrl.character.CombatControl.InputData.Attack = 1;
         timeToAttack = 0;
@@ -225,11 +225,11 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
     private void AlliesNear() {
         npc_fight.handler.ctrl.character.CombatControl.Target = null;
         npc_fight.walker.AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
-        npc_fight.walker.AI.SetAIDestination(npc_fight.handler.targetTF);
+        npc_fight.walker.AI.SetTarget(npc_fight.handler.targetTF);
         npc_fight.walker.IgnoreWalking = true;
         npc_fight.walker.AI.autoStopDisable = true;
         npc_fight.walker.AI.TypeMove = TypeLinearMove.Run;
-        npc_fight.walker.AI.RefreshPathWithDelay();
+        npc_fight.walker.AI.Resume();
     }
 
     /// <summary>
@@ -254,14 +254,14 @@ public class NPC_AI_FightShooting : I_AI_FightMode {
         priorityShoot = false;
         npc_fight.handler.ctrl.character.CombatControl.Target = null;
         npc_fight.walker.AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
-        npc_fight.walker.AI.SetAIDestination(npc_fight.handler.targetTF);
+        npc_fight.walker.AI.SetTarget(npc_fight.handler.targetTF);
         npc_fight.walker.IgnoreWalking = true;
         npc_fight.walker.AI.autoStopDisable = true;
         npc_fight.walker.AI.TypeMove = TypeLinearMove.Run;
-        npc_fight.walker.AI.RefreshPathWithDelay();
+        npc_fight.walker.AI.Resume();
     }
 
     private void AI_LostTarget() {
-        npc_fight.TT_FightMode();
+        npc_fight.NPC_AI_ForceShutDown();
     }
 }

@@ -105,7 +105,7 @@ public class NewCoverSystem : MonoBehaviour
                 if(CurrentMission.CanReturn())
                 {
                     playerHallwayControl.ResetToCenter();
-                    playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.PreviousCoverPoint.selfTransform);
+                    playerAI.SetTarget(CurrentMission.PreviousCoverPoint.selfTransform);
                     CurrentMission.PreviousCoverPoint.DeactivateHightLightEffect();
                     if (CurrentMission.PreviousCoverPoint.CameraPointTransform)
                     {
@@ -125,7 +125,7 @@ public class NewCoverSystem : MonoBehaviour
                 if(CurrentMission.CanMoveRight()) //есть укрытие справа
                 {
                     playerHallwayControl.ResetToCenter();
-                    playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.RightNode.selfTransform);
+                    playerAI.SetTarget(CurrentMission.CurrentCoverPoint.RightNode.selfTransform);
                     CurrentMission.CurrentCoverPoint.RightNode.DeactivateHightLightEffect();
                     if (CurrentMission.CurrentCoverPoint.RightNode.CameraPointTransform)
                     {
@@ -140,7 +140,7 @@ public class NewCoverSystem : MonoBehaviour
             else if (deltaX < -60f && CurrentMission.CanMoveLeft())//есть укрытие слева
             {
                 playerHallwayControl.ResetToCenter();
-                playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.LeftNode.selfTransform);
+                playerAI.SetTarget(CurrentMission.CurrentCoverPoint.LeftNode.selfTransform);
                 CurrentMission.CurrentCoverPoint.LeftNode.DeactivateHightLightEffect();
 
                 if (CurrentMission.CurrentCoverPoint.LeftNode.CameraPointTransform)
@@ -181,7 +181,7 @@ public class NewCoverSystem : MonoBehaviour
             {
                 CurrentMission.ResetToStartPoint();
                 playerAI.Agent.enabled = true;
-                playerAI.AAAAAAAAAAAAAAAAAAAAAeq(CurrentMission.CurrentCoverPoint.selfTransform);
+                playerAI.SetTarget(CurrentMission.CurrentCoverPoint.selfTransform);
 
                 if (CurrentMission.StartPoint.CameraPointTransform)
                 {
@@ -218,8 +218,8 @@ public class NewCoverSystem : MonoBehaviour
     /// </summary>
     public void EnablePolice()
     {
-        FMPoliceController.AAAAAAAAAAAAAAAAfh(false);
-        FMPoliceTraffic.AAAAAAAAAAAAAAAAAAAAgb(false);
+        FMPoliceController.SetSpawnStopAll(false);
+        FMPoliceTraffic.StopPoliceEvent(false);
         EventsHandlerPolice.I.Active(true);
 
         ControllerMiscPolice.I.Stars = 0;
@@ -229,10 +229,10 @@ public class NewCoverSystem : MonoBehaviour
 
     public void DisablePolice()
     {
-        FMPoliceController.AAAAAAAAAAAAAAAAfh(true);
-        FMPoliceTraffic.AAAAAAAAAAAAAAAAAAAAgb(true);
-        FMPoliceController.AAAAAAAAAAAAAAAAAAgg();
-        FMPoliceTraffic.AAAAAAAAAAAAAAAgh();
+        FMPoliceController.SetSpawnStopAll(true);
+        FMPoliceTraffic.StopPoliceEvent(true);
+        FMPoliceController.DespawnAllControllers();
+        FMPoliceTraffic.DestroyAll();
 
         ControllerMiscPolice.I.Stars = 0;
         ControllerMiscPolice.I.MaxStar = 0;

@@ -33,7 +33,7 @@ public class PeopleForCarController : MonoBehaviour
 
     GameObject GetNewWalker()
     {
-        return WalkerMetaController.I.AAAAAAAAAAAAAAAlw();
+        return WalkerMetaController.I.GetWalker();
     }
 
     /// <summary>
@@ -101,12 +101,12 @@ public class PeopleForCarController : MonoBehaviour
             {
                 if (TNP.IsArmy)
                 {
-                    if (!(PrilaVan.FMPoliceController.AAAAAAAAAAAAAAAAAAAAAfs (PrilaVan.FMPoliceController.PoliceWalkerType.Army, passenger.GetComponent<WalkerController>())))
+                    if (!(PrilaVan.FMPoliceController.DespawnPoliceman (PrilaVan.FMPoliceController.PoliceWalkerType.Army, passenger.GetComponent<WalkerController>())))
                         Destroy(passenger, 2f);
                 }
                 else
                 {
-                    if (!(PrilaVan.FMPoliceController.AAAAAAAAAAAAAAAAAAAAAfs (PrilaVan.FMPoliceController.PoliceWalkerType.Police, passenger.GetComponent<WalkerController>())))
+                    if (!(PrilaVan.FMPoliceController.DespawnPoliceman (PrilaVan.FMPoliceController.PoliceWalkerType.Police, passenger.GetComponent<WalkerController>())))
                         Destroy(passenger, 2f);
                 }
             }

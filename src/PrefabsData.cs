@@ -90,6 +90,9 @@ public class PrefabsData
             case PrefabsData.MoneyCash:
                 returnValue = "Prefab/MoneyCash";
                 break;
+            case PrefabsData.GemsCash:
+                returnValue = "Prefab/GemsCash";
+                break;
             case "Icon":
                 returnValue = "Map/Icon";
                 break;

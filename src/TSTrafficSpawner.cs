@@ -228,7 +228,7 @@ public class TSTrafficSpawner : MonoBehaviour
 		// is not a failure, so at most two board.
 		while (true)
 		{
-			if (PeopleForCarController.Instance.TryGetPassenger(out peopleObject))
+			if (PeopleForCarController.Instance.AAAAAAAAAAAAAAAAAAAAki(out peopleObject))
 			{
 				peopleObject.GetComponent<WalkerController>().enabled = false;
 				peopleObject.GetComponent<VisualGetInCar>().GetInCar(vehicle.GetComponent<VehicleInfo>());

@@ -211,16 +211,16 @@ public class TutCutscene1 : MonoBehaviour {
         player.Char.TF.rotation = player.Pos[1].rotation;
         // Rotation is locked so the pose set from Pos[1] is not turned by input.
         player.Char.MoveControl.Input.DisableRotation = true;
-        player.Char.AI.AAAAAAAAAAAAAAAAnl();
+        player.Char.AI.Stop();
 
 
         unit.Char.TF.position = unit.Pos[0].position;
         unit.Char.TF.rotation = unit.Pos[0].rotation;
-        unit.Char.AI.AAAAAAAAAAAAAAAAnl();
+        unit.Char.AI.Stop();
 
         zed.Char.TF.position = zed.Pos[0].position;
         zed.Char.TF.rotation = zed.Pos[0].rotation;
-        zed.Char.AI.AAAAAAAAAAAAAAAAnl();
+        zed.Char.AI.Stop();
 
         player.Char.Anim.runtimeAnimatorController = MoneyAnim;
         
@@ -235,7 +235,7 @@ public class TutCutscene1 : MonoBehaviour {
     public void CopBegin()
     {
         cop.Char.TF.position = cop.Pos[0].position;
-        cop.Char.AI.AAAAAAAAAAAAAAAAnl();
+        cop.Char.AI.Stop();
         cop.Char.TF.rotation = cop.Pos[0].rotation;
 
         // The unit turns to face the cop that was just placed.

@@ -305,7 +305,7 @@ public class TutorialCoverSystem : MonoBehaviour
             // CameraForward stays idle until GoCover, on arrival, clears buttonAvaliable.
             buttonAvaliable = true;
             charController.NoCrouch();
-            imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
+            imp.SetTarget(combatLines[lineCount].linePoints[i].gameObject.transform);
             currentCoverPoint = combatLines[lineCount].linePoints[i];
             coverTargetLookPos = currentCoverPoint.transform.position;
 
@@ -323,7 +323,7 @@ public class TutorialCoverSystem : MonoBehaviour
             i--;
             buttonAvaliable = true;
             charController.NoCrouch();
-            imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
+            imp.SetTarget(combatLines[lineCount].linePoints[i].gameObject.transform);
             currentCoverPoint = combatLines[lineCount].linePoints[i];
             coverTargetLookPos = currentCoverPoint.transform.position;
         }
@@ -390,7 +390,7 @@ public class TutorialCoverSystem : MonoBehaviour
             currentCoverPoint = combatLines[lineCount].linePoints[0];
             buttonAvaliable = true;
             charController.Unsheltered();
-            imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
+            imp.SetTarget(combatLines[lineCount].linePoints[i].gameObject.transform);
             coverTargetLookPos = currentCoverPoint.transform.position;
         }
     }
@@ -599,7 +599,7 @@ public class TutorialCoverSystem : MonoBehaviour
             currentCoverPoint = combatLines[lineCount].linePoints[i];
             goToCover = true;
             PlayerController.I.DisablingPlayer();
-            imp.SetNewTargetTransform(combatLines[lineCount].linePoints[i].gameObject.transform);
+            imp.SetTarget(combatLines[lineCount].linePoints[i].gameObject.transform);
             i = 0;
             // Disabling the collider makes entry happen once. goToCover starts EnterCover on the
             // next physics step.

@@ -883,7 +883,7 @@ public class VisualGetInCar: MonoBehaviour
    private void SubscribeSeatProcess()
    {
       enabled = true;
-      character.AI.AAAAAAAAAAAAAAAAAAAAAeq(entrance);
+      character.AI.SetTarget(entrance);
       // The first distance check comes one second after walking starts.
       checkTimer = 1f;
       character.AI.WasReachedTarget += OnEntranceReached;
@@ -911,7 +911,7 @@ public class VisualGetInCar: MonoBehaviour
       }
 
       if(character.AI.isActiveAndEnabled)
-         character.AI.AAAAAAAAAAAAAAAAnl();
+         character.AI.Stop();
    }
 
    /// <summary>

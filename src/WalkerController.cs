@@ -65,8 +65,8 @@ public class WalkerController : MonoBehaviour
         // afterwards.
         Vector3 getPoint = BorderPoint();
 
-        AI.SetTarget(getPoint);
-        AI.SetTargetBorder(info.lane.points[info.curPoint]);
+        AI.SetPosition(getPoint);
+        AI.SetDestination(info.lane.points[info.curPoint]);
         Info.inverseDirection = UnityEngine.Random.Range(0, 2) == 0;
         if (Character.NPC_AI != null)
         {
@@ -207,7 +207,7 @@ public class WalkerController : MonoBehaviour
       Vector3 nPos = AI.Character.TF.position;
       Info.curPoint = MetaLanesController.I.GetPointPosition(nPos, out Info.lane);
 
-      AI.SetTargetBorder(BorderPointForInput(nPos));
+      AI.SetDestination(BorderPointForInput(nPos));
    }
 
    public void UpdateInverseDirection(Vector3 target)
@@ -233,6 +233,14 @@ public class WalkerController : MonoBehaviour
             Info.inverseDirection = !Info.inverseDirection;
             ForwardWalking();
         }
+    }
+
+    /// <summary>
+    /// Forgets the lane, so ForwardWalking stops until UpdatePositions finds one again.
+    /// </summary>
+    public void LostLine()
+    {
+        Info.lane = null;
     }
 
     /// <summary>
@@ -311,6 +319,6 @@ public class WalkerController : MonoBehaviour
 
         Info.lane = lane;
 
-        AI.SetTargetBorder(lane.points[Info.curPoint]);
+        AI.SetDestination(lane.points[Info.curPoint]);
    }
 }

@@ -1,5 +1,3 @@
-using PersonAI;
-using PersonAI.PersonVisual;
 using System.Collections;
 using UnityEngine;
 

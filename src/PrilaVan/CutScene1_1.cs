@@ -92,12 +92,12 @@ namespace PrilaVan
             // scripted cars take part.
             TSTrafficSpawner.I.WorkingSpawner(false, true);
             
-            FMPoliceController.DeactivatePolice(true);
-            FMPoliceTraffic.DeactivatePolice(true);    
+            FMPoliceController.SetSpawnStopAll(true);
+            FMPoliceTraffic.StopPoliceEvent(true);    
             
             //remove everything
-            FMPoliceController.RemoveCops();
-            FMPoliceTraffic.RemoveCops();
+            FMPoliceController.DespawnAllControllers();
+            FMPoliceTraffic.DestroyAll();
             
             Tutorial.CharacterHelper.ChangeActivePlayerAndPassenger(m_PlayerPosition);
 
@@ -217,8 +217,8 @@ namespace PrilaVan
 
         public void End()
         {            
-            FMPoliceController.DeactivatePolice(false);
-            FMPoliceTraffic.DeactivatePolice(false);
+            FMPoliceController.SetSpawnStopAll(false);
+            FMPoliceTraffic.StopPoliceEvent(false);
             ControllerMiscPolice.I.MaxStar = 5;
             ControllerMiscPolice.I.MinStar = 0;
             ControllerMiscPolice.I.Stars = 0;

@@ -185,8 +185,8 @@ namespace PrilaVan
 		/// </summary>
 		private void SetPoliceStatus()
 		{
-			FMPoliceController.SetActive(false);
-			FMPoliceTraffic.SetActive(false);
+			FMPoliceController.SetSpawnStopAll(true);
+			FMPoliceTraffic.StopPoliceEvent(true);
 			EventsHandlerPolice.I.Active(true);
 			ControllerMiscPolice.I.MaxStar = 5;
 			ControllerMiscPolice.I.MinStar = 0;
@@ -198,10 +198,10 @@ namespace PrilaVan
 		/// </summary>
 		private void SetPoliceStatusNormal()
 		{
-			FMPoliceController.SetActive(true);
-			FMPoliceTraffic.SetActive(true);
-			FMPoliceController.ResetData();
-			FMPoliceTraffic.ClearTrafficCollagePolice();
+			FMPoliceController.SetSpawnStopAll(false);
+			FMPoliceTraffic.StopPoliceEvent(false);
+			FMPoliceController.DespawnAllControllers();
+			FMPoliceTraffic.DestroyAll();
 			ControllerMiscPolice.I.MaxStar = 0;
 			ControllerMiscPolice.I.MinStar = 0;
 			ControllerMiscPolice.I.Stars = 0;
@@ -236,7 +236,7 @@ namespace PrilaVan
 			if(cho)
 			{
 				RectTransform rectTransform = Instantiate(m_NPCHPBar).GetComponent<RectTransform>();
-				rectTransform.GetComponent<NPCHPBar>().SetTargetSimple(originalZed.GO);
+				rectTransform.GetComponent<NPCHPBar>().Set(originalZed.GO);
 				CheckPointArrow.Instance.SetUniqueTarget(originalZed.TF, rectTransform, new Vector3(0, 2f, 0));
 			}
 			else

@@ -113,7 +113,7 @@ namespace PrilaVan
             // The mission's IBotMission stays off during the tutorial until AAAAAAAAAAAAAbao
             // enables it again.
             oldIBM.enabled = false;
-            m_Zed.AI.AAAAAAAAAAAAAAAAnl();
+            m_Zed.AI.Stop();
         }
 
         #endregion
@@ -465,8 +465,8 @@ namespace PrilaVan
         [DoNotRename]
         public void SetOnExitTrigger()
         {
-            m_Zed.AI.AAAAAAAAAAAAAAAAAAAAAeq(Player.Info.TF);
-            mAI.AAAAAAAAAAAAAAAAAAAAAeq(Player.Info.TF);
+            m_Zed.AI.SetTarget(Player.Info.TF);
+            mAI.SetTarget(Player.Info.TF);
         }
 
         private void SetPlayerInvulnerable(bool invulnerable)

@@ -144,7 +144,7 @@ namespace PrilaVan
 				if (rnd >= 0 && rnd < m_PossiblePoints.Count)
 				{
 					WalkerDirectionInfo pp = m_PossiblePoints[rnd];
-					walk.SetDirection(pp);
+					walk.Activate(pp);
 					m_PossiblePoints.RemoveAt(rnd);
 				}
 			}
@@ -233,11 +233,11 @@ namespace PrilaVan
 				if (sqrDistance < 22500f)
 				{
 					chInfo.NPC_AI.fightHandler.points.agroSomething = 300;
-					chInfo.NPC_AI.fightHandler.points.ApplyAgro(AI_NPC_AgroPoints.Agro_Something);
+					chInfo.NPC_AI.fightHandler.points.AddPoint(AI_NPC_AgroPoints.Agro_Something);
 				}
 				else
 				{
-					chInfo.NPC_AI.SetState(AI_NPC_States.FreedomState, 1, true);
+					chInfo.NPC_AI.taskManager.SetTask(AI_NPC_States.FreedomState, 1, true);
 				}
 			}
 			if (sqrDistance < 625f)
@@ -312,7 +312,7 @@ namespace PrilaVan
 							}
 							CharacterInfo chInfo = policeMan.Character;
 							chInfo.CombatControl.Target = null;
-							chInfo.NPC_AI.SetState(AI_NPC_States.FreedomState, 1, true);
+							chInfo.NPC_AI.taskManager.SetTask(AI_NPC_States.FreedomState, 1, true);
 						}
 					}
 				}
@@ -329,7 +329,7 @@ namespace PrilaVan
 				{
 					lane = MetaLanesController.I.lanes[rand]
 				};
-				policemanObject.GetComponent<WalkerController>().SetDirection(pp);
+				policemanObject.GetComponent<WalkerController>().Activate(pp);
 				yield return new WaitForEndOfFrame();
 			}
 		}

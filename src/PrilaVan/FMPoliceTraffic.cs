@@ -931,7 +931,7 @@ namespace PrilaVan
             for (int i = 0; i < m_PassCount; i++)
             {
                 // Seats up to m_PassCount officers; a null from GetSoldier leaves that seat empty.
-                WalkerController w = m_Passangers.GetSoldier();
+                WalkerController w = m_Passangers.SpawnPoliceman();
                 if (w != null)
                 {
                     w.enabled = false;

@@ -805,7 +805,7 @@ namespace PrilaVan
             {
                 Security[i].NPC_AI.fightHandler.targetTF = PlayerController.I.PlayerTarget.transform;
                 Security[i].NPC_AI.fightHandler.points.agroSomething = 900;
-                Security[i].NPC_AI.fightHandler.points.SetAgro(AI_NPC_AgroPoints.Agro_Something);
+                Security[i].NPC_AI.fightHandler.points.AddPoint(AI_NPC_AgroPoints.Agro_Something);
                 Security[i].AI.SetTarget(Player.Info.TF);
                 Security[i].AI.HuntTarget = true;
                 Tutorial.CharacterHelper.PrepareWeaponType(Security[i].gameObject, WeaponsKinds.G_17, 3);

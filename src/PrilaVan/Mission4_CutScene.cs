@@ -18,8 +18,8 @@ namespace PrilaVan
 		/// </summary>
 		void Start()
 		{
-			FMPoliceTraffic.Despawn();
-			FMPoliceController.StopGame();
+			FMPoliceTraffic.DestroyAll();
+			FMPoliceController.DespawnAllControllers();
 		}
 
 		public void BlackScreenEnable()

@@ -1,6 +1,3 @@
-using PersonAI;
-using PersonAI.AI;
-using PersonAI.Ragdoll;
 using UnityEngine;
 
 namespace PrilaVan
@@ -68,7 +65,7 @@ namespace PrilaVan
 
             if (!m_character.LifeControl.isLived)
             {            
-                m_character.AI.AAAAAAAAAAAAAAAAnl();
+                m_character.AI.Stop();
             }
 
             bool inVehicle = TargetCharacter.GetCarControl.CharInVehicle;
@@ -104,7 +101,7 @@ namespace PrilaVan
                 {
                     VisualGetInCar visualgetincar = m_character.GetCarControl;                
                     visualgetincar.SquareDistanceToBrake = -1f;                
-                    AI.AAAAAAAAAAAAAAAAAAAAAnl(0.5f);
+                    AI.SetStoppingDistance(0.5f);
                     AI.TypeMove = TypeLinearMove.Run;
                     AI.HuntTarget = false;
 
@@ -133,7 +130,7 @@ namespace PrilaVan
                 return;
             }
 
-            AI.AAAAAAAAAAAAAAAAAAAAAnl(2f);
+            AI.SetStoppingDistance(2f);
 
             if (iLengthSquared > 50f)
             {
@@ -145,7 +142,7 @@ namespace PrilaVan
             }
 
             AI.HuntTarget = true;
-            AI.AAAAAAAAAAAAAAAAAAAAAeq(TargetCharacter.TF);
+            AI.SetTarget(TargetCharacter.TF);
         }
 
         /// <summary>

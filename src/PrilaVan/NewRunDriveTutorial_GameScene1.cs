@@ -34,9 +34,9 @@ namespace PrilaVan
     {
       AbleGetTank(true);
       WalkerMetaController.I.IsSpawningOnDistance = false;
-      WalkerMetaController.I.AAAAAAAAAAAAAAAgh();
-      FMPoliceController.AAAAAAAAAAAAAAAAAAgg();
-      FMPoliceController.AAAAAAAAAAAAAAAAfh(true);
+      WalkerMetaController.I.DeactiveWalkers();
+      FMPoliceController.DespawnAllControllers();
+      FMPoliceController.SetSpawnStopAll(true);
       BlackScreen.Instance.Hide(-1f, null, false);
       Tutorial.CharacterHelper.ChangeActivePlayerAndPassenger(m_PlayerPos);
       // The vector is the car zone position minus the player position, so the camera starts facing
@@ -129,7 +129,7 @@ namespace PrilaVan
       if (PlayerGoToCheckpoint != null)
         PlayerGoToCheckpoint();
       WalkerMetaController.I.IsSpawningOnDistance = true;
-      FMPoliceController.AAAAAAAAAAAAAAAAfh(false);
+      FMPoliceController.SetSpawnStopAll(false);
       AbleGetTank(false);
       // Detaching the car keeps it from following its former parent's transform or lifetime.
       m_VehicleInfo.transform.SetParent((Transform) null);

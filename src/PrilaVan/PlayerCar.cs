@@ -499,8 +499,8 @@ namespace PrilaVan
 			IsMissionEnd = false;
 			GarageController.I.VehicleActionWithGarage += _AddVehIntoGarage;
 			TSTrafficSpawner.I._ConditionForCars(true, true);
-			FMPoliceController.AllowCopAgr(false);
-			FMPoliceTraffic.IgnoreSpawnerCop(false);
+			FMPoliceController.SetSpawnStopAll(false);
+			FMPoliceTraffic.StopPoliceEvent(false);
 			WalkerMetaController.I.IsSpawningOnDistance = true;
 			WalkerMetaController.I.IsDespawningOnDistance = true;
 			// Losing Tommy's car fails the mission just as the player's death does.

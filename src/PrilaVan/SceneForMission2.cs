@@ -22,15 +22,15 @@ namespace PrilaVan
 			Tutorial.CharacterHelper.ChangeActivePlayerAfterRagdoll(PlayerPosition);
 			TSTrafficSpawner.I.OnTriggerTraffic(false, true);
 			
-			FMPoliceController.RemoveAllPoliceAtScene(true);
-			FMPoliceTraffic.RemoveAllPoliceAtTrafic(true);
-			FMPoliceController.RemoveRadar();
-			FMPoliceTraffic.MainUpdate();
+			FMPoliceController.DespawnAllControllers();
+			FMPoliceTraffic.DestroyAll();
+			FMPoliceController.DespawnAllControllers();
+			FMPoliceTraffic.DestroyAll();
 			// Distance spawning and despawning are turned off before the despawn, so distance
 			// spawning does not refill the cleared scene.
 			WalkerMetaController.I.IsSpawningOnDistance = false;
 			WalkerMetaController.I.IsDespawningOnDistance = false;
-			WalkerMetaController.I.DespawnWalkers();
+			WalkerMetaController.I.DespawnDeativateWalkers();
 			
 			if(PlayerDriveTommy != null)
 			{

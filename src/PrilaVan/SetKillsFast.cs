@@ -1,5 +1,3 @@
-using PersonAI;
-using PersonAI.Ragdoll;
 using UnityEngine;
 
 namespace PrilaVan

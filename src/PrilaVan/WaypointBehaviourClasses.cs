@@ -27,7 +27,7 @@ namespace PrilaVan
                     }
                     else
                     {
-                        m_Character.AI.SetDestination(task.Target());
+                        m_Character.AI.SetTarget(task.Target());
                     }
                     task.Check(new ChaseTargetData(m_Character.TF));
                     return;
@@ -66,7 +66,7 @@ namespace PrilaVan
             }
             if (!m_Character.GetCarControl.CharInVehicle)
             {
-                m_Character.AI.SetDestination(task.Target());
+                m_Character.AI.SetTarget(task.Target());
                 destination_data.m_Position = m_Character.TF.position;
                 task.Check(destination_data);
                 if (null != traffic_ai)

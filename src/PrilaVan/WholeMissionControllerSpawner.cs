@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UserMessages;
-using PersonAI;
 using GameMaps;
 
 namespace PrilaVan
@@ -86,8 +85,8 @@ namespace PrilaVan
         /// </summary>
         private void OfflineMissionPolice()
         {
-            FMPoliceController.AAAAAAAAAAAAAAAAfh(false);
-            FMPoliceTraffic.AAAAAAAAAAAAAAAAAAAAgb(false);
+            FMPoliceController.SetSpawnStopAll(false);
+            FMPoliceTraffic.StopPoliceEvent(false);
 
             EventsHandlerPolice.I.Active(true);
             ControllerMiscPolice.I.Stars = 0;
@@ -129,11 +128,11 @@ namespace PrilaVan
             if (m_SubMissions[0].MissionRespawnPoint != null)
             {         
                 PoppyInvolved(m_SubMissions[0].MissionRespawnPoint);
-                WalkLifeController.I.AAAAAAAAAAAAAAAAAAqg();            
+                WalkLifeController.I._UnSetRagdoll();            
             }
             else
             {
-                WalkLifeController.I.AAAAAAAAAAAAAAAAAAAAqa();
+                WalkLifeController.I.RestartWorld();
             }
 
             StartCoroutine(StartSubMission());

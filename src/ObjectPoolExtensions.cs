@@ -41,6 +41,11 @@ public static class ObjectPoolExtensions
         return copy;
     }
 
+    public static GameObject Spawn(this GameObject prefab, Transform parent)
+    {
+        return prefab.Spawn(prefab.transform.position, prefab.transform.rotation, parent);
+    }
+
     /// <summary>
     /// Hides a spawned copy and keeps it for the next Spawn of its prefab; anything else is only
     /// hidden.
@@ -62,5 +67,10 @@ public static class ObjectPoolExtensions
 
             free.Push(copy);
         }
+    }
+
+    public static void Recycle(this GameObject copy)
+    {
+        copy.transform.SendObject();
     }
 }

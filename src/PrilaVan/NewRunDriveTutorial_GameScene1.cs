@@ -223,7 +223,7 @@ namespace PrilaVan
         return;
       SimpleWaypoint waypoint = GetCurrentTask();
       if ((UnityEngine.Object) waypoint != (UnityEngine.Object) null)
-        waypoint.Check(playerDestination.AAAAAAAAAAAAAAAAAAAAg(PlayerController.I.PlayerTarget.TF.position));
+        waypoint.Check(playerDestination.SetPosition(PlayerController.I.PlayerTarget.TF.position));
       m_CheckTimer.AAANNNNAME_NO_TIMERSSSSS();
     }
   }

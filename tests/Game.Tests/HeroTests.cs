@@ -158,4 +158,25 @@ public class HeroTests : TestWorld
         Frames(10);
         Assert.Equal(1, ended);
     }
+
+    [Fact]
+    public void TheJoystickTurnsTheHeroToItsDirectionSeenFromTheCameraAndTheCameraFollows()
+    {
+        StaticData.LoadAllAsset();
+        StaticData.LoadPD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+        Assert.Same(PlayerController.I.PlayerTarget, Player.Info);
+        Assert.Equal(CameraMode.THIRD_PERSON, CameraSwitcher.Instance.Mode);
+        Assert.Same(Camera.main, CameraSwitcher.Instance.MainCamera.cam);
+        Player.Info.TF.position = new Vector3(5, 0, 7);
+
+        MobileJoystick.I.OnPointerDown(Pointer(250, 250, 250, 250));
+        MobileJoystick.I.OnDrag(Pointer(250 + 150, 250, 250, 250));
+        Frames(30);
+
+        // The stand-in's animator gives no root motion, so the hero turns but does not walk.
+        Assert.True(Vector3.Dot(Player.Info.TF.forward, FreeLookCam.I.thisTrans.right) > 0.99f);
+        Assert.Equal(Player.Info.TF.position, FreeLookCam.I.thisTrans.position);
+    }
 }

@@ -2,9 +2,9 @@
 // the info bar with health, armor, money, gems and the police stars, the minimap button and the
 // info tabs, the gems panel), the big map and the minimap with the icons' prefabs, the phone and
 // the black screen. Blank art; positions in screen pixels of the default 1920x1080 screen.
-// Classes that still wait on other areas are named, not written as types (StartupAdd): until they
-// are built, nothing is added for them.
-using System;
+// Private inspector fields are set as a scene would (ShopSet, Scenes.Shop.cs).
+using GameMaps;
+using PrilaVan;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,7 +23,7 @@ public static partial class Scenes
         GameObject black = StartupChild(root, "BlackScreen");
         Image screen = black.AddComponent<Image>();
         screen.color = Color.black;
-        StartupSet(StartupAdd(black, "BlackScreen"), "Image", screen);
+        black.AddComponent<BlackScreen>().Image = screen;
     }
 
     /// <summary>
@@ -33,33 +33,30 @@ public static partial class Scenes
     /// </summary>
     static void GamePanelParts(GameObject game, GameObject pause)
     {
-        Type panelType = typeof(HandlerGDPR).Assembly.GetType("UIGamePanel");
-        Component panel = panelType == null ? null : game.GetComponent(panelType);
-
+        UIGamePanel panel = game.GetComponent<UIGamePanel>();
         GameObject hero = GameObject.Find("HeroControls");
-        GameObject character = StartupChild(game, "Char");
         if (hero != null)
         {
-            StartupSet(panel, "ButtonsCharControl", hero.transform.Find("ButtonsCharControl").GetComponent<UIPointerDownUpElements>());
-            StartupSet(panel, "LookTouchPad", hero.GetComponentInChildren<TouchPad>());
-            StartupSet(panel, "MoveJoystick", hero.GetComponentInChildren<MobileJoystick>());
+            panel.ButtonsCharControl = hero.transform.Find("ButtonsCharControl").GetComponent<UIPointerDownUpElements>();
+            panel.LookTouchPad = hero.GetComponentInChildren<TouchPad>();
+            panel.MoveJoystick = hero.GetComponentInChildren<MobileJoystick>();
         }
-        StartupSet(panel, "Char", character);
+        panel.Char = StartupChild(game, "Char");
 
         GameObject vehicle = StartupChild(game, "VehiclePanel");
-        StartupSet(panel, "VehiclePanel", vehicle);
-        StartupSet(panel, "VehicleSeatButton", UIButtons(UIRect("VehicleSeat", vehicle.transform, new Vector2(1800, 700), new Vector2(100, 100)), 1));
-        StartupSet(panel, "ButtonsVehicleControl", UIButtons(UIRect("VehicleControl", vehicle.transform, new Vector2(200, 200), new Vector2(400, 200)), 4));
+        panel.VehiclePanel = vehicle;
+        panel.VehicleSeatButton = UIButtons(UIRect("VehicleSeat", vehicle.transform, new Vector2(1800, 700), new Vector2(100, 100)), 1);
+        panel.ButtonsVehicleControl = UIButtons(UIRect("VehicleControl", vehicle.transform, new Vector2(200, 200), new Vector2(400, 200)), 4);
         RectTransform enter = UIRect("CarEnterButton", game.transform, new Vector2(1800, 820), new Vector2(100, 100));
         enter.gameObject.AddComponent<Image>();
-        StartupSet(panel, "CEB", StartupAdd(enter.gameObject, "CarEnterButton"));
+        panel.CEB = enter.gameObject.AddComponent<CarEnterButton>();
 
-        StartupSet(panel, "ButtonMiniMap", UIButtons(UIRect("ButtonMiniMap", game.transform, new Vector2(150, 930), new Vector2(260, 260)), 1));
-        StartupSet(panel, "MiniMap", UIRect("MiniMap", game.transform, new Vector2(150, 930), new Vector2(260, 260)).gameObject);
+        panel.ButtonMiniMap = UIButtons(UIRect("ButtonMiniMap", game.transform, new Vector2(150, 930), new Vector2(260, 260)), 1);
+        panel.MiniMap = UIRect("MiniMap", game.transform, new Vector2(150, 930), new Vector2(260, 260)).gameObject;
         RectTransform info = UIRect("InfoGame", pause.transform, new Vector2(960, 540), new Vector2(1920, 1080));
         TabButtonsControl tabs = info.gameObject.AddComponent<TabButtonsControl>();
         tabs.BackButton = UIButtons(UIRect("Back", info, new Vector2(100, 1000), new Vector2(120, 80)), 1);
-        StartupSet(panel, "InfoGame", tabs);
+        panel.InfoGame = tabs;
         RightPanel right = UIRect("RightPanel", info, new Vector2(1700, 540), new Vector2(400, 1080)).gameObject.AddComponent<RightPanel>();
         right.Panels = new GameObject[0];
         right.PanelButtons = new Image[0];
@@ -67,14 +64,12 @@ public static partial class Scenes
         right.SettingsPanel = UIRect("Settings", right.transform, new Vector2(1700, 540), new Vector2(400, 800)).gameObject;
 
         RectTransform gems = UIRect("GemsPanel", pause.transform, new Vector2(960, 540), new Vector2(1200, 800));
-        Component gemsPanel = StartupAdd(gems.gameObject, "UIGemsPanel");
-        StartupSet(gemsPanel, "InAppButtons", UIButtons(UIRect("InApps", gems, new Vector2(960, 540), new Vector2(1000, 300)), 3));
-        StartupSet(gemsPanel, "BackButton", UIButtons(UIRect("Back", gems, new Vector2(400, 900), new Vector2(120, 80)), 1));
-        StartupSet(gemsPanel, "Gems", UIRect("Gems", gems, new Vector2(960, 850), new Vector2(200, 60)).gameObject.AddComponent<Text>());
-        StartupSet(panel, "GemsPanel", gemsPanel);
-        Type pauseType = typeof(HandlerGDPR).Assembly.GetType("UIPausePanel");
-        if (pauseType != null)
-            StartupSet(pause.GetComponent(pauseType), "GemsPanel", gemsPanel);
+        UIGemsPanel gemsPanel = gems.gameObject.AddComponent<UIGemsPanel>();
+        gemsPanel.InAppButtons = UIButtons(UIRect("InApps", gems, new Vector2(960, 540), new Vector2(1000, 300)), 3);
+        gemsPanel.BackButton = UIButtons(UIRect("Back", gems, new Vector2(400, 900), new Vector2(120, 80)), 1);
+        gemsPanel.Gems = UIRect("Gems", gems, new Vector2(960, 850), new Vector2(200, 60)).gameObject.AddComponent<Text>();
+        panel.GemsPanel = gemsPanel;
+        pause.GetComponent<UIPausePanel>().GemsPanel = gemsPanel;
 
         HeroInfoBar(game, panel);
     }
@@ -83,30 +78,30 @@ public static partial class Scenes
     /// "InfoBar": the hero's health and armor bars, the money and gems counters (a press on the
     /// gems opens the gems panel) and the police stars.
     /// </summary>
-    static void HeroInfoBar(GameObject game, Component panel)
+    static void HeroInfoBar(GameObject game, UIGamePanel panel)
     {
         RectTransform bar = UIRect("InfoBar", game.transform, new Vector2(960, 1040), new Vector2(1000, 80));
-        Component infoBar = StartupAdd(bar.gameObject, "InfoBar");
-        StartupSet(infoBar, "HealthSlider", UIBar("Health", bar, new Vector2(600, 1040)));
-        StartupSet(infoBar, "ArmorSlider", UIBar("Armor", bar, new Vector2(800, 1040)));
+        InfoBar infoBar = bar.gameObject.AddComponent<InfoBar>();
+        infoBar.HealthSlider = UIBar("Health", bar, new Vector2(600, 1040));
+        infoBar.ArmorSlider = UIBar("Armor", bar, new Vector2(800, 1040));
         UILabelWithIncrementEffect money = UIRect("Money", bar, new Vector2(1050, 1040), new Vector2(200, 60)).gameObject.AddComponent<UILabelWithIncrementEffect>();
         money.Label = money.gameObject.AddComponent<Text>();
-        StartupSet(infoBar, "MoneyLabel", money);
+        infoBar.MoneyLabel = money;
         RectTransform gems = UIRect("Gems", bar, new Vector2(1300, 1040), new Vector2(200, 60));
         UIPointerDownUpElements gemsButton = UIButtons(gems, 1);
-        Component gemsLabel = StartupAdd(gems.gameObject, "UIGemsLabel");
-        StartupSet(gemsLabel, "Label", UIRect("Label", gems, gems.position, gems.sizeDelta).gameObject.AddComponent<Text>());
-        StartupSet(gemsLabel, "GemsButton", gemsButton);
-        StartupSet(infoBar, "GemsLabel", gemsLabel);
-        StartupSet(panel, "GemsButtonLabel", gemsButton);
+        UIGemsLabel gemsLabel = gems.gameObject.AddComponent<UIGemsLabel>();
+        gemsLabel.Label = UIRect("Label", gems, gems.position, gems.sizeDelta).gameObject.AddComponent<Text>();
+        gemsLabel.GemsButton = gemsButton;
+        infoBar.GemsLabel = gemsLabel;
+        panel.GemsButtonLabel = gemsButton;
 
         RectTransform stars = UIRect("PoliceStars", bar, new Vector2(1500, 1040), new Vector2(300, 60));
         UISpritesDraw draw = stars.gameObject.AddComponent<UISpritesDraw>();
         draw.Sprites = new Image[5];
         for (int i = 0; i < draw.Sprites.Length; i++)
             draw.Sprites[i] = UIRect(UISpritesDraw.NameSprite, stars, new Vector2(1380 + 60 * i, 1040), new Vector2(50, 50)).gameObject.AddComponent<Image>();
-        StartupSet(infoBar, "PoliceStars", draw);
-        StartupSet(panel, "Stars", stars.gameObject);
+        infoBar.PoliceStars = draw;
+        panel.Stars = stars.gameObject;
     }
 
     static UISlider UIBar(string name, Transform parent, Vector2 position)
@@ -143,21 +138,21 @@ public static partial class Scenes
         Resources.RegisterPrefab("Map/IconMap", () =>
         {
             GameObject icon = new GameObject("IconMap");
-            GameMaps.MapIcon mapIcon = icon.AddComponent<GameMaps.MapIcon>();
-            StartupSet(mapIcon, "GO", icon);
+            MapIcon mapIcon = icon.AddComponent<MapIcon>();
+            ShopSet(mapIcon, "GO", icon);
             mapIcon.Trans = icon.transform;
             mapIcon.Icon = icon.AddComponent<SpriteRenderer>();
-            mapIcon.AnimControl = icon.AddComponent<GameMaps.SpriteAnimations>();
+            mapIcon.AnimControl = icon.AddComponent<SpriteAnimations>();
             return icon;
         });
         Resources.RegisterPrefab("Map/IconMiniMap", () =>
         {
             GameObject icon = new GameObject("IconMiniMap", typeof(RectTransform));
-            Component miniIcon = StartupAdd(icon, "GameMaps.MiniMapIcon");
-            StartupSet(miniIcon, "GO", icon);
-            StartupSet(miniIcon, "Trans", icon.transform);
-            StartupSet(miniIcon, "Icon", icon.AddComponent<Image>());
-            StartupSet(miniIcon, "AnimControl", icon.AddComponent<AnimationsInCanvas>());
+            MiniMapIcon miniIcon = icon.AddComponent<MiniMapIcon>();
+            ShopSet(miniIcon, "GO", icon);
+            ShopSet(miniIcon, "Trans", icon.transform);
+            miniIcon.Icon = icon.AddComponent<Image>();
+            miniIcon.AnimControl = icon.AddComponent<AnimationsInCanvas>();
             return icon;
         });
 
@@ -167,7 +162,7 @@ public static partial class Scenes
         mapCamera.orthographicSize = 500;
         mapCamera.transform.position = new Vector3(0, 600, 0);
         mapCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
-        GameMaps.NewMapController bigMap = maps.AddComponent<GameMaps.NewMapController>();
+        NewMapController bigMap = maps.AddComponent<NewMapController>();
         bigMap.MapCamera = mapCamera;
         Transform info = pause.transform.Find("InfoGame");
         bigMap.MapPanel = UIRect("BigMap", info != null ? info : game.transform, new Vector2(760, 540), new Vector2(1500, 1080)).gameObject;
@@ -176,23 +171,23 @@ public static partial class Scenes
         miniCamera.orthographic = true;
         miniCamera.orthographicSize = 40;
         miniCamera.transform.position = new Vector3(0, 300, 0);
-        StartupAdd(miniCamera.gameObject, "MiniMapCameraFollow");
-        GameMaps.NewMiniMapController miniMap = maps.AddComponent<GameMaps.NewMiniMapController>();
+        miniCamera.gameObject.AddComponent<MiniMapCameraFollow>();
+        NewMiniMapController miniMap = maps.AddComponent<NewMiniMapController>();
         miniMap.MiniMapCamera = miniCamera;
         Transform mini = game.transform.Find("MiniMap");
         miniMap.MiniMapPanel = UIRect("MiniMapPanel", mini, mini.position, ((RectTransform)mini).sizeDelta).gameObject;
 
-        Component objects = StartupAdd(maps, "GameMaps.MapObjectController");
-        StartupSet(objects, "MiniMapCamera", miniCamera);
-        StartupSet(objects, "mapIconsRoot", new GameObject("MapIcons").transform);
-        StartupSet(objects, "minimapIconsRoot", UIRect("Icons", miniMap.MiniMapPanel.transform, mini.position, ((RectTransform)mini).sizeDelta));
-        StartupSet(objects, "playerMinimapArrow", UIRect("PlayerArrow", miniMap.MiniMapPanel.transform, mini.position, new Vector2(30, 30)));
-        StartupSet(objects, "playerMapArrow", new GameObject("PlayerMapArrow").transform);
+        MapObjectController objects = maps.AddComponent<MapObjectController>();
+        objects.MiniMapCamera = miniCamera;
+        objects.mapIconsRoot = new GameObject("MapIcons").transform;
+        objects.minimapIconsRoot = UIRect("Icons", miniMap.MiniMapPanel.transform, mini.position, ((RectTransform)mini).sizeDelta);
+        objects.playerMinimapArrow = UIRect("PlayerArrow", miniMap.MiniMapPanel.transform, mini.position, new Vector2(30, 30));
+        objects.playerMapArrow = new GameObject("PlayerMapArrow").transform;
 
-        Component control = StartupAdd(maps, "MapsControl");
-        StartupSet(control, "BigMap", bigMap);
-        StartupSet(control, "MiniMap", miniMap);
-        StartupSet(control, "MapObjects", objects);
+        MapsControl control = maps.AddComponent<MapsControl>();
+        control.BigMap = bigMap;
+        control.MiniMap = miniMap;
+        control.MapObjects = objects;
     }
 
     /// <summary>
@@ -203,22 +198,22 @@ public static partial class Scenes
     static void Phone(GameObject root, GameObject pause)
     {
         GameObject ui = StartupChild(root, "MobilePhoneUI");
-        Component phoneUI = StartupAdd(ui, "MobilePhoneUI");
+        MobilePhoneUI phoneUI = ui.AddComponent<MobilePhoneUI>();
         GameObject callPanel = StartupChild(ui, "MobilePhonePanel");
-        StartupSet(phoneUI, "MobilePhonePanel", callPanel);
-        StartupSet(phoneUI, "CallerNameText", UIRect("CallerName", callPanel.transform, new Vector2(960, 700), new Vector2(400, 60)).gameObject.AddComponent<Text>());
-        StartupSet(phoneUI, "Buttons", UIButtons(UIRect("Buttons", callPanel.transform, new Vector2(860, 400), new Vector2(200, 100)), 2));
+        ShopSet(phoneUI, "MobilePhonePanel", callPanel);
+        ShopSet(phoneUI, "CallerNameText", UIRect("CallerName", callPanel.transform, new Vector2(960, 700), new Vector2(400, 60)).gameObject.AddComponent<Text>());
+        ShopSet(phoneUI, "Buttons", UIButtons(UIRect("Buttons", callPanel.transform, new Vector2(860, 400), new Vector2(200, 100)), 2));
 
         RectTransform mobile = UIRect("NewMobile", pause.transform, new Vector2(960, 540), new Vector2(600, 900));
-        Component newUI = StartupAdd(mobile.gameObject, "PrilaVan.UIPanelNewMobile");
-        StartupSet(newUI, "m_HeaderText", UIRect("Header", mobile, new Vector2(960, 900), new Vector2(500, 80)).gameObject.AddComponent<Text>());
+        UIPanelNewMobile newUI = mobile.gameObject.AddComponent<UIPanelNewMobile>();
+        ShopSet(newUI, "m_HeaderText", UIRect("Header", mobile, new Vector2(960, 900), new Vector2(500, 80)).gameObject.AddComponent<Text>());
         RectTransform answer = UIRect("Answer", mobile, new Vector2(960, 300), new Vector2(300, 100));
-        StartupSet(newUI, "m_ButtonText", UIRect("Text", answer, answer.position, answer.sizeDelta).gameObject.AddComponent<Text>());
-        StartupSet(newUI, "m_Buttons", UIButtons(answer, 1));
+        ShopSet(newUI, "m_ButtonText", UIRect("Text", answer, answer.position, answer.sizeDelta).gameObject.AddComponent<Text>());
+        ShopSet(newUI, "m_Buttons", UIButtons(answer, 1));
 
         GameObject phone = new GameObject("MobilePhone", typeof(AudioSource));
-        Component control = StartupAdd(phone, "MobilePhoneControl");
-        StartupSet(control, "UI", phoneUI);
-        StartupSet(control, "NewUI", newUI);
+        MobilePhoneControl control = phone.AddComponent<MobilePhoneControl>();
+        ShopSet(control, "UI", phoneUI);
+        ShopSet(control, "NewUI", newUI);
     }
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Reflection;
+using House;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -13,6 +15,124 @@ public class ShopTests : TestWorld
         Frames(2);
         Assert.Equal(0, EngineLoop.ExceptionCount);
         return GameObject.Find("UserMessages");
+    }
+
+    /// <summary>The city with the game's data and saves loaded, as the menu leaves it.</summary>
+    static void WholeCity()
+    {
+        StaticData.LoadAllAsset();
+        StaticData.LoadPD();
+        City();
+    }
+
+    static ShopWeapon OnSale(WeaponsKinds kind)
+    {
+        foreach (ShopWeaponCategory category in Object.FindObjectOfType<ControllerShopWeapons>().GetCategoriesList())
+            foreach (ShopWeapon weapon in category.Models)
+                if (weapon.Kind == kind)
+                    return weapon;
+        return null;
+    }
+
+    [Fact]
+    public void ABoughtWeaponCostsItsPriceAndIsStillOwnedAfterAReload()
+    {
+        WholeCity();
+        PlayerController.CurrencyControl cash = PlayerController.I.ControlCurrency;
+        cash.Money = 7000;
+        Assert.True(OnSale(WeaponsKinds.Stack_1798).Buy(CurrencyType.MONEY));
+        Assert.Equal(1000, cash.Money);
+
+        StaticData.SavePD();
+        StaticData.LoadPD();
+        City();
+        Assert.True(PlayerController.I.ControlWeapon.HaveWeaponOpened(WeaponsKinds.Stack_1798));
+        Assert.Equal(StatusModelShop.Bought, OnSale(WeaponsKinds.Stack_1798).GetStatus(CurrencyType.MONEY));
+        Assert.Equal(1000, PlayerController.I.ControlCurrency.Money);
+    }
+
+    [Fact]
+    public void TheShopPanelSellsTheShownWeaponForItsPrice()
+    {
+        WholeCity();
+        ControllerShopWeapons shop = Object.FindObjectOfType<ControllerShopWeapons>();
+        PlayerController.CurrencyControl cash = PlayerController.I.ControlCurrency;
+        cash.Money = 100000;
+        shop.ActiveByID(0);
+        Frames(1);
+        Assert.True(shop.UI.gameObject.activeInHierarchy);
+        int price = int.Parse(shop.UI.ButtonsStore.Buttons[0].PriceText.text);
+        Click(shop.UI.ButtonsStore.BuyButtonsTrigger, 0);
+        Assert.Equal(100000 - price, cash.Money);
+        Assert.Equal(shop.StatusMessage(StatusModelShop.Bought), shop.UI.ButtonsStore.Buttons[0].Message.text);
+    }
+
+    [Fact]
+    public void TooLittleMoneyOrGemsIsRefusedAndNothingIsTaken()
+    {
+        WholeCity();
+        PlayerController.CurrencyControl cash = PlayerController.I.ControlCurrency;
+        cash.Money = 5999;
+        cash.Gems = 39;
+        ShopWeapon shotgun = OnSale(WeaponsKinds.Stack_1798), kit = OnSale(WeaponsKinds.G_17_Laser_Muff);
+        Assert.Equal(StatusModelShop.NoCanBuyForCurrency, shotgun.GetStatus(CurrencyType.MONEY));
+        Assert.False(shotgun.Buy(CurrencyType.MONEY));
+        Assert.False(kit.Buy(CurrencyType.GEMS));
+        Assert.Equal(5999, cash.Money);
+        Assert.Equal(39, cash.Gems);
+        Assert.False(PlayerController.I.ControlWeapon.HaveWeaponOpened(WeaponsKinds.Stack_1798));
+    }
+
+    [Fact]
+    public void OwnedClothesAreWornFromTheHouseAndTakenOffAgain()
+    {
+        WholeCity();
+        PlayerController.I.ControlCloth.AddClothInClothes(ClothKinds.JasonD);
+        HouseCloth mask = new HouseCloth(ClothKinds.JasonD);
+        Assert.False(mask.CanSelect(false));
+        Assert.True(mask.Select(true));
+        Assert.True(mask.IsUsed());
+        Assert.Contains((int)ClothKinds.JasonD, StaticData.PD.ClothesOnHero.Values);
+        Assert.Equal(StatusModelHouse.Used, mask.GetStatus());
+        Assert.False(mask.Select(true));
+        Assert.True(mask.Select(false));
+        Assert.False(mask.IsUsed());
+        Assert.DoesNotContain((int)ClothKinds.JasonD, StaticData.PD.ClothesOnHero.Values);
+    }
+
+    [Fact]
+    public void LowHealthBringsNoOfferWhileNoRewardedAdCanBeShown()
+    {
+        WholeCity();
+        // Every offer's package comes with a rewarded ad; the ads' stand-in has none.
+        Assert.False(AdGenerator.CanShowAnyAd(true));
+        Player.Info.LifeControl.HP = Player.Info.LifeControl.Health / 5;
+        Frames(5);
+        foreach (Transform panel in GameObject.Find("UserMessages").transform)
+            Assert.False(panel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PickupsTakenInFullHealthAndArmorAddTheirPackages()
+    {
+        WholeCity();
+        Frames(5);
+        int health = StaticData.PD.CountHealthPackage, armor = StaticData.PD.CountArmorPackage;
+        Player.Info.LifeControl.SetFullHealth();
+        Player.Info.LifeControl.SetFullArmor();
+        FieldInfo type = typeof(BonusPickup.BonusPickup).GetField("type", BindingFlags.Instance | BindingFlags.NonPublic);
+        int healthTaken = 0, armorTaken = 0;
+        foreach (BonusPickup.BonusPickup pickup in Object.FindObjectsOfType<BonusPickup.BonusPickup>())
+        {
+            BonusPickup.PickupType kind = (BonusPickup.PickupType)type.GetValue(pickup);
+            healthTaken += kind == BonusPickup.PickupType.Health ? 1 : 0;
+            armorTaken += kind == BonusPickup.PickupType.Armor ? 1 : 0;
+            pickup.gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+            Frames(1);
+        }
+        Assert.NotEqual(0, healthTaken + armorTaken);
+        Assert.Equal(health + healthTaken, StaticData.PD.CountHealthPackage);
+        Assert.Equal(armor + armorTaken, StaticData.PD.CountArmorPackage);
     }
 
     static UIPointerDownUpElements Buttons(GameObject panel)
@@ -166,7 +286,7 @@ public class ShopTests : TestWorld
     public void TakeBonusPanelAnswersWithItsButtonsAndCloses()
     {
         City();
-        GameObject go = GameObject.Find("PausePanel").transform.Find("TakeBonusPanel").gameObject;
+        GameObject go = UIPausePanel.I.transform.Find("TakeBonusPanel").gameObject;
         TakeBonusPanel panel = go.GetComponent<TakeBonusPanel>();
         var answers = new List<bool>();
         panel.TakeBonusEvent += a => answers.Add(a);

@@ -40,7 +40,8 @@ public class UITests : TestWorld
         City();
         NewMapController map = NewMapController.I;
         map.Show(true);
-        Assert.True(map.MapPanel.activeInHierarchy && map.MapCamera.enabled);
+        // The panel lies in the info tabs of the pause panel, hidden while the game runs.
+        Assert.True(map.MapPanel.activeSelf && map.MapCamera.enabled);
 
         // Zoomed out twice as far, the icons are scaled twice to keep their size on the screen.
         map.MapCamera.orthographicSize *= 2;
@@ -54,7 +55,7 @@ public class UITests : TestWorld
         Assert.Equal(new Vector3(120, 275, -40), icon.transform.position);
 
         map.Show(false);
-        Assert.False(map.MapPanel.activeInHierarchy || map.MapCamera.enabled);
+        Assert.False(map.MapPanel.activeSelf || map.MapCamera.enabled);
     }
 
     [Fact]
@@ -88,13 +89,14 @@ public class UITests : TestWorld
     public void TheInfoTabsCloseOnTheReleaseOfTheirBackButton()
     {
         City();
-        TabButtonsControl tabs = GameObject.Find("InfoGame").GetComponent<TabButtonsControl>();
-        // As the pause panel sets up its panels: closed.
-        tabs.SetPanelElement(0, false);
+        TabButtonsControl tabs = GameObject.Find("GamePanel").GetComponent<UIGamePanel>().InfoGame;
         bool? shown = null;
         tabs.OnActive += (id, state) => shown = state;
         tabs.Active(true);
         Assert.True(shown);
+        // One of the pause panel's panels: the pause panel shows with it.
+        Assert.True(tabs.gameObject.activeInHierarchy);
+        Frames(1);
 
         tabs.BackButton.DownTrigger(0);
         Assert.True(tabs.gameObject.activeSelf);
@@ -103,11 +105,7 @@ public class UITests : TestWorld
         Assert.False(shown);
     }
 
-#if UI_JOBS
-    // The jobs through the whole city. They wait on InfoBar, MappedObject, MapObjectController and
-    // MobilePhoneControl, which are built only with the classes of other areas they use
-    // (PlayerController, StaticData, FreeLookCam, MiniKostilMissionController, ...): drop the #if
-    // once those files are built.
+    /// <summary>The city with the game's data and saves loaded, as the menu leaves it.</summary>
     static void WholeCity()
     {
         StaticData.LoadAllAsset();
@@ -163,10 +161,21 @@ public class UITests : TestWorld
         public override void Cancel() { Cancelled++; }
     }
 
+    /// <summary>
+    /// The city with the story missions' controller, which the phone asks before it rings (the
+    /// missions' part of the city, when it holds none yet).
+    /// </summary>
+    static void PhoneCity()
+    {
+        WholeCity();
+        if (MiniKostilMissionController.I == null)
+            new GameObject("MiniKostilMissionController").AddComponent<MiniKostilMissionController>();
+    }
+
     [Fact]
     public void ACallRingsAfterItsDelayAndIsAnswered()
     {
-        WholeCity();
+        PhoneCity();
         GameObject panel = GameObject.Find("MobilePhoneUI").transform.Find("MobilePhonePanel").gameObject;
         CountingCaller zed = new CountingCaller("Zed");
         MobilePhoneControl.I.AddCaller(zed, 1f);
@@ -187,9 +196,9 @@ public class UITests : TestWorld
     [Fact]
     public void AnUnansweredCallIsRejectedAfter15SecondsAndTheNextRings30SecondsLater()
     {
-        WholeCity();
+        PhoneCity();
         GameObject panel = GameObject.Find("MobilePhoneUI").transform.Find("MobilePhonePanel").gameObject;
-        Text name = panel.GetComponentInChildren<Text>();
+        Text name = panel.GetComponentInChildren<Text>(true);
         MobilePhoneControl.I.AddCaller(new CountingCaller("Zed"), 0f);
         // A second call with the same name is dropped.
         MobilePhoneControl.I.AddCaller(new CountingCaller("Zed"), 0f);
@@ -225,5 +234,4 @@ public class UITests : TestWorld
         Assert.Equal(1, hidden);
         Assert.False(black.Image.enabled);
     }
-#endif
 }

@@ -1,6 +1,9 @@
-// Story missions: the mission controller with its result labels, the mission tooltip, the dialog
-// viewer with its two panels, the cut-scene camera and the sun that missions switch off indoors.
+// Story missions: the mission controller with its result labels and the first mission's prefab,
+// the arrow toward the mission's step, the mission tooltip, the dialog viewer with its two panels,
+// the cut-scene camera and the sun that missions switch off indoors.
 // Blank art; UI under the city's UIRoot (Scenes.Startup.cs).
+using System.Collections.Generic;
+using PrilaVan;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,11 +18,104 @@ public static partial class Scenes
         tooltip.AddComponent<MissionTooltip>();
 
         MissionDialogs(ui);
+        MissionController(ui);
+        MissionArrow(ui);
 
         new GameObject("SunLight").AddComponent<SunLight>();
         GameObject cutCamera = new GameObject("CutSceneCamera");
         cutCamera.AddComponent<Camera>();
         cutCamera.AddComponent<PrilaVan.CutSceneCamera>();
+    }
+
+    /// <summary>The story missions by number (MiniKostilMissionController.MissionPath); the host makes the first.</summary>
+    public static readonly string[] StoryMissionPaths = { "Missions/Mission1", "Missions/Mission2", "Missions/Mission3", "Missions/Mission4" };
+
+    /// <summary>Where the first mission's step waits for the hero: the roof of the house.</summary>
+    public static readonly Vector3 StoryRoof = new Vector3(0, 0, 40);
+
+    /// <summary>
+    /// "MissionController" (MiniKostilMissionController) with its labels of a mission's end under
+    /// "MissionUI", and the first mission: one sub-mission whose step (Destination) waits on the
+    /// roof, then a cut scene (CutScene1_3) whose only point ends mission 1.
+    /// </summary>
+    static void MissionController(GameObject ui)
+    {
+        GameObject labels = StartupChild(ui, "MissionUI");
+        ControllerMissionUI missionUI = labels.AddComponent<ControllerMissionUI>();
+        GameObject done = StartupChild(labels, "Completed");
+        missionUI.Completed = done.AddComponent<UIMissionCompletedInfo>();
+        missionUI.Completed.RewardCoinsText = StartupChild(done, "Coins").AddComponent<Text>();
+        missionUI.Completed.RewardCoinsImage = StartupChild(done, "CoinsIcon").AddComponent<Image>();
+        missionUI.Completed.RewardAmmoText = StartupChild(done, "Ammo").AddComponent<Text>();
+        missionUI.Completed.RewardAmmoImage = StartupChild(done, "AmmoIcon").AddComponent<Image>();
+        GameObject failed = StartupChild(labels, "Failed");
+        missionUI.Failed = failed.AddComponent<UIMissionFailedInfo>();
+        missionUI.Failed.FailedText = StartupChild(failed, "Text").AddComponent<Text>();
+
+        MiniKostilMissionController controller = new GameObject("MissionController").AddComponent<MiniKostilMissionController>();
+        controller.MissionUI = missionUI;
+        StartupSet(controller, "MissionPath", StoryMissionPaths);
+        StartupSet(controller, "skipMiss", new int[0]);
+        StartupSet(controller, "m_AudioClip", new AudioClip());
+
+        Resources.RegisterPrefab(StoryMissionPaths[0], () =>
+        {
+            WholeMissionControllerSpawner mission = new GameObject("Mission1").AddComponent<WholeMissionControllerSpawner>();
+            StartupSet(mission, "m_SubMissions", new List<SubMission> { EngineLoop.Prefab(StoryPart).GetComponent<SubMission>() });
+            return mission.gameObject;
+        });
+    }
+
+    static GameObject StoryPart()
+    {
+        SubMission part = new GameObject("SubMission1").AddComponent<SubMission>();
+        GameObject go = StoryChild(part.gameObject, "Mission");
+        go.SetActive(false);
+        Destination roof = StoryChild(go, "Roof").AddComponent<Destination>();
+        roof.transform.position = StoryRoof;
+        GoToHouseMission mission = go.AddComponent<GoToHouseMission>();
+        StartupSet(mission, "m_Tasks", new List<SimpleWaypoint> { roof });
+        StartupSet(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        StartupSet(mission, "gotoInTrigger", StoryChild(go, "Door").AddComponent<TriggerZone>());
+        StartupSet(mission, "targetTeleport", StoryChild(go, "Inside").transform);
+        StartupSet(mission, "looooooooook", roof.transform);
+        part.Mission = mission;
+
+        GameObject after = StoryChild(part.gameObject, "After");
+        after.SetActive(false);
+        CutScene1_3 scene = after.AddComponent<CutScene1_3>();
+        StartupSet(scene, "m_PlayerPos", roof.transform);
+        CameraControlPoint point = new CameraControlPoint { Position = roof.transform, OnEnd = new UnityEngine.Events.UnityEvent() };
+        point.OnEnd.AddListener(scene.End);
+        part.After = after.AddComponent<CameraEffectCutScene>();
+        StartupSet(part.After, "m_ControlPoints", new List<CameraControlPoint> { point });
+        return part.gameObject;
+    }
+
+    static GameObject StoryChild(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    /// <summary>The arrow on the screen toward the mission's step, as in the tutorial (Scenes.Tutorial.cs).</summary>
+    static void MissionArrow(GameObject ui)
+    {
+        Resources.RegisterPrefab("Prefab/CheckPointArrow", () =>
+        {
+            GameObject one = new GameObject("CheckPointArrow", typeof(RectTransform));
+            one.AddComponent<Image>();
+            StartupChild(one, "Distance").AddComponent<Text>();
+            return one;
+        });
+        GameObject arrows = StartupChild(ui, "CheckPointArrow");
+        Transform pool = StartupChild(arrows, "Arrows").transform;
+        StartupSet(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", pool);
+        CheckPointArrow arrow = arrows.AddComponent<CheckPointArrow>();
+        arrow.ViewCam = Camera.main;
+        StartupSet(arrow, "parentUnique", pool);
+        StartupSet(arrow, "blockZones", new List<RectTransform>());
     }
 
     /// <summary>
@@ -39,7 +135,7 @@ public static partial class Scenes
         UIPanelMiniDialog mini = message.AddComponent<UIPanelMiniDialog>();
         mini.Text = StartupChild(message, "Text").AddComponent<Text>();
 
-        Component dialogs = viewer.AddComponent<DialogViewer>();
+        DialogViewer dialogs = viewer.AddComponent<DialogViewer>();
         StartupSet(dialogs, "m_DialogPanel", macro);
         StartupSet(dialogs, "m_MessagePanel", mini);
     }

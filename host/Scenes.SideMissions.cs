@@ -2,9 +2,6 @@
 // and quest-giver controls, four quest givers (IDs 0 to 3, as StaticData.QuestGiverIDs) each with
 // its entry zone, the places of the car steal (WaypointsCars) and of the checkpoints route
 // (CheckpointsCars), the giver's panel, the task panel, and the task events reaching OSMAnalytics.
-// The classes still left out of the build are named, not written as types (nothing is added for them).
-using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using OSM;
@@ -27,98 +24,90 @@ public static partial class Scenes
     {
         GameObject root = new GameObject("SideMissions");
         root.AddComponent<OSMTimeController>();
-        StartupAdd(root, "OSM.OSMMissionControl");
-        StartupAdd(root, "OSM.OSMQuestGiverControl");
+        root.AddComponent<OSMMissionControl>();
+        root.AddComponent<OSMQuestGiverControl>();
 
-        // Only a zone that answers as IContactEnter serves as a giver's view.
-        Type zone = typeof(IContactEnter).Assembly.GetType("TriggerZone");
-        if (zone != null && typeof(IContactEnter).IsAssignableFrom(zone))
+        for (int id = 0; id < SideMissionLists.Length; id++)
         {
-            for (int id = 0; id < SideMissionLists.Length; id++)
+            GameObject giver = new GameObject("QuestGiver" + id);
+            giver.transform.position = new Vector3(-30 + 20 * id, 0, -30);
+            SideZone(giver, "View");
+            StartupSet(giver.AddComponent<OSMQuestGiver>(), "info", new OSMQuestGiverInfo
             {
-                GameObject giver = new GameObject("QuestGiver" + id);
-                giver.transform.position = new Vector3(-30 + 20 * id, 0, -30);
-                SideZone(giver, "View");
-                Component component = StartupAdd(giver, "OSM.OSMQuestGiver");
-                if (component == null) continue;
-                FieldInfo field = component.GetType().GetField("info", BindingFlags.Instance | BindingFlags.NonPublic);
-                object info = field.GetValue(component);
-                info.GetType().GetField("ID").SetValue(info, id);
-                info.GetType().GetField("SecondsDelay").SetValue(info, 60f);
-                info.GetType().GetField("OSMMiniMissionList").SetValue(info, SideMissionLists[id]);
-                field.SetValue(component, info);
-            }
+                ID = id, SecondsDelay = 60f, OSMMiniMissionList = SideMissionLists[id],
+            });
         }
 
-        GameObject waypoints = new GameObject("WaypointsCars");
-        Component cars = StartupAdd(waypoints, "OSM.WaypointsCars");
-        if (cars != null)
-        {
-            StartupSet(cars, "MainCheckPoint", SideZone(waypoints, "MainCheckPoint").GetComponent(zone));
-            GameObject final = new GameObject("FinalCheckpoint");
-            final.transform.SetParent(waypoints.transform, false);
-            final.transform.position = new Vector3(40, 0, 40);
-            StartupSet(cars, "FinalCheckpoint", final.transform);
-        }
+        WaypointsCars cars = new GameObject("WaypointsCars").AddComponent<WaypointsCars>();
+        cars.MainCheckPoint = SideZone(cars.gameObject, "MainCheckPoint");
+        cars.FinalCheckpoint = new GameObject("FinalCheckpoint").transform;
+        cars.FinalCheckpoint.SetParent(cars.transform, false);
+        cars.FinalCheckpoint.position = new Vector3(40, 0, 40);
 
-        GameObject route = new GameObject("CheckpointsCars");
-        Component checkpoints = StartupAdd(route, "OSM.CheckpointsCars");
-        if (checkpoints != null)
+        // The mark over a mission's car on the map.
+        Resources.RegisterPrefab("Map/Icon", () => new GameObject("Icon").AddComponent<IconFollower>().gameObject);
+
+        CheckpointsCars route = new GameObject("CheckpointsCars").AddComponent<CheckpointsCars>();
+        route.MainCheckPoint = SideZone(route.gameObject, "MainCheckPoint");
+        route.Points = new Transform[SideCheckpoints];
+        for (int i = 0; i < SideCheckpoints; i++)
         {
-            StartupSet(checkpoints, "MainCheckPoint", SideZone(route, "MainCheckPoint").GetComponent(zone));
-            Transform[] points = new Transform[SideCheckpoints];
-            for (int i = 0; i < points.Length; i++)
-            {
-                points[i] = new GameObject("Point" + i).transform;
-                points[i].SetParent(route.transform, false);
-                points[i].position = new Vector3(0, 0, 20 * (i + 1));
-            }
-            StartupSet(checkpoints, "Points", points);
+            route.Points[i] = new GameObject("Point" + i).transform;
+            route.Points[i].SetParent(route.transform, false);
+            route.Points[i].position = new Vector3(0, 0, 20 * (i + 1));
         }
 
         GameObject canvas = new GameObject("SideMissionsCanvas", typeof(RectTransform), typeof(Canvas));
-        SideFill(StartupAdd(StartupChild(canvas, "QuestGiverUI"), "OSM.OSMQuestGiverUI"));
+        GameObject giverPanel = StartupChild(canvas, "QuestGiverUI");
+        OSMQuestGiverUI giverUI = giverPanel.AddComponent<OSMQuestGiverUI>();
+        foreach (string panel in new[] { "PanelOSMQuestGiverUI", "PanelAvailable", "PanelNotAvailable" })
+            StartupSet(giverUI, panel, StartupChild(giverPanel, panel));
+        giverUI.Name = SideUI<Text>(giverPanel, "Name");
+        giverUI.Description = SideUI<Text>(giverPanel, "Description");
+        giverUI.Timer = SideUI<Text>(giverPanel, "Timer");
+        giverUI.Count = SideUI<Text>(giverPanel, "Count");
+        giverUI.TimerWait = SideUI<Text>(giverPanel, "TimerWait");
+        giverUI.RewardText = new[] { SideUI<Text>(giverPanel, "Reward0"), SideUI<Text>(giverPanel, "Reward1") };
+        giverUI.CurrentFaceQuestGiver = SideUI<Image>(giverPanel, "Face");
+        giverUI.MissionIcon = SideUI<Image>(giverPanel, "MissionIcon");
+        giverUI.MissionIcon1 = SideUI<Image>(giverPanel, "MissionIcon1");
+        giverUI.MissionIcon2 = SideUI<Image>(giverPanel, "MissionIcon2");
+
         GameObject tasks = StartupChild(canvas, "TasksPanel");
         tasks.SetActive(false);
-        Component panel = StartupAdd(tasks, "TasksPanelUI");
-        Component card = StartupAdd(StartupChild(tasks, "Task"), "MissionTaskPanel");
-        SideFill(card);
-        StartupSet(panel, "Task", card);
+        GameObject card = StartupChild(tasks, "Task");
+        MissionTaskPanel task = tasks.AddComponent<TasksPanelUI>().Task = card.AddComponent<MissionTaskPanel>();
+        task.Name = SideUI<Text>(card, "Name");
+        task.Description = SideUI<Text>(card, "Description");
+        task.Timer = SideUI<Text>(card, "Timer");
+        task.PercentProgress = SideUI<Text>(card, "PercentProgress");
+        task.Giver = SideUI<Text>(card, "Giver");
+        task.MissionIcon = SideUI<Image>(card, "MissionIcon");
+        task.RewardText = new[] { SideUI<Text>(card, "Reward0"), SideUI<Text>(card, "Reward1") };
+        task.RewardElements = new[] { StartupChild(card, "RewardElement0"), StartupChild(card, "RewardElement1") };
+        task.ProgressCount = SideUI<Slider>(card, "ProgressCount");
+        task.ProgressTimer = SideUI<Slider>(card, "ProgressTimer");
+        task.TimerPanel = StartupChild(card, "TimerPanel");
 
         GameObject events = new GameObject("TaskEvents");
-        StartupAdd(events, "OSMChangeDelegate");
-        StartupAdd(events, "OSMEventsWrapper");
+        events.AddComponent<OSMChangeDelegate>();
+        events.AddComponent<OSMEventsWrapper>();
         StartupChild(events, "Analytics").AddComponent<OSMAnalytics>();
     }
 
-    /// <summary>A child entry zone (TriggerZone, once built) with a trigger box around its place.</summary>
-    static GameObject SideZone(GameObject parent, string name)
+    /// <summary>A child entry zone with a trigger box around its place.</summary>
+    static TriggerZone SideZone(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(4, 3, 4);
-        StartupAdd(go, "TriggerZone");
-        return go;
+        return go.AddComponent<TriggerZone>();
     }
 
-    /// <summary>Gives each empty inspector field of a panel (objects, texts, images, sliders, lists of texts or objects) a child of its own.</summary>
-    static void SideFill(Component panel)
+    static T SideUI<T>(GameObject parent, string name) where T : Component
     {
-        if (panel == null) return;
-        foreach (FieldInfo field in panel.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            object value = field.GetValue(panel);
-            Type type = field.FieldType;
-            if (type == typeof(GameObject) && (GameObject)value == null)
-                field.SetValue(panel, StartupChild(panel.gameObject, field.Name));
-            else if ((type == typeof(Text) || type == typeof(Image) || type == typeof(Slider)) && (Component)value == null)
-                field.SetValue(panel, StartupChild(panel.gameObject, field.Name).AddComponent(type));
-            else if (type == typeof(Text[]) && (value == null || ((Text[])value).Length == 0))
-                field.SetValue(panel, new[] { StartupChild(panel.gameObject, field.Name + "0").AddComponent<Text>(), StartupChild(panel.gameObject, field.Name + "1").AddComponent<Text>() });
-            else if (type == typeof(GameObject[]) && (value == null || ((GameObject[])value).Length == 0))
-                field.SetValue(panel, new[] { StartupChild(panel.gameObject, field.Name + "0"), StartupChild(panel.gameObject, field.Name + "1") });
-        }
+        return StartupChild(parent, name).AddComponent<T>();
     }
 }

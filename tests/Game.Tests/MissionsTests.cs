@@ -1,4 +1,6 @@
 using System.Reflection;
+using OSM;
+using UserMessages;
 using PrilaVan;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -89,6 +91,7 @@ public class MissionsTests : TestWorld
     /// <summary>The city's dialog viewer (host/Scenes.Missions.cs) with its two panels.</summary>
     static DialogViewer Viewer(out UIPanelMacroDialog dialog, out UIPanelMiniDialog message)
     {
+        StaticData.LoadPD();
         SceneManager.LoadScene(2);
         Frames(1);
         dialog = DialogViewer.I.GetComponentInChildren<UIPanelMacroDialog>(true);
@@ -174,6 +177,9 @@ public class MissionsTests : TestWorld
         UIPanelMiniDialog message;
         DialogViewer viewer = Viewer(out dialog, out message);
         Text text = MissionTooltip.Instance.GetComponentInChildren<Text>(true);
+        // The first mission's step is on it from the start; hidden, it goes.
+        Assert.Equal("Get on the roof", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        MissionTooltip.Hide();
         Assert.False(MissionTooltip.Instance.gameObject.activeSelf);
 
         MissionTooltip.Show("Get in the truck");
@@ -292,5 +298,110 @@ public class MissionsTests : TestWorld
         part.Despawn();
         Frames(1);
         Assert.True(made == null);
+    }
+
+    /// <summary>The city with its hero (host/Scenes.Hero.cs) at the city's centre.</summary>
+    static MiniKostilMissionController CityWithHero(out CharacterInfo hero)
+    {
+        StaticData.LoadPD();
+        SceneManager.LoadScene(2);
+        // The traffic's spawner, while the traffic's builder waits on its classes (TRAFFIC_BUILT).
+        if (TSTrafficSpawner.I == null)
+            EngineLoop.Build(() => new GameObject("TSTrafficSpawner").AddComponent<TSTrafficSpawner>());
+        Frames(2);
+        hero = Player.Info;
+        return MiniKostilMissionController.I;
+    }
+
+    /// <summary>Runs frames until the condition holds (at most n).</summary>
+    static bool Until(System.Func<bool> condition, int n)
+    {
+        for (int i = 0; i < n && !condition(); i++) Frames(1);
+        return condition();
+    }
+
+    [Fact]
+    public void FirstMissionStartsWithTheCityAndItsStepTriggersOnTheRoof()
+    {
+        CharacterInfo hero;
+        MiniKostilMissionController missions = CityWithHero(out hero);
+        Assert.True(missions.HaveMission);
+        WholeMissionControllerSpawner mission = Object.FindObjectOfType<WholeMissionControllerSpawner>();
+        Assert.NotNull(mission);
+        Destination roof = mission.GetComponentInChildren<Destination>();
+        Assert.NotNull(roof);
+        Frames(10);
+        Assert.False(roof.IsActivated());
+
+        hero.TF.position = Scenes.StoryRoof;
+        Assert.True(Until(roof.IsActivated, 10));
+    }
+
+    [Fact]
+    public void FinishingTheFirstMissionPaysSavesAndOffersTheNext()
+    {
+        CharacterInfo hero;
+        MiniKostilMissionController missions = CityWithHero(out hero);
+        int money = PlayerController.I.ControlCurrency.Money, completed = 0;
+        missions.CompleteMission += id => completed = id;
+        hero.TF.position = Scenes.StoryRoof;
+        Assert.True(Until(() => completed != 0, 300));
+
+        Assert.Equal(1, completed);
+        Assert.Equal(money + 1000, PlayerController.I.ControlCurrency.Money);
+        Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSION1"));
+        Assert.Equal("1000", missions.MissionUI.Completed.RewardCoinsText.text);
+        Assert.False(missions.HaveMission);
+
+        // Three seconds later the second mission is offered by a call.
+        Assert.True(Until(() => MobilePhoneControl.I.State != MobilePhoneControl.MobileState.Empty, 400));
+    }
+
+    [Fact]
+    public void AFailedMissionAsksToTryAgainAndThenStartsOver()
+    {
+        CharacterInfo hero;
+        MiniKostilMissionController missions = CityWithHero(out hero);
+        int failed = -1;
+        missions.FailMission += id => failed = id;
+        WholeMissionControllerSpawner mission = Object.FindObjectOfType<WholeMissionControllerSpawner>();
+        mission.GetComponentInChildren<SubMission>().Mission.OnMissionFailed(hero.gameObject);
+
+        // Two seconds later the loss dialog asks; "Try again" ends the mission as failed.
+        UIUserDialogMessage dialog = null;
+        Assert.True(Until(() => (dialog = Object.FindObjectOfType<UIUserDialogMessage>()) != null, 200));
+        UIPointerDownUpElements buttons = (UIPointerDownUpElements)typeof(UIUserDialogMessage)
+            .GetField("Buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+        buttons.DownTrigger(0);
+        buttons.UpTrigger(0);
+        Frames(2);
+        Assert.Equal(1, failed);
+        Assert.True(mission == null);
+        Assert.False(missions.HaveMission);
+        Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSION1"));
+
+        // Three seconds later mission 1 starts over.
+        Assert.True(Until(() => Object.FindObjectOfType<WholeMissionControllerSpawner>() != null, 400));
+        Assert.True(missions.HaveMission);
+    }
+
+    [Fact]
+    public void ASavedCompletionIsNotPlayedAgainAndASideMissionHoldsTheStoryBack()
+    {
+        PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
+        CharacterInfo hero;
+        MiniKostilMissionController missions = CityWithHero(out hero);
+        Assert.Null(Object.FindObjectOfType<WholeMissionControllerSpawner>());
+        Assert.False(missions.HaveMission);
+
+        OSMMissionInfo side = OSMMissionGeneration.GetMissionFromInfo(OSMTypeMission.KillingPeople, 0);
+        OSMMissionControl.StartMission(side);
+        Assert.True(missions.HaveMission);
+        missions.PlayMission(0);
+        Assert.Null(Object.FindObjectOfType<WholeMissionControllerSpawner>());
+        OSMMissionControl.CancelMission();
+        Assert.False(missions.HaveMission);
+        missions.PlayMission(0);
+        Assert.NotNull(Object.FindObjectOfType<WholeMissionControllerSpawner>());
     }
 }

@@ -93,11 +93,6 @@ public class SideMissionsTests : TestWorld
         }, Array.ConvertAll(events, l => l.Substring(l.IndexOf("OSM:")).TrimEnd('\r')));
     }
 
-#if SIDE_MISSIONS_BUILT
-    // The side missions wait on StaticData, PlayerController, Player, VehicleInfo, TriggerZone and
-    // the other classes left out while the vehicles' and people's classes they need are not built.
-    // These tests pass in a copy where those are stubbed; drop the #if once they are built.
-
     /// <summary>
     /// With the saved timers loaded, a giver whose wait is over offers a mission from its list on
     /// its panel; one that finished a mission a moment ago waits out its delay, shown on the panel.
@@ -115,7 +110,8 @@ public class SideMissionsTests : TestWorld
         Assert.Contains(offer.TypeMission, Scenes.SideMissionLists[1]);
         Assert.Equal(1, offer.GiverID);
 
-        OSMQuestGiverControl.m_QuestGiverEntered(giver);
+        // The hero walks into the giver's zone.
+        giver.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
         Assert.Equal(offer.Name, OSMQuestGiverUI.I.Name.text);
         OSMQuestGiverUI.I.CancelMission();
 
@@ -158,7 +154,63 @@ public class SideMissionsTests : TestWorld
             }
         }
     }
-#endif
+
+    /// <summary>The city with its hero and a timed mission of killing two people from giver 0, started.</summary>
+    static OSMMissionInfo Killing(TimeSpan time)
+    {
+        StaticData.LoadPD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+        OSMMissionInfo info = OSMMissionGeneration.GetMissionFromInfo(OSMTypeMission.KillingPeople, 0);
+        info.TypeMissionMod = OSMTypeMissionMod.Timed;
+        info.CurrentTimer = time;
+        info.TargetCount = 2;
+        OSMMissionControl.StartMission(info);
+        Frames(1);
+        Assert.True(OSMMissionControl.CheckIsTask);
+        return info;
+    }
+
+    /// <summary>A townsman the hero kills (or, with no killer, who just dies).</summary>
+    static void Kill(bool byHero)
+    {
+        Healther victim = null;
+        EngineLoop.Build(() => victim = new GameObject("Victim").AddComponent<Healther>());
+        victim.Health = 10;
+        victim.HP = 10;
+        victim.SetDamage(100, true, Player.Info.gameObject, byHero ? Player.Info : null);
+    }
+
+    [Fact]
+    public void KillingMissionEndsOnItsLastKillByTheHeroAndPays()
+    {
+        OSMMissionInfo info = Killing(TimeSpan.FromSeconds(30));
+        int money = PlayerController.I.ControlCurrency.Money, paid = 0;
+        OSMMissionControl.MissionComplete += i => paid = i.Reward.Rewards["money"];
+        Kill(true);
+        Kill(false);
+        Assert.True(OSMMissionControl.CheckIsTask);
+        Kill(true);
+        Assert.Equal(info.Reward.Rewards["money"], paid);
+        Assert.Equal(money + paid, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(paid.ToString(), MiniKostilMissionController.I.MissionUI.Completed.RewardCoinsText.text);
+        Assert.False(OSMMissionControl.CheckIsTask);
+    }
+
+    [Fact]
+    public void TimeRunningOutFailsTheMissionWithoutPay()
+    {
+        Killing(TimeSpan.FromSeconds(1));
+        int money = PlayerController.I.ControlCurrency.Money, failed = 0;
+        OSMMissionControl.MissionFail += () => failed++;
+        Frames(20);
+        Assert.True(OSMMissionControl.CheckIsTask);
+        Frames(20);
+        Assert.Equal(1, failed);
+        Assert.False(OSMMissionControl.CheckIsTask);
+        Assert.True(MiniKostilMissionController.I.MissionUI.Failed.gameObject.activeSelf);
+        Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
+    }
 
     static TaskParams Task(string name, TaskDefStates state)
     {

@@ -1,6 +1,7 @@
 // The start: a console program that plays the engine's part for the game's scripts.
 // It sets where the player's prefs and the game's data files are, registers the scenes,
-// loads scene 0 and runs the frames asked for (--frames N).
+// loads scene 0 and runs the frames asked for (--frames N). A later start with the same
+// --data folder reads back the saves of the one before.
 using System;
 using System.IO;
 using UnityEngine;
@@ -27,7 +28,7 @@ public static class Program
         PlayerPrefs.Save();
 
         Console.WriteLine("frames run: " + EngineLoop.FrameCount + ", scene: " + SceneManager.GetActiveScene().buildIndex
-            + ", exceptions: " + EngineLoop.ExceptionCount);
+            + ", exceptions: " + EngineLoop.ExceptionCount + ", saves in: " + dataFolder);
         return 0;
     }
 }

@@ -19,7 +19,7 @@ public static partial class Scenes
         consent.AddComponent<HostPlayerConsent>().Accept = gdpr.Accept;
 
         SceneLoadAnalytics loader = new GameObject("SceneLoadAnalytics").AddComponent<SceneLoadAnalytics>();
-        StartupSet(loader, "gdpr", gdpr);
+        typeof(SceneLoadAnalytics).GetField("gdpr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(loader, gdpr);
 
         // The ad and analytics services start here too, waiting on the same consent (Scenes.Ads.cs).
         AdObjects(gdpr);
@@ -29,49 +29,53 @@ public static partial class Scenes
     {
         GameObject canvas = new GameObject("MenuCanvas", typeof(RectTransform));
         canvas.AddComponent<Canvas>();
-        Component menu = StartupAdd(canvas, "MenuScript");
-        StartupSet(menu, "MenuPanel", StartupChild(canvas, "MenuPanel"));
+        MenuScript menu = canvas.AddComponent<MenuScript>();
+        menu.MenuPanel = StartupChild(canvas, "MenuPanel");
         // As the scene's SkipTutorial box: the start goes on to the city, not to the tutorial.
-        StartupSet(menu, "SkipTutorial", true);
-        StartupSet(menu, "LoadingPanel", StartupLoadingPanel(canvas.transform));
+        menu.SkipTutorial = true;
+        menu.LoadingPanel = StartupLoadingPanel(canvas.transform);
     }
 
     static partial void CityCore()
     {
-        Resources.RegisterPrefab("UI/LoadingPanel", () =>
+        Resources.RegisterPrefab("UI/LoadingPanel", () => StartupLoadingPanel(null).gameObject);
+        // The city loaded on its own (the tests load scene 2 straight away) first gets what scenes
+        // 0 and 1 leave for it: the kept services (Scenes.Ads.cs), the game's data and the saves.
+        if (GameObject.FindObjectOfType<SceneLoadAnalytics>() == null)
         {
-            Component panel = StartupLoadingPanel(null);
-            return panel != null ? panel.gameObject : new GameObject("LoadingPanel");
-        });
+            AdObjects(null);
+            StaticData.LoadAllAsset();
+            StaticData.LoadPD();
+        }
 
-        StartupAdd(new GameObject("GameController"), "GameController");
+        new GameObject("GameController").AddComponent<GameController>();
         new GameObject("TimerController").AddComponent<TimerController>();
-        StartupAdd(new GameObject("SaveDataController"), "SaveDataController");
-        StartupAdd(new GameObject("ControllerFocusApplication"), "ControllerFocusApplication");
+        new GameObject("SaveDataController").AddComponent<SaveDataController>();
+        new GameObject("ControllerFocusApplication").AddComponent<ControllerFocusApplication>();
         GameObject audio = new GameObject("Audio");
         audio.AddComponent<AudioController>();
-        StartupAdd(audio, "AudioSettings");
+        audio.AddComponent<AudioSettings>();
 
         GameObject root = new GameObject("UIRoot", typeof(RectTransform));
         Canvas canvas = root.AddComponent<Canvas>();
         canvas.worldCamera = new GameObject("UICamera").AddComponent<Camera>();
-        Component menu = StartupAdd(root, "GameMenu");
-        StartupSet(menu, "Canvas", canvas);
-        StartupSet(menu, "CanvasRoot", root.transform);
-        StartupSet(menu, "ParentTakenFlyView", StartupChild(root, "TakenFlyView").transform);
-        StartupSet(menu, "GamePanel", StartupAdd(StartupChild(root, "GamePanel"), "UIGamePanel"));
-        StartupSet(menu, "PausePanel", StartupAdd(StartupChild(root, "PausePanel"), "UIPausePanel"));
+        GameMenu menu = root.AddComponent<GameMenu>();
+        menu.Canvas = canvas;
+        menu.CanvasRoot = (RectTransform)root.transform;
+        menu.ParentTakenFlyView = (RectTransform)StartupChild(root, "TakenFlyView").transform;
+        menu.GamePanel = StartupChild(root, "GamePanel").AddComponent<UIGamePanel>();
+        menu.PausePanel = StartupChild(root, "PausePanel").AddComponent<UIPausePanel>();
     }
 
     /// <summary>The loading panel of the menu and of the loads from the city: the percent, the tip and the bar.</summary>
-    static Component StartupLoadingPanel(Transform parent)
+    static UIPanelLoading StartupLoadingPanel(Transform parent)
     {
         GameObject go = new GameObject("LoadingPanel", typeof(RectTransform));
         go.transform.SetParent(parent, false);
-        Component panel = StartupAdd(go, "UIPanelLoading");
-        StartupSet(panel, "LoadPercent", StartupChild(go, "LoadPercent").AddComponent<Text>());
-        StartupSet(panel, "LoadText", StartupChild(go, "LoadText").AddComponent<Text>());
-        StartupSet(panel, "LoadSlider", StartupChild(go, "LoadSlider").AddComponent<Slider>());
+        UIPanelLoading panel = go.AddComponent<UIPanelLoading>();
+        panel.LoadPercent = StartupChild(go, "LoadPercent").AddComponent<Text>();
+        panel.LoadText = StartupChild(go, "LoadText").AddComponent<Text>();
+        panel.LoadSlider = StartupChild(go, "LoadSlider").AddComponent<Slider>();
         return panel;
     }
 
@@ -83,8 +87,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Adds the game's component of that name. The start-up classes that use other areas' classes
-    /// are named, not written as types: until those are built they are left out and nothing is added.
+    /// Adds the game's component of that name (other areas' builders still add theirs this way;
+    /// once they are typed these two helpers can go).
     /// </summary>
     static Component StartupAdd(GameObject go, string type)
     {

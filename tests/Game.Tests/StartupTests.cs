@@ -36,17 +36,79 @@ public class StartupTests : TestWorld
             EngineLoop.RunFrame();
     }
 
-    [Fact]
-    public void StartAsksConsentThenLoadsTheMenu()
+    /// <summary>The stack frames of the start-up classes in what the engine logged while the action ran.</summary>
+    static string StartupFramesInLog(System.Action run)
     {
-        SceneManager.LoadScene(0);
-        Frames(5);
-        Assert.Equal(0, Scene);
-        Assert.Equal(-1, HandlerGDPR.GDPR);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try { run(); }
+        finally { System.Console.SetOut(console); }
+        return string.Join("\n", System.Text.RegularExpressions.Regex.Matches(log.ToString(),
+            @"   at (GameController|GameMenu|MenuScript|StaticData\w*|SaveDataController|PlayerData|UIPanelLoading|SceneLoadAnalytics|HandlerGDPR|AudioSettings|AudioController|TimeManager|TimerController|ControllerFocusApplication|DataParser)\..*"));
+    }
 
-        FramesUntilScene(1, 60);
-        Assert.Equal(1, Scene);
-        Assert.Equal(1, HandlerGDPR.GDPR);
+    [Fact]
+    public void StartAsksConsentThenTheMenuLoadsDataAndSavesAndOpensTheCity()
+    {
+        string frames = StartupFramesInLog(() =>
+        {
+            SceneManager.LoadScene(0);
+            Frames(5);
+            Assert.Equal(0, Scene);
+            Assert.Equal(-1, HandlerGDPR.GDPR);
+
+            FramesUntilScene(2);
+            Assert.Equal(2, Scene);
+            Assert.Equal(1, HandlerGDPR.GDPR);
+            Assert.NotNull(StaticData.PD.OpenedWeapons);
+            Assert.Same(GameMenu.Instance, Object.FindObjectOfType<GameMenu>());
+            Assert.Same(GameController.Instance, Object.FindObjectOfType<GameController>());
+            Frames(60);
+            Assert.False(GameMenu.Instance.PausePanel.gameObject.activeSelf);
+        });
+        Assert.Equal(2, Scene);
+        Assert.Equal("", frames);
+    }
+
+    /// <summary>From scene 0 (consent kept from before) through the menu to the city.</summary>
+    static void ToTheCity()
+    {
+        PlayerPrefs.SetInt("GDPR", 1);
+        SceneManager.LoadScene(0);
+        FramesUntilScene(2);
+        Frames(2);
+    }
+
+    [Fact]
+    public void LosingFocusPausesTheCityUntilThePlayerResumesAndAnAdPausesItUntilItCloses()
+    {
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        try
+        {
+            ToTheCity();
+            GameObject focus = GameObject.Find("ControllerFocusApplication");
+            focus.SendMessage("OnApplicationFocus", false);
+            Assert.True(GameController.Paused);
+            Assert.True(AudioController.IsPause);
+            focus.SendMessage("OnApplicationFocus", true);
+            Assert.True(GameController.Paused);
+
+            // The player's tap on the "paused" message resumes it.
+            ControllerFocusApplication.ResumeGame();
+            Assert.False(GameController.Paused);
+            var pausedAt = new List<string>();
+            Advertising.InitAdCernel.GetAdvertCernel.ChangeState += s => pausedAt.Add(s.StateAdvert + "=" + GameController.Paused);
+            Assert.True(AdGenerator.ShowReward(true, r => { }));
+            Frames(2);
+            Assert.Contains("Begin=True", pausedAt);
+            Assert.Contains("Closed=False", pausedAt);
+            Assert.False(GameController.Paused);
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.NotReachable;
+        }
     }
 
     [Fact]
@@ -76,6 +138,137 @@ public class StartupTests : TestWorld
         Assert.Equal(1, Scene);
     }
 
+    [Theory]
+    [InlineData(0, false, 3)]
+    [InlineData(0, true, 2)]
+    [InlineData(1, false, 2)]
+    public void MenuOpensTheTutorialOrTheCityByThePrefAndSkipTutorial(int tutorialPref, bool skip, int scene)
+    {
+        PlayerPrefs.SetInt("Tutorial", tutorialPref);
+        SceneManager.LoadScene(1);
+        Object.FindObjectOfType<MenuScript>().SkipTutorial = skip;
+        FramesUntilScene(scene, 10);
+        Assert.Equal(scene, Scene);
+    }
+
+    [Fact]
+    public void SecondStartReadsBackTheFirstOnesSaves()
+    {
+        PlayerPrefs.SetInt("GDPR", 1);
+        SceneManager.LoadScene(0);
+        FramesUntilScene(2);
+        PlayerData pd = StaticData.PD;
+        pd.Money = 1234;
+        pd.Gems = 7;
+        pd.CountHealthPackage = 3;
+        pd.CurrentArmor = 40;
+        pd.Music = 0.25f;
+        pd.OpenedSkinWeapons[2] = new List<int> { 1, 4 };
+        pd.QuestGiverTimers[1] = 636000000000000000L;
+        EngineLoop.Quit();
+
+        EngineLoop.Reset();
+        Scenes.Setup(DataFolder);
+        pd.Money = pd.Gems = pd.CountHealthPackage = pd.CurrentArmor = 0;
+        pd.OpenedSkinWeapons[2].Clear();
+        SceneManager.LoadScene(0);
+        FramesUntilScene(2);
+
+        pd = StaticData.PD;
+        Assert.Equal(1234, pd.Money);
+        Assert.Equal(7, pd.Gems);
+        Assert.Equal(3, pd.CountHealthPackage);
+        Assert.Equal(40, pd.CurrentArmor);
+        Assert.Equal(0.25f, pd.Music);
+        Assert.Equal(new[] { 1, 4 }, pd.OpenedSkinWeapons[2]);
+        Assert.Equal(636000000000000000L, pd.QuestGiverTimers[1]);
+    }
+
+    [Fact]
+    public void LoadedValuesAreHeldToTheirLimitsAndUnknownKeysAreDropped()
+    {
+        PlayerPrefs.SetString("Money", "99999999");
+        PlayerPrefs.SetString("Gems", (int.MaxValue - 12345678).ToString());
+        PlayerPrefs.SetString("PlayerHealth", "0");
+        PlayerPrefs.SetString("PlayerArmor", "-5");
+        PlayerPrefs.SetString("Sound", "3");
+        PlayerPrefs.SetString("CountAmmoWeapons", "1=30|99999=7|x=1|2");
+        StaticData.LoadPD();
+
+        PlayerData pd = StaticData.PD;
+        Assert.Equal(PlayerData.MaxMoney, pd.Money);
+        Assert.Equal(PlayerData.MaxGems, pd.Gems);
+        Assert.Equal(PlayerData.MaxPlayerHealth, pd.CurrentHealth);
+        Assert.Equal(0, pd.CurrentArmor);
+        Assert.Equal(1f, pd.Sound);
+        Assert.Equal(30, pd.CountAmmoWeapons[1]);
+        Assert.Equal(0, pd.CountAmmoWeapons[2]);
+        Assert.False(pd.CountAmmoWeapons.ContainsKey(99999));
+    }
+
+    [Fact]
+    public void SavesComeTenSecondsOfUnscaledTimeAfterTheLastOneEvenInPauseUntilStopped()
+    {
+        SaveDataController saver = null;
+        EngineLoop.Build(() => saver = new GameObject("Saver").AddComponent<SaveDataController>());
+        Time.timeScale = 0f;
+        StaticData.PD.Money = 5;
+        Frames(290);
+        Assert.False(PlayerPrefs.HasKey("Money"));
+        Frames(20);
+        Assert.Equal("5", PlayerPrefs.GetString("Money"));
+
+        StaticData.PD.Money = 6;
+        Frames(100);
+        Assert.Equal("5", PlayerPrefs.GetString("Money"));
+        saver.Stop = true;
+        Frames(300);
+        Assert.Equal("5", PlayerPrefs.GetString("Money"));
+        saver.Stop = false;
+        Frames(1);
+        Assert.Equal("6", PlayerPrefs.GetString("Money"));
+    }
+
+    [Fact]
+    public void SaveLoadWrapperChoosesTheStoreTheLoadReadsAndOneValueIsSavedAlone()
+    {
+        PlayerPrefs.SetString("Money", "50");
+        try
+        {
+            SaveLoadWrapper.Type = SaveLoadWrapper.TypeSaveLoad.Apple;
+            StaticData.LoadPD();
+            Assert.Equal(0, StaticData.PD.Money);
+        }
+        finally
+        {
+            SaveLoadWrapper.Type = SaveLoadWrapper.TypeSaveLoad.Default;
+        }
+        StaticData.LoadPD();
+        Assert.Equal(50, StaticData.PD.Money);
+
+        StaticData.PD.Money = 60;
+        StaticData.PD.QuestGiverTimers[1] = 99;
+        StaticData.SaveDataObject("questgivertimers");
+        StaticData.SaveDataObject("NoSuchValue");
+        Assert.Equal("50", PlayerPrefs.GetString("Money"));
+        Assert.Equal("0=0|1=99|2=0|3=0", PlayerPrefs.GetString("QuestGiverTimers"));
+        Assert.False(PlayerPrefs.HasKey("NoSuchValue"));
+    }
+
+    [Fact]
+    public void MissionTreeComesFromTheDataFileWithItsPartsChained()
+    {
+        Assert.Equal(2, StaticMissionData.MainTreeMissions.Count);
+        MissionInfo second = StaticMissionData.MainTreeMissions.Table[1].Core;
+        Assert.Equal("Mission2/Mission2Main", second.Data.InnerPath);
+        Assert.Equal(0, second.GetNextPart(-1));
+        Assert.Equal(2, second.GetNextPart(1));
+        Assert.Equal(-1, second.GetNextPart(2));
+        string path;
+        Assert.True(second.Data.GetPathPart(2, out path));
+        Assert.Equal("Mission2/Mission2Part3", path);
+    }
+
     [Fact]
     public void DataParserReadsItsFormatsAndSkipsWhatItCannot()
     {
@@ -96,7 +289,7 @@ public class StartupTests : TestWorld
     }
 
     [Fact]
-    public void PauseStopsScaledTimeAndTheSoundsThatFollowIt()
+    public void PauseStopsTimeAndSoundAndTellsItsListenersOncePerChange()
     {
         EngineLoop.Build(() => new GameObject("Audio").AddComponent<AudioController>());
         AudioSource plain = null, unscaled = null;
@@ -111,53 +304,85 @@ public class StartupTests : TestWorld
         AudioController.Register(unscaled, true);
         plain.Play();
         unscaled.Play();
-        TimeManager.AddScale(0.5f);
+        var told = new List<bool>();
+        GameController.SetPause += told.Add;
+        try
+        {
+            GameController.SetPause_t(true);
+            GameController.SetPause_t(true);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(AudioController.IsPause);
+            Assert.False(plain.isPlaying);
+            Assert.True(unscaled.isPlaying);
 
-        TimeManager.SetPause(true);
-        AudioController.SetPause(true);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(AudioController.IsPause);
-        Assert.False(plain.isPlaying);
-        Assert.True(unscaled.isPlaying);
+            GameController.SetPause_t(false);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(plain.isPlaying);
+            Assert.Equal(new[] { true, false }, told);
 
-        TimeManager.SetPause(false);
-        AudioController.SetPause(false);
-        Assert.Equal(0.5f, Time.timeScale);
-        Assert.True(plain.isPlaying);
-
-        AudioController.Pause(true);
-        Assert.False(unscaled.isPlaying);
-        AudioController.Pause(false);
-        Assert.True(unscaled.isPlaying);
+            AudioController.Pause(true);
+            Assert.False(unscaled.isPlaying);
+            AudioController.Pause(false);
+        }
+        finally
+        {
+            GameController.SetPause -= told.Add;
+        }
     }
 
     [Fact]
     public void SoundPlayedAtAPlaceEndsAfterItsTimeAndItsSourceIsUsedAgain()
     {
-        EngineLoop.Build(() => new GameObject("Audio").AddComponent<AudioController>());
+        EngineLoop.Build(() => new GameObject("Audio").AddComponent<AudioSettings>());
         AudioClip clip = Resources.Load<AudioClip>("Sounds/Shot");
         AudioController.PlayAtPosition(clip, new Vector3(1, 2, 3), 1, 1f, 0.5f);
         AudioSource source = Object.FindObjectOfType<AudioSource>();
         Assert.Equal(new Vector3(1, 2, 3), source.transform.position);
 
-        for (int i = 0; i < 20; i++)
-            AudioController.UpdateTime(0.05f, 0.05f);
+        Frames(20);
         Assert.False(source.gameObject.activeSelf);
         AudioController.PlayAtPosition(clip, Vector3.zero, 1, 1f, 0.5f);
         Assert.True(source.gameObject.activeSelf);
     }
 
     [Fact]
-    public void MissionTreeComesFromTheDataFileWithItsPartsChained()
+    public void VolumesAndLanguageComeFromThePlayersDataAndTheSystem()
     {
-        Assert.Equal(2, StaticMissionData.MainTreeMissions.Count);
-        MissionInfo second = StaticMissionData.MainTreeMissions.Table[1].Core;
-        Assert.Equal("Mission2/Mission2Main", second.Data.InnerPath);
-        Assert.Equal(0, second.GetNextPart(-1));
-        Assert.Equal(2, second.GetNextPart(1));
-        Assert.Equal(-1, second.GetNextPart(2));
-        string path;
-        Assert.True(second.Data.GetPathPart(2, out path));
-        Assert.Equal("Mission2/Mission2Part3", path);
+        StaticData.LoadPD();
+        StaticData.PD.Music = 0.3f;
+        StaticData.PD.Sound = 0.6f;
+        EngineLoop.Build(() => new GameObject("Audio").AddComponent<AudioSettings>());
+        Assert.Equal(0.3f, AudioController.MusicVolume);
+        Assert.Equal(0.6f, AudioController.SoundVolume);
+        AudioController.SetVolume(0.1f, 0.2f);
+        Assert.Equal(0.1f, StaticData.PD.Music);
+        Assert.Equal(0.2f, StaticData.PD.Sound);
+
+        Application.systemLanguage = SystemLanguage.Russian;
+        StaticData.LoadAllAsset();
+        Assert.True(StaticData.RUL);
+        Assert.Equal("Сядь в тачку", ConstStrings.GetInCar);
+        Application.systemLanguage = SystemLanguage.English;
+        StaticData.LoadAllAsset();
+        Assert.False(StaticData.RUL);
+        Assert.Equal("Get in the car", ConstStrings.GetInCar);
+    }
+
+    [Fact]
+    public void RestartAndMainMenuLoadTheirScenesAndSaveFirst()
+    {
+        ToTheCity();
+        GameController first = GameController.Instance;
+        StaticData.PD.Money = 77;
+        GameController.Instance.RestartGame();
+        Assert.Equal("77", PlayerPrefs.GetString("Money"));
+        Frames(2);
+        Assert.Equal(2, Scene);
+        Assert.NotSame(first, GameController.Instance);
+
+        StaticData.PD.Money = 78;
+        GameMenu.Instance.GoToMainMenu();
+        Assert.Equal(1, Scene);
+        Assert.Equal("78", PlayerPrefs.GetString("Money"));
     }
 }

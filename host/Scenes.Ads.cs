@@ -1,7 +1,7 @@
 // Ads, analytics and the promo browser: the objects that hold InitAdCernel (its ad backend a child),
 // AdGenerator, ControllerAdBonus, PromoSDK with the browser's bridge, and AnalyticGameTime.
-using System;
 using System.Reflection;
+using Advertising;
 using UnityEngine;
 
 public static partial class Scenes
@@ -10,7 +10,7 @@ public static partial class Scenes
     /// Scene 0 (ConsentObjects calls it with the scene's HandlerGDPR): the services kept for the
     /// whole run; PromoSDK keeps their root through scene loads.
     /// </summary>
-    public static void AdObjects(Component gdpr)
+    public static void AdObjects(HandlerGDPR gdpr)
     {
         GameObject services = new GameObject("Services");
         services.AddComponent<PromoSDK>();
@@ -23,35 +23,25 @@ public static partial class Scenes
     static partial void CityAds()
     {
         AdCernel(null, null);
-        AdComponent(new GameObject("AdGenerator"), "AdGenerator");
-        AdComponent(new GameObject("ControllerAdBonus"), "ControllerAdBonus");
+        new GameObject("AdGenerator").AddComponent<AdGenerator>();
+        new GameObject("ControllerAdBonus").AddComponent<ControllerAdBonus>();
     }
 
     /// <summary>InitAdCernel with the Appodeal backend as its child; a null consent handler means consent is known.</summary>
-    public static GameObject AdCernel(Transform parent, Component gdpr)
+    public static GameObject AdCernel(Transform parent, HandlerGDPR gdpr)
     {
         GameObject go = new GameObject("InitAdCernel");
         go.transform.SetParent(parent, false);
-        AdField(AdComponent(go, "Advertising.InitAdCernel"), "gdpr", gdpr);
+        AdField(go.AddComponent<InitAdCernel>(), "gdpr", gdpr);
         GameObject backend = new GameObject("AppodealAdCernel");
         backend.transform.SetParent(go.transform, false);
-        AdField(AdComponent(backend, "Advertising.AppodealAdCernel"), "m_Key", "appodeal-app-key");
+        AdField(backend.AddComponent<AppodealAdCernel>(), "m_Key", "appodeal-app-key");
         return go;
-    }
-
-    /// <summary>
-    /// Adds the game's component of that name. The ad classes are named, not written as types: until
-    /// the classes of other areas that they use are built, they are left out and nothing is added.
-    /// </summary>
-    static Component AdComponent(GameObject go, string type)
-    {
-        Type t = typeof(PromoSDK).Assembly.GetType(type);
-        return t == null ? null : go.AddComponent(t);
     }
 
     /// <summary>Sets an inspector field that the component keeps private.</summary>
     static void AdField(Component target, string field, object value)
     {
-        if (target != null) target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -2,10 +2,8 @@
 // the bullet and the weapons' prefabs the game loads by path, the combat parts of a character
 // (life, combat, effects of hits), and for the hero the crosshair, the weapon choice and the
 // sniper scope, with their parts of the game panel. Blank art.
-// Classes that still wait on other areas are named, not written as types (StartupAdd): until they
-// are built, nothing is added for them.
 using System;
-using System.Collections;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,18 +13,12 @@ public static partial class Scenes
     {
         WeaponPrefabs();
         WeaponManagers();
-        Component weaponData = StartupAdd(new GameObject("CharacterWeaponData"), "CharacterWeaponData");
-        if (weaponData != null)
-            StartupSet(weaponData, "Animations", Array.CreateInstance(WeaponType("CharacterWeaponAnimations"), 0));
-        Component panel = WeaponPanels();
-        MonoBehaviour hero = WeaponFind("Player");
-        if (hero != null)
-        {
-            CharacterWeapons(hero.gameObject);
-            HeroCrosshair(hero.gameObject);
-            if (panel != null && WeaponFind("PlayerController") != null)
-                HeroWeaponChoice(hero.gameObject, panel);
-        }
+        new GameObject("CharacterWeaponData").AddComponent<CharacterWeaponData>().Animations = new CharacterWeaponAnimations[0];
+        UIGamePanel panel = WeaponPanels();
+        GameObject hero = UnityEngine.Object.FindObjectOfType<Player>().gameObject;
+        CharacterWeapons(hero);
+        HeroCrosshair(hero);
+        HeroWeaponChoice(hero, panel);
     }
 
     /// <summary>
@@ -35,10 +27,7 @@ public static partial class Scenes
     /// </summary>
     static void WeaponPrefabs()
     {
-        Type init = WeaponType("WeaponDataInit");
-        if (init == null)
-            return;
-        foreach (WeaponData data in (IEnumerable)init.GetMethod("Get").Invoke(null, null))
+        foreach (WeaponData data in WeaponDataInit.Get())
         {
             foreach (WeaponInfo info in data.Items)
             {
@@ -47,7 +36,7 @@ public static partial class Scenes
                 {
                     GameObject gun = new GameObject(name);
                     gun.AddComponent<ViewFireArm>();
-                    StartupAdd(gun, "PropertiesWeapon");
+                    gun.AddComponent<PropertiesWeapon>();
                     return gun;
                 });
             }
@@ -56,7 +45,7 @@ public static partial class Scenes
 
     /// <summary>
     /// "WeaponManagers": the update order (ManagerControlOrder) runs ManagerBindHitsAndProjectiles,
-    /// which moves the projectiles of ManagerProjectile (its pool of bullets) and resolves their
+    /// which moves the projectiles of ManagerProjectile (its pools of bullets and rockets) and resolves their
     /// hits in ManagerHits; ManagerEffects hands each hit's effects to what was hit, and
     /// BulletHitPoolController places the marks of hits.
     /// </summary>
@@ -66,11 +55,17 @@ public static partial class Scenes
         root.AddComponent<ManagerControlOrder>();
         ManagerProjectile projectiles = WeaponChild(root, "ManagerProjectile").AddComponent<ManagerProjectile>();
         projectiles.BulletPrefab = EngineLoop.Prefab(() => new GameObject("Bullet", typeof(Projectile)));
+        projectiles.RocketPrefab = EngineLoop.Prefab(() =>
+        {
+            GameObject rocket = new GameObject("Rocket");
+            WeaponSet(rocket.AddComponent<Rocket>(), "type", ProjectileType.Rocket);
+            return rocket;
+        });
         ManagerHits hits = WeaponChild(root, "ManagerHits").AddComponent<ManagerHits>();
         ManagerBindHitsAndProjectiles bind = WeaponChild(root, "ManagerBindHitsAndProjectiles").AddComponent<ManagerBindHitsAndProjectiles>();
-        StartupSet(bind, "Info", new PriorityInfo { Priority = 0, Use = true });
-        StartupSet(bind, "hits", hits);
-        StartupSet(bind, "projectiles", projectiles);
+        WeaponSet(bind, "Info", new PriorityInfo { Priority = 0, Use = true });
+        WeaponSet(bind, "hits", hits);
+        WeaponSet(bind, "projectiles", projectiles);
         root.AddComponent<ManagerEffects>();
         root.AddComponent<BulletHitPoolController>().BloodPoolPrefab = EngineLoop.Prefab(() => new GameObject("BloodPool"));
     }
@@ -81,11 +76,10 @@ public static partial class Scenes
     /// </summary>
     public static void CharacterWeapons(GameObject character)
     {
-        Type life = WeaponType("Healther");
-        if (life != null && character.GetComponent(life) == null)
-            character.AddComponent(life);
-        StartupAdd(character, "CharacterCombat");
-        StartupAdd(character, "CharacterEffectReceiver");
+        if (character.GetComponent<Healther>() == null)
+            character.AddComponent<Healther>();
+        character.AddComponent<CharacterCombat>();
+        character.AddComponent<CharacterEffectReceiver>();
     }
 
     /// <summary>
@@ -94,53 +88,44 @@ public static partial class Scenes
     /// </summary>
     static void HeroCrosshair(GameObject hero)
     {
-        Component marker = StartupAdd(hero, "TargetCrosshair");
-        StartupSet(marker, "ParentForTargets", new GameObject("TargetMarker", typeof(RectTransform)));
-        Component crosshair = StartupAdd(hero, "PlayerCrosshair");
-        StartupSet(crosshair, "FakeAimPoint", new GameObject("FakeAimPoint").transform);
+        hero.AddComponent<TargetCrosshair>().ParentForTargets = new GameObject("TargetMarker", typeof(RectTransform));
+        hero.AddComponent<PlayerCrosshair>().FakeAimPoint = new GameObject("FakeAimPoint").transform;
     }
 
     /// <summary>
     /// The weapon parts of the game panel ("GamePanel", when the game's UIGamePanel is on it): the
     /// attack button (buttons 0 and 1), the weapon in hand with its ammo (buttons 0-2: previous,
     /// next, the choice on the pause panel) and the sniper's aim button; on the pause panel
-    /// ("PausePanel") one button a weapon subtype. Returns the game panel, or null.
+    /// ("PausePanel") one button a weapon subtype. Returns the game panel.
     /// </summary>
-    static Component WeaponPanels()
+    static UIGamePanel WeaponPanels()
     {
         GameObject game = GameObject.Find("GamePanel");
-        Type gamePanel = WeaponType("UIGamePanel");
-        Component panel = game == null || gamePanel == null ? null : game.GetComponent(gamePanel);
-        if (panel == null)
-            return null;
+        UIGamePanel panel = game.GetComponent<UIGamePanel>();
 
         ButtonAttack attack = UIRect("AttackButton", game.transform, new Vector2(1750, 450), new Vector2(200, 200)).gameObject.AddComponent<ButtonAttack>();
-        StartupSet(attack, "Button", WeaponButtons(attack.transform, 2));
-        StartupSet(panel, "AttackButton", attack);
+        WeaponSet(attack, "Button", WeaponButtons(attack.transform, 2));
+        panel.AttackButton = attack;
 
         UIPanelChooseWeaponInGame choose = UIRect("ChooseWeapon", game.transform, new Vector2(1700, 950), new Vector2(360, 120)).gameObject.AddComponent<UIPanelChooseWeaponInGame>();
         choose.ButtonsChooseWeapon = WeaponButtons(choose.transform, 3);
         choose.LabelCountAmmoInGame = UIRect("Ammo", choose.transform, new Vector2(1700, 880), new Vector2(200, 40)).gameObject.AddComponent<Text>();
         choose.WeaponSpritesWeapon = new Sprite[Enum.GetValues(typeof(WeaponsSubTypes)).Length];
-        StartupSet(panel, "UIChooseWeapon", choose);
-        StartupSet(panel, "ButtonAim", UIRect("ButtonAim", game.transform, new Vector2(1500, 700), new Vector2(120, 120)).gameObject);
+        panel.UIChooseWeapon = choose;
+        panel.ButtonAim = UIRect("ButtonAim", game.transform, new Vector2(1500, 700), new Vector2(120, 120)).gameObject;
 
-        GameObject pause = GameObject.Find("PausePanel");
-        if (pause != null)
+        RectTransform choice = UIRect("ChooseWeaponInPause", GameObject.Find("PausePanel").transform, new Vector2(960, 540), new Vector2(1200, 200));
+        foreach (WeaponsSubTypes subType in Enum.GetValues(typeof(WeaponsSubTypes)))
         {
-            RectTransform choice = UIRect("ChooseWeaponInPause", pause.transform, new Vector2(960, 540), new Vector2(1200, 200));
-            foreach (WeaponsSubTypes subType in Enum.GetValues(typeof(WeaponsSubTypes)))
-            {
-                RectTransform b = UIRect(subType.ToString(), choice, new Vector2(420 + 120 * (int)subType, 540), new Vector2(110, 110));
-                UIButtonChooseWeapon button = b.gameObject.AddComponent<UIButtonChooseWeapon>();
-                button.TypeButton = subType;
-                button.ChooseImage = b.gameObject.AddComponent<Image>();
-                button.Images = new[] { button.ChooseImage };
-                button.Label = UIRect("Label", b, new Vector2(b.position.x, 500), new Vector2(110, 30)).gameObject.AddComponent<Text>();
-                UIRect("Button", b, b.position, b.sizeDelta).gameObject.AddComponent<Button>();
-            }
-            choice.gameObject.AddComponent<UIPanelChooseWeaponInPause>();
+            RectTransform b = UIRect(subType.ToString(), choice, new Vector2(420 + 120 * (int)subType, 540), new Vector2(110, 110));
+            UIButtonChooseWeapon button = b.gameObject.AddComponent<UIButtonChooseWeapon>();
+            button.TypeButton = subType;
+            button.ChooseImage = b.gameObject.AddComponent<Image>();
+            button.Images = new[] { button.ChooseImage };
+            button.Label = UIRect("Label", b, new Vector2(b.position.x, 500), new Vector2(110, 30)).gameObject.AddComponent<Text>();
+            UIRect("Button", b, b.position, b.sizeDelta).gameObject.AddComponent<Button>();
         }
+        choice.gameObject.AddComponent<UIPanelChooseWeaponInPause>();
         return panel;
     }
 
@@ -164,46 +149,34 @@ public static partial class Scenes
     /// PlayerController and shows them on the panels) and the sniper scope: its camera, the
     /// scope's panel on the game panel and the zoom slider.
     /// </summary>
-    static void HeroWeaponChoice(GameObject hero, Component panel)
+    static void HeroWeaponChoice(GameObject hero, UIGamePanel panel)
     {
-        GameObject pause = GameObject.Find("ChooseWeaponInPause");
-        Component chooser = StartupAdd(new GameObject("ChooseWeaponController"), "ChooseWeaponController");
-        if (pause != null)
-            StartupSet(chooser, "UIPanelInPause", pause.GetComponent<UIPanelChooseWeaponInPause>());
+        ChooseWeaponController chooser = new GameObject("ChooseWeaponController").AddComponent<ChooseWeaponController>();
+        chooser.UIPanelInPause = GameObject.Find("ChooseWeaponInPause").GetComponent<UIPanelChooseWeaponInPause>();
 
         GameObject rifle = new GameObject("SniperRifle");
-        Component sniper = StartupAdd(rifle, "Weapons.SniperRifleControl");
-        StartupSet(sniper, "MainCamera", Camera.main);
-        StartupSet(sniper, "FirstCamera", WeaponChild(rifle, "SniperCamera").AddComponent<Camera>());
-        StartupSet(sniper, "Crosshair", hero.GetComponent(WeaponType("PlayerCrosshair")));
-        StartupSet(sniper, "TargetCrosshair", hero.GetComponent(WeaponType("TargetCrosshair")));
+        Weapons.SniperRifleControl sniper = rifle.AddComponent<Weapons.SniperRifleControl>();
+        sniper.MainCamera = Camera.main;
+        sniper.FirstCamera = WeaponChild(rifle, "SniperCamera").AddComponent<Camera>();
+        sniper.Crosshair = hero.GetComponent<PlayerCrosshair>();
+        sniper.TargetCrosshair = hero.GetComponent<TargetCrosshair>();
         RectTransform scope = UIRect("SniperUI", panel.transform, new Vector2(960, 540), new Vector2(1920, 1080));
         RectTransform inside = UIRect("Inside", scope, scope.position, scope.sizeDelta);
-        Component ui = StartupAdd(scope.gameObject, "Weapons.SniperRifleUI");
-        StartupSet(ui, "m_SniperPanelSight", UIRect("Sight", inside, scope.position, new Vector2(600, 600)));
-        StartupSet(ui, "m_SniperExternalParent", panel.transform);
-        StartupSet(ui, "ZoomRifleSlider", UIRect("Zoom", scope, new Vector2(1800, 540), new Vector2(40, 400)).gameObject.AddComponent<Slider>());
-        StartupSet(ui, "ZoomText", UIRect("ZoomText", scope, new Vector2(1800, 780), new Vector2(80, 40)).gameObject.AddComponent<Text>());
-        StartupSet(sniper, "SniperRifleUI", ui);
+        Weapons.SniperRifleUI ui = scope.gameObject.AddComponent<Weapons.SniperRifleUI>();
+        WeaponSet(ui, "m_SniperPanelSight", UIRect("Sight", inside, scope.position, new Vector2(600, 600)));
+        WeaponSet(ui, "m_SniperExternalParent", panel.transform);
+        ui.ZoomRifleSlider = UIRect("Zoom", scope, new Vector2(1800, 540), new Vector2(40, 400)).gameObject.AddComponent<Slider>();
+        ui.ZoomText = UIRect("ZoomText", scope, new Vector2(1800, 780), new Vector2(80, 40)).gameObject.AddComponent<Text>();
+        WeaponSet(sniper, "SniperRifleUI", ui);
     }
 
-    /// <summary>
-    /// The first object of the scene with the game's component of that name, or null.
-    /// </summary>
-    static MonoBehaviour WeaponFind(string type)
+    /// <summary>Sets an inspector field that the component (or its base class) keeps private.</summary>
+    static void WeaponSet(Component target, string field, object value)
     {
-        Type t = WeaponType(type);
-        foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-        {
-            if (t != null && b.GetType() == t)
-                return b;
-        }
-        return null;
-    }
-
-    static Type WeaponType(string name)
-    {
-        return typeof(Projectile).Assembly.GetType(name);
+        Type type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+            type = type.BaseType;
+        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static GameObject WeaponChild(GameObject parent, string name)

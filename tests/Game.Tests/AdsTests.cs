@@ -6,6 +6,8 @@ using System.Reflection;
 using Advertising;
 using AppodealAds.Unity.Api;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class AdsTests : TestWorld, IDisposable
@@ -15,13 +17,12 @@ public class AdsTests : TestWorld, IDisposable
     void IDisposable.Dispose()
     {
         Application.internetReachability = NetworkReachability.NotReachable;
+        // A closed promo browser is a plain return of focus, which leaves the city paused: the
+        // game's and the audio's static pause is lifted for the tests after.
+        GameController.SetPause_t(false);
+        AudioController.Pause(false);
         Dispose();
     }
-
-#if AD_CERNEL_BUILT
-    // InitAdCernel and AdGenerator wait on StaticData, ControllerMessageForUser and
-    // ControllerFocusApplication (other areas). These tests pass in a copy where those are stubbed;
-    // drop the #if once the two are built.
 
     /// <summary>InitAdCernel (with the host's Appodeal backend, or with no backend) and the city's AdGenerator.</summary>
     static void Ads(bool online, bool backend = true)
@@ -34,6 +35,46 @@ public class AdsTests : TestWorld, IDisposable
             new GameObject("AdGenerator").AddComponent<AdGenerator>();
         });
         Frames(2);
+    }
+
+    [Fact]
+    public void TheBackendStartsOnlyOnceThePlayerHasAnsweredTheConsent()
+    {
+        Appodeal.initialize("", 0, false);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        HandlerGDPR gdpr = null;
+        EngineLoop.Build(() =>
+        {
+            gdpr = new GameObject("Consent").AddComponent<HandlerGDPR>();
+            gdpr.Window = new GameObject("Window");
+            gdpr.Accept = new GameObject("Accept").AddComponent<Button>();
+            gdpr.Decline = new GameObject("Decline").AddComponent<Button>();
+            Scenes.AdObjects(gdpr);
+        });
+        Frames(2);
+        Assert.IsType<AppodealAdCernel>(InitAdCernel.GetAdvertCernel);
+        Assert.False(InitAdCernel.GetAdvertCernel.AAAAAAAAAAAAAAAAAbdf(AdType.INTERSTITIAL));
+
+        gdpr.Decline.onClick.Invoke();
+
+        Assert.True(InitAdCernel.GetAdvertCernel.AAAAAAAAAAAAAAAAAbdf(AdType.INTERSTITIAL));
+    }
+
+    [Fact]
+    public void InterstitialShownOnRequestIsFollowedByAPauseBetweenAds()
+    {
+        Ads(online: true);
+        bool? watched = null;
+
+        Assert.True(AdGenerator.ShowAd(false, r => watched = r));
+        Frames(2);
+        Assert.True(watched);
+
+        Assert.False(AdGenerator.ShowAd());
+        Frames(24 * 30);
+        Assert.False(AdGenerator.CanShowAd());
+        Frames(8 * 30);
+        Assert.True(AdGenerator.CanShowAd());
     }
 
     [Fact]
@@ -126,7 +167,6 @@ public class AdsTests : TestWorld, IDisposable
         Frames(2);
         Assert.Equal(2, shown);
     }
-#endif
 
     [Fact]
     public void UnityAdsBackendShowsOnlyOnlineAndHandsOnTheResult()
@@ -149,29 +189,55 @@ public class AdsTests : TestWorld, IDisposable
         Assert.Equal(new[] { StateAdvert.Begin, StateAdvert.End }, states);
     }
 
-    [Fact]
-    public void GameTimeReportsTheSessionOnceOnlineAndEachTimeRange()
+    /// <summary>The events that AppMetrica reports (to the log) while the action runs.</summary>
+    static IEnumerable<string> Reported(Action action)
     {
-        foreach (string f in new[] { "ranges", "sessionReported", "instanceCreated", "manualSessionSent", "sessionTimingSent" })
-            typeof(AnalyticGameTime).GetField(f, Statics).SetValue(null, null);
         var log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);
         try
         {
-            EngineLoop.Build(() => new GameObject("Services").AddComponent<AnalyticGameTime>().LimitTimers = new float[] { 1, 20 });
-            Frames(11 * 30);
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            Frames(2 * 30);
+            action();
         }
         finally
         {
             Console.SetOut(console);
         }
+        return Array.FindAll(log.ToString().Split('\n'), l => l.StartsWith("[Log] AppMetrica event: "))
+            .Select(l => l.Substring(24).TrimEnd());
+    }
 
-        Assert.Equal(new[] { "GAME_TIME_END 0-1 seconds", "MANUAL_SESSION", "MANUAL_SESSION_LATER" },
-            Array.FindAll(log.ToString().Split('\n'), l => l.StartsWith("[Log] AppMetrica event: "))
-                .Select(l => l.Substring(24).TrimEnd()));
+    [Fact]
+    public void GameTimeReportsTheSessionOnceOnlineAndEachTimeRange()
+    {
+        foreach (string f in new[] { "ranges", "sessionReported", "instanceCreated", "manualSessionSent", "sessionTimingSent" })
+            typeof(AnalyticGameTime).GetField(f, Statics).SetValue(null, null);
+
+        Assert.Equal(new[] { "GAME_TIME_END 0-1 seconds", "MANUAL_SESSION", "MANUAL_SESSION_LATER" }, Reported(() =>
+        {
+            EngineLoop.Build(() => new GameObject("Services").AddComponent<AnalyticGameTime>().LimitTimers = new float[] { 1, 20 });
+            Frames(11 * 30);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Frames(2 * 30);
+        }));
+    }
+
+    [Fact]
+    public void MissionAnalyticReportsTheTeleportWindowOnceAWhileActive()
+    {
+        MissionAnalyticHelper.Reset();
+        EngineLoop.Build(() => new GameObject("Missions").AddComponent<MiniKostilMissionController>());
+        var mission = new M2_Analytic();
+
+        Assert.Equal(new[] { "<Mission Jimmy> Показалось окно телепорта", "<Mission Jimmy> Игрок телепортировался" }, Reported(() =>
+        {
+            mission.Active(true);
+            mission.Active(true);
+            MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Show, UserAction.None);
+            MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Hide, UserAction.Accept);
+            mission.Active(false);
+            MissionAnalyticHelper.OnTeleportWindowChange(WindowState.Hide, UserAction.Cancel);
+        }));
     }
 
     /// <summary>A fresh PromoSDK and its bridge (as in scene 0), given the promo JSON for Android.</summary>
@@ -203,6 +269,21 @@ public class AdsTests : TestWorld, IDisposable
 
         Assert.Equal(new[] { true, false }, active);
         Assert.False(PromoSDK.IsShow);
+        Assert.True(PromoSDK.IsOneShot);
+    }
+
+    [Fact]
+    public void TheCityOpensThePromoAtItsStartWhenItMay()
+    {
+        Promo("{\"needShowPage\": true, \"urlAndroid\": \"https://promo.example/page\"}");
+        StaticData.ChangeTutorialOnGame = false;
+        var active = new List<bool>();
+        PromoSDK.BrowserActive += active.Add;
+
+        SceneManager.LoadScene(2);
+        Frames(2);
+
+        Assert.Equal(new[] { true, false }, active);
         Assert.True(PromoSDK.IsOneShot);
     }
 

@@ -102,6 +102,7 @@ public class SideMissionsTests : TestWorld
     {
         StaticData.LoadPD();
         StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.Ticks;
+        StaticData.SavePD();
         SceneManager.LoadScene(2);
         Frames(2);
         OSMQuestGiver giver = GameObject.Find("QuestGiver1").GetComponent<OSMQuestGiver>();

@@ -14,6 +14,7 @@ public abstract class TestWorld : IDisposable
     protected TestWorld()
     {
         EngineLoop.Reset();
+        MiniKostilMissionController.BlockStartMission = false;
         DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataFolder);
         Scenes.Setup(DataFolder);

@@ -162,14 +162,13 @@ public class UITests : TestWorld
     }
 
     /// <summary>
-    /// The city with the story missions' controller, which the phone asks before it rings (the
-    /// missions' part of the city, when it holds none yet).
+    /// The city with story missions held back (as the mission test panel does), so that no
+    /// mission keeps the phone silent.
     /// </summary>
     static void PhoneCity()
     {
+        MiniKostilMissionController.BlockStartMission = true;
         WholeCity();
-        if (MiniKostilMissionController.I == null)
-            new GameObject("MiniKostilMissionController").AddComponent<MiniKostilMissionController>();
     }
 
     [Fact]

@@ -1,9 +1,10 @@
-// The tutorial (scene 3): the core of a game scene and the hero's controls as in the city, then
-// the tutorial's mission (TutorialMissionController) with its route of checkpoints, the warp to
-// the second part, the companion and the closing cut scene; the lessons' handler; the screen's
-// places for the tutorial's pictures and the button that skips the tutorial. Blank art; the
-// route runs along +x, a checkpoint every ten metres. The classes still left out of the build
-// are named, not written as types (StartupAdd adds nothing for them).
+// The tutorial (scene 3): the core of a game scene, the hero, his weapons, the story dialogs and
+// the game's panels as in the city, then the tutorial's mission (TutorialMissionController) with
+// its route of checkpoints, the warp to the second part, the companion and the closing cut scene;
+// the lessons' handler; the screen's places for the tutorial's pictures and the button that skips
+// the tutorial. Blank art; the route runs along +x, a checkpoint every ten metres.
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,14 +17,11 @@ public static partial class Scenes
     {
         CityCore();
         CityHero();
+        CityWeapons();
+        CityMissions();
+        CityUI();
 
         GameObject player = GameObject.FindWithTag("Player");
-        if (player == null)
-        {
-            player = new GameObject("Player");
-            player.tag = "Player";
-            player.AddComponent<CapsuleCollider>();
-        }
 
         GameObject mission = new GameObject("TutorialMission");
         GameObject route = TutorialChild(mission, "Route");
@@ -47,24 +45,25 @@ public static partial class Scenes
         end.Scene = TutorialChild(end.gameObject, "Scene");
         end.Scene.SetActive(false);
 
-        Component controller = StartupAdd(mission, "TutorialMissionController");
-        StartupSet(controller, "MissionInfoObject", route);
-        StartupSet(controller, "PlayerGO", player);
-        StartupSet(controller, "WarpGO", warp);
-        StartupSet(controller, "ZedGO", new GameObject("Zed"));
-        StartupSet(controller, "part1", part1);
-        StartupSet(controller, "part2", part2);
-        StartupSet(controller, "Cutscene3", end);
+        TutorialMissionController controller = mission.AddComponent<TutorialMissionController>();
+        controller.MissionInfoObject = route;
+        controller.PlayerGO = player;
+        controller.WarpGO = warp;
+        controller.ZedGO = new GameObject("Zed");
+        controller.part1 = part1;
+        controller.part2 = part2;
+        controller.Cutscene3 = end;
 
-        StartupAdd(new GameObject("TutorialHandler"), "TutorialHandler");
+        new GameObject("TutorialHandler").AddComponent<TutorialHandler>();
 
         GameObject canvas = new GameObject("TutorialUI", typeof(RectTransform));
         canvas.AddComponent<Canvas>();
         ImageViewer viewer = canvas.AddComponent<ImageViewer>();
         viewer.Places = new RectTransform[3];
         for (int i = 0; i < viewer.Places.Length; i++)
-            viewer.Places[i] = (RectTransform)StartupChild(canvas, ((ImageViewerPlace)i).ToString()).transform;
-        Button skip = StartupChild(canvas, "Skip").AddComponent<Button>();
+            viewer.Places[i] = (RectTransform)TutorialUIChild(canvas, ((ImageViewerPlace)i).ToString()).transform;
+        Button skip = TutorialUIChild(canvas, "Skip").AddComponent<Button>();
+        skip.onClick.AddListener(controller.SkipLevel);
 
         // The arrow on the screen toward the active checkpoint, from a pool of arrows (each an
         // image with its distance label) under "Arrows".
@@ -73,25 +72,17 @@ public static partial class Scenes
             GameObject arrow = new GameObject("CheckPointArrow", typeof(RectTransform));
             ((RectTransform)arrow.transform).sizeDelta = new Vector2(60, 60);
             arrow.AddComponent<Image>();
-            StartupChild(arrow, "Distance").AddComponent<Text>();
+            TutorialUIChild(arrow, "Distance").AddComponent<Text>();
             return arrow;
         });
-        Camera view = Camera.main;
-        if (view == null)
-        {
-            view = new GameObject("MainCamera").AddComponent<Camera>();
-            view.tag = "MainCamera";
-        }
-        GameObject arrows = StartupChild(canvas, "CheckPointArrow");
-        Transform pool = StartupChild(arrows, "Arrows").transform;
-        StartupSet(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", pool);
-        Component arrowToPoint = StartupAdd(arrows, "CheckPointArrow");
-        StartupSet(arrowToPoint, "ViewCam", view);
-        StartupSet(arrowToPoint, "parentUnique", pool);
-        StartupSet(arrowToPoint, "blockZones", new System.Collections.Generic.List<RectTransform>());
-        StartupSet(controller, "arrow2", arrowToPoint);
-        if (controller != null)
-            skip.onClick.AddListener(() => controller.gameObject.SendMessage("SkipLevel"));
+        GameObject arrows = TutorialUIChild(canvas, "CheckPointArrow");
+        Transform pool = TutorialUIChild(arrows, "Arrows").transform;
+        TutorialSerialized(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", pool);
+        CheckPointArrow arrowToPoint = arrows.AddComponent<CheckPointArrow>();
+        arrowToPoint.ViewCam = Camera.main;
+        TutorialSerialized(arrowToPoint, "parentUnique", pool);
+        TutorialSerialized(arrowToPoint, "blockZones", new List<RectTransform>());
+        controller.arrow2 = arrowToPoint;
     }
 
     static GameObject TutorialChild(GameObject parent, string name)
@@ -99,5 +90,18 @@ public static partial class Scenes
         GameObject child = new GameObject(name);
         child.transform.SetParent(parent.transform, false);
         return child;
+    }
+
+    static GameObject TutorialUIChild(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name, typeof(RectTransform));
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    /// <summary>Sets a private [SerializeField] field, as the scene's inspector does.</summary>
+    static void TutorialSerialized(Component target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -5,10 +5,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-#if TUTORIAL_BUILT
-// TutorialMissionController waits on MissionsDialogs, FreeLookCam, StaticData, GameMenu and
-// UIPanelLoading (other areas). These tests pass in a copy where those are stubbed; drop the #if
-// once they are built.
 public class TutorialTests : TestWorld
 {
     static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
@@ -31,11 +27,28 @@ public class TutorialTests : TestWorld
         return new PointerEventData(null) { position = new Vector2(x, y), pressPosition = new Vector2(x, y) };
     }
 
-    /// <summary>Scene 3 as the menu loads it, its first frame run.</summary>
+    /// <summary>Scene 3 as the menu loads it from the start while the "Tutorial" pref asks for it, its first frame run.</summary>
     static void Tutorial()
     {
-        SceneManager.LoadScene(3);
+        PlayerPrefs.SetInt("Tutorial", 0);
+        SceneManager.LoadScene(0);
+        for (int i = 0; i < 600 && Scene != 3; i++)
+        {
+            Frames(1);
+            MenuScript menu = Object.FindObjectOfType<MenuScript>();
+            if (menu != null) menu.SkipTutorial = false;
+        }
+        Assert.Equal(3, Scene);
         Frames(1);
+    }
+
+    [Fact]
+    public void TheTutorialSceneRunsItsFramesWithNoException()
+    {
+        Tutorial();
+        Frames(300);
+        Assert.Equal(3, Scene);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
     [Fact]
@@ -47,6 +60,8 @@ public class TutorialTests : TestWorld
         TutorialHandler.I.OnMovetutorialComplete += () => steps.Add("move");
         int doors = 0;
         Mission.eDoor += () => doors++;
+        Transform hints = ImageViewer.I.Places[(int)ImageViewerPlace.AfterGamePanel];
+        Assert.Equal("LookTut(Clone)", hints.GetChild(0).name);
 
         TouchPad.I.OnPointerDown(Pointer(1000, 500));
         for (int x = 1010; x <= 1200; x += 10)
@@ -56,11 +71,14 @@ public class TutorialTests : TestWorld
         }
         Assert.Equal(new[] { "look" }, steps);
         Assert.Null(Mission.activeCheckPoint);
+        Assert.Equal(1, hints.childCount);
+        Assert.Equal("WalkTut(Clone)", hints.GetChild(0).name);
 
         MobileJoystick.I.OnPointerDown(Pointer(250, 250));
         MobileJoystick.I.OnDrag(Pointer(250, 400));
         Frames(31);
         Assert.Equal(new[] { "look", "move" }, steps);
+        Assert.Equal(0, hints.childCount);
         Assert.Same(Point(0), Mission.activeCheckPoint);
         Assert.True(Point(0).gameObject.activeSelf);
         Assert.False(Point(1).gameObject.activeSelf);
@@ -97,7 +115,6 @@ public class TutorialTests : TestWorld
     [Fact]
     public void SkippingSavesThePrefAndLoadsTheCity()
     {
-        PlayerPrefs.SetInt("Tutorial", 0);
         Tutorial();
         int skipped = 0;
         Mission.eSkipLevel += () => skipped++;
@@ -135,7 +152,6 @@ public class TutorialTests : TestWorld
     public void TheArrowFollowsTheActiveCheckpointWithItsDistance()
     {
         Tutorial();
-        Player.CurrentObjectPlayerControl = GameObject.FindWithTag("Player").transform;
         Transform pool = GameObject.Find("Arrows").transform;
         Mission.FirstCheckpoint();
         Frames(1);
@@ -170,4 +186,3 @@ public class TutorialTests : TestWorld
         Assert.Same(Point(1), Mission.activeCheckPoint);
     }
 }
-#endif

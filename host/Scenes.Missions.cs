@@ -11,6 +11,14 @@ public static partial class Scenes
 {
     static partial void CityMissions()
     {
+        GameObject ui = MissionScenery();
+        MissionController(ui);
+        MissionArrow(ui);
+    }
+
+    /// <summary>What the tutorial shares with the city's missions: tooltip, dialogs, sun and cut-scene camera.</summary>
+    static GameObject MissionScenery()
+    {
         GameObject ui = GameObject.Find("UIRoot") ?? new GameObject("UIRoot", typeof(RectTransform));
 
         GameObject tooltip = StartupChild(ui, "MissionTooltip");
@@ -18,13 +26,12 @@ public static partial class Scenes
         tooltip.AddComponent<MissionTooltip>();
 
         MissionDialogs(ui);
-        MissionController(ui);
-        MissionArrow(ui);
 
         new GameObject("SunLight").AddComponent<SunLight>();
         GameObject cutCamera = new GameObject("CutSceneCamera");
         cutCamera.AddComponent<Camera>();
         cutCamera.AddComponent<PrilaVan.CutSceneCamera>();
+        return ui;
     }
 
     /// <summary>The story missions by number (MiniKostilMissionController.MissionPath); the host makes the first.</summary>

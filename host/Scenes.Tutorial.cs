@@ -18,7 +18,7 @@ public static partial class Scenes
         CityCore();
         CityHero();
         CityWeapons();
-        CityMissions();
+        MissionScenery();
         CityUI();
 
         GameObject player = GameObject.FindWithTag("Player");

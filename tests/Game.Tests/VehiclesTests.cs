@@ -1,5 +1,6 @@
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class VehiclesTests : TestWorld
@@ -139,5 +140,248 @@ public class VehiclesTests : TestWorld
         typeof(TankConstructor).GetField("m_SetRotationTowerOnSpawn", own).SetValue(constructor, true);
         Frames(1);
         Assert.Equal(reference.localRotation, pivot.transform.localRotation);
+    }
+
+    /// <summary>The city, the hero at its centre, and a car of the data spawned in it.</summary>
+    static CarInfo CityCar(CarsKinds kind, Vector3 at)
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        CarInfo car = StaticDataObjects.Cars.CreateGameVehicleByIDAtPosition((int)kind, at, Quaternion.identity);
+        Frames(1);
+        return car;
+    }
+
+    static int Seconds(float s) { return Mathf.CeilToInt(s / EngineLoop.FrameTime); }
+
+    [Fact]
+    public void Gas_drives_the_cars_rear_wheels_and_the_brake_holds_all_four()
+    {
+        CarInfo car = CityCar(CarsKinds.GrandTur, new Vector3(0, 0, 20));
+        car.Controller.SetInput(new CarInputOutputData { gasInput = 1f });
+        Frames(2);
+        Assert.True(car.Controller.p_RearLeft.WC.motorTorque > 0f && car.Controller.p_RearRight.WC.motorTorque > 0f);
+        Assert.Equal(0f, car.Controller.p_FrontLeft.WC.motorTorque);
+
+        car.Controller.SetInput(new CarInputOutputData { gasInput = 1f, brakeInput = 1f });
+        Frames(2);
+        Assert.Equal(0f, car.Controller.p_RearLeft.WC.motorTorque);
+        Assert.True(car.Controller.p_FrontLeft.WC.brakeTorque > 0f);
+    }
+
+    [Fact]
+    public void A_car_shot_to_pieces_explodes_once_into_one_wreck_where_it_stood()
+    {
+        CarInfo car = CityCar(CarsKinds.Dominator, new Vector3(5, 0, 5));
+        int deaths = 0;
+        car.LifeControl.OnDeath += go => deaths++;
+        car.LifeControl.SetDamage(40f);
+        Assert.True(car.GO.activeSelf && !car.LifeControl.IsFire);
+        car.LifeControl.SetDamage(70f);
+        car.LifeControl.SetDamage(70f);
+        Frames(1);
+        Assert.Equal(1, deaths);
+        Assert.False(car.GO.activeSelf);
+        GameObject wreck = GameObject.Find("W_Dominator(Clone)");
+        Assert.True(wreck.activeSelf);
+        Assert.Equal(new Vector3(5, 0, 5), wreck.transform.position);
+    }
+
+    [Fact]
+    public void A_car_hit_below_its_burn_line_catches_fire_and_burns_out_by_itself()
+    {
+        CarInfo car = CityCar(CarsKinds.StormRider, new Vector3(0, 0, 10));
+        car.LifeControl.SetDamage(55f);
+        Assert.True(car.LifeControl.IsFire);
+        Frames(Seconds(5f));
+        Assert.True(car.GO.activeSelf && car.LifeControl.Life < 45f);
+        Frames(Seconds(6f));
+        Assert.False(car.GO.activeSelf);
+        Assert.NotNull(GameObject.Find("W_Storm Rider(Clone)"));
+    }
+
+    [Fact]
+    public void A_wreck_hides_when_the_hero_goes_far_and_is_gone_after_a_minute()
+    {
+        CarInfo car = CityCar(CarsKinds.Blues, new Vector3(5, 0, 5));
+        car.LifeControl.SetDamage(1000f);
+        Frames(2);
+        GameObject wreck = GameObject.Find("W_Blues(Clone)");
+        Assert.True(wreck.activeSelf);
+        Player.Info.TF.position = new Vector3(100, 0, 0);
+        Frames(1);
+        Assert.False(wreck.activeSelf);
+        Frames(Seconds(61f));
+        Assert.True(wreck == null);
+    }
+
+    [Fact]
+    public void A_parked_vehicle_appears_at_a_spawn_point_the_hero_comes_near_and_goes_when_he_leaves()
+    {
+        SceneManager.LoadScene(2);
+        Transform hero = Player.Info.TF;
+        Vector3 point = new Vector3(10, 0, 10);
+        hero.position = new Vector3(0, 0, -500);
+        Frames(2);
+        Assert.DoesNotContain(Object.FindObjectsOfType<VehicleInfo>(), v => v.TF.position == point);
+
+        hero.position = Vector3.zero;
+        Frames(2);
+        VehicleInfo parked = Assert.Single(Object.FindObjectsOfType<VehicleInfo>(), v => v.TF.position == point);
+
+        hero.position = new Vector3(0, 0, 500);
+        Frames(2);
+        Assert.False(parked.GO.activeSelf);
+    }
+
+    /// <summary>The hero seated in a car of the data in the city.</summary>
+    static CarInfo HeroInCar(CarsKinds kind, Vector3 at)
+    {
+        CarInfo car = CityCar(kind, at);
+        // The shop's builder makes the packages panel but does not hand it to the game panel yet.
+        UIGamePanel.I.PackagesPanel = Object.FindObjectOfType<UIPanelPackage>();
+        PlayerController.I.VehicleControl.SitInVehicle(car);
+        Frames(1);
+        return car;
+    }
+
+    [Fact]
+    public void The_hero_sits_in_a_car_drives_it_with_the_gas_button_and_gets_out_with_the_seat_button()
+    {
+        CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(3, 0, 0));
+        VehicleUserMover control = PlayerController.I.VehicleControl;
+        Assert.True(control.IsInVehicle() && control.IsCurrentVehicle(car));
+        Assert.Equal(car.TF, Player.Info.TF.parent);
+        Assert.Equal(car.TF, Player.CurrentObjectPlayerControl);
+        Assert.True(UIGamePanel.I.VehiclePanel.activeSelf && !car.AI.enabled);
+
+        UIGamePanel.I.ButtonsVehicleControl.DownTrigger(0);
+        Frames(3);
+        Assert.True(car.Controller.gasInput > 0f && car.Controller.p_RearLeft.WC.motorTorque > 0f);
+        UIGamePanel.I.ButtonsVehicleControl.UpTrigger(0);
+
+        UIGamePanel.I.VehicleSeatButton.DownTrigger(0);
+        UIGamePanel.I.VehicleSeatButton.UpTrigger(0);
+        Frames(2);
+        Assert.False(control.IsInVehicle());
+        Assert.Null(Player.Info.TF.parent);
+        Assert.Equal(Player.Info.TF, Player.CurrentObjectPlayerControl);
+        Assert.True(Vector3.Distance(Player.Info.TF.position, car.TF.position) < 3f);
+        Assert.Equal(0f, car.Controller.gasInput);
+    }
+
+    [Fact]
+    public void The_hero_rides_a_motorbike_forward_with_the_gas_button_and_gets_off()
+    {
+        CityCar(CarsKinds.GrandTur, new Vector3(0, 0, -50));
+        UIGamePanel.I.PackagesPanel = Object.FindObjectOfType<UIPanelPackage>();
+        // The hero's body has no hips bone yet; a rider sits on it.
+        new GameObject("Hips").transform.SetParent(Player.Info.TF, false);
+        MotoInfo bike = (MotoInfo)VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.MOTORCYCLE, (int)MotoKinds.Jumper, new Vector3(2, 0, 0));
+        Frames(1);
+        VehicleUserMover control = PlayerController.I.VehicleControl;
+        control.SitInVehicle(bike);
+        Frames(1);
+        Assert.True(control.IsCurrentVehicle(bike) && control.IsMotoKind(MotoKinds.Jumper));
+
+        UIGamePanel.I.ButtonsVehicleControl.DownTrigger(0);
+        Frames(60);
+        UIGamePanel.I.ButtonsVehicleControl.UpTrigger(0);
+        Assert.True(bike.TF.position.z > 1f);
+
+        control.ExitVehicle();
+        Frames(2);
+        Assert.False(control.IsInVehicle());
+        Assert.Null(Player.Info.TF.parent);
+    }
+
+    /// <summary>
+    /// The hero with this money has a damaged car in the pay-and-spray and, once it stands,
+    /// answers the repaint dialog by paying money; the number of repaints made.
+    /// </summary>
+    static int PayForSpray(int money, out CarInfo car)
+    {
+        car = HeroInCar(CarsKinds.GrandTur, new Vector3(30, 0, 30));
+        PlayerController.I.ControlCurrency.Money = money;
+        car.LifeControl.SetDamage(30f);
+        int sprayed = 0;
+        PayAndSpray.SprayVehicle += (s, e) => sprayed++;
+        GameObject.Find("PayAndSpray").SendMessage("OnTriggerEnter", car.GetComponent<BoxCollider>());
+        Frames(2);
+        Transform dialog = GameObject.Find("UserMessages").transform.Find("DialogMessage");
+        Assert.True(dialog.gameObject.activeSelf);
+        UIPointerDownUpElements buttons = dialog.Find("Buttons").GetComponent<UIPointerDownUpElements>();
+        buttons.DownTrigger(0);
+        buttons.UpTrigger(0);
+        Frames(1);
+        return sprayed;
+    }
+
+    [Fact]
+    public void Pay_and_spray_repaints_and_repairs_the_heros_stopped_car_for_5000()
+    {
+        CarInfo car;
+        Assert.Equal(1, PayForSpray(6000, out car));
+        Assert.Equal(1000, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(car.LifeControl.MaxLifes, car.LifeControl.Life);
+    }
+
+    [Fact]
+    public void Pay_and_spray_refuses_a_repaint_without_5000()
+    {
+        CarInfo car;
+        Assert.Equal(0, PayForSpray(4999, out car));
+        Assert.Equal(4999, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(70f, car.LifeControl.Life);
+    }
+
+    [Fact]
+    public void A_car_race_the_hero_finishes_first_pays_the_missions_money()
+    {
+        CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(0, 0, 20));
+        int money = PlayerController.I.ControlCurrency.Money;
+        OSM.OSMMissionInfo race = OSM.OSMMissionControl.GetRandom(3, new[] { OSM.OSMTypeMission.AutoRace });
+        OSM.OSMMissionControl.StartMission(race);
+        Frames(1);
+        Assert.Equal(new Vector3(0, 0, 60), car.TF.position);
+        Assert.True(RaceController.I.RaceIsSteady && !RaceController.I.RaceNow);
+        Frames(Seconds(5.2f));
+        Assert.True(RaceController.I.RaceNow);
+
+        for (int lap = 0; lap < race.TargetCount; lap++)
+            for (int i = 0; i < Scenes.RaceSteps; i++)
+            {
+                car.TF.position = new Vector3(0, 0, 100 + 40 * i);
+                Frames(2);
+            }
+        Assert.False(RaceController.I.RaceNow);
+        Assert.False(PlayerController.I.VehicleControl.IsInVehicle());
+        Assert.Equal(money + race.Reward.Rewards["money"], PlayerController.I.ControlCurrency.Money);
+    }
+
+    [Fact]
+    public void The_garage_keeps_the_heros_car_across_a_save_and_gives_it_back_with_him_in_it()
+    {
+        CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(-30, 0, 36));
+        Color color = car.Details.ModelRenderer.material.color;
+        Assert.True(GarageController.I.PackVehicle(car));
+        Frames(1);
+        Assert.True(car == null);
+        Assert.False(PlayerController.I.VehicleControl.IsInVehicle());
+
+        StaticData.SavePD();
+        SceneManager.LoadScene(2);
+        UIGamePanel.I.PackagesPanel = Object.FindObjectOfType<UIPanelPackage>();
+        int slot = -1;
+        GarageController.I.VehicleActionWithGarage += (id, s, packed) => { if (packed && id.ID == (int)CarsKinds.GrandTur) slot = s; };
+        Frames(1);
+        Assert.NotEqual(-1, slot);
+
+        GarageController.I.UnpackVehicle(slot);
+        Frames(1);
+        VehicleInfo back = PlayerController.I.VehicleControl.GetVehicle();
+        Assert.Equal((int)CarsKinds.GrandTur, back.ID.ID);
+        Assert.Equal(new Vector3(-30, 0, 36), back.TF.position);
+        Assert.Equal(color, back.DetailsVehicle.ModelMaterial.color);
     }
 }

@@ -38,6 +38,7 @@ public static partial class Scenes
         CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
         capsule.height = 1.8f;
         capsule.center = new Vector3(0, 0.9f, 0);
+        HeroChild(go, "Hips", new Vector3(0, 1f, 0));
         HeroChild(go, "Head", new Vector3(0, 1.7f, 0));
         HeroChild(go, "Neck", new Vector3(0, 1.5f, 0));
         HeroChild(go, "LeftHand", new Vector3(-0.3f, 1.2f, 0.3f));

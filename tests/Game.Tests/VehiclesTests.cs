@@ -238,8 +238,6 @@ public class VehiclesTests : TestWorld
     static CarInfo HeroInCar(CarsKinds kind, Vector3 at)
     {
         CarInfo car = CityCar(kind, at);
-        // The shop's builder makes the packages panel but does not hand it to the game panel yet.
-        UIGamePanel.I.PackagesPanel = Object.FindObjectOfType<UIPanelPackage>();
         PlayerController.I.VehicleControl.SitInVehicle(car);
         Frames(1);
         return car;
@@ -274,9 +272,6 @@ public class VehiclesTests : TestWorld
     public void The_hero_rides_a_motorbike_forward_with_the_gas_button_and_gets_off()
     {
         CityCar(CarsKinds.GrandTur, new Vector3(0, 0, -50));
-        UIGamePanel.I.PackagesPanel = Object.FindObjectOfType<UIPanelPackage>();
-        // The hero's body has no hips bone yet; a rider sits on it.
-        new GameObject("Hips").transform.SetParent(Player.Info.TF, false);
         MotoInfo bike = (MotoInfo)VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.MOTORCYCLE, (int)MotoKinds.Jumper, new Vector3(2, 0, 0));
         Frames(1);
         VehicleUserMover control = PlayerController.I.VehicleControl;
@@ -371,7 +366,6 @@ public class VehiclesTests : TestWorld
 
         StaticData.SavePD();
         SceneManager.LoadScene(2);
-        UIGamePanel.I.PackagesPanel = Object.FindObjectOfType<UIPanelPackage>();
         int slot = -1;
         GarageController.I.VehicleActionWithGarage += (id, s, packed) => { if (packed && id.ID == (int)CarsKinds.GrandTur) slot = s; };
         Frames(1);

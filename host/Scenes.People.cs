@@ -1,11 +1,11 @@
 // The pedestrians' and the police's part of the city: the net of footpath lanes the walkers walk
 // (MetaLanesController), the walkers' spawner (WalkerMetaController) with its walker prefab, the
 // passengers of cars (PeopleForCarController), the hero's death and respawn (WalkLifeController),
-// and the police root that FMPoliceInit wires (ControllerMiscPolice, EventsHandlerPolice and the
-// police on foot and in cars). Blank art. Classes that still wait on other areas are named, not
-// written as types (StartupAdd): until they are built, nothing is added for them.
+// and the police root that FMPoliceInit wires (ControllerMiscPolice, EventsHandlerPolice, the
+// police on foot, who chase from the first star, and in cars, from the second). Blank art.
+using PrilaVan;
+using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
 
 public static partial class Scenes
 {
@@ -13,16 +13,23 @@ public static partial class Scenes
     {
         PeopleLanes();
         GameObject people = new GameObject("People");
-        Component meta = StartupAdd(people, "WalkerMetaController");
-        if (meta != null)
-            StartupSet(meta, "walkerPrefabs", new[] { EngineLoop.Prefab(PeopleWalker) });
-        StartupAdd(people, "PeopleForCarController");
-        StartupAdd(new GameObject("WalkLifeController"), "WalkLifeController");
+        StartupSet(people.AddComponent<WalkerMetaController>(), "walkerPrefabs", new[] { EngineLoop.Prefab(PeopleWalker) });
+        people.AddComponent<PeopleForCarController>();
+        new GameObject("WalkLifeController").AddComponent<WalkLifeController>();
 
         GameObject police = new GameObject("Police");
-        foreach (string name in new[] { "ControllerMiscPolice", "EventsHandlerPolice", "PrilaVan.FMPoliceController", "PrilaVan.FMPoliceTraffic" })
-            StartupAdd(WeaponChild(police, name), name);
-        StartupAdd(police, "FMPoliceInit");
+        WeaponChild(police, "ControllerMiscPolice").AddComponent<ControllerMiscPolice>();
+        WeaponChild(police, "EventsHandlerPolice").AddComponent<EventsHandlerPolice>();
+        FMPoliceController onFoot = WeaponChild(police, "FMPoliceController").AddComponent<FMPoliceController>();
+        StartupSet(onFoot, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(PeopleWalker) });
+        StartupSet(onFoot, "m_ActionStar", 1);
+        StartupSet(onFoot, "m_EndActionStar", 5);
+        FMPoliceTraffic inCars = WeaponChild(police, "FMPoliceTraffic").AddComponent<FMPoliceTraffic>();
+        StartupSet(inCars, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(() => TrafficVehicle(CarsKinds.Police1, null)) });
+        StartupSet(inCars, "m_ActionStar", 2);
+        StartupSet(inCars, "m_EndActionStar", 5);
+        StartupSet(inCars, "m_Passangers", onFoot);
+        police.AddComponent<FMPoliceInit>();
     }
 
     /// <summary>
@@ -48,13 +55,23 @@ public static partial class Scenes
         new GameObject("MetaLanes").AddComponent<MetaLanesController>().lanes = lanes;
     }
 
-    /// <summary>A pedestrian: a character led by its navigation agent along the lanes, with its NPC brain.</summary>
+    /// <summary>
+    /// A pedestrian (a cop too, once FMPoliceController arms it): a character body led by its
+    /// navigation agent along the lanes, with its hips (its seat on a motorbike), its combat parts
+    /// (100 HP), its NPC brain (a neutral temper) and voice.
+    /// </summary>
     static GameObject PeopleWalker()
     {
-        GameObject walker = new GameObject("Walker", typeof(Animator), typeof(CapsuleCollider), typeof(Rigidbody), typeof(NavMeshAgent));
-        foreach (string name in new[] { "CharacterInfo", "ImprovedAICharacterControl", "WalkerController", "NPC_HumanAI_Controller" })
-            StartupAdd(walker, name);
+        GameObject walker = HeroBody("Walker", Vector3.zero);
+        new GameObject("Hips").transform.SetParent(walker.transform, false);
         CharacterWeapons(walker);
+        walker.GetComponent<Healther>().Health = 100;
+        walker.AddComponent<AudioSource>();
+        walker.AddComponent<CharacterSoundControl>();
+        walker.AddComponent<WalkerController>();
+        walker.AddComponent<NPC_HumanAI_Controller>();
+        walker.AddComponent<NPC_AI_Main>().npc_AI_Behavior = NPC_AI_MBehavior.Neutral;
+        walker.AddComponent<NPC_HumanAI_Townspeople>();
         return walker;
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -45,5 +46,90 @@ public class PeopleTests : TestWorld
         LaneController lane;
         Assert.Equal(0, net.GetPointPosition(new Vector3(10, 0, 0), out lane));
         Assert.Same(b, lane);
+    }
+
+    /// <summary>
+    /// The city with the hero 5 m south of its centre, the walkers spawned round it (the seed
+    /// picks their places and tempers).
+    /// </summary>
+    static WalkerController[] Walkers()
+    {
+        Random.InitState(1);
+        SceneManager.LoadScene(2);
+        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, -5);
+        Frames(2);
+        return Object.FindObjectsOfType<WalkerController>().Where(w => !w.GetComponent<NPC_HumanAI_Townspeople>().IsCop).ToArray();
+    }
+
+    /// <summary>
+    /// A walker heads for the point of its lane: its mover is asked to walk that way (the
+    /// stand-in's animator gives no root motion, so the body itself stays).
+    /// </summary>
+    [Fact]
+    public void WalkerHeadsForItsLanePoint()
+    {
+        WalkerController walker = Walkers().First();
+        Frames(5);
+        Assert.Same(MetaLanesController.I.lanes[walker.Info.lane.ID], walker.Info.lane);
+        Vector3 way = walker.Info.lane.points[walker.Info.curPoint] - walker.transform.position;
+        InputThirdCharacter input = walker.GetComponent<ThirdPersonCharacter>().Input;
+        Assert.Equal(1f, input.LinearMove);
+        Assert.True(Vector3.Dot(input.MoveDir.normalized, way.normalized) > 0.99f);
+    }
+
+    [Fact]
+    public void ShotDeadNearAWalkerPutsItInFear()
+    {
+        WalkerController walker = Walkers().First(w => w.GetComponent<NPC_HumanAI_Controller>().currState == AI_NPC_States.FreedomState);
+        NPC_HumanAI_Controller npc = walker.GetComponent<NPC_HumanAI_Controller>();
+        // Another on foot (a cop on his round) is shot dead 3 m from it.
+        WalkerController other = Object.FindObjectsOfType<WalkerController>().First(w => w != walker && w.GetComponent<NPC_HumanAI_Controller>().currState == AI_NPC_States.FreedomState);
+        other.transform.position = walker.transform.position + new Vector3(3, 0, 0);
+        other.Character.LifeControl.setDamage(1000, true, Player.Info.GO, Player.Info);
+        Frames(2);
+        Assert.Equal(AI_NPC_States.FearState, npc.currState);
+        Assert.Same(Player.Info.transform, npc.fearHandler.dangerTF);
+    }
+
+    /// <summary>Two walkers killed by the hero, a transaction window apart: one star.</summary>
+    static ControllerMiscPolice KillTwo(WalkerController[] walkers)
+    {
+        ControllerMiscPolice police = Object.FindObjectOfType<ControllerMiscPolice>();
+        Assert.Equal(0, police.Stars);
+        for (int i = 0; i < 2; i++)
+        {
+            walkers[i].Character.LifeControl.setDamage(1000, true, Player.Info.GO, Player.Info);
+            Frames(15);
+        }
+        Assert.Equal(1, police.Stars);
+        return police;
+    }
+
+    [Fact]
+    public void KillingWalkersGivesAStarAndPoliceChase()
+    {
+        WalkerController[] walkers = Walkers();
+        ControllerMiscPolice police = KillTwo(walkers);
+        Frames(60);
+        WalkerController[] cops = Object.FindObjectsOfType<WalkerController>().Where(w => w.GetComponent<NPC_HumanAI_Townspeople>().IsCop).ToArray();
+        Assert.NotEmpty(cops);
+        Assert.Contains(cops, c => c.Character.NPC_AI.fightHandler.points.agroSomething > 0);
+        Assert.True(police.YOU_SEE);
+    }
+
+    /// <summary>
+    /// Unseen by the police, the rating falls by the stars every 10 s; the star itself goes only
+    /// when the rating is spent.
+    /// </summary>
+    [Fact]
+    public void RatingFallsWhenTheHeroEscapes()
+    {
+        ControllerMiscPolice police = KillTwo(Walkers());
+        int rating = police.CrimeRating.CurrentRating;
+        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, 5000);
+        Frames(30 * 12);
+        Assert.False(police.YOU_SEE);
+        Assert.Equal(rating - 1, police.CrimeRating.CurrentRating);
+        Assert.Equal(1, police.Stars);
     }
 }

@@ -3,10 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-#if TRAFFIC_BUILT
-// TSTrafficAI waits on GroundVehicle, GtaStyleCarController and RaceController (vehicles) and the
-// classes they need (people). These tests pass in a copy where those are stubbed; drop the #if
-// once they are built.
 public class TrafficTests : TestWorld
 {
     static TSLaneInfo Lane(int i) { return TSMainManager.Instance.lanes[i]; }
@@ -19,18 +15,32 @@ public class TrafficTests : TestWorld
         return TSTrafficSpawner.I.AllVehs.Where(v => v.GO.activeSelf).ToArray();
     }
 
-    /// <summary>The city with the hero at a place; the test plays the physics, moving the cars.</summary>
+    /// <summary>
+    /// The city with the hero at a place, no police cars on the lanes and cars only in the
+    /// traffic (the stand-in's motorbike rides by itself); the test plays the physics, moving
+    /// the cars, and the seed picks them.
+    /// </summary>
     static void City(Vector3 hero)
     {
+        VehiclesMiscStaticData.Prefabs();
+        VehiclesMiscStaticData.MiscInformationVehicle[] bikes = VehiclesMiscStaticData.GetIdentifiersCategory((int)CategoryVehicle.MOTORCYCLE);
+        bool[] inTraffic = bikes.Select(b => b.UsedInDefaultTraffic).ToArray();
+        foreach (VehiclesMiscStaticData.MiscInformationVehicle bike in bikes)
+            bike.UsedInDefaultTraffic = false;
+        Random.InitState(1);
         SceneManager.LoadScene(2);
+        Object.FindObjectOfType<PrilaVan.FMPoliceTraffic>().SpawnStop = true;
         Player.CurrentObjectPlayerControl.position = hero;
-        Frames(2);
+        Frames(1);   // the spawner takes its cars in Start
+        for (int i = 0; i < bikes.Length; i++)
+            bikes[i].UsedInDefaultTraffic = inTraffic[i];
+        Frames(1);
     }
 
     [Fact]
     public void LightsCycleAndHoldTheirConnectors()
     {
-        City(Vector3.zero);
+        City(new Vector3(500, 0, 500));   // no cars near to take the points
         Assert.False(Lane(0).connectors[0].connectorReservedByTrafficLight);
         Assert.Equal(0, Entry(0).reservationID);
         Assert.True(Lane(2).connectors[0].connectorReservedByTrafficLight);
@@ -84,9 +94,13 @@ public class TrafficTests : TestWorld
         Assert.Equal(0f, Lane(0).totalOcupation, 3);
     }
 
-    /// <summary>Moves a car along its heading by the speed its inputs ask for, as the engine would.</summary>
+    /// <summary>
+    /// Moves a car along its heading by the speed its inputs ask for, as the engine would; its
+    /// body is held so that only this moves it (a motorbike's controller would ride it too).
+    /// </summary>
     static void Drive(GroundVehicle car, int frames)
     {
+        car.RB.constraints = RigidbodyConstraints.FreezeAll;
         for (int i = 0; i < frames; i++)
         {
             Frames(1);
@@ -101,14 +115,21 @@ public class TrafficTests : TestWorld
         }
     }
 
-    [Fact]
-    public void CarFollowsItsLaneAndWaitsForGreen()
+    /// <summary>The rear car on lane 0, the others taken away, no more spawns.</summary>
+    static GroundVehicle RearCar()
     {
-        City(new Vector3(-60, 0, 0));
         TSTrafficSpawner.I.IsSpawningOnDistance = false;
         GroundVehicle car = Active().OrderBy(c => c.TF.position.x).First();
         foreach (GroundVehicle other in Active().Where(c => c != car))
             TSTrafficSpawner.I.DespawnVehicle(other);
+        return car;
+    }
+
+    [Fact]
+    public void CarFollowsItsLane()
+    {
+        City(new Vector3(-60, 0, 0));
+        GroundVehicle car = RearCar();
         int start = car.Navigation.currentWaypointOnCar;
         Drive(car, 60);
         Assert.True(car.AI.CarIOData.gasInput > 0f);
@@ -116,16 +137,24 @@ public class TrafficTests : TestWorld
         Assert.True(car.Navigation.currentWaypointOnCar > start);
         // Points left behind are free again.
         Assert.Equal(0, Lane(0).points[start].reservationID);
+    }
 
-        Frames(30 * 12);   // east is yellow, then red: the car stays short of the junction
-        Drive(car, 30 * 6);
+    [Fact]
+    public void CarWaitsAtRedAndGoesOnGreen()
+    {
+        // The hero comes for the spawner's second round (10 s), when east turns yellow.
+        City(new Vector3(500, 0, 500));
+        Frames(285);
+        Player.CurrentObjectPlayerControl.position = new Vector3(-60, 0, 0);
+        Frames(15);
+        GroundVehicle car = RearCar();
+        Drive(car, 30 * 15);   // east is red from 13 to 26 s: the car stays short of the junction
         Assert.Equal(0, car.Navigation.currentLane);
         Assert.False(car.Navigation.travelingOnConector);
         Assert.True(car.TF.position.x < -10f);
         Assert.Equal(0f, car.AI.CarIOData.gasInput);
 
-        Frames(30 * 8);    // east green again: it goes over the junction into lane 1
-        Drive(car, 30 * 5);
+        Drive(car, 30 * 8);    // east green again from 26 s: it goes over the junction into lane 1
         Assert.Equal(1, car.Navigation.currentLane);
     }
 
@@ -137,7 +166,8 @@ public class TrafficTests : TestWorld
         GroundVehicle[] cars = Active().OrderBy(c => c.TF.position.x).ToArray();
         Assert.True(cars.Length >= 2);
         GroundVehicle rear = cars[0], front = cars[cars.Length - 1];
-        Drive(rear, 30 * 9);   // the front car stands: nobody moves it
+        front.RB.constraints = RigidbodyConstraints.FreezeAll;   // a motorbike would ride off by itself
+        Drive(rear, 30 * 9);   // the front one stands: nobody moves it
         Assert.Equal(0f, rear.AI.CarIOData.gasInput);
         Assert.InRange(front.TF.position.x - rear.TF.position.x, rear.AI.carDepth, 20f);
     }
@@ -168,4 +198,3 @@ public class TrafficTests : TestWorld
         Assert.Equal(0, east.carsReserved);
     }
 }
-#endif

@@ -2,7 +2,6 @@
 // player's saves, then the city or the tutorial) and the core of the city (GameController,
 // GameMenu on the UI root with its panels, the timers, the sound, the saving and the
 // application's focus).
-using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -84,16 +83,6 @@ public static partial class Scenes
         GameObject child = new GameObject(name, typeof(RectTransform));
         child.transform.SetParent(parent.transform, false);
         return child;
-    }
-
-    /// <summary>
-    /// Adds the game's component of that name (other areas' builders still add theirs this way;
-    /// once they are typed these two helpers can go).
-    /// </summary>
-    static Component StartupAdd(GameObject go, string type)
-    {
-        Type t = typeof(HandlerGDPR).Assembly.GetType(type);
-        return t == null ? null : go.AddComponent(t);
     }
 
     /// <summary>Sets an inspector field of a component, public or kept private.</summary>

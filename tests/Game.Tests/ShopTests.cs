@@ -113,6 +113,32 @@ public class ShopTests : TestWorld
     }
 
     [Fact]
+    public void LowHealthOffersFullHealthGrantedForARewardedAdWatchedToTheEnd()
+    {
+        NetworkReachability reachability = Application.internetReachability;
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        try
+        {
+            WholeCity();
+            Assert.True(AdGenerator.CanShowAnyAd(true));
+            Player.Info.LifeControl.HP = Player.Info.LifeControl.Health / 5;
+            Frames(5);
+            GameObject dialog = GameObject.Find("UserMessages").transform.Find("DialogMessage").gameObject;
+            Assert.True(dialog.activeSelf);
+            Assert.Equal(Player.Info.LifeControl.Health / 5, StaticData.PD.CurrentHealth);
+
+            Click(Buttons(dialog), 1);
+            Frames(2);
+            Assert.False(dialog.activeSelf);
+            Assert.Equal(Player.Info.LifeControl.Health, StaticData.PD.CurrentHealth);
+        }
+        finally
+        {
+            Application.internetReachability = reachability;
+        }
+    }
+
+    [Fact]
     public void PickupsTakenInFullHealthAndArmorAddTheirPackages()
     {
         WholeCity();

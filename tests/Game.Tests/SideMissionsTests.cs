@@ -213,6 +213,65 @@ public class SideMissionsTests : TestWorld
         Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
     }
 
+    /// <summary>The city with its hero and a courier mission (the checkpoints route) from giver 1, started; its car.</summary>
+    static VehicleInfo Courier(TimeSpan time)
+    {
+        StaticData.LoadPD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+        OSMMissionInfo info = OSMMissionGeneration.GetMissionFromInfo(OSMTypeMission.Courier, 1);
+        info.CurrentTimer = time;
+        OSMMissionControl.StartMission(info);
+        Frames(1);
+        Assert.True(OSMMissionControl.CheckIsTask);
+        Vector3 start = CheckpointsCars.I.Points[0].position;
+        return Assert.Single(UnityEngine.Object.FindObjectsOfType<VehicleInfo>(), v => v.TF.position == start);
+    }
+
+    [Fact]
+    public void CheckpointsMissionDrivenThroughItsRouteEndsAtTheLastPointAndPays()
+    {
+        VehicleInfo car = Courier(TimeSpan.FromSeconds(30));
+        int money = PlayerController.I.ControlCurrency.Money, paid = 0;
+        OSMMissionControl.MissionComplete += i => paid = i.Reward.Rewards["money"];
+        PlayerController.I.VehicleControl.SitInVehicle(car);
+        Frames(1);
+        Assert.False(CheckpointsCars.I.Points[0].gameObject.activeSelf);
+        TriggerZone zone = CheckpointsCars.I.MainCheckPoint;
+        Collider body = car.GetComponent<Collider>();
+        for (int i = 0; i < Scenes.SideCheckpoints; i++)
+        {
+            Assert.True(OSMMissionControl.CheckIsTask);
+            Assert.Equal(CheckpointsCars.I.Points[i].position, zone.TF.position);
+            zone.gameObject.SendMessage("OnTriggerEnter", body);
+            zone.gameObject.SendMessage("OnTriggerExit", body);
+        }
+        Assert.NotEqual(0, paid);
+        Assert.Equal(money + paid, PlayerController.I.ControlCurrency.Money);
+        Assert.False(OSMMissionControl.CheckIsTask);
+        Assert.False(PlayerController.I.VehicleControl.IsInVehicle());
+    }
+
+    [Fact]
+    public void CheckpointsMissionFailsWhenItsTimeRunsOutAndItsRouteStartsAgain()
+    {
+        VehicleInfo car = Courier(TimeSpan.FromSeconds(1));
+        int money = PlayerController.I.ControlCurrency.Money, failed = 0;
+        OSMMissionControl.MissionFail += () => failed++;
+        TriggerZone zone = CheckpointsCars.I.MainCheckPoint;
+        // The first point passed on foot gives ten seconds more.
+        zone.gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        Frames(10 * 30);
+        Assert.True(OSMMissionControl.CheckIsTask);
+        Assert.Equal(CheckpointsCars.I.Points[1].position, zone.TF.position);
+        Frames(2 * 30);
+        Assert.Equal(1, failed);
+        Assert.False(OSMMissionControl.CheckIsTask);
+        Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(CheckpointsCars.I.Points[0].position, zone.TF.position);
+        Assert.True(car == null);
+    }
+
     static TaskParams Task(string name, TaskDefStates state)
     {
         TaskParams task = new TaskParams();

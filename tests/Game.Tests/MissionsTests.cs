@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using OSM;
 using UserMessages;
@@ -403,5 +404,53 @@ public class MissionsTests : TestWorld
         Assert.False(missions.HaveMission);
         missions.PlayMission(0);
         Assert.NotNull(Object.FindObjectOfType<WholeMissionControllerSpawner>());
+    }
+
+    [Fact]
+    public void GetInEndsOnlyInItsOwnCarAndGetOutInAnyThenTheHerosMissionIsDone()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        VehicleInfo car = VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.CAR, (int)CarsKinds.GrandTur, new Vector3(3, 0, 0));
+        VehicleInfo other = VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.CAR, (int)CarsKinds.Blues, new Vector3(-3, 0, 0));
+        BotPlayerMission mission = null;
+        GetIn getIn = null;
+        GetOut getOut = null;
+        EngineLoop.Build(() =>
+        {
+            mission = new GameObject("Ride").AddComponent<BotPlayerMission>();
+            getIn = new GameObject("GetIn").AddComponent<GetIn>();
+            getOut = new GameObject("GetOut").AddComponent<GetOut>();
+            Set(getIn, "m_Target", car);
+            // The timed check steers a bot through its MissionAI, which the hero has not: he gets in himself.
+            Set(getIn, "m_Timer", 600f);
+            Set(getOut, "m_Timer", 600f);
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { getIn, getOut });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(1);
+        bool? done = null;
+        mission.OnCompleteMission += b => done = b;
+        VehicleUserMover control = PlayerController.I.VehicleControl;
+
+        control.SitInVehicle(other);
+        Frames(1);
+        Assert.True(control.IsCurrentVehicle(other));
+        control.ExitVehicle();
+        Frames(2);
+        Assert.False(getIn.IsActivated());
+        Assert.Same(getIn, mission.GetCurrentTask());
+
+        control.SitInVehicle(car);
+        Frames(1);
+        Assert.True(getIn.IsActivated());
+        Assert.Same(getOut, mission.GetCurrentTask());
+        Assert.Null(done);
+
+        control.ExitVehicle();
+        Frames(2);
+        Assert.True(getOut.IsActivated());
+        Assert.True(done);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 }

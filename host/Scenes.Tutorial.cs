@@ -2,10 +2,12 @@
 // the game's panels as in the city, then the tutorial's mission (TutorialMissionController) with
 // its route of checkpoints, the warp to the second part, the companion and the closing cut scene;
 // the lessons' handler; the screen's places for the tutorial's pictures and the button that skips
-// the tutorial. Blank art; the route runs along +x, a checkpoint every ten metres.
+// the tutorial; the cover fight (TutorialCoverSystem) off the route at z -30 and the tutorial's
+// analytics. Blank art; the route runs along +x, a checkpoint every ten metres.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -54,7 +56,7 @@ public static partial class Scenes
         controller.part2 = part2;
         controller.Cutscene3 = end;
 
-        new GameObject("TutorialHandler").AddComponent<TutorialHandler>();
+        TutorialHandler handler = new GameObject("TutorialHandler").AddComponent<TutorialHandler>();
 
         GameObject canvas = new GameObject("TutorialUI", typeof(RectTransform));
         canvas.AddComponent<Canvas>();
@@ -83,6 +85,78 @@ public static partial class Scenes
         TutorialSerialized(arrowToPoint, "parentUnique", pool);
         TutorialSerialized(arrowToPoint, "blockZones", new List<RectTransform>());
         controller.arrow2 = arrowToPoint;
+
+        TutorialCover(canvas, player, handler);
+        mission.AddComponent<AnalyticsTutorial>();
+    }
+
+    /// <summary>
+    /// The cover fight: "CoverFight" (a trigger at z -30) with TutorialCoverSystem and its one line
+    /// of two cover points (TALL_R, TALL_L, their backs to the enemies) and two enemies 15 m ahead
+    /// along +z (each with its life, aim point, capsule tagged Team1 and its own targeter); the
+    /// hero's cover controller and gun; on the screen the fight's pad (asleep until the fight), its
+    /// targeter, the shoot button with its label and the move-left prompt.
+    /// </summary>
+    static void TutorialCover(GameObject canvas, GameObject player, TutorialHandler handler)
+    {
+        GameObject area = new GameObject("CoverFight");
+        area.transform.position = new Vector3(0, 0, -30);
+        BoxCollider box = area.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(4, 3, 4);
+        TutorialCoverSystem cover = area.AddComponent<TutorialCoverSystem>();
+        cover.player = player;
+        cover.handler = handler;
+        cover.TPCam = Camera.main;
+        cover.joystick = GameObject.Find("MoveJoystick");
+        cover.lookTpad = GameObject.Find("LookTouchPad");
+        player.AddComponent<CoverCombatMainCharController>().gun = TutorialChild(player, "CoverGun").AddComponent<Gunfire>();
+
+        GameObject pad = TutorialUIChild(canvas, "CoverTouchPad");
+        pad.SetActive(false);
+        cover.tpad = pad.AddComponent<CoverControlTouchPad>();
+        cover.targeter = TutorialUIChild(canvas, "Targeter").AddComponent<TargeterController>();
+        cover.targeter.ImageMarkers = TutorialMarkers(cover.targeter.gameObject);
+        cover.ShootButton = TutorialUIChild(canvas, "ShootButton");
+        cover.ShootButton.AddComponent<Image>();
+        cover.ShootButton.AddComponent<EventTrigger>();
+        cover.ShootButton.AddComponent<AnimationsInCanvas>();
+        cover.ButtonFireText = TutorialUIChild(cover.ShootButton, "Label").AddComponent<Text>();
+        cover.MoveToLeftShelvingTutor = TutorialUIChild(canvas, "MoveToLeft");
+
+        TutorialCoverSystem.CoverLine line = new TutorialCoverSystem.CoverLine { linePoints = new CoverPoint[2], lineEnemies = new TutorialEnemyDude[2] };
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject point = TutorialChild(area, "CoverPoint" + i);
+            point.transform.position = new Vector3(3 * i, 0, -35);
+            point.transform.rotation = Quaternion.Euler(0, 180, 0);
+            line.linePoints[i] = point.AddComponent<CoverPoint>();
+            line.linePoints[i].type = i == 0 ? CoverType.TALL_R : CoverType.TALL_L;
+
+            GameObject enemy = TutorialChild(area, "Enemy" + i);
+            enemy.transform.position = new Vector3(3 * i, 0, -20);
+            enemy.tag = "Team1";
+            CapsuleCollider capsule = enemy.AddComponent<CapsuleCollider>();
+            capsule.height = 1.8f;
+            capsule.center = new Vector3(0, 0.9f, 0);
+            enemy.AddComponent<Healther>();
+            TutorialEnemyDude dude = enemy.AddComponent<TutorialEnemyDude>();
+            dude.targetPos = TutorialChild(enemy, "TargetPos").transform;
+            dude.targetPos.localPosition = new Vector3(0, 1.2f, 0);
+            dude.selfTargeter = TutorialUIChild(canvas, "Targeter" + i).AddComponent<NewTargeter>();
+            dude.selfTargeter.combatCam = cover.TPCam;
+            dude.selfTargeter.ImageMarkers = TutorialMarkers(dude.selfTargeter.gameObject);
+            line.lineEnemies[i] = dude;
+        }
+        cover.combatLines = new[] { line };
+    }
+
+    static RectTransform[] TutorialMarkers(GameObject targeter)
+    {
+        RectTransform[] markers = new RectTransform[4];
+        for (int i = 0; i < markers.Length; i++)
+            markers[i] = (RectTransform)TutorialUIChild(targeter, "Marker" + i).transform;
+        return markers;
     }
 
     static GameObject TutorialChild(GameObject parent, string name)

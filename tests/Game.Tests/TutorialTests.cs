@@ -185,4 +185,42 @@ public class TutorialTests : TestWorld
         Point(0).gameObject.SendMessage("OnTriggerEnter", GameObject.FindWithTag("Player").GetComponent<Collider>());
         Assert.Same(Point(1), Mission.activeCheckPoint);
     }
+
+    [Fact]
+    public void InTheCoverFightTheHeroTakesCoverAtItsPointAndShootsThePickedEnemyFromIt()
+    {
+        Tutorial();
+        TutorialCoverSystem cover = TutorialCoverSystem.I;
+        CoverCombatMainCharController hero = cover.player.GetComponent<CoverCombatMainCharController>();
+        Animator anim = cover.player.GetComponent<Animator>();
+        int started = 0;
+        TutorialHandler.I.OnCombatTutorial += () => started++;
+
+        cover.gameObject.SendMessage("OnTriggerEnter", cover.player.GetComponent<Collider>());
+        // The hero's AI runs him to the first cover point by the animation's root motion, which the
+        // stand-in does not make: he is put there.
+        Assert.Same(cover.combatLines[0].linePoints[0], cover.currentCoverPoint);
+        cover.player.transform.position = cover.currentCoverPoint.transform.position;
+        Frames(2);
+        Assert.True(cover.InCombat());
+        Assert.Equal(1, started);
+        Assert.True(anim.GetBool("CoverR"));
+        Assert.False(cover.ShootButton.activeSelf);
+
+        Transform aim = cover.combatLines[0].lineEnemies[1].targetPos;
+        Vector2 enemy = cover.TPCam.WorldToScreenPoint(aim.position);
+        cover.tpad.OnPointerDown(Pointer(enemy.x, enemy.y));
+        cover.tpad.OnPointerUp(Pointer(enemy.x, enemy.y));
+        Assert.Same(aim.gameObject, cover.targeter.target);
+        Assert.True(TutorialHandler.I.shooting);
+        Assert.True(cover.ShootButton.activeSelf);
+
+        cover.ShootButton.GetComponent<EventTrigger>().OnPointerDown(Pointer(0, 0));
+        Frames(1);
+        Assert.True(anim.GetBool("fire"));
+        hero.FireCycle(); // the fire animation's event
+        Assert.Equal(hero.gun.clipSize - 1, hero.gun.currentAmmo);
+        Frames(60);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
 }

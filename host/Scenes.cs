@@ -14,6 +14,8 @@ public static partial class Scenes
         PlayerPrefs.FilePath = dataFolder == null ? null : Path.Combine(dataFolder, "prefs.json");
         if (dataFolder != null) Application.persistentDataPath = dataFolder;
         Resources.Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+        // Before any scene: the game's shared data keeps the models it loads first.
+        ShopModelPrefabs();
         SceneManager.Register(0, "Consent", Consent);
         SceneManager.Register(1, "Menu", Menu);
         SceneManager.Register(2, "City", City);

@@ -15,6 +15,8 @@ public abstract class TestWorld : IDisposable
     {
         EngineLoop.Reset();
         MiniKostilMissionController.BlockStartMission = false;
+        // The same random draws each run (the city's bonuses, walkers and offers draw at random).
+        UnityEngine.Random.InitState(1);
         DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataFolder);
         Scenes.Setup(DataFolder);

@@ -22,10 +22,4 @@ public class ShootsController : MonoBehaviour
     {
         shooters[shooter] = Time.time + time;
     }
-
-    public bool IsShooting(GameObject shooter)
-    {
-        float until;
-        return shooter != null && shooters.TryGetValue(shooter, out until) && Time.time < until;
-    }
 }

@@ -46,10 +46,5 @@ namespace PrilaVan
 
             return baseSize;
         }
-
-        public Vector2 GetHalfSize()
-        {
-            return GetSize() * 0.5f;
-        }
     }
 }

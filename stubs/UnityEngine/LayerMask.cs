@@ -40,12 +40,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= s_Names.Length) return "";
-            return s_Names[layer] ?? "";
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

@@ -8,7 +8,6 @@ namespace UnityEngine
         private static readonly int ColorId = Shader.PropertyToID("_Color");
 
         private Shader m_Shader;
-        private Texture m_MainTexture;
         private Vector2 m_MainTextureOffset;
         // Property values by Shader.PropertyToID id: Color, float or int.
         private readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
@@ -30,7 +29,6 @@ namespace UnityEngine
         {
             name = source.name;
             m_Shader = source.m_Shader;
-            m_MainTexture = source.m_MainTexture;
             m_MainTextureOffset = source.m_MainTextureOffset;
             foreach (KeyValuePair<int, object> pair in source.m_Values) m_Values[pair.Key] = pair.Value;
         }
@@ -40,7 +38,6 @@ namespace UnityEngine
         // "_Color", white until set.
         public Color color { get { return GetColor(ColorId); } set { SetColor(ColorId, value); } }
 
-        public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
         public Vector2 mainTextureOffset { get { return m_MainTextureOffset; } set { m_MainTextureOffset = value; } }
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }

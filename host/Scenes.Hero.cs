@@ -3,7 +3,6 @@
 // parts (Player, PlayerController) and the camera rig that follows it (FreeLookCam under
 // CameraSwitcher, the camera tagged MainCamera). Blank art; positions in screen pixels of the
 // default 1920x1080 screen (an overlay canvas: world position = screen position).
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -72,8 +71,8 @@ public static partial class Scenes
     {
         GameObject rig = new GameObject("CameraRig");
         FreeLookCam look = rig.AddComponent<FreeLookCam>();
-        HeroSet(look, "TPad", GameObject.Find("LookTouchPad").GetComponent<TouchPad>());
-        HeroSet(look, "protect", rig.AddComponent<ProtectCameraFromWallClip>());
+        ShopSet(look, "TPad", GameObject.Find("LookTouchPad").GetComponent<TouchPad>());
+        ShopSet(look, "protect", rig.AddComponent<ProtectCameraFromWallClip>());
         GameObject cam = HeroChild(HeroChild(rig, "Pivot", look.pivotPos), "MainCamera", look.camPos);
         cam.AddComponent<Camera>();
         cam.tag = "MainCamera";
@@ -86,12 +85,6 @@ public static partial class Scenes
         child.transform.SetParent(parent.transform, false);
         child.transform.localPosition = localPosition;
         return child;
-    }
-
-    /// <summary>Sets an inspector field the class keeps private.</summary>
-    static void HeroSet(Component target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>

@@ -61,14 +61,14 @@ public static partial class Scenes
 
         MiniKostilMissionController controller = new GameObject("MissionController").AddComponent<MiniKostilMissionController>();
         controller.MissionUI = missionUI;
-        StartupSet(controller, "MissionPath", StoryMissionPaths);
-        StartupSet(controller, "skipMiss", new int[0]);
-        StartupSet(controller, "m_AudioClip", new AudioClip());
+        ShopSet(controller, "MissionPath", StoryMissionPaths);
+        ShopSet(controller, "skipMiss", new int[0]);
+        ShopSet(controller, "m_AudioClip", new AudioClip());
 
         Resources.RegisterPrefab(StoryMissionPaths[0], () =>
         {
             WholeMissionControllerSpawner mission = new GameObject("Mission1").AddComponent<WholeMissionControllerSpawner>();
-            StartupSet(mission, "m_SubMissions", new List<SubMission> { EngineLoop.Prefab(StoryPart).GetComponent<SubMission>() });
+            ShopSet(mission, "m_SubMissions", new List<SubMission> { EngineLoop.Prefab(StoryPart).GetComponent<SubMission>() });
             return mission.gameObject;
         });
     }
@@ -76,53 +76,51 @@ public static partial class Scenes
     static GameObject StoryPart()
     {
         SubMission part = new GameObject("SubMission1").AddComponent<SubMission>();
-        GameObject go = StoryChild(part.gameObject, "Mission");
+        GameObject go = WeaponChild(part.gameObject, "Mission");
         go.SetActive(false);
-        Destination roof = StoryChild(go, "Roof").AddComponent<Destination>();
+        Destination roof = WeaponChild(go, "Roof").AddComponent<Destination>();
         roof.transform.position = StoryRoof;
         GoToHouseMission mission = go.AddComponent<GoToHouseMission>();
-        StartupSet(mission, "m_Tasks", new List<SimpleWaypoint> { roof });
-        StartupSet(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
-        StartupSet(mission, "gotoInTrigger", StoryChild(go, "Door").AddComponent<TriggerZone>());
-        StartupSet(mission, "targetTeleport", StoryChild(go, "Inside").transform);
-        StartupSet(mission, "looooooooook", roof.transform);
+        ShopSet(mission, "m_Tasks", new List<SimpleWaypoint> { roof });
+        ShopSet(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        ShopSet(mission, "gotoInTrigger", WeaponChild(go, "Door").AddComponent<TriggerZone>());
+        ShopSet(mission, "targetTeleport", WeaponChild(go, "Inside").transform);
+        ShopSet(mission, "looooooooook", roof.transform);
         part.Mission = mission;
 
-        GameObject after = StoryChild(part.gameObject, "After");
+        GameObject after = WeaponChild(part.gameObject, "After");
         after.SetActive(false);
         CutScene1_3 scene = after.AddComponent<CutScene1_3>();
-        StartupSet(scene, "m_PlayerPos", roof.transform);
+        ShopSet(scene, "m_PlayerPos", roof.transform);
         CameraControlPoint point = new CameraControlPoint { Position = roof.transform, OnEnd = new UnityEngine.Events.UnityEvent() };
         point.OnEnd.AddListener(scene.End);
         part.After = after.AddComponent<CameraEffectCutScene>();
-        StartupSet(part.After, "m_ControlPoints", new List<CameraControlPoint> { point });
+        ShopSet(part.After, "m_ControlPoints", new List<CameraControlPoint> { point });
         return part.gameObject;
     }
 
-    static GameObject StoryChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    /// <summary>The arrow on the screen toward the mission's step, as in the tutorial (Scenes.Tutorial.cs).</summary>
-    static void MissionArrow(GameObject ui)
+    /// <summary>
+    /// The arrow on the screen toward the mission's step (the tutorial's checkpoint too), from a
+    /// pool of arrows (each an image with its distance label) under "Arrows".
+    /// </summary>
+    static CheckPointArrow MissionArrow(GameObject ui)
     {
         Resources.RegisterPrefab("Prefab/CheckPointArrow", () =>
         {
             GameObject one = new GameObject("CheckPointArrow", typeof(RectTransform));
+            ((RectTransform)one.transform).sizeDelta = new Vector2(60, 60);
             one.AddComponent<Image>();
             StartupChild(one, "Distance").AddComponent<Text>();
             return one;
         });
         GameObject arrows = StartupChild(ui, "CheckPointArrow");
         Transform pool = StartupChild(arrows, "Arrows").transform;
-        StartupSet(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", pool);
+        ShopSet(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", pool);
         CheckPointArrow arrow = arrows.AddComponent<CheckPointArrow>();
         arrow.ViewCam = Camera.main;
-        StartupSet(arrow, "parentUnique", pool);
-        StartupSet(arrow, "blockZones", new List<RectTransform>());
+        ShopSet(arrow, "parentUnique", pool);
+        ShopSet(arrow, "blockZones", new List<RectTransform>());
+        return arrow;
     }
 
     /// <summary>
@@ -143,7 +141,7 @@ public static partial class Scenes
         mini.Text = StartupChild(message, "Text").AddComponent<Text>();
 
         DialogViewer dialogs = viewer.AddComponent<DialogViewer>();
-        StartupSet(dialogs, "m_DialogPanel", macro);
-        StartupSet(dialogs, "m_MessagePanel", mini);
+        ShopSet(dialogs, "m_DialogPanel", macro);
+        ShopSet(dialogs, "m_MessagePanel", mini);
     }
 }

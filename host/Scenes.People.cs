@@ -13,7 +13,7 @@ public static partial class Scenes
     {
         PeopleLanes();
         GameObject people = new GameObject("People");
-        StartupSet(people.AddComponent<WalkerMetaController>(), "walkerPrefabs", new[] { EngineLoop.Prefab(PeopleWalker) });
+        ShopSet(people.AddComponent<WalkerMetaController>(), "walkerPrefabs", new[] { EngineLoop.Prefab(PeopleWalker) });
         people.AddComponent<PeopleForCarController>();
         new GameObject("WalkLifeController").AddComponent<WalkLifeController>();
 
@@ -21,14 +21,14 @@ public static partial class Scenes
         WeaponChild(police, "ControllerMiscPolice").AddComponent<ControllerMiscPolice>();
         WeaponChild(police, "EventsHandlerPolice").AddComponent<EventsHandlerPolice>();
         FMPoliceController onFoot = WeaponChild(police, "FMPoliceController").AddComponent<FMPoliceController>();
-        StartupSet(onFoot, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(PeopleWalker) });
-        StartupSet(onFoot, "m_ActionStar", 1);
-        StartupSet(onFoot, "m_EndActionStar", 5);
+        ShopSet(onFoot, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(PeopleWalker) });
+        ShopSet(onFoot, "m_ActionStar", 1);
+        ShopSet(onFoot, "m_EndActionStar", 5);
         FMPoliceTraffic inCars = WeaponChild(police, "FMPoliceTraffic").AddComponent<FMPoliceTraffic>();
-        StartupSet(inCars, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(() => TrafficVehicle(CarsKinds.Police1, null)) });
-        StartupSet(inCars, "m_ActionStar", 2);
-        StartupSet(inCars, "m_EndActionStar", 5);
-        StartupSet(inCars, "m_Passangers", onFoot);
+        ShopSet(inCars, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(() => TrafficVehicle(CarsKinds.Police1, null)) });
+        ShopSet(inCars, "m_ActionStar", 2);
+        ShopSet(inCars, "m_EndActionStar", 5);
+        ShopSet(inCars, "m_Passangers", onFoot);
         police.AddComponent<FMPoliceInit>();
     }
 

@@ -32,7 +32,7 @@ public static partial class Scenes
             GameObject giver = new GameObject("QuestGiver" + id);
             giver.transform.position = new Vector3(-30 + 20 * id, 0, -30);
             SideZone(giver, "View");
-            StartupSet(giver.AddComponent<OSMQuestGiver>(), "info", new OSMQuestGiverInfo
+            ShopSet(giver.AddComponent<OSMQuestGiver>(), "info", new OSMQuestGiverInfo
             {
                 ID = id, SecondsDelay = 60f, OSMMiniMissionList = SideMissionLists[id],
             });
@@ -61,7 +61,7 @@ public static partial class Scenes
         GameObject giverPanel = StartupChild(canvas, "QuestGiverUI");
         OSMQuestGiverUI giverUI = giverPanel.AddComponent<OSMQuestGiverUI>();
         foreach (string panel in new[] { "PanelOSMQuestGiverUI", "PanelAvailable", "PanelNotAvailable" })
-            StartupSet(giverUI, panel, StartupChild(giverPanel, panel));
+            ShopSet(giverUI, panel, StartupChild(giverPanel, panel));
         giverUI.Name = SideUI<Text>(giverPanel, "Name");
         giverUI.Description = SideUI<Text>(giverPanel, "Description");
         giverUI.Timer = SideUI<Text>(giverPanel, "Timer");

@@ -84,12 +84,6 @@ public static partial class Scenes
         child.transform.SetParent(parent.transform, false);
         return child;
     }
-
-    /// <summary>Sets an inspector field of a component, public or kept private.</summary>
-    static void StartupSet(Component target, string field, object value)
-    {
-        if (target != null) target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
 }
 
 /// <summary>

@@ -98,7 +98,7 @@ public static partial class Scenes
                 WheelCollider wc = new GameObject(wheel).AddComponent<WheelCollider>();
                 wc.transform.SetParent(go.transform, false);
                 wc.transform.localPosition = new Vector3(wheel.EndsWith("Left") ? -0.8f : 0.8f, 0.3f, wheel.StartsWith("Front") ? 1.4f : -1.4f);
-                StartupSet(gta, wheel, new GtaStyleCarController.MyWheel { WC = wc, WCTransform = wc.transform, VisualModelTransform = wc.transform, Radius = 0.3f, motorWheel = wheel.StartsWith("Rear") });
+                ShopSet(gta, wheel, new GtaStyleCarController.MyWheel { WC = wc, WCTransform = wc.transform, VisualModelTransform = wc.transform, Radius = 0.3f, motorWheel = wheel.StartsWith("Rear") });
             }
         }
         else

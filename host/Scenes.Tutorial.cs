@@ -4,8 +4,6 @@
 // the lessons' handler; the screen's places for the tutorial's pictures and the button that skips
 // the tutorial; the cover fight (TutorialCoverSystem) off the route at z -30 and the tutorial's
 // analytics. Blank art; the route runs along +x, a checkpoint every ten metres.
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -26,10 +24,10 @@ public static partial class Scenes
         GameObject player = GameObject.FindWithTag("Player");
 
         GameObject mission = new GameObject("TutorialMission");
-        GameObject route = TutorialChild(mission, "Route");
+        GameObject route = WeaponChild(mission, "Route");
         for (int i = 0; i < TutorialCheckpoints; i++)
         {
-            GameObject point = TutorialChild(route, "CheckPoint" + i);
+            GameObject point = WeaponChild(route, "CheckPoint" + i);
             point.transform.position = new Vector3(10 * (i + 1), 0, 0);
             BoxCollider area = point.AddComponent<BoxCollider>();
             area.isTrigger = true;
@@ -38,13 +36,13 @@ public static partial class Scenes
             checkPoint.Index = i;
             checkPoint.type = i == TutorialCheckpoints - 1 ? CheckPointType.END : CheckPointType.CHECK;
         }
-        GameObject part1 = TutorialChild(mission, "Part1");
-        GameObject part2 = TutorialChild(mission, "Part2");
+        GameObject part1 = WeaponChild(mission, "Part1");
+        GameObject part2 = WeaponChild(mission, "Part2");
         part2.SetActive(false);
-        GameObject warp = TutorialChild(mission, "Warp");
+        GameObject warp = WeaponChild(mission, "Warp");
         warp.transform.position = new Vector3(0, 0, 100);
-        CutScene_3 end = TutorialChild(mission, "CutScene3").AddComponent<CutScene_3>();
-        end.Scene = TutorialChild(end.gameObject, "Scene");
+        CutScene_3 end = WeaponChild(mission, "CutScene3").AddComponent<CutScene_3>();
+        end.Scene = WeaponChild(end.gameObject, "Scene");
         end.Scene.SetActive(false);
 
         TutorialMissionController controller = mission.AddComponent<TutorialMissionController>();
@@ -63,28 +61,12 @@ public static partial class Scenes
         ImageViewer viewer = canvas.AddComponent<ImageViewer>();
         viewer.Places = new RectTransform[3];
         for (int i = 0; i < viewer.Places.Length; i++)
-            viewer.Places[i] = (RectTransform)TutorialUIChild(canvas, ((ImageViewerPlace)i).ToString()).transform;
-        Button skip = TutorialUIChild(canvas, "Skip").AddComponent<Button>();
+            viewer.Places[i] = (RectTransform)StartupChild(canvas, ((ImageViewerPlace)i).ToString()).transform;
+        Button skip = StartupChild(canvas, "Skip").AddComponent<Button>();
         skip.onClick.AddListener(controller.SkipLevel);
 
-        // The arrow on the screen toward the active checkpoint, from a pool of arrows (each an
-        // image with its distance label) under "Arrows".
-        Resources.RegisterPrefab("Prefab/CheckPointArrow", () =>
-        {
-            GameObject arrow = new GameObject("CheckPointArrow", typeof(RectTransform));
-            ((RectTransform)arrow.transform).sizeDelta = new Vector2(60, 60);
-            arrow.AddComponent<Image>();
-            TutorialUIChild(arrow, "Distance").AddComponent<Text>();
-            return arrow;
-        });
-        GameObject arrows = TutorialUIChild(canvas, "CheckPointArrow");
-        Transform pool = TutorialUIChild(arrows, "Arrows").transform;
-        TutorialSerialized(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", pool);
-        CheckPointArrow arrowToPoint = arrows.AddComponent<CheckPointArrow>();
-        arrowToPoint.ViewCam = Camera.main;
-        TutorialSerialized(arrowToPoint, "parentUnique", pool);
-        TutorialSerialized(arrowToPoint, "blockZones", new List<RectTransform>());
-        controller.arrow2 = arrowToPoint;
+        // The arrow on the screen toward the active checkpoint, as the missions' one.
+        controller.arrow2 = MissionArrow(canvas);
 
         TutorialCover(canvas, player, handler);
         mission.AddComponent<AnalyticsTutorial>();
@@ -110,30 +92,30 @@ public static partial class Scenes
         cover.TPCam = Camera.main;
         cover.joystick = GameObject.Find("MoveJoystick");
         cover.lookTpad = GameObject.Find("LookTouchPad");
-        player.AddComponent<CoverCombatMainCharController>().gun = TutorialChild(player, "CoverGun").AddComponent<Gunfire>();
+        player.AddComponent<CoverCombatMainCharController>().gun = WeaponChild(player, "CoverGun").AddComponent<Gunfire>();
 
-        GameObject pad = TutorialUIChild(canvas, "CoverTouchPad");
+        GameObject pad = StartupChild(canvas, "CoverTouchPad");
         pad.SetActive(false);
         cover.tpad = pad.AddComponent<CoverControlTouchPad>();
-        cover.targeter = TutorialUIChild(canvas, "Targeter").AddComponent<TargeterController>();
+        cover.targeter = StartupChild(canvas, "Targeter").AddComponent<TargeterController>();
         cover.targeter.ImageMarkers = TutorialMarkers(cover.targeter.gameObject);
-        cover.ShootButton = TutorialUIChild(canvas, "ShootButton");
+        cover.ShootButton = StartupChild(canvas, "ShootButton");
         cover.ShootButton.AddComponent<Image>();
         cover.ShootButton.AddComponent<EventTrigger>();
         cover.ShootButton.AddComponent<AnimationsInCanvas>();
-        cover.ButtonFireText = TutorialUIChild(cover.ShootButton, "Label").AddComponent<Text>();
-        cover.MoveToLeftShelvingTutor = TutorialUIChild(canvas, "MoveToLeft");
+        cover.ButtonFireText = StartupChild(cover.ShootButton, "Label").AddComponent<Text>();
+        cover.MoveToLeftShelvingTutor = StartupChild(canvas, "MoveToLeft");
 
         TutorialCoverSystem.CoverLine line = new TutorialCoverSystem.CoverLine { linePoints = new CoverPoint[2], lineEnemies = new TutorialEnemyDude[2] };
         for (int i = 0; i < 2; i++)
         {
-            GameObject point = TutorialChild(area, "CoverPoint" + i);
+            GameObject point = WeaponChild(area, "CoverPoint" + i);
             point.transform.position = new Vector3(3 * i, 0, -35);
             point.transform.rotation = Quaternion.Euler(0, 180, 0);
             line.linePoints[i] = point.AddComponent<CoverPoint>();
             line.linePoints[i].type = i == 0 ? CoverType.TALL_R : CoverType.TALL_L;
 
-            GameObject enemy = TutorialChild(area, "Enemy" + i);
+            GameObject enemy = WeaponChild(area, "Enemy" + i);
             enemy.transform.position = new Vector3(3 * i, 0, -20);
             enemy.tag = "Team1";
             CapsuleCollider capsule = enemy.AddComponent<CapsuleCollider>();
@@ -141,9 +123,9 @@ public static partial class Scenes
             capsule.center = new Vector3(0, 0.9f, 0);
             enemy.AddComponent<Healther>();
             TutorialEnemyDude dude = enemy.AddComponent<TutorialEnemyDude>();
-            dude.targetPos = TutorialChild(enemy, "TargetPos").transform;
+            dude.targetPos = WeaponChild(enemy, "TargetPos").transform;
             dude.targetPos.localPosition = new Vector3(0, 1.2f, 0);
-            dude.selfTargeter = TutorialUIChild(canvas, "Targeter" + i).AddComponent<NewTargeter>();
+            dude.selfTargeter = StartupChild(canvas, "Targeter" + i).AddComponent<NewTargeter>();
             dude.selfTargeter.combatCam = cover.TPCam;
             dude.selfTargeter.ImageMarkers = TutorialMarkers(dude.selfTargeter.gameObject);
             line.lineEnemies[i] = dude;
@@ -155,27 +137,7 @@ public static partial class Scenes
     {
         RectTransform[] markers = new RectTransform[4];
         for (int i = 0; i < markers.Length; i++)
-            markers[i] = (RectTransform)TutorialUIChild(targeter, "Marker" + i).transform;
+            markers[i] = (RectTransform)StartupChild(targeter, "Marker" + i).transform;
         return markers;
-    }
-
-    static GameObject TutorialChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    static GameObject TutorialUIChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name, typeof(RectTransform));
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    /// <summary>Sets a private [SerializeField] field, as the scene's inspector does.</summary>
-    static void TutorialSerialized(Component target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -26,9 +26,9 @@ public static partial class Scenes
 
         VehicleSpawnersController spawner = new GameObject("VehicleSpawnersController").AddComponent<VehicleSpawnersController>();
         VehicleChild(spawner.gameObject, "SpawnPoint", new Vector3(10, 0, 10));
-        VehicleSet(spawner, "spawnChancePercent", 100);
-        VehicleSet(spawner, "carPrefabs", new[] { Resources.Load<GameObject>("Vehicles/Cars/Game/Motor X").GetComponent<CarInfo>() });
-        VehicleSet(spawner, "motoPrefabs", new[] { Resources.Load<GameObject>("Vehicles/Bikes/Game/Jumper").GetComponent<MotoInfo>() });
+        ShopSet(spawner, "spawnChancePercent", 100);
+        ShopSet(spawner, "carPrefabs", new[] { Resources.Load<GameObject>("Vehicles/Cars/Game/Motor X").GetComponent<CarInfo>() });
+        ShopSet(spawner, "motoPrefabs", new[] { Resources.Load<GameObject>("Vehicles/Bikes/Game/Jumper").GetComponent<MotoInfo>() });
 
         GameObject spray = new GameObject("PayAndSpray");
         spray.transform.position = new Vector3(30, 0, 30);
@@ -164,7 +164,7 @@ public static partial class Scenes
         CarInfo info = car.AddComponent<CarInfo>();
         info.Kind = kind;
         CarLife life = car.AddComponent<CarLife>();
-        VehicleSet(life, "VisualEngineEffect", VehicleChild(car, "Engine", new Vector3(0, 0.8f, 1.8f)));
+        ShopSet(life, "VisualEngineEffect", VehicleChild(car, "Engine", new Vector3(0, 0.8f, 1.8f)));
         CarDetails details = car.AddComponent<CarDetails>();
         details.ModelRenderer = renderer;
         details.Doors = new Transform[details.Seats];
@@ -192,11 +192,5 @@ public static partial class Scenes
         car.AddComponent<VehicleEffectReceiver>();
         car.AddComponent<CarFliper>();
         return car;
-    }
-
-    /// <summary>Sets an inspector field the class keeps private.</summary>
-    static void VehicleSet(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -3,7 +3,6 @@
 // (life, combat, effects of hits), and for the hero the crosshair, the weapon choice and the
 // sniper scope, with their parts of the game panel. Blank art.
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,14 +57,14 @@ public static partial class Scenes
         projectiles.RocketPrefab = EngineLoop.Prefab(() =>
         {
             GameObject rocket = new GameObject("Rocket");
-            WeaponSet(rocket.AddComponent<Rocket>(), "type", ProjectileType.Rocket);
+            ShopSet(rocket.AddComponent<Rocket>(), "type", ProjectileType.Rocket);
             return rocket;
         });
         ManagerHits hits = WeaponChild(root, "ManagerHits").AddComponent<ManagerHits>();
         ManagerBindHitsAndProjectiles bind = WeaponChild(root, "ManagerBindHitsAndProjectiles").AddComponent<ManagerBindHitsAndProjectiles>();
-        WeaponSet(bind, "Info", new PriorityInfo { Priority = 0, Use = true });
-        WeaponSet(bind, "hits", hits);
-        WeaponSet(bind, "projectiles", projectiles);
+        ShopSet(bind, "Info", new PriorityInfo { Priority = 0, Use = true });
+        ShopSet(bind, "hits", hits);
+        ShopSet(bind, "projectiles", projectiles);
         root.AddComponent<ManagerEffects>();
         root.AddComponent<BulletHitPoolController>().BloodPoolPrefab = EngineLoop.Prefab(() => new GameObject("BloodPool"));
     }
@@ -104,7 +103,7 @@ public static partial class Scenes
         UIGamePanel panel = game.GetComponent<UIGamePanel>();
 
         ButtonAttack attack = UIRect("AttackButton", game.transform, new Vector2(1750, 450), new Vector2(200, 200)).gameObject.AddComponent<ButtonAttack>();
-        WeaponSet(attack, "Button", WeaponButtons(attack.transform, 2));
+        ShopSet(attack, "Button", WeaponButtons(attack.transform, 2));
         panel.AttackButton = attack;
 
         UIPanelChooseWeaponInGame choose = UIRect("ChooseWeapon", game.transform, new Vector2(1700, 950), new Vector2(360, 120)).gameObject.AddComponent<UIPanelChooseWeaponInGame>();
@@ -163,20 +162,11 @@ public static partial class Scenes
         RectTransform scope = UIRect("SniperUI", panel.transform, new Vector2(960, 540), new Vector2(1920, 1080));
         RectTransform inside = UIRect("Inside", scope, scope.position, scope.sizeDelta);
         Weapons.SniperRifleUI ui = scope.gameObject.AddComponent<Weapons.SniperRifleUI>();
-        WeaponSet(ui, "m_SniperPanelSight", UIRect("Sight", inside, scope.position, new Vector2(600, 600)));
-        WeaponSet(ui, "m_SniperExternalParent", panel.transform);
+        ShopSet(ui, "m_SniperPanelSight", UIRect("Sight", inside, scope.position, new Vector2(600, 600)));
+        ShopSet(ui, "m_SniperExternalParent", panel.transform);
         ui.ZoomRifleSlider = UIRect("Zoom", scope, new Vector2(1800, 540), new Vector2(40, 400)).gameObject.AddComponent<Slider>();
         ui.ZoomText = UIRect("ZoomText", scope, new Vector2(1800, 780), new Vector2(80, 40)).gameObject.AddComponent<Text>();
-        WeaponSet(sniper, "SniperRifleUI", ui);
-    }
-
-    /// <summary>Sets an inspector field that the component (or its base class) keeps private.</summary>
-    static void WeaponSet(Component target, string field, object value)
-    {
-        Type type = target.GetType();
-        while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-            type = type.BaseType;
-        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        ShopSet(sniper, "SniperRifleUI", ui);
     }
 
     static GameObject WeaponChild(GameObject parent, string name)

@@ -103,11 +103,11 @@ public static partial class Scenes
         UIGamePanel panel = game.GetComponent<UIGamePanel>();
 
         ButtonAttack attack = UIRect("AttackButton", game.transform, new Vector2(1750, 450), new Vector2(200, 200)).gameObject.AddComponent<ButtonAttack>();
-        ShopSet(attack, "Button", WeaponButtons(attack.transform, 2));
+        ShopSet(attack, "Button", UIButtons((RectTransform)attack.transform, 2));
         panel.AttackButton = attack;
 
         UIPanelChooseWeaponInGame choose = UIRect("ChooseWeapon", game.transform, new Vector2(1700, 950), new Vector2(360, 120)).gameObject.AddComponent<UIPanelChooseWeaponInGame>();
-        choose.ButtonsChooseWeapon = WeaponButtons(choose.transform, 3);
+        choose.ButtonsChooseWeapon = UIButtons((RectTransform)choose.transform, 3);
         choose.LabelCountAmmoInGame = UIRect("Ammo", choose.transform, new Vector2(1700, 880), new Vector2(200, 40)).gameObject.AddComponent<Text>();
         choose.WeaponSpritesWeapon = new Sprite[Enum.GetValues(typeof(WeaponsSubTypes)).Length];
         panel.UIChooseWeapon = choose;
@@ -126,21 +126,6 @@ public static partial class Scenes
         }
         choice.gameObject.AddComponent<UIPanelChooseWeaponInPause>();
         return panel;
-    }
-
-    /// <summary>
-    /// A group of on-screen buttons with ids 0 to count - 1, side by side.
-    /// </summary>
-    static UIPointerDownUpElements WeaponButtons(Transform parent, int count)
-    {
-        UIPointerDownUpElements buttons = parent.gameObject.AddComponent<UIPointerDownUpElements>();
-        buttons.Elements = new UIPointerDownUpElements.Element[count];
-        for (int id = 0; id < count; id++)
-        {
-            RectTransform b = UIRect("Button" + id, parent, (Vector2)parent.position + new Vector2(100 * id, 0), new Vector2(90, 90));
-            buttons.Elements[id] = new UIPointerDownUpElements.Element { ID = id, Image = b.gameObject.AddComponent<Image>() };
-        }
-        return buttons;
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Animator (parameters, layer weights and current states are kept; nothing is animated).
-// Bones do not move and root motion is zero. Each frame, after Update, the states' time advances and
-// OnAnimatorIK(0) is sent to the object's enabled scripts.
+// Bones do not move. The clips are blank, so root motion is what a test gives (SetRootMotion), else zero.
+// Each frame, after Update, the states' time advances and OnAnimatorIK(0) is sent to the object's enabled scripts.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -16,6 +16,9 @@ namespace UnityEngine
         [SerializeField] private RuntimeAnimatorController m_Controller;
         [SerializeField] private bool m_ApplyRootMotion;
         [SerializeField] private AnimatorCullingMode m_CullingMode = AnimatorCullingMode.AlwaysAnimate;
+
+        // The clips' root motion per second in the animator's local space, given by a test.
+        private Vector3 m_RootMotion;
 
         // Parameters by name hash (bools and triggers as 0/1), in the order they became known.
         private readonly Dictionary<int, float> m_Params = new Dictionary<int, float>();
@@ -109,10 +112,16 @@ namespace UnityEngine
             set { m_CullingMode = value; }
         }
 
-        // No root motion is produced.
+        // Stand-in hook: the root motion per second, in the animator's local space, that the blank clips lack.
+        public void SetRootMotion(Vector3 localPerSecond)
+        {
+            m_RootMotion = localPerSecond;
+        }
+
+        // This frame's root motion: the given motion turned by the object's rotation, over deltaTime.
         public Vector3 deltaPosition
         {
-            get { return Vector3.zero; }
+            get { return transform.rotation * m_RootMotion * Time.deltaTime; }
         }
 
         public Quaternion deltaRotation

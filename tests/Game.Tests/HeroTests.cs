@@ -160,7 +160,7 @@ public class HeroTests : TestWorld
     }
 
     [Fact]
-    public void TheJoystickTurnsTheHeroToItsDirectionSeenFromTheCameraAndTheCameraFollows()
+    public void TheJoystickWalksTheHeroToItsDirectionSeenFromTheCameraAndTheCameraFollows()
     {
         StaticData.LoadAllAsset();
         StaticData.LoadPD();
@@ -170,13 +170,21 @@ public class HeroTests : TestWorld
         Assert.Equal(CameraMode.THIRD_PERSON, CameraSwitcher.Instance.Mode);
         Assert.Same(Camera.main, CameraSwitcher.Instance.MainCamera.cam);
         Player.Info.TF.position = new Vector3(5, 0, 7);
+        Player.Info.Anim.SetRootMotion(new Vector3(0, 0, 2));
 
         MobileJoystick.I.OnPointerDown(Pointer(250, 250, 250, 250));
         MobileJoystick.I.OnDrag(Pointer(250 + 150, 250, 250, 250));
         Frames(30);
 
-        // The stand-in's animator gives no root motion, so the hero turns but does not walk.
+        // The hero turns to the camera's right and walks that way with the clip's 2 m/s.
         Assert.True(Vector3.Dot(Player.Info.TF.forward, FreeLookCam.I.thisTrans.right) > 0.99f);
+        Assert.InRange(Vector3.Dot(Player.Info.TF.position - new Vector3(5, 0, 7), FreeLookCam.I.thisTrans.right), 1.8f, 2f);
         Assert.Equal(Player.Info.TF.position, FreeLookCam.I.thisTrans.position);
+
+        // Paused, the hero stays.
+        Vector3 at = Player.Info.TF.position;
+        TimeManager.SetPause(true);
+        Frames(10);
+        Assert.Equal(at, Player.Info.TF.position);
     }
 }

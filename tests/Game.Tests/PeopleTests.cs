@@ -62,19 +62,32 @@ public class PeopleTests : TestWorld
     }
 
     /// <summary>
-    /// A walker heads for the point of its lane: its mover is asked to walk that way (the
-    /// stand-in's animator gives no root motion, so the body itself stays).
+    /// A walker with the walk clip's motion (1.5 m/s), set 3 m before the point of its lane as the
+    /// spawner sets it on its way, walks there, counts it reached at its stopping distance (0.5 m)
+    /// short of it, and heads on for the next point, here along the next lane.
     /// </summary>
     [Fact]
-    public void WalkerHeadsForItsLanePoint()
+    public void WalkerWalksToItsLanePointAndHeadsOnForTheNext()
     {
         WalkerController walker = Walkers().First();
-        Frames(5);
-        Assert.Same(MetaLanesController.I.lanes[walker.Info.lane.ID], walker.Info.lane);
-        Vector3 way = walker.Info.lane.points[walker.Info.curPoint] - walker.transform.position;
-        InputThirdCharacter input = walker.GetComponent<ThirdPersonCharacter>().Input;
-        Assert.Equal(1f, input.LinearMove);
-        Assert.True(Vector3.Dot(input.MoveDir.normalized, way.normalized) > 0.99f);
+        LaneController lane = walker.Info.lane;
+        Vector3 point = lane.points[walker.Info.curPoint];
+        walker.AI.SetPosition(point + (walker.transform.position - point).normalized * 3);
+        walker.AI.SetDestination(point);
+        walker.Character.Anim.SetRootMotion(new Vector3(0, 0, 1.5f));
+        Vector3 start = walker.transform.position;
+        for (int n = 0; n < 90 && walker.Info.lane == lane; n++)
+            Frames(1);
+        Assert.NotSame(lane, walker.Info.lane);
+        Assert.Equal(1, walker.GetComponent<ThirdPersonCharacter>().Input.LinearMove);
+        Vector3 at = walker.transform.position;
+        Assert.InRange(Vector3.Distance(point, at), 0.3f, 0.5f);
+        Assert.True(Vector3.Dot(point - at, point - start) > 0);
+
+        Frames(30);
+        Vector3 next = walker.Info.lane.points[walker.Info.curPoint];
+        Assert.True(Vector3.Distance(next, walker.transform.position) < Vector3.Distance(next, at) - 1);
+        Assert.True(Vector3.Dot(walker.transform.forward, (next - walker.transform.position).normalized) > 0.99f);
     }
 
     [Fact]

@@ -187,4 +187,31 @@ public class HeroTests : TestWorld
         Frames(10);
         Assert.Equal(at, Player.Info.TF.position);
     }
+    /// <summary>Hurts the hero once a frame until his voice plays (a hurt call cries at random, one in two).</summary>
+    static AudioSource HurtUntilHeCries(CharacterInfo hero, int frames)
+    {
+        AudioSource voice = hero.GetComponent<AudioSource>();
+        voice.clip = null;
+        for (int i = 0; i < frames && voice.clip == null; i++)
+        {
+            hero.LifeControl.SetDamage(0.1f, false, null, null);
+            Frames(1);
+        }
+        return voice;
+    }
+
+    [Fact]
+    public void AHurtHeroCriesWithHisVoiceThenHoldsBackHisCriesForThreeSeconds()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        CharacterInfo hero = PlayerController.I.PlayerTarget;
+
+        AudioSource voice = HurtUntilHeCries(hero, 20);
+        Assert.Same(NPC_HumanSoundsData.GetSoundClip(0, 0, (int)NPC_HumanSoundList.hurt), voice.clip);
+
+        Assert.Null(HurtUntilHeCries(hero, 80).clip);
+        Frames(15);
+        Assert.NotNull(HurtUntilHeCries(hero, 20).clip);
+    }
 }

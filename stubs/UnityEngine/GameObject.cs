@@ -78,28 +78,36 @@ namespace UnityEngine
             RefreshActive();
         }
 
-        // Recomputes activeInHierarchy for this object and those under it, sending OnEnable/OnDisable
-        // (and a first Awake) where it changed.
+        // Recomputes activeInHierarchy for this object and those under it, then sends OnEnable/OnDisable
+        // (and a first Awake) where it changed: a script waking finds its children already active.
         internal void RefreshActive()
+        {
+            List<GameObject> changed = new List<GameObject>();
+            MarkActive(changed);
+            foreach (GameObject go in changed)
+            {
+                if (go.m_IsAsset) continue;
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    if (c.m_Destroyed) continue;
+                    if (go.m_ActiveInHierarchy) EngineLoop.Activate(c);
+                    else EngineLoop.Deactivate(c, true);
+                }
+            }
+        }
+
+        private void MarkActive(List<GameObject> changed)
         {
             Transform p = m_Transform != null ? m_Transform.m_Parent : null;
             bool now = m_ActiveSelf && (p == null || p.m_GameObject.m_ActiveInHierarchy);
             if (now != m_ActiveInHierarchy)
             {
                 m_ActiveInHierarchy = now;
-                if (!m_IsAsset)
-                {
-                    foreach (Component c in m_Components.ToArray())
-                    {
-                        if (c.m_Destroyed) continue;
-                        if (now) EngineLoop.Activate(c);
-                        else EngineLoop.Deactivate(c, true);
-                    }
-                }
+                changed.Add(this);
             }
             if (m_Transform == null) return;
-            foreach (Transform child in m_Transform.m_Children.ToArray())
-                child.m_GameObject.RefreshActive();
+            foreach (Transform child in m_Transform.m_Children)
+                child.m_GameObject.MarkActive(changed);
         }
 
         // ---- Components ----

@@ -1,9 +1,10 @@
 // The tutorial (scene 3): the core of a game scene, the hero, his weapons, the story dialogs and
 // the game's panels as in the city, then the tutorial's mission (TutorialMissionController) with
-// its route of checkpoints, the warp to the second part, the companion and the closing cut scene;
-// the lessons' handler; the screen's places for the tutorial's pictures and the button that skips
-// the tutorial; the cover fight (TutorialCoverSystem) off the route at z -30 and the tutorial's
+// its route of checkpoints, the warp to the second part and the closing cut scene; the opening cut
+// scene, which hands the hero and the companion over to the lessons' handler; the screen's places
+// for the tutorial's pictures and the button that skips the tutorial; the cover fight (TutorialCoverSystem) off the route at z -30 and the tutorial's
 // analytics. Blank art; the route runs along +x, a checkpoint every ten metres.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -49,7 +50,6 @@ public static partial class Scenes
         controller.MissionInfoObject = route;
         controller.PlayerGO = player;
         controller.WarpGO = warp;
-        controller.ZedGO = new GameObject("Zed");
         controller.part1 = part1;
         controller.part2 = part2;
         controller.Cutscene3 = end;
@@ -69,6 +69,7 @@ public static partial class Scenes
         controller.arrow2 = MissionArrow(canvas);
 
         TutorialCover(canvas, player, handler);
+        controller.ZedGO = TutorialOpening(canvas, player, handler);
         mission.AddComponent<AnalyticsTutorial>();
     }
 
@@ -121,7 +122,7 @@ public static partial class Scenes
             CapsuleCollider capsule = enemy.AddComponent<CapsuleCollider>();
             capsule.height = 1.8f;
             capsule.center = new Vector3(0, 0.9f, 0);
-            enemy.AddComponent<Healther>();
+            enemy.AddComponent<Healther>().Health = 100;
             TutorialEnemyDude dude = enemy.AddComponent<TutorialEnemyDude>();
             dude.targetPos = WeaponChild(enemy, "TargetPos").transform;
             dude.targetPos.localPosition = new Vector3(0, 1.2f, 0);
@@ -131,6 +132,110 @@ public static partial class Scenes
             line.lineEnemies[i] = dude;
         }
         cover.combatLines = new[] { line };
+    }
+
+    /// <summary>
+    /// The opening cut scene "CutScene1" (CutScene_1, TutCutscene1), whose steps its clip's events
+    /// call: the door with its three poses, the TV and its noise (asleep until the clip wakes it),
+    /// the fallback picture, siren, cracks and blast, the idle bags and under "Set" (FullDeactive)
+    /// the money bags, the M16 and the four actors (player, Zed, the unit, the cop: a body with its
+    /// combat parts and its bot mission, both asleep until the clip wakes them) with their marks.
+    /// It hands over to the hero (OldPlayer) and the companion (OldZed, returned: ZedTutorialAI,
+    /// switched off till then, leads him to his cover point beside the hero's, where he shoots at
+    /// the first enemy during the cover fight, then on past it); the "Rec" sign goes and the hero's
+    /// controls come back. The lessons' handler waits, switched off, for the hand-over.
+    /// </summary>
+    static GameObject TutorialOpening(GameObject canvas, GameObject player, TutorialHandler handler)
+    {
+        handler.enabled = false;
+        GameObject root = new GameObject("CutScene1");
+        root.AddComponent<CutScene_1>();
+        TutCutscene1 cut = root.AddComponent<TutCutscene1>();
+        Transform door = WeaponChild(root, "Door").transform;
+        Transform[] poses = new Transform[3];
+        for (int i = 0; i < poses.Length; i++)
+        {
+            poses[i] = WeaponChild(root, "DoorPose" + i).transform;
+            poses[i].rotation = Quaternion.Euler(0, 45 * i, 0);
+        }
+        ShopSet(cut, "door", door);
+        ShopSet(cut, "doorPositions", poses);
+        GameObject tv = WeaponChild(root, "TV");
+        tv.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        cut.TvNoise = tv.AddComponent<TV_NOISE>();
+        cut.TvNoise.ScreenRenderer = tv.GetComponent<MeshRenderer>();
+        cut.TvNoise.enabled = false;
+        cut.SpriteForNotSupport = WeaponChild(tv, "Picture").AddComponent<SpriteRenderer>();
+        cut.SpriteForNotSupport.enabled = false;
+        cut.Sirena = WeaponChild(root, "Siren").AddComponent<AudioSource>();
+        cut.Sirena.enabled = false;
+        cut.Cracks = WeaponChild(root, "Cracks");
+        cut.Cracks.SetActive(false);
+        cut.Boom = WeaponChild(root, "Boom");
+        cut.Boom.SetActive(false);
+        cut.BoomAS = cut.Boom.AddComponent<AudioSource>();
+        cut.Sumki = new[] { WeaponChild(root, "Bag0"), WeaponChild(root, "Bag1") };
+
+        cut.FullDeactive = WeaponChild(root, "Set");
+        cut.Sumki2 = new[] { WeaponChild(cut.FullDeactive, "MoneyBag0"), WeaponChild(cut.FullDeactive, "MoneyBag1") };
+        ShopSet(cut, "M16", WeaponChild(cut.FullDeactive, "M16"));
+        cut.player = TutorialActor(cut.FullDeactive, "Player", 3);
+        cut.zed = TutorialActor(cut.FullDeactive, "Zed", 2);
+        cut.unit = TutorialActor(cut.FullDeactive, "Unit", 1);
+        cut.cop = TutorialActor(cut.FullDeactive, "Cop", 1);
+        cut.MoneyAnim = new RuntimeAnimatorController();
+        cut.Anim = new RuntimeAnimatorController();
+
+        cut.OldPlayer = player;
+        GameObject zed = HeroBody("Companion", Vector3.zero);
+        CharacterWeapons(zed);
+        ZedTutorialAI ai = zed.AddComponent<ZedTutorialAI>();
+        ai.enabled = false;
+        ai.tutorCoverCombat = GameObject.Find("CoverFight").GetComponent<TutorialCoverSystem>();
+        ai.target = ai.tutorCoverCombat.combatLines[0].lineEnemies[0].targetPos;
+        ai.shootModule = WeaponChild(zed, "Gun").AddComponent<Gunfire>();
+        ai.shotSound = ai.shootModule.gameObject.AddComponent<AudioSource>();
+        ai.waypoints = new[] { WeaponChild(root, "ZedCover"), WeaponChild(root, "ZedExit") };
+        ai.waypoints[0].transform.position = new Vector3(-3, 0, -35);
+        ai.waypoints[0].AddComponent<CoverPoint>().type = CoverType.TALL_R;
+        ai.waypoints[1].transform.position = new Vector3(0, 0, -60);
+        cut.OldZed = zed;
+
+        cut.Rec = StartupChild(canvas, "Rec");
+        GameObject controls = GameObject.Find("HeroControls");
+        controls.SetActive(false);
+        cut.GameObjectForActiveBetweenParts = new[] { controls };
+        return zed;
+    }
+
+    /// <summary>
+    /// An actor of the opening cut scene, asleep, with its marks and its bot mission, which walks
+    /// it to its first mark. Its skin is on the body too: the stand-in wakes a body before its
+    /// children count as active, so its clothes would not find a skin on a child.
+    /// </summary>
+    static TutCutscene1.Node TutorialActor(GameObject set, string name, int marks)
+    {
+        GameObject body = HeroBody(name, Vector3.zero);
+        body.transform.SetParent(set.transform, false);
+        body.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+        CharacterWeapons(body);
+        body.GetComponent<Healther>().Health = 100;
+        body.AddComponent<PrilaVan.MissionAI>();
+        body.SetActive(false);
+        TutCutscene1.Node node = new TutCutscene1.Node { Char = body.GetComponent<CharacterInfo>(), Pos = new Transform[marks] };
+        for (int i = 0; i < marks; i++)
+        {
+            node.Pos[i] = WeaponChild(set, name + "Mark" + i).transform;
+            node.Pos[i].position = new Vector3(0, 0, -2 * i);
+        }
+        node.AI = WeaponChild(set, name + "Mission").AddComponent<PrilaVan.IBotMission>();
+        PrilaVan.Destination mark = WeaponChild(node.AI.gameObject, "ToMark").AddComponent<PrilaVan.Destination>();
+        ShopSet(mark, "m_Target", node.Pos[0]);
+        ShopSet(node.AI, "m_Character", node.Char);
+        ShopSet(node.AI, "m_Tasks", new List<PrilaVan.SimpleWaypoint> { mark });
+        ShopSet(node.AI, "m_HiddenTasks", new List<PrilaVan.SimpleWaypoint>());
+        node.AI.gameObject.SetActive(false);
+        return node;
     }
 
     static RectTransform[] TutorialMarkers(GameObject targeter)

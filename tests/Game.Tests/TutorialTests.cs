@@ -27,8 +27,37 @@ public class TutorialTests : TestWorld
         return new PointerEventData(null) { position = new Vector2(x, y), pressPosition = new Vector2(x, y) };
     }
 
-    /// <summary>Scene 3 as the menu loads it from the start while the "Tutorial" pref asks for it, its first frame run.</summary>
+    /// <summary>Scene 3 as the menu loads it, its opening cut scene played to the hand-over.</summary>
     static void Tutorial()
+    {
+        Load();
+        Opening(Object.FindObjectOfType<TutCutscene1>());
+        Frames(1);
+    }
+
+    /// <summary>
+    /// The opening cut scene's steps, which its clip's events call (the stand-in plays no clip
+    /// events and the clip is not among the scripts, so the order is the story's as the steps tell
+    /// it): the TV, the door, the actors come (in a second), the money, the cop, the shots, the
+    /// blast, the hand-over.
+    /// </summary>
+    static void Opening(TutCutscene1 cut)
+    {
+        cut.EnableTvNoise();
+        cut.OpenDoor();
+        cut.Part2();
+        Frames(61);
+        cut.MoneyBegins();
+        cut.AddCop();
+        cut.CopBegin();
+        cut.Kill();
+        cut.Kill2();
+        cut.Explosion();
+        cut.AeFireEnd();
+    }
+
+    /// <summary>Scene 3 as the menu loads it from the start while the "Tutorial" pref asks for it, its first frame run.</summary>
+    static void Load()
     {
         PlayerPrefs.SetInt("Tutorial", 0);
         SceneManager.LoadScene(0);
@@ -221,6 +250,102 @@ public class TutorialTests : TestWorld
         hero.FireCycle(); // the fire animation's event
         Assert.Equal(hero.gun.clipSize - 1, hero.gun.currentAmmo);
         Frames(60);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheOpeningCutScenePlaysThenHandsHeroAndCompanionOverToTheLessons()
+    {
+        Load();
+        TutCutscene1 cut = Object.FindObjectOfType<TutCutscene1>();
+        GameObject hero = cut.OldPlayer;
+        int ended = 0;
+        System.Action end = () => ended++;
+        TutCutscene1.End += end;
+        Assert.False(hero.activeSelf);
+        Assert.False(TutorialHandler.I.enabled);
+        Assert.Null(GameObject.Find("HeroControls"));
+        Assert.False(cut.Sumki2[0].activeSelf);
+
+        cut.EnableTvNoise();
+        Frames(1);
+        Assert.NotEqual(Vector2.zero, cut.TvNoise.ScreenRenderer.material.mainTextureOffset);
+        cut.OpenDoor();
+        Assert.False(cut.TvNoise.enabled);
+        Assert.True(cut.Cracks.activeSelf);
+        Frames(120);
+        Assert.Equal(cut.transform.Find("DoorPose2").rotation, cut.transform.Find("Door").rotation);
+
+        cut.Part2();
+        Frames(61);
+        Assert.True(cut.unit.Char.gameObject.activeSelf);
+        cut.MoneyBegins();
+        Assert.True(cut.Sumki2[0].activeSelf);
+        cut.AddCop();
+        cut.CopBegin();
+        cut.Kill();
+        Assert.False(cut.unit.Char.LifeControl.isLived);
+        Assert.True(cut.IsFire());
+        cut.Kill2();
+        Assert.False(cut.cop.Char.LifeControl.isLived);
+        cut.AeFireEnd();
+        TutCutscene1.End -= end;
+        Assert.Equal(1, ended);
+        Assert.True(hero.activeSelf);
+        Assert.NotNull(GameObject.Find("HeroControls"));
+        Assert.False(cut.Rec.activeSelf);
+        Assert.Equal(cut.player.Char.TF.position, hero.transform.position);
+        Assert.False(cut.FullDeactive.activeSelf);
+        Assert.False(cut.Sumki2[0].activeSelf);
+        Assert.True(cut.OldZed.GetComponent<ZedTutorialAI>().enabled);
+        Assert.Same(cut.OldZed, Mission.ZedGO);
+
+        Frames(1);
+        Assert.True(TutorialHandler.I.enabled);
+        Assert.Equal("LookTut(Clone)", ImageViewer.I.Places[(int)ImageViewerPlace.AfterGamePanel].GetChild(0).name);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void ATvScreenWithNoMaterialShowsThePictureInsteadOfTheNoise()
+    {
+        Load();
+        TutCutscene1 cut = Object.FindObjectOfType<TutCutscene1>();
+        cut.TvNoise.ScreenRenderer = null;
+
+        cut.EnableTvNoise();
+        Frames(1);
+        Assert.True(cut.SpriteForNotSupport.enabled);
+        Assert.False(cut.TvNoise.enabled);
+    }
+
+    [Fact]
+    public void TheCompanionTakesHisCoverShootsDuringTheCoverFightAndMovesOnAfterIt()
+    {
+        Tutorial();
+        ZedTutorialAI zed = Mission.ZedGO.GetComponent<ZedTutorialAI>();
+        ImprovedAICharacterControl ai = zed.GetComponent<ImprovedAICharacterControl>();
+        Animator anim = zed.GetComponent<Animator>();
+        Assert.Same(zed.waypoints[0].transform, ai.GetTarget);
+
+        // He runs there by the animation's root motion, which the stand-in does not make: he is put there.
+        zed.transform.position = zed.waypoints[0].transform.position;
+        Frames(2);
+        Assert.True(anim.GetBool("CoverR"));
+        Assert.False(zed.shootModule.gameObject.activeSelf);
+
+        TutorialCoverSystem cover = TutorialCoverSystem.I;
+        cover.gameObject.SendMessage("OnTriggerEnter", cover.player.GetComponent<Collider>());
+        cover.player.transform.position = cover.currentCoverPoint.transform.position;
+        Frames(2);
+        Assert.True(zed.shootModule.gameObject.activeSelf);
+        Assert.True(anim.GetBool("fire"));
+
+        foreach (TutorialEnemyDude dude in cover.combatLines[0].lineEnemies)
+            dude.GetComponent<Healther>().SetDamage(10000, true, null, null);
+        Frames(2);
+        Assert.False(anim.GetBool("CoverR"));
+        Assert.Same(zed.waypoints[1].transform, ai.GetTarget);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 }

@@ -210,14 +210,12 @@ public static partial class Scenes
 
     /// <summary>
     /// An actor of the opening cut scene, asleep, with its marks and its bot mission, which walks
-    /// it to its first mark. Its skin is on the body too: the stand-in wakes a body before its
-    /// children count as active, so its clothes would not find a skin on a child.
+    /// it to its first mark.
     /// </summary>
     static TutCutscene1.Node TutorialActor(GameObject set, string name, int marks)
     {
         GameObject body = HeroBody(name, Vector3.zero);
         body.transform.SetParent(set.transform, false);
-        body.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
         CharacterWeapons(body);
         body.GetComponent<Healther>().Health = 100;
         body.AddComponent<PrilaVan.MissionAI>();

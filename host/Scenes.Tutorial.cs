@@ -70,6 +70,7 @@ public static partial class Scenes
 
         TutorialCover(canvas, player, handler);
         mission.AddComponent<AnalyticsTutorial>();
+        TutorialShootout();
     }
 
     /// <summary>

@@ -473,6 +473,7 @@ public class PlayerWeaponControl : IChooseWeapon
         if (this.CHARACTER != null && this.CHARACTER.Inventory != null)
         {
             this.weaponInventory = this.CHARACTER.Inventory.Weapons;
+            this.CHARACTER.WeaponControl = this;
             // Loading runs before Listeners(true), so inventory events raised while loading reach
             // no handler here. They neither rewrite player data nor notify subscribers.
             LoadDataWeapons();

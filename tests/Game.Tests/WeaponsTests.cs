@@ -1,5 +1,6 @@
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -388,5 +389,224 @@ public class WeaponsTests : TestWorld
         cover.Unsheltered();
         Assert.False(hero.Anim.GetBool("CoverR"));
         Assert.False(hero.Anim.GetBool("CoverL"));
+    }
+
+    // The cover fights and the shooting lessons of the story (CoverSystem, NewCoverSystem,
+    // NewShootingTutorial, NewShootoutTutorial).
+
+    static PointerEventData Tap(Vector2 at)
+    {
+        return new PointerEventData(null) { position = at, pressPosition = at };
+    }
+
+    /// <summary>Scene 3 with the hero gone into its second cover fight and at its first cover point.</summary>
+    static CoverSystem SecondCoverFight()
+    {
+        StaticData.LoadAllAsset();
+        StaticData.LoadPD();
+        SceneManager.LoadScene(3);
+        Frames(1);
+        CoverSystem cover = Object.FindObjectOfType<CoverSystem>();
+        cover.gameObject.SendMessage("OnTriggerEnter", cover.player.GetComponent<Collider>());
+        // No root motion: the hero is put at the point his AI runs him to.
+        cover.player.transform.position = cover.combatLines[0].linePoints[0].transform.position;
+        Frames(2);
+        return cover;
+    }
+
+    [Fact]
+    public void InTheTutorialsSecondCoverFightTheHeroTakesCoverAndFiresAtThePickedEnemy()
+    {
+        CoverSystem cover = SecondCoverFight();
+        CoverCombatMainCharController hero = cover.player.GetComponent<CoverCombatMainCharController>();
+        Animator anim = cover.player.GetComponent<Animator>();
+        Assert.True(anim.GetBool("CoverR"));
+        Assert.True(cover.IsMoveItBitch());
+        Assert.False(cover.joystick.activeSelf);
+
+        Transform aim = cover.combatLines[0].lineEnemies[1].targetPos;
+        Vector2 enemy = cover.TPCam.WorldToScreenPoint(aim.position);
+        cover.tpad.OnPointerDown(Tap(enemy));
+        cover.tpad.OnPointerUp(Tap(enemy));
+        Assert.Same(aim.gameObject, cover.targeter.target);
+        Assert.True(cover.IsAimPointExist());
+
+        cover.ShootButton.GetComponent<EventTrigger>().OnPointerDown(Tap(Vector2.zero));
+        Frames(1);
+        Assert.True(anim.GetBool("fire"));
+        hero.FireCycle(); // the fire animation's event
+        // The cover gun's shot only casts its ray (Gunfire's own "TODO: DAMAGE"): no health is taken.
+        Assert.Equal(hero.gun.clipSize - 1, hero.gun.currentAmmo);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void InCoverAnEmptyClipIsReloadedAndTheLastEnemysDeathEndsTheFightAndGivesTheControlsBack()
+    {
+        CoverSystem cover = SecondCoverFight();
+        CoverCombatMainCharController hero = cover.player.GetComponent<CoverCombatMainCharController>();
+        int won = 0;
+        CoverSystem.KillAllCops += () => won++;
+        hero.gun.currentAmmo = 0;
+        Frames(1);
+        Assert.True(hero.IsReloading());
+        hero.ReloadComplete();
+
+        cover.combatLines[0].lineEnemies[0].GetComponent<Healther>().SetDamage(1000, true, null, null);
+        Frames(1);
+        Assert.True(cover.enabled);
+        Assert.Equal(0, won);
+        cover.combatLines[0].lineEnemies[1].GetComponent<Healther>().SetDamage(1000, true, null, null);
+        Frames(1);
+        Assert.Equal(1, won);
+        Assert.False(cover.enabled);
+        Assert.True(cover.joystick.activeSelf);
+        Assert.False(cover.tpad.gameObject.activeSelf);
+        Assert.False(cover.player.GetComponent<Animator>().GetBool("CoverR"));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>The city with its shooting lessons (Scenes.StoryShootouts, built here while the city's builder leaves them out).</summary>
+    static void CityWithLessons()
+    {
+        City();
+        if (NewCoverSystem.Instance == null)
+            EngineLoop.Build(Scenes.StoryShootouts);
+        Frames(1);
+    }
+
+    /// <summary>The city with its shooting lessons and the hallway fight, the hero armed.</summary>
+    static NewCoverSystem Hallway(WeaponsKinds kind, int ammo)
+    {
+        CityWithLessons();
+        Armed(kind, ammo);
+        return NewCoverSystem.Instance;
+    }
+
+    /// <summary>The hero's AI runs him to the cover point by root motion, which the stand-in does not make: he is put there.</summary>
+    static void Reach(CoverPoint point)
+    {
+        Hero.transform.position = point.transform.position;
+        Frames(2);
+    }
+
+    [Fact]
+    public void InTheHallwayFightTheHeroTakesCoverAtTheStartPointAndShootsTheEnemyAheadFromIt()
+    {
+        NewCoverSystem cover = Hallway(WeaponsKinds.G_17, 34);
+        HallwayMission mission = cover.CurrentMission;
+        EnemyHallway enemy = mission.Lines[0].EnemiesInLine[0];
+
+        cover.StartCombat();
+        Assert.True(cover.InCombat);
+        Assert.False(FreeLookCam.I.enabled);
+        Reach(mission.StartPoint);
+        Assert.True(Hero.Anim.GetBool(AnimHashes.b_CoverR));
+        Assert.Equal(mission.StartPoint.transform.rotation, Hero.transform.rotation);
+        Assert.Equal(100, enemy.selfHealther.HP);
+
+        HoldAttack(30);
+        Assert.True(enemy.selfHealther.HP < 100);
+        Assert.True(PlayerController.I.ControlWeapon.CurrentWeapon.Ammo.CurCountAmmoInCage < 17);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    static void Swipe(float dx)
+    {
+        TouchPad.I.OnPointerDown(Tap(new Vector2(100, 100)));
+        TouchPad.I.OnPointerUp(Tap(new Vector2(100 + dx, 100)));
+    }
+
+    [Fact]
+    public void TheHallwayLetsTheHeroOnlyToAFreedPointAndEndsWhenTheLastLineIsFreedGivingThePoliceAndCameraBack()
+    {
+        NewCoverSystem cover = Hallway(WeaponsKinds.G_17, 34);
+        HallwayMission mission = cover.CurrentMission;
+        cover.StartCombat();
+        Reach(mission.StartPoint);
+        Assert.Equal(0, ControllerMiscPolice.I.MaxStar);
+        Swipe(200);
+        Assert.Same(mission.StartPoint, mission.CurrentCoverPoint);
+
+        mission.Lines[0].EnemiesInLine[0].selfHealther.SetDamage(1000, true, null, null);
+        Swipe(200);
+        Reach(mission.CurrentCoverPoint);
+        Assert.Same(mission.Lines[1].LinePoints[0], mission.CurrentCoverPoint);
+        Assert.True(cover.InCombat);
+
+        mission.Lines[1].EnemiesInLine[0].selfHealther.SetDamage(1000, true, null, null);
+        Assert.Equal(HallwayMissionState.COMPLETE, mission.MissionState);
+        Assert.Null(cover.CurrentMission);
+        Assert.False(cover.InCombat);
+        Assert.True(FreeLookCam.I.enabled);
+        Assert.Equal(5, ControllerMiscPolice.I.MaxStar);
+        Assert.False(cover.EndGovnoETO.IsActive());
+        Frames(150);
+        Assert.True(cover.EndGovnoETO.IsActive());
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheShootoutLessonMarksEachEnemyInTurnAndShowsTheSwipeToTheNextCoverAfterAKill()
+    {
+        NewCoverSystem cover = Hallway(WeaponsKinds.G_17, 34);
+        HallwayMission mission = cover.CurrentMission;
+        Transform[] hips = new Transform[2];
+        for (int i = 0; i < 2; i++)
+            hips[i] = mission.Lines[i].EnemiesInLine[0].GetComponentInChildren<Animator>().GetBoneTransform(HumanBodyBones.Hips);
+        RectTransform finger = PrilaVan.SplashTutorial.I.GetShootoutFinger();
+        cover.StartCombat();
+        Tutorial.NewShootoutTutorial.I.StartTutorial(); // as the second mission's shoot-out part starts
+        Reach(mission.StartPoint);
+        TargeterController marker = ImageViewer.I.Places[1].GetComponentInChildren<TargeterController>();
+        Assert.Same(hips[0].gameObject, marker.target);
+        Assert.True(marker.highlighted);
+
+        HoldAttack(30);
+        Assert.True(mission.Lines[0].EnemiesInLine[0].IsDead());
+        Assert.True(finger.gameObject.activeSelf);
+        Assert.False(marker.highlighted);
+
+        Swipe(200);
+        Assert.Same(mission.Lines[1].LinePoints[0], mission.CurrentCoverPoint);
+        Assert.False(finger.gameObject.activeSelf);
+        Reach(mission.CurrentCoverPoint);
+        Assert.Same(hips[1].gameObject, marker.target);
+        Assert.True(marker.highlighted);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheShootingLessonMarksTheVehiclesInTurnAndEndsWhenBothAreDestroyed()
+    {
+        CityWithLessons();
+        CarLife[] tech = GameObject.Find("Equipment").GetComponentsInChildren<CarLife>();
+        int first = 0, second = 0;
+        NewShootingTutorial.PlayerDestroyFirstTech += () => first++;
+        NewShootingTutorial.PlayerDestroySecondTech += () => second++;
+        // The fourth story mission hands itself over when its dialog with Zed ends; it is not built.
+        GameObject mission = new GameObject("Mission4");
+        mission.SetActive(false);
+
+        NewShootingTutorial.I.StartTutorial(mission.AddComponent<PrilaVan.ElectroMission>());
+        Frames(1);
+        TargeterController[] markers = ImageViewer.I.Places[1].GetComponentsInChildren<TargeterController>();
+        Assert.Equal(2, markers.Length);
+        Assert.True(markers[0].highlighted);
+        Assert.False(markers[1].highlighted);
+        Assert.True(tech[1].GetComponent<CarDetails>().BlockHowTarget);
+        Assert.False(TouchPad.I.enabled);
+        Assert.Equal(CameraState.FixedDirection, FreeLookCam.I.CurrentState);
+
+        tech[0].SetDamage(100000, true, null, null);
+        Frames(1);
+        Assert.Equal(1, first);
+        Assert.True(markers[1].highlighted);
+        Assert.False(tech[1].GetComponent<CarDetails>().BlockHowTarget);
+        tech[1].SetDamage(100000, true, null, null);
+        Frames(1);
+        Assert.Equal(1, second);
+        Assert.Empty(ImageViewer.I.Places[1].GetComponentsInChildren<TargeterController>());
+        Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 }

@@ -71,6 +71,7 @@ public static partial class Scenes
         TutorialCover(canvas, player, handler);
         controller.ZedGO = TutorialOpening(canvas, player, handler);
         mission.AddComponent<AnalyticsTutorial>();
+        TutorialShootout();
     }
 
     /// <summary>

@@ -1,9 +1,9 @@
 // The cover fights and shooting lessons outside the tutorial's first fight. Scene 3: the second
 // cover fight (CoverSystem: it reads the tutorial's mission controller and checkpoint arrow) off
-// the route at z -60. The city (StoryShootouts, which the city's builder does not call yet): the
-// lessons' screen (SplashTutorial, ImageViewer), the hallway fight of the second story mission
-// (NewCoverSystem, HallwayMission) with its lesson (NewShootoutTutorial), and the lesson of the
-// fourth (NewShootingTutorial) with the two vehicles it has the player destroy. Blank art.
+// the route at z -60. The city (StoryShootouts): the lessons' screen (SplashTutorial, ImageViewer),
+// the hallway fight of the second story mission (NewCoverSystem, HallwayMission) with its lesson
+// (NewShootoutTutorial), and the lesson of the fourth (NewShootingTutorial) with the two vehicles
+// it has the player destroy. Blank art.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -74,7 +74,7 @@ public static partial class Scenes
     /// switch the fight sets at its end), the hero's hallway controller, the shoot-out lesson and
     /// the shooting lesson with its two vehicles under "Equipment".
     /// </summary>
-    public static void StoryShootouts()
+    static void StoryShootouts()
     {
         GameObject ui = GameObject.Find("UIRoot");
         GameObject player = GameObject.FindWithTag("Player");

@@ -69,9 +69,9 @@ public static partial class Scenes
         controller.arrow2 = MissionArrow(canvas);
 
         TutorialCover(canvas, player, handler);
+        TutorialShootout();
         controller.ZedGO = TutorialOpening(canvas, player, handler);
         mission.AddComponent<AnalyticsTutorial>();
-        TutorialShootout();
     }
 
     /// <summary>

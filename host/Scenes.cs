@@ -49,6 +49,7 @@ public static partial class Scenes
         CityUI();
         CityAds();
         CityRest();
+        StoryShootouts();
     }
 
     /// <summary>Scene 3: the tutorial.</summary>

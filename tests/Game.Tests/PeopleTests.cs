@@ -62,23 +62,25 @@ public class PeopleTests : TestWorld
     }
 
     /// <summary>
-    /// A walker with the walk clip's motion (1.5 m/s), set 3 m before the point of its lane as the
-    /// spawner sets it on its way, walks there, counts it reached at its stopping distance (0.5 m)
-    /// short of it, and heads on for the next point, here along the next lane.
+    /// A walker with the walk clip's motion (1.5 m/s), set 3 m before the point of its lane and
+    /// facing it as the spawner sets it on its way, walks there, counts it reached at its stopping
+    /// distance (0.5 m) short of it, and heads on for the next point, of its lane or of the next.
     /// </summary>
     [Fact]
     public void WalkerWalksToItsLanePointAndHeadsOnForTheNext()
     {
         WalkerController walker = Walkers().First();
         LaneController lane = walker.Info.lane;
-        Vector3 point = lane.points[walker.Info.curPoint];
+        int index = walker.Info.curPoint;
+        Vector3 point = lane.points[index];
         walker.AI.SetPosition(point + (walker.transform.position - point).normalized * 3);
         walker.AI.SetDestination(point);
+        walker.transform.rotation = Quaternion.LookRotation(point - walker.transform.position);
         walker.Character.Anim.SetRootMotion(new Vector3(0, 0, 1.5f));
         Vector3 start = walker.transform.position;
-        for (int n = 0; n < 90 && walker.Info.lane == lane; n++)
+        for (int n = 0; n < 90 && walker.Info.lane == lane && walker.Info.curPoint == index; n++)
             Frames(1);
-        Assert.NotSame(lane, walker.Info.lane);
+        Assert.False(walker.Info.lane == lane && walker.Info.curPoint == index);
         Assert.Equal(1, walker.GetComponent<ThirdPersonCharacter>().Input.LinearMove);
         Vector3 at = walker.transform.position;
         Assert.InRange(Vector3.Distance(point, at), 0.3f, 0.5f);

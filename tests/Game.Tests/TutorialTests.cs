@@ -28,7 +28,7 @@ public class TutorialTests : TestWorld
     }
 
     /// <summary>Scene 3 as the menu loads it, its opening cut scene played to the hand-over.</summary>
-    static void Tutorial()
+    internal static void Tutorial()
     {
         Load();
         Opening(Object.FindObjectOfType<TutCutscene1>());

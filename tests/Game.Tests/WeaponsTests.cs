@@ -402,10 +402,7 @@ public class WeaponsTests : TestWorld
     /// <summary>Scene 3 with the hero gone into its second cover fight and at its first cover point.</summary>
     static CoverSystem SecondCoverFight()
     {
-        StaticData.LoadAllAsset();
-        StaticData.LoadPD();
-        SceneManager.LoadScene(3);
-        Frames(1);
+        TutorialTests.Tutorial();
         CoverSystem cover = Object.FindObjectOfType<CoverSystem>();
         cover.gameObject.SendMessage("OnTriggerEnter", cover.player.GetComponent<Collider>());
         // No root motion: the hero is put at the point his AI runs him to.
@@ -466,19 +463,11 @@ public class WeaponsTests : TestWorld
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
-    /// <summary>The city with its shooting lessons (Scenes.StoryShootouts, built here while the city's builder leaves them out).</summary>
-    static void CityWithLessons()
-    {
-        City();
-        if (NewCoverSystem.Instance == null)
-            EngineLoop.Build(Scenes.StoryShootouts);
-        Frames(1);
-    }
-
     /// <summary>The city with its shooting lessons and the hallway fight, the hero armed.</summary>
     static NewCoverSystem Hallway(WeaponsKinds kind, int ammo)
     {
-        CityWithLessons();
+        City();
+        Frames(1);
         Armed(kind, ammo);
         return NewCoverSystem.Instance;
     }
@@ -579,7 +568,8 @@ public class WeaponsTests : TestWorld
     [Fact]
     public void TheShootingLessonMarksTheVehiclesInTurnAndEndsWhenBothAreDestroyed()
     {
-        CityWithLessons();
+        City();
+        Frames(1);
         CarLife[] tech = GameObject.Find("Equipment").GetComponentsInChildren<CarLife>();
         int first = 0, second = 0;
         NewShootingTutorial.PlayerDestroyFirstTech += () => first++;

@@ -1,8 +1,9 @@
 // The pedestrians' and the police's part of the city: the net of footpath lanes the walkers walk
 // (MetaLanesController), the walkers' spawner (WalkerMetaController) with its walker prefab, the
-// passengers of cars (PeopleForCarController), the hero's death and respawn (WalkLifeController),
-// and the police root that FMPoliceInit wires (ControllerMiscPolice, EventsHandlerPolice, the
-// police on foot, who chase from the first star, and in cars, from the second). Blank art.
+// passengers of cars (PeopleForCarController), the hero's death and respawn (WalkLifeController,
+// with its hurt flash panel and the respawn place at the city's centre), and the police root that
+// FMPoliceInit wires (ControllerMiscPolice, EventsHandlerPolice, the police on foot, who chase
+// from the first star, and in police cars, from the second). Blank art.
 using PrilaVan;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +16,10 @@ public static partial class Scenes
         GameObject people = new GameObject("People");
         ShopSet(people.AddComponent<WalkerMetaController>(), "walkerPrefabs", new[] { EngineLoop.Prefab(PeopleWalker) });
         people.AddComponent<PeopleForCarController>();
-        new GameObject("WalkLifeController").AddComponent<WalkLifeController>();
+        WalkLifeController life = new GameObject("WalkLifeController").AddComponent<WalkLifeController>();
+        life.VisualDamagePanel = StartupChild(life.gameObject, "VisualDamagePanel");
+        life.VisualDamagePanel.SetActive(false);
+        life.PlayerRespawnPlace = WeaponChild(life.gameObject, "PlayerRespawnPlace").transform;
 
         GameObject police = new GameObject("Police");
         WeaponChild(police, "ControllerMiscPolice").AddComponent<ControllerMiscPolice>();
@@ -25,11 +29,21 @@ public static partial class Scenes
         ShopSet(onFoot, "m_ActionStar", 1);
         ShopSet(onFoot, "m_EndActionStar", 5);
         FMPoliceTraffic inCars = WeaponChild(police, "FMPoliceTraffic").AddComponent<FMPoliceTraffic>();
-        ShopSet(inCars, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(() => TrafficVehicle(CarsKinds.Police1, null)) });
+        ShopSet(inCars, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(PeoplePoliceCar) });
         ShopSet(inCars, "m_ActionStar", 2);
         ShopSet(inCars, "m_EndActionStar", 5);
         ShopSet(inCars, "m_Passangers", onFoot);
         police.AddComponent<FMPoliceInit>();
+    }
+
+    /// <summary>A police car of the traffic, with its flasher (blank: no lamp, no siren).</summary>
+    static GameObject PeoplePoliceCar()
+    {
+        GameObject car = TrafficVehicle(CarsKinds.Police1, null);
+        GroundVehDetails details = car.GetComponent<GroundVehDetails>();
+        details.Police = true;
+        details.PoliceFlasher = new Flasher();
+        return car;
     }
 
     /// <summary>
@@ -58,7 +72,8 @@ public static partial class Scenes
     /// <summary>
     /// A pedestrian (a cop too, once FMPoliceController arms it): a character body led by its
     /// navigation agent along the lanes, with its hips (its seat on a motorbike), its combat parts
-    /// (100 HP), its NPC brain (a neutral temper) and voice.
+    /// (100 HP), its NPC brain (a neutral temper) and voice, and the money it drops when killed
+    /// (given back when it lives again).
     /// </summary>
     static GameObject PeopleWalker()
     {
@@ -68,6 +83,12 @@ public static partial class Scenes
         walker.GetComponent<Healther>().Health = 100;
         walker.AddComponent<AudioSource>();
         walker.AddComponent<CharacterSoundControl>();
+        DropOnEvents drop = walker.AddComponent<DropOnEvents>();
+        ShopSet(drop, "canDrop", true);
+        ShopSet(drop, "clearAfterDrop", true);
+        ShopSet(drop, "dropOnDeath", true);
+        ShopSet(drop, "defaultOnResurrect", true);
+        ShopSet(drop, "defaultDrop", new[] { new CharacterDropInfo { TypeDrop = CharacterDropType.Money, Count = 20 } });
         walker.AddComponent<WalkerController>();
         walker.AddComponent<NPC_HumanAI_Controller>();
         walker.AddComponent<NPC_AI_Main>().npc_AI_Behavior = NPC_AI_MBehavior.Neutral;

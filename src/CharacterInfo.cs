@@ -234,6 +234,7 @@ public class CharacterInfo : MonoBehaviour, IOwner, IReceiver, IRangeHitReceiver
 
         LifeControl = GetComponentInChildren<Healther>(true);
         DropOnDeath = GetComponentInChildren<DropOnEvents>(true);
+        if (DropOnDeath != null) DropOnDeath.SetLifeEvents(LifeControl, TF);
         GetCarControl = GetComponentInChildren<VisualGetInCar>(true);
         InitialLimbs();
 

@@ -104,6 +104,11 @@ public class PeopleTests : TestWorld
         Assert.Same(Player.Info.transform, npc.fearHandler.dangerTF);
     }
 
+    static WalkerController[] Cops()
+    {
+        return Object.FindObjectsOfType<WalkerController>().Where(w => w.GetComponent<NPC_HumanAI_Townspeople>().IsCop).ToArray();
+    }
+
     /// <summary>Two walkers killed by the hero, a transaction window apart: one star.</summary>
     static ControllerMiscPolice KillTwo(WalkerController[] walkers)
     {
@@ -124,25 +129,144 @@ public class PeopleTests : TestWorld
         WalkerController[] walkers = Walkers();
         ControllerMiscPolice police = KillTwo(walkers);
         Frames(60);
-        WalkerController[] cops = Object.FindObjectsOfType<WalkerController>().Where(w => w.GetComponent<NPC_HumanAI_Townspeople>().IsCop).ToArray();
+        WalkerController[] cops = Cops();
         Assert.NotEmpty(cops);
         Assert.Contains(cops, c => c.Character.NPC_AI.fightHandler.points.agroSomething > 0);
         Assert.True(police.YOU_SEE);
     }
 
     /// <summary>
-    /// Unseen by the police, the rating falls by the stars every 10 s; the star itself goes only
-    /// when the rating is spent.
+    /// The hero hides 70 m from the cops who chase him (past their sight of 50 m, short of their
+    /// leaving at 85 m): unseen, the rating falls by the stars every 10 s; the star itself goes
+    /// only when the rating is spent, after 100 s, and then the cops let him be and go back to
+    /// their round.
     /// </summary>
     [Fact]
-    public void RatingFallsWhenTheHeroEscapes()
+    public void WhenTheRatingIsSpentTheStarGoesAndTheCopsLetTheHeroBe()
     {
         ControllerMiscPolice police = KillTwo(Walkers());
+        Frames(60);
+        WalkerController[] cops = Cops().Where(c => c.GetComponent<NPC_HumanAI_Controller>().currState == AI_NPC_States.FightingState).ToArray();
+        Assert.NotEmpty(cops);
         int rating = police.CrimeRating.CurrentRating;
-        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, 5000);
+        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, -110);
         Frames(30 * 12);
         Assert.False(police.YOU_SEE);
         Assert.Equal(rating - 1, police.CrimeRating.CurrentRating);
+        Frames(30 * 83);
         Assert.Equal(1, police.Stars);
+        Frames(30 * 15);
+        Assert.Equal(0, police.Stars);
+        Assert.All(cops, c => Assert.True(c.gameObject.activeSelf && c.Character.CombatControl.Target == null));
+        Assert.All(cops, c => Assert.Equal(AI_NPC_States.FreedomState, c.GetComponent<NPC_HumanAI_Controller>().currState));
+    }
+
+    /// <summary>
+    /// A cop on his round, hit hard by the hero 8 m from him, turns on him at once by his own
+    /// anger (a neutral temper: the first hit and half the damage reach 35): he fights with his
+    /// gun, aims at the hero and, once his gun is loaded, shoots him (the hero's hurt flash runs
+    /// without a fault).
+    /// </summary>
+    [Fact]
+    public void ACopHitByTheHeroTurnsOnHimAndShootsHim()
+    {
+        Walkers();
+        WalkerController cop = Cops().First();
+        NPC_HumanAI_Controller npc = cop.GetComponent<NPC_HumanAI_Controller>();
+        cop.AI.SetPosition(Player.Info.TF.position + new Vector3(0, 0, 8));
+        cop.Character.LifeControl.setDamage(40, true, Player.Info.GO, Player.Info);
+        Assert.Equal(AI_NPC_States.FightingState, npc.currState);
+        Assert.IsType<NPC_AI_FightShooting>(npc.fightHandler.fightCtrl.mode);
+
+        Frames(30 * 5);   // his pistol loads first
+        Assert.Same(Player.Info.TF, cop.Character.CombatControl.Target);
+        Assert.True(Player.Info.LifeControl.HP < 100);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>
+    /// A light hit leaves a cop below his anger; a walker without a gun, hit as hard, gets no anger
+    /// at all.
+    /// </summary>
+    [Fact]
+    public void OnlyAnArmedNpcAngryEnoughFightsBack()
+    {
+        WalkerController walker = Walkers().First();
+        WalkerController cop = Cops().First();
+        cop.Character.LifeControl.setDamage(10, true, Player.Info.GO, Player.Info);
+        Assert.Equal(AI_NPC_States.FreedomState, cop.GetComponent<NPC_HumanAI_Controller>().currState);
+
+        walker.Character.LifeControl.setDamage(40, true, Player.Info.GO, Player.Info);
+        NPC_HumanAI_Controller npc = walker.GetComponent<NPC_HumanAI_Controller>();
+        Assert.Equal(0, npc.fightHandler.points.agroCurrentLevel);
+        Assert.Equal(AI_NPC_States.FreedomState, npc.currState);
+    }
+
+    /// <summary>
+    /// The hero kills a cop: two stars. The police cars that drive round him (cops inside) turn
+    /// their flashers on and chase him; the one he stands by on foot stops and lets its cops out,
+    /// who go for him.
+    /// </summary>
+    [Fact]
+    public void AtTwoStarsPoliceCarsChaseAndTheNearOneLetsItsCopsOut()
+    {
+        Walkers();
+        Player.Info.TF.position = new Vector3(-60, 0, 5);
+        Frames(30 * 3);
+        GroundVehicle[] cars = Object.FindObjectsOfType<GroundVehicle>().Where(v => v.Details.Police).ToArray();
+        Assert.NotEmpty(cars);
+        Assert.All(cars, c => Assert.True(c.Details.IsAnyPassenger() && c.AI.Mode == TSTrafficAI.AIMode.Traffic));
+
+        Cops().First(c => !c.Character.GetCarControl.CharInVehicle).Character.LifeControl.setDamage(1000, true, Player.Info.GO, Player.Info);
+        Frames(40);
+        Assert.Equal(2, Object.FindObjectOfType<ControllerMiscPolice>().Stars);
+        Assert.All(cars, c => Assert.True(c.AI.Mode == TSTrafficAI.AIMode.Chaser && c.Details.PoliceFlasher.IsActive));
+
+        GroundVehicle car = cars[0];
+        WalkerController inside = car.GetComponentsInChildren<WalkerController>(true).First();
+        Player.Info.TF.position = car.TF.position + new Vector3(0, 0, 10);
+        Frames(60);
+        Assert.Equal(TSTrafficAI.AIMode.None, car.AI.Mode);
+        Assert.False(car.Details.IsAnyPassenger());
+        Assert.False(inside.Character.GetCarControl.CharInVehicle);
+        Assert.True(inside.gameObject.activeSelf && inside.enabled);
+        Assert.Equal(AI_NPC_States.FightingState, inside.GetComponent<NPC_HumanAI_Controller>().currState);
+    }
+
+    /// <summary>
+    /// Traffic cars take walkers as passengers; cars left far behind go with their passengers
+    /// hidden back to the passengers' pool, and the next car that comes takes one of them (no
+    /// police cars here to take the places on the lanes).
+    /// </summary>
+    [Fact]
+    public void PassengersOfCarsLeftFarAreTakenByTheNextCar()
+    {
+        Walkers();
+        Object.FindObjectOfType<PrilaVan.FMPoliceTraffic>().SpawnStop = true;
+        GroundVehicle[] cars = Object.FindObjectsOfType<GroundVehicle>().Where(v => v.Details.IsAnyPassenger()).ToArray();
+        WalkerController[] passengers = cars.SelectMany(c => c.GetComponentsInChildren<WalkerController>(true)).ToArray();
+        Assert.NotEmpty(passengers);
+        Assert.All(passengers, p => Assert.True(p.Character.GetCarControl.CharInVehicle && !p.enabled));
+
+        Player.Info.TF.position = new Vector3(0, 0, 300);
+        Frames(30 * 2);
+        Assert.All(cars, c => Assert.False(c.GO.activeSelf));
+        Assert.All(passengers, p => Assert.False(p.gameObject.activeSelf || p.Character.GetCarControl.CharInVehicle || p.transform.parent != null));
+
+        Player.Info.TF.position = new Vector3(0, 0, -5);
+        Frames(30 * 8);   // the spawner's next round
+        Assert.Contains(passengers, p => p.Character.GetCarControl.CharInVehicle && p.GetComponentInParent<GroundVehicle>().GO.activeSelf);
+    }
+
+    [Fact]
+    public void AKilledWalkerDropsItsMoneyWhereItFell()
+    {
+        WalkerController walker = Walkers().First();
+        Vector3 at = walker.transform.position;
+        walker.Character.LifeControl.setDamage(1000, true, Player.Info.GO, Player.Info);
+        Frames(1);
+        MoneyCash money = Assert.Single(Object.FindObjectsOfType<MoneyCash>());
+        Assert.Equal(at, money.transform.position);
+        Assert.Equal(20, money.Count);
     }
 }

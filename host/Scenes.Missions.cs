@@ -1,6 +1,6 @@
 // Story missions: the mission controller with its result labels and the first mission's prefab,
 // the arrow toward the mission's step, the mission tooltip, the dialog viewer with its two panels,
-// the cut-scene camera and the sun that missions switch off indoors.
+// the cut-scene camera and the sun that missions switch off indoors, and the missions' AI on the hero.
 // Blank art; UI under the city's UIRoot (Scenes.Startup.cs).
 using System.Collections.Generic;
 using PrilaVan;
@@ -14,6 +14,9 @@ public static partial class Scenes
         GameObject ui = MissionScenery();
         MissionController(ui);
         MissionArrow(ui);
+        // The hero's body carries the missions' AI as the missions' characters do: the player's own
+        // missions (BotPlayerMission) set their character's pace through it.
+        GameObject.FindWithTag("Player").AddComponent<MissionAI>();
     }
 
     /// <summary>What the tutorial shares with the city's missions: tooltip, dialogs, sun and cut-scene camera.</summary>

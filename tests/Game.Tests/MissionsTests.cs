@@ -369,13 +369,7 @@ public class MissionsTests : TestWorld
         mission.GetComponentInChildren<SubMission>().Mission.OnMissionFailed(hero.gameObject);
 
         // Two seconds later the loss dialog asks; "Try again" ends the mission as failed.
-        UIUserDialogMessage dialog = null;
-        Assert.True(Until(() => (dialog = Object.FindObjectOfType<UIUserDialogMessage>()) != null, 200));
-        UIPointerDownUpElements buttons = (UIPointerDownUpElements)typeof(UIUserDialogMessage)
-            .GetField("Buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
-        buttons.DownTrigger(0);
-        buttons.UpTrigger(0);
-        Frames(2);
+        Answer(0);
         Assert.Equal(1, failed);
         Assert.True(mission == null);
         Assert.False(missions.HaveMission);
@@ -422,7 +416,7 @@ public class MissionsTests : TestWorld
             getIn = new GameObject("GetIn").AddComponent<GetIn>();
             getOut = new GameObject("GetOut").AddComponent<GetOut>();
             Set(getIn, "m_Target", car);
-            // The timed check steers a bot through its MissionAI, which the hero has not: he gets in himself.
+            // A short timed check would seat the hero in the car itself (GetInBehaviour): he gets in himself.
             Set(getIn, "m_Timer", 600f);
             Set(getOut, "m_Timer", 600f);
             Set(mission, "m_Tasks", new List<SimpleWaypoint> { getIn, getOut });
@@ -451,6 +445,642 @@ public class MissionsTests : TestWorld
         Frames(2);
         Assert.True(getOut.IsActivated());
         Assert.True(done);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>A mission's character: the city's body with its combat parts and MissionAI.</summary>
+    static GameObject Zed(Vector3 position)
+    {
+        GameObject go = Scenes.HeroBody("Zed", position);
+        Scenes.CharacterWeapons(go);
+        go.GetComponent<Healther>().Health = 100;
+        go.AddComponent<MissionAI>();
+        return go;
+    }
+
+    /// <summary>
+    /// A bot's mission as a mission prefab holds one: IBotMission beside the spawner that makes its
+    /// bot (Zed), with its steps; built inside a Build.
+    /// </summary>
+    static IBotMission BotMission(Vector3 position, params SimpleWaypoint[] steps)
+    {
+        SpawnerForWaypoint spawner = new GameObject("BotMission").AddComponent<SpawnerForWaypoint>();
+        spawner.transform.position = position;
+        Set(spawner, "m_Prefab", EngineLoop.Prefab(() => Zed(Vector3.zero)));
+        IBotMission mission = spawner.gameObject.AddComponent<IBotMission>();
+        Set(mission, "m_PrefabCharacter", spawner);
+        foreach (SimpleWaypoint step in steps) Set(step, "m_Timer", 0.1f);
+        Set(mission, "m_Tasks", new List<SimpleWaypoint>(steps));
+        Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        return mission;
+    }
+
+    static CharacterInfo Bot(IBotMission mission)
+    {
+        return mission.GetComponent<SpawnerForWaypoint>().Get().GetComponent<CharacterInfo>();
+    }
+
+    /// <summary>
+    /// The hero's own mission (BotPlayerMission, which paces him through his MissionAI) waits for him
+    /// at a meeting point; a bot's mission sends the bot after him (ChasePlayer) until then, and
+    /// afterwards to its place (Destination), where the bot's mission ends.
+    /// </summary>
+    [Fact]
+    public void BotMissionSendsItsBotAfterTheHeroUntilTheyMeetThenToItsPlace()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        BotPlayerMission heroMission = null;
+        IBotMission botMission = null;
+        Destination meet = null, place = null;
+        ChasePlayer follow = null;
+        EngineLoop.Build(() =>
+        {
+            meet = Step("Meet", null, null, null);
+            meet.transform.position = new Vector3(0f, 0f, -30f);
+            Set(meet, "m_Timer", 0.1f);
+            heroMission = new GameObject("HeroMission").AddComponent<BotPlayerMission>();
+            Set(heroMission, "m_Tasks", new List<SimpleWaypoint> { meet });
+            Set(heroMission, "m_HiddenTasks", new List<SimpleWaypoint>());
+
+            follow = new GameObject("Follow").AddComponent<ChasePlayer>();
+            Bind(follow.m_Condition, meet);
+            place = Step("Place", null, null, null);
+            place.transform.position = new Vector3(-20f, 0f, 0f);
+            botMission = BotMission(new Vector3(10f, 0f, 0f), follow, place);
+        });
+        Frames(1);
+        bool? heroDone = null, botDone = null;
+        heroMission.OnCompleteMission += b => heroDone = b;
+        botMission.OnCompleteMission += b => botDone = b;
+        CharacterInfo bot = Bot(botMission);
+
+        Frames(10);
+        Assert.Same(hero.TF, bot.AI.GetTarget);
+        Assert.Equal(TypeLinearMove.Run, bot.AI.TypeMove);
+        Assert.Same(follow, botMission.GetCurrentTask());
+
+        hero.TF.position = meet.transform.position;
+        Assert.True(Until(() => heroDone == true, 10));
+        Assert.True(Until(() => botMission.GetCurrentTask() == place, 10));
+        Frames(10);
+        Assert.Same(place.transform, bot.AI.GetTarget);
+        Assert.Null(botDone);
+
+        bot.TF.position = place.transform.position;
+        Assert.True(Until(() => botDone == true, 10));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>A Kill step has the bot attack its target; once the target dies the step ends and the bot stops.</summary>
+    [Fact]
+    public void KillStepSetsTheBotOnItsTargetUntilTheTargetDies()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        GameObject enemy = null;
+        IBotMission mission = null;
+        EngineLoop.Build(() =>
+        {
+            enemy = Scenes.HeroBody("Enemy", new Vector3(0f, 0f, 15f));
+            Scenes.CharacterWeapons(enemy);
+            enemy.GetComponent<Healther>().Health = 100;
+            Kill kill = new GameObject("Kill").AddComponent<Kill>();
+            Set(kill, "m_Target", enemy.transform);
+            mission = BotMission(new Vector3(10f, 0f, 0f), kill);
+        });
+        Frames(1);
+        bool? done = null;
+        mission.OnCompleteMission += b => done = b;
+        CharacterInfo bot = Bot(mission);
+
+        Frames(10);
+        Assert.Same(enemy.transform, bot.CombatControl.Target);
+        Assert.Null(done);
+
+        enemy.GetComponent<Healther>().setDamage(1000, true, bot.GO, bot);
+        Assert.True(Until(() => done == true, 10));
+        Assert.Null(bot.CombatControl.Target);
+    }
+
+    static House.ShopWeapon OnSale(WeaponsKinds kind)
+    {
+        foreach (House.ShopWeaponCategory category in Object.FindObjectOfType<ControllerShopWeapons>().GetCategoriesList())
+            foreach (House.ShopWeapon weapon in category.Models)
+                if (weapon.Kind == kind)
+                    return weapon;
+        return null;
+    }
+
+    /// <summary>
+    /// The shop steps: GetRiffleMission's step (its condition reads CheckBuyWeapon) ends only once a
+    /// sniper rifle is bought, and the mission goes with its tooltip; GetWeaponMission finds a rifle
+    /// already owned, and a failure removes it.
+    /// </summary>
+    [Fact]
+    public void RifleStepEndsOnASniperBoughtAndTheWeaponMissionFindsOneOwned()
+    {
+        StaticData.LoadAllAsset();
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        PlayerController.I.ControlCurrency.Money = 100000;
+        GetRiffleMission rifle = null;
+        Trigger bought = null;
+        EngineLoop.Build(() =>
+        {
+            rifle = new GameObject("GetRiffle").AddComponent<GetRiffleMission>();
+            bought = When(rifle, "CheckBuyWeapon");
+            Set(rifle, "m_Tasks", new List<SimpleWaypoint> { bought });
+            Set(rifle, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(10);
+        Assert.Equal("Buy Sniper Riffle!", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        Assert.True(OnSale(WeaponsKinds.Stack_1798).Buy(CurrencyType.MONEY));
+        Frames(10);
+        Assert.False(bought.IsActivated());
+
+        Assert.True(OnSale(WeaponsKinds.SV_106).Buy(CurrencyType.MONEY));
+        Assert.True(Until(bought.IsActivated, 10));
+        Frames(1);
+        Assert.True(rifle == null);
+        Assert.Equal(string.Empty, MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+
+        GetWeaponMission weapon = null;
+        EngineLoop.Build(() =>
+        {
+            weapon = new GameObject("GetWeapon").AddComponent<GetWeaponMission>();
+            Set(weapon, "m_Category", WeaponsSubTypes.SNIPER);
+            Set(weapon, "m_Count", 1);
+            Set(weapon, "m_Tasks", new List<SimpleWaypoint>());
+            Set(weapon, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(1);
+        Assert.True(weapon.CheckBuyWeapon());
+        weapon.OnMissionFailed(hero.GO);
+        Frames(1);
+        Assert.True(weapon == null);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>
+    /// GetTruckMission: reaching Zed starts the way to the truck; while the hero rides without Zed
+    /// the tooltip asks to pick him up and Zed's marker shows, until Zed is in the same car; Zed's
+    /// death, once a step lets him die, fails the mission, which takes him along.
+    /// </summary>
+    [Fact]
+    public void TruckMissionAsksToPickUpZedWhileTheHeroRidesWithoutHim()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        VehicleInfo truck = VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.CAR, (int)CarsKinds.GrandTur, new Vector3(5, 0, 0));
+        GetTruckMission mission = null;
+        CharacterInfo zed = null;
+        Destination toZed = null;
+        GetIn getIn = null;
+        GameObject marker = null;
+        EngineLoop.Build(() =>
+        {
+            zed = Zed(new Vector3(0f, 0f, -20f)).GetComponent<CharacterInfo>();
+            toZed = Step("ToZed", zed.transform, null, null);
+            Set(toZed, "m_Timer", 0.1f);
+            getIn = new GameObject("Truck").AddComponent<GetIn>();
+            Set(getIn, "m_Target", truck);
+            marker = new GameObject("ZedMarker");
+            mission = new GameObject("GetTruck").AddComponent<GetTruckMission>();
+            Set(mission, "m_Zed", zed);
+            Set(mission, "zedMappedObject", marker);
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { toZed, getIn, Step("Storage", null, null, null) });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+            toZed.m_OnActivation.AddListener(mission.GoToZed_OnActivation);
+            toZed.m_OnActivation.AddListener(() => mission.ZedCarCheck(true));
+        });
+        Frames(2);
+        Assert.Equal("Go to Zed!", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        Assert.True(zed.GetComponent<Healther>().Immortal);
+
+        hero.TF.position = zed.TF.position;
+        Assert.True(Until(toZed.IsActivated, 10));
+        Assert.True(mission.GetZed());
+        Assert.Same(getIn, mission.GetCurrentTask());
+
+        PlayerController.I.VehicleControl.SitInVehicle(truck);
+        Frames(2);
+        Assert.True(getIn.IsActivated());
+        Assert.Equal("Pick up Zed!", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        Assert.True(marker.activeSelf);
+
+        zed.GetCarControl.AAAAAAAAAAAAAAAAAAAAAoj(truck, TypeOfPassengers.Passenger);
+        Frames(2);
+        Assert.Equal("Get to the truck", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        Assert.False(marker.activeSelf);
+
+        zed.LifeControl.setDamage(100000, true);
+        Frames(1);
+        Assert.False(mission == null);
+        mission.MakeZedImmortal(false);
+        zed.LifeControl.setDamage(100000, true);
+        Frames(1);
+        Assert.True(mission == null);
+        Assert.True(zed == null);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>A step that ends when a mission's own check (a method with no arguments returning bool) holds.</summary>
+    static Trigger When(MonoBehaviour mission, string check)
+    {
+        Trigger step = new GameObject(check).AddComponent<Trigger>();
+        Set(step, "m_Timer", 0.1f);
+        Set(step.m_Condition, "Target", mission.gameObject);
+        Set(step.m_Condition, "Script", mission.GetType().FullName);
+        Set(step.m_Condition, "Event", check);
+        return step;
+    }
+
+    /// <summary>
+    /// PersuitMission: four stars and four cops armed and set on the hero; its steps end once the
+    /// hero sits in the mission's car (not another), once the stars are gone, then once Zed is home,
+    /// which completes story mission 4 and takes Zed away.
+    /// </summary>
+    [Fact]
+    public void ChaseMissionSetsCopsOnTheHeroAndEndsWithZedHomeAfterTheStarsAreGone()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        VehicleInfo other = VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.CAR, (int)CarsKinds.Blues, new Vector3(-5, 0, 0));
+        PersuitMission mission = null;
+        CharacterInfo zed = null;
+        SpawnerForWaypoint car = null;
+        IObjectForWaypoint[] cops = new IObjectForWaypoint[4];
+        Trigger inCar = null, escaped = null, home = null;
+        EngineLoop.Build(() =>
+        {
+            zed = Zed(new Vector3(3f, 0f, 0f)).GetComponent<CharacterInfo>();
+            car = new GameObject("Car").AddComponent<SpawnerForWaypoint>();
+            car.transform.position = new Vector3(5f, 0f, 0f);
+            Set(car, "m_Prefab", EngineLoop.Prefab(() => Scenes.Car(CarsKinds.GrandTur)));
+            GameObject cop = EngineLoop.Prefab(() => Zed(Vector3.zero));
+            for (int i = 0; i < cops.Length; i++)
+            {
+                cops[i] = new GameObject("Cop" + i).AddComponent<SpawnerForWaypoint>();
+                cops[i].transform.position = new Vector3(10f * i, 0f, 20f);
+                Set(cops[i], "m_Prefab", cop);
+            }
+            mission = new GameObject("Persuit").AddComponent<PersuitMission>();
+            Set(mission, "m_Zed", zed);
+            Set(mission, "CarSpawner", car);
+            Set(mission, "m_Policemans", cops);
+            inCar = When(mission, "PlayerSitInVehicle");
+            escaped = When(mission, "LeaveMeAlone");
+            home = When(mission, "ZedInHome");
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { inCar, escaped, home });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(2);
+        Assert.Equal(4, ControllerMiscPolice.I.Stars);
+        Assert.False(zed.GO.activeSelf);
+        CharacterInfo first = cops[0].Get().GetComponent<CharacterInfo>(), last = cops[3].Get().GetComponent<CharacterInfo>();
+        Assert.Same(hero.TF, last.CombatControl.Target);
+        Assert.Equal((int)WeaponsKinds.G_17, first.Inventory.Weapons.CurrentWeapon.TYPE);
+
+        PlayerController.I.VehicleControl.SitInVehicle(other);
+        Frames(10);
+        Assert.False(inCar.IsActivated());
+        PlayerController.I.VehicleControl.ExitVehicle();
+        Frames(2);
+        PlayerController.I.VehicleControl.SitInVehicle(car.Get().GetComponent<VehicleInfo>());
+        Assert.True(Until(inCar.IsActivated, 10));
+
+        Frames(10);
+        Assert.False(escaped.IsActivated());
+        ControllerMiscPolice.I.Stars = 0;
+        Assert.True(Until(escaped.IsActivated, 10));
+
+        mission.LastCheckPoint();
+        Assert.True(Until(home.IsActivated, 10));
+        Frames(1);
+        Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSION4"));
+        Assert.True(zed == null);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>
+    /// BotCarMission: the car its spawner makes is sent to its Destination step (the traffic AI's
+    /// one-point path there); the car reaching it ends the step and, with no step left, the car is
+    /// held on its brakes.
+    /// </summary>
+    [Fact]
+    public void CarMissionDrivesItsCarToItsStepThenHoldsIt()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        BotCarMission mission = null;
+        SpawnerForWaypoint spawner = null;
+        Destination stop = null;
+        EngineLoop.Build(() =>
+        {
+            spawner = new GameObject("Car").AddComponent<SpawnerForWaypoint>();
+            spawner.transform.position = new Vector3(10f, 0f, 0f);
+            Set(spawner, "m_Prefab", EngineLoop.Prefab(() => Scenes.Car(CarsKinds.GrandTur)));
+            stop = Step("Stop", null, null, null);
+            stop.transform.position = new Vector3(10f, 0f, 60f);
+            mission = spawner.gameObject.AddComponent<BotCarMission>();
+            Set(mission, "m_Prefab", spawner);
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { stop });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(2);
+        bool? done = null;
+        mission.OnCompleteMission += b => done = b;
+        VehicleInfo car = spawner.Get().GetComponent<VehicleInfo>();
+        TSTrafficAI ai = car.GetComponent<TSTrafficAI>();
+        GtaStyleCarController gta = car.GetComponent<GtaStyleCarController>();
+        Assert.Equal(TSTrafficAI.AIMode.FollowPath, ai.behaviorSelector);
+        Assert.Equal(stop.transform.position, ai.NextTarget);
+
+        car.TF.position = stop.transform.position;
+        Assert.True(Until(() => done == true, 5));
+        Frames(1);
+        Assert.Equal(999999f, gta.accelarationBrake);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    static DefendZedMission DefendZed(out CharacterInfo zed)
+    {
+        DefendZedMission mission = null;
+        CharacterInfo made = null;
+        EngineLoop.Build(() =>
+        {
+            made = Zed(Vector3.zero).GetComponent<CharacterInfo>();
+            Transform start = new GameObject("ZedStart").transform;
+            start.position = new Vector3(30f, 0f, 30f);
+            GameObject bar = EngineLoop.Prefab(() =>
+            {
+                GameObject go = new GameObject("HPBar", typeof(RectTransform));
+                NPCHPBar hp = go.AddComponent<NPCHPBar>();
+                Set(hp, "barIMG", go.AddComponent<Image>());
+                GameObject back = new GameObject("Back", typeof(RectTransform));
+                back.transform.SetParent(go.transform, false);
+                Set(hp, "backgroundIMG", back.AddComponent<Image>());
+                return go;
+            });
+            mission = new GameObject("DefendZed").AddComponent<DefendZedMission>();
+            Set(mission, "originalZed", made);
+            Set(mission, "zedStartPoint", start);
+            Set(mission, "m_NPCHPBar", bar);
+            Set(mission, "tpBack", new GameObject("Back").transform);
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { When(mission, "HaveISeenZed"), When(mission, "ZedEscaped") });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        zed = made;
+        return mission;
+    }
+
+    /// <summary>
+    /// DefendZedMission: Zed waits mortal and crouching at his start point and the stars are held at
+    /// none; seeing him through the sniper scope ends the first step, his escape the mission (the
+    /// police come back and he is immortal); in a second run his death fails the mission after the
+    /// black screen and the hero is taken back.
+    /// </summary>
+    [Fact]
+    public void CoverMissionWatchesZedThroughTheScopeUntilHeEscapesOrDies()
+    {
+        CharacterInfo hero, zed;
+        CityWithHero(out hero);
+        DefendZedMission mission = DefendZed(out zed);
+        Frames(5);
+        Assert.Equal(new Vector3(30f, 0f, 30f), zed.TF.position);
+        Assert.True(zed.MoveControl.IsCrouch);
+        Assert.False(zed.GetComponent<Healther>().Immortal);
+        Assert.Equal(0, ControllerMiscPolice.I.MaxStar);
+        Assert.False(mission.HaveISeenZed());
+
+        Weapons.SniperRifleControl.I.OnTarget(Physics.RaycastAll(new Vector3(30f, 1f, 0f), Vector3.forward, 1000f));
+        Assert.True(mission.HaveISeenZed());
+        Assert.Equal(string.Empty, MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        mission.ZedEscapedYay();
+        Assert.True(Until(() => mission == null, 20));
+        Assert.Equal(5, ControllerMiscPolice.I.MaxStar);
+        Assert.True(zed.GetComponent<Healther>().Immortal);
+
+        Object.Destroy(zed.gameObject);
+        mission = DefendZed(out zed);
+        hero.TF.position = new Vector3(0f, 0f, -50f);
+        Frames(5);
+        zed.LifeControl.setDamage(100000, true);
+        Frames(30);
+        Assert.False(mission == null);
+        Assert.True(Until(() => mission == null, 60));
+        Assert.Equal(Vector3.zero, hero.TF.position);
+        Assert.False(zed.GO.activeSelf);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>
+    /// ZedShootCops: Zed on his seat takes a police car in sight (not another car) as his target,
+    /// and the next one when it is wrecked; three police cars wrecked are counted.
+    /// </summary>
+    [Fact]
+    public void ZedOnHisSeatTargetsPoliceCarsOneAfterAnotherAndCountsThree()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        ZedShootCops shooter = null;
+        CarLife[] police = new CarLife[3];
+        EngineLoop.Build(() =>
+        {
+            Transform seat = new GameObject("Seat").transform;
+            GameObject zed = Zed(Vector3.zero);
+            zed.transform.SetParent(seat, false);
+            shooter = zed.AddComponent<ZedShootCops>();
+            Scenes.Car(CarsKinds.GrandTur).transform.position = new Vector3(0f, 0f, 10f);
+            for (int i = 0; i < police.Length; i++)
+            {
+                GameObject car = Scenes.Car(CarsKinds.Police1);
+                car.transform.position = new Vector3(10f * i, 0f, 20f);
+                car.GetComponent<CarDetails>().Police = true;
+                police[i] = car.GetComponent<CarLife>();
+            }
+        });
+        Frames(20);
+        for (int i = 0; i < police.Length; i++)
+        {
+            Transform target = shooter.FightTarget;
+            Assert.Contains(target, System.Array.ConvertAll(police, p => p.transform));
+            target.GetComponent<CarLife>().HealthPoints = 0f;
+            Frames(20);
+            Assert.NotSame(target, shooter.FightTarget);
+        }
+        Assert.Equal(3, shooter.Killed);
+        Assert.Null(shooter.FightTarget);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>Answers the open dialog message with its button (0 cancel, 1 accept).</summary>
+    static void Answer(int button)
+    {
+        UIUserDialogMessage dialog = null;
+        Assert.True(Until(() => (dialog = Object.FindObjectOfType<UIUserDialogMessage>()) != null, 200));
+        UIPointerDownUpElements buttons = (UIPointerDownUpElements)typeof(UIUserDialogMessage)
+            .GetField("Buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+        buttons.DownTrigger(button);
+        buttons.UpTrigger(button);
+        Frames(2);
+    }
+
+    /// <summary>
+    /// ElectroMission: offers are held back while it runs; asked to enter the shop, "cancel" leaves
+    /// the hero outside and "go" takes him in (the shop and its light on, the sun off, a shotgun with
+    /// 14 rounds in hand); the step after it ends once all the shop's equipment is wrecked, which
+    /// ends the mission and lets offers come again.
+    /// </summary>
+    [Fact]
+    public void ElectronicsMissionTakesTheHeroInOnYesAndEndsWhenAllTheEquipmentIsWrecked()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        ElectroMission mission = null;
+        CarLife[] equipment = new CarLife[2];
+        GameObject shop = null, light = null;
+        Trigger inside = null, wrecked = null;
+        EngineLoop.Build(() =>
+        {
+            GameObject zed = Zed(new Vector3(3f, 0f, 0f));
+            for (int i = 0; i < equipment.Length; i++)
+            {
+                equipment[i] = Scenes.Car(CarsKinds.GrandTur).GetComponent<CarLife>();
+                equipment[i].transform.position = new Vector3(10f * i, 0f, 100f);
+            }
+            shop = new GameObject("Shop");
+            shop.SetActive(false);
+            light = new GameObject("LightIn");
+            light.SetActive(false);
+            mission = new GameObject("Electro").AddComponent<ElectroMission>();
+            Set(mission, "m_Zed", zed.GetComponent<CharacterInfo>());
+            Set(mission, "m_Objects", equipment);
+            Set(mission, "m_ObjectCount", equipment.Length);
+            Set(mission, "m_Shop", shop);
+            Set(mission, "LightIn", light);
+            Set(mission, "playerExitZone", new GameObject("Exit"));
+            Set(mission, "signaling", new AudioClip());
+            Transform outside = new GameObject("Outside").transform, inShop = new GameObject("InShop").transform;
+            outside.position = new Vector3(0f, 0f, -20f);
+            inShop.position = new Vector3(0f, 0f, 95f);
+            Set(mission, "m_TeleportIfFalse", outside);
+            Set(mission, "m_TeleportIfTrue", inShop);
+            Set(mission, "m_TeleportIfTrueZed", inShop);
+            inside = When(mission, "IsEnterInShop");
+            wrecked = When(mission, "ConditionTechnoIsDestroyed");
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { inside, wrecked });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(2);
+        Assert.True(ControllerOfferEvents.IsBlock);
+        Assert.Equal("Go to weapon shop", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+
+        mission.InitDialog();
+        Answer(0);
+        Assert.Equal(new Vector3(0f, 0f, -20f), hero.TF.position);
+        Assert.False(mission.IsEnterInShop());
+
+        mission.InitDialog();
+        Answer(1);
+        Assert.Equal(new Vector3(0f, 0f, 95f), hero.TF.position);
+        Assert.True(shop.activeSelf && light.activeSelf);
+        Assert.False(SunLight.I.gameObject.activeSelf);
+        Assert.True(PlayerController.I.ControlWeapon.GetByType(WeaponsKinds.Stack_1798).Ammo.FullAmmo >= 14);
+        Assert.Equal((int)WeaponsSubTypes.SHOTGUN, hero.Inventory.Weapons.CurrentWeapon.SUBTYPE);
+        Assert.True(Until(inside.IsActivated, 10));
+
+        equipment[0].SetDamage(100000f);
+        Frames(10);
+        Assert.False(wrecked.IsActivated());
+        equipment[1].SetDamage(100000f);
+        Assert.True(Until(() => mission == null, 20));
+        Assert.True(wrecked.IsActivated());
+        Assert.False(ControllerOfferEvents.IsBlock);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>One block of the hijack mission (its Block by number), with its steps (checks of its own).</summary>
+    static HiJackMissionPrototype HiJackBlock(int block, CharacterInfo[] guards, bool spawners, params string[] checks)
+    {
+        HiJackMissionPrototype mission = null;
+        EngineLoop.Build(() =>
+        {
+            mission = new GameObject("HiJack" + block).AddComponent<HiJackMissionPrototype>();
+            FieldInfo type = typeof(HiJackMissionPrototype).GetField("m_BlockType", BindingFlags.Instance | BindingFlags.NonPublic);
+            type.SetValue(mission, System.Enum.ToObject(type.FieldType, block));
+            Set(mission, "Security", guards);
+            if (spawners)
+            {
+                for (int i = 1; i <= 2; i++)
+                {
+                    PrefabSpawnerForGetin van = new GameObject("Van" + i).AddComponent<PrefabSpawnerForGetin>();
+                    van.transform.position = new Vector3(5f * i, 0f, 30f);
+                    Set(van, "m_Prefab", EngineLoop.Prefab(() => Scenes.Car(CarsKinds.GrandTur)));
+                    Set(mission, "Car" + i, van);
+                }
+                SpawnerForWaypoint zed = new GameObject("ZedSpawner").AddComponent<SpawnerForWaypoint>();
+                Set(zed, "m_Prefab", EngineLoop.Prefab(() => Zed(Vector3.zero)));
+                Set(mission, "m_ZedSpawner", zed);
+            }
+            Set(mission, "m_Tasks", new List<SimpleWaypoint>(System.Array.ConvertAll(checks, c => (SimpleWaypoint)When(mission, c))));
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(2);
+        return mission;
+    }
+
+    /// <summary>
+    /// The hijack mission's blocks share the vans and Zed: in the guards' block the guards are set
+    /// to fight the hero (the NPC task manager's fighting state) and the vans can be neither hurt
+    /// nor boarded until the last guard dies, then the hero boarding the first van
+    /// brings three stars; the next block (losing the police) takes the same vans, seats Zed in the
+    /// second and ends once the stars are gone.
+    /// </summary>
+    [Fact]
+    public void HijackBlocksKeepTheirVansTheGuardsBlockThemUntilDeadAndTheNextEndsWithoutStars()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        GameObject walker = ((GameObject[])typeof(WalkerMetaController).GetField("walkerPrefabs", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(Object.FindObjectOfType<WalkerMetaController>()))[0];
+        CharacterInfo[] guards = new CharacterInfo[2];
+        for (int i = 0; i < guards.Length; i++)
+        {
+            // The city's walker, armed as a guard is.
+            guards[i] = Object.Instantiate(walker, new Vector3(5f * i, 0f, 25f), Quaternion.identity).GetComponent<CharacterInfo>();
+            guards[i].NPC_AI.haveWeapon = true;
+        }
+        HiJackMissionPrototype fight = HiJackBlock(3, guards, true, "CheckKillSecurity", "CheckPlayerInVeh1");
+        VehicleInfo[] vans = System.Array.ConvertAll(new[] { 1, 2 }, i => GameObject.Find("Van" + i).GetComponent<PrefabSpawnerForGetin>().Get());
+        Frames(5);
+        Assert.Equal("Kill them!", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        Assert.True(fight.Stage2());
+        Assert.Same(hero.TF, guards[1].CombatControl.Target);
+        Assert.Equal(AI_NPC_States.FightingState, guards[0].NPC_AI.currState);
+        Assert.True(vans[0].DetailsVehicle.BlockSeat && vans[1].GetComponent<CarLife>().Immortal);
+
+        foreach (CharacterInfo guard in guards)
+            guard.LifeControl.setDamage(1000, true, hero.GO, hero);
+        Frames(5);
+        Assert.False(vans[0].DetailsVehicle.BlockSeat || vans[1].GetComponent<CarLife>().Immortal);
+        Assert.Equal("Steal the van!", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+
+        PlayerController.I.VehicleControl.SitInVehicle(vans[0]);
+        Assert.Equal(3, ControllerMiscPolice.I.Stars);
+        Assert.Equal("Get away from the police", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        Assert.True(Until(() => fight == null, 20));
+        Assert.False(vans[0] == null);
+
+        HiJackMissionPrototype escape = HiJackBlock(4, new CharacterInfo[0], false, "CheckStars");
+        GameObject zed;
+        Assert.True(((IGetObjectByKey<int, GameObject>)escape).Get(1, out zed));
+        Assert.Same(vans[1], zed.GetComponent<CharacterInfo>().GetCarControl.AAAAAAAAAAAAAApo());
+        Frames(10);
+        Assert.False(escape == null);
+        ControllerMiscPolice.I.Stars = 0;
+        Assert.True(Until(() => escape == null, 20));
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 }

@@ -838,8 +838,8 @@ public class MissionsTests : TestWorld
     /// <summary>
     /// DefendZedMission: Zed waits mortal and crouching at his start point and the stars are held at
     /// none; seeing him through the sniper scope ends the first step, his escape the mission (the
-    /// police come back and he is immortal); in a second run his death fails the mission after the
-    /// black screen and the hero is taken back.
+    /// police come back and he is immortal); in a second run his health bar shows his wounds and his
+    /// death fails the mission after the black screen and the hero is taken back.
     /// </summary>
     [Fact]
     public void CoverMissionWatchesZedThroughTheScopeUntilHeEscapesOrDies()
@@ -866,6 +866,11 @@ public class MissionsTests : TestWorld
         mission = DefendZed(out zed);
         hero.TF.position = new Vector3(0f, 0f, -50f);
         Frames(5);
+        // His health bar, over him on the screen, shows what is left of his health.
+        Image bar = Object.FindObjectOfType<NPCHPBar>().GetComponent<Image>();
+        Healther life = zed.GetComponent<Healther>();
+        life.setDamage(life.Health / 4, true);
+        Assert.Equal(0.75f, bar.fillAmount, 2);
         zed.LifeControl.setDamage(100000, true);
         Frames(30);
         Assert.False(mission == null);

@@ -271,4 +271,34 @@ public class PeopleTests : TestWorld
         Assert.Equal(at, money.transform.position);
         Assert.Equal(20, money.Count);
     }
+    /// <summary>
+    /// A story mission's alarm: the police cars its spawners made get their flashers on, then it
+    /// tells the mission's cut scene (the electronics mission's analytics hear it).
+    /// </summary>
+    [Fact]
+    public void TheAlarmSwitchesItsPoliceCarsFlashersOnAndTellsItsCutScene()
+    {
+        Walkers();
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        PrilaVan.FMPoliceTraffic traffic = Object.FindObjectOfType<PrilaVan.FMPoliceTraffic>();
+        GameObject police = ((System.Collections.Generic.List<GameObject>)typeof(PrilaVan.FMPoliceTraffic).GetField("m_PolicePrefabs", flags).GetValue(traffic))[0];
+        PrilaVan.SpawnerForWaypoint[] cars = new PrilaVan.SpawnerForWaypoint[2];
+        int told = 0;
+        System.Action tell = () => told++;
+        PoliceActivateAlarm.CutsceneAfterExitToElectro += tell;
+        EngineLoop.Build(() =>
+        {
+            for (int i = 0; i < cars.Length; i++)
+            {
+                cars[i] = new GameObject("AlarmCar" + i).AddComponent<PrilaVan.SpawnerForWaypoint>();
+                typeof(PrilaVan.SpawnerForWaypoint).GetField("m_Prefab", flags).SetValue(cars[i], police);
+            }
+            PoliceActivateAlarm alarm = new GameObject("Alarm").AddComponent<PoliceActivateAlarm>();
+            typeof(PoliceActivateAlarm).GetField("m_Cars", flags).SetValue(alarm, cars);
+        });
+        Frames(1);
+        PoliceActivateAlarm.CutsceneAfterExitToElectro -= tell;
+        Assert.Equal(1, told);
+        Assert.All(cars, c => Assert.True(c.Get().GetComponent<GroundVehicle>().Details.PoliceFlasher.IsActive));
+    }
 }

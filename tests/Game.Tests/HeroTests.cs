@@ -214,4 +214,40 @@ public class HeroTests : TestWorld
         Frames(15);
         Assert.NotNull(HurtUntilHeCries(hero, 20).clip);
     }
+    /// <summary>
+    /// Struck fast (over the speed limit the mover checks each second) the hero falls back: he does
+    /// not turn meanwhile; at the end of his fall animation he gets up, and at the end of the get-up
+    /// animation he is on his feet and moves again (the clips' end events are sent as the animator
+    /// wrapper sends them).
+    /// </summary>
+    [Fact]
+    public void StruckFastTheHeroFallsGetsUpAtTheFallsEndAndMovesAgain()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        CharacterInfo hero = PlayerController.I.PlayerTarget;
+        ThirdPersonCharacter mover = hero.MoveControl;
+        var seen = new List<string>();
+        mover.WasFall += () => seen.Add("fall");
+        mover.BeginGetUp += () => seen.Add("get up");
+        mover.WasGetUp += () => seen.Add("up");
+
+        hero.RB.velocity = new Vector3(6, 0, 0);
+        Frames(31);
+        hero.RB.velocity = Vector3.zero;
+        Frames(1);
+        Assert.Equal(new[] { "fall" }, seen);
+        Assert.True(mover.IsFallState);
+        Assert.Equal(CharacterGroundState.Fall, mover.StateGround);
+        Assert.True(mover.Input.DisableRotation);
+
+        mover.OnAnimEnd((int)CharacterEventAnimator.FallState);
+        Frames(1);
+        mover.OnAnimEnd((int)CharacterEventAnimator.GetUp);
+        Frames(2);
+        Assert.Equal(new[] { "fall", "get up", "up" }, seen);
+        Assert.False(mover.IsFallState);
+        Assert.Equal(CharacterGroundState.Move, mover.StateGround);
+        Assert.False(mover.Input.DisableRotation);
+    }
 }

@@ -483,7 +483,8 @@ public class MissionsTests : TestWorld
     /// <summary>
     /// The hero's own mission (BotPlayerMission, which paces him through his MissionAI) waits for him
     /// at a meeting point; a bot's mission sends the bot after him (ChasePlayer) until then, and
-    /// afterwards to its place (Destination), where the bot's mission ends.
+    /// afterwards to its place (Destination), where the bot's mission ends. Its steps are shown
+    /// (MapMissionObject) only while current.
     /// </summary>
     [Fact]
     public void BotMissionSendsItsBotAfterTheHeroUntilTheyMeetThenToItsPlace()
@@ -508,6 +509,10 @@ public class MissionsTests : TestWorld
             place = Step("Place", null, null, null);
             place.transform.position = new Vector3(-20f, 0f, 0f);
             botMission = BotMission(new Vector3(10f, 0f, 0f), follow, place);
+            // Its steps are on the map only while current.
+            typeof(IMission).GetField("m_HideInactiveWaipoints", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(botMission, true);
+            follow.gameObject.AddComponent<MapMissionObject>();
+            place.gameObject.AddComponent<MapMissionObject>();
         });
         Frames(1);
         bool? heroDone = null, botDone = null;
@@ -519,12 +524,15 @@ public class MissionsTests : TestWorld
         Assert.Same(hero.TF, bot.AI.GetTarget);
         Assert.Equal(TypeLinearMove.Run, bot.AI.TypeMove);
         Assert.Same(follow, botMission.GetCurrentTask());
+        Assert.False(place.gameObject.activeSelf);
 
         hero.TF.position = meet.transform.position;
         Assert.True(Until(() => heroDone == true, 10));
         Assert.True(Until(() => botMission.GetCurrentTask() == place, 10));
         Frames(10);
         Assert.Same(place.transform, bot.AI.GetTarget);
+        Assert.True(place.gameObject.activeSelf);
+        Assert.False(follow.gameObject.activeSelf);
         Assert.Null(botDone);
 
         bot.TF.position = place.transform.position;

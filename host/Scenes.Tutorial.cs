@@ -72,6 +72,7 @@ public static partial class Scenes
         TutorialShootout();
         controller.ZedGO = TutorialOpening(canvas, player, handler);
         mission.AddComponent<AnalyticsTutorial>();
+        TutorialLessons();
     }
 
     /// <summary>

@@ -50,6 +50,7 @@ public static partial class Scenes
         CityAds();
         CityRest();
         StoryShootouts();
+        CityLessons();
     }
 
     /// <summary>Scene 3: the tutorial.</summary>

@@ -348,4 +348,185 @@ public class TutorialTests : TestWorld
         Assert.Same(zed.waypoints[1].transform, ai.GetTarget);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
+
+    // ---- The lessons outside the tutorial's route (host/Scenes.Lessons.cs) ----
+
+    static void Set(object target, string field, object value)
+    {
+        System.Reflection.FieldInfo f = target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        f.SetValue(target, f.FieldType.IsEnum ? System.Enum.ToObject(f.FieldType, value) : value);
+    }
+
+    /// <summary>The city with the game's data and saves loaded, as the menu leaves it.</summary>
+    static void City()
+    {
+        StaticData.LoadAllAsset();
+        StaticData.LoadPD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+    }
+
+    /// <summary>
+    /// The rifle step of the second mission (Mission2_1, its shop block): entering the weapon shop has
+    /// KostylForTutorial highlight the shop panel's buy buttons, which swap their pictures until
+    /// the player taps them.
+    /// </summary>
+    [Fact]
+    public void TheShopStepHighlightsTheBuyButtonsUntilTheyAreTapped()
+    {
+        City();
+        EngineLoop.Build(() =>
+        {
+            PrilaVan.Mission2_1 step = new GameObject("ShopStep").AddComponent<PrilaVan.Mission2_1>();
+            Set(step, "m_TypeBlock", 1);
+            PrilaVan.Destination far = new GameObject("Far").AddComponent<PrilaVan.Destination>();
+            far.transform.position = new Vector3(0, 0, 1000);
+            Set(far, "m_Target", far.transform);
+            Set(step, "m_Tasks", new List<PrilaVan.SimpleWaypoint> { far });
+            Set(step, "m_HiddenTasks", new List<PrilaVan.SimpleWaypoint>());
+        });
+        Frames(1);
+        ControllerShopWeapons shop = Object.FindObjectOfType<ControllerShopWeapons>();
+        UIPointerDownUpElements buy = shop.UI.ButtonsStore.BuyButtonsTrigger;
+        TutorialAnimations glow = buy.GetComponent<TutorialAnimations>();
+        shop.ActiveByID(0);
+        Frames(1);
+        Assert.Same(glow.ListSpriteSwipeImage[0], glow.Target.sprite);
+        Frames(20);
+        Assert.Same(glow.ListSpriteSwipeImage[1], glow.Target.sprite);
+
+        // A tap on the buttons: the press and release of the one under the finger, and the click.
+        buy.DownTrigger(0);
+        buy.UpTrigger(0);
+        buy.GetComponent<Button>().onClick.Invoke();
+        Assert.Same(glow.ListSpriteSwipeImage[0], glow.Target.sprite);
+        Frames(40);
+        Assert.Same(glow.ListSpriteSwipeImage[0], glow.Target.sprite);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>
+    /// The clothes shop's lesson while the game stands paused (time scale 0): the highlight keeps
+    /// swapping its pictures in real time.
+    /// </summary>
+    [Fact]
+    public void WhileTheGameIsPausedTheHighlightStillSwapsItsPictures()
+    {
+        City();
+        ControllerShopClothes shop = Object.FindObjectOfType<ControllerShopClothes>();
+        TutorialAnimations glow = shop.UI.ButtonsStore.BuyButtonsTrigger.GetComponent<TutorialAnimations>();
+        shop.ActiveByID(0);
+        GameController.SetPause_t(true);
+        Assert.Equal(0f, Time.timeScale);
+        PrilaVan.KostylForTutorial.I.HitTutorCloth();
+        Frames(1);
+        Assert.Same(glow.ListSpriteSwipeImage[0], glow.Target.sprite);
+        Frames(20);
+        Assert.Same(glow.ListSpriteSwipeImage[1], glow.Target.sprite);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>
+    /// While no story mission runs, the arrow points toward a quest giver who is ready; once a story
+    /// mission starts it goes.
+    /// </summary>
+    [Fact]
+    public void WithNoStoryMissionTheArrowPointsToAReadyQuestGiver()
+    {
+        City();
+        System.Collections.IList targets = (System.Collections.IList)typeof(CheckPointArrow)
+            .GetField("targets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(CheckPointArrow.Instance);
+        MiniKostilMissionController.I.HaveMission = false;
+        Frames(2);
+        Assert.Single(targets);
+        Transform giver = (Transform)targets[0].GetType().GetField("Target").GetValue(targets[0]);
+        Assert.Equal(OSM.OSMQuestGiverState.Ready, giver.GetComponent<OSM.OSMQuestGiver>().Info.State);
+
+        MiniKostilMissionController.I.HaveMission = true;
+        Frames(2);
+        Assert.Empty(targets);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>A page of the lessons' panel: its object and its labels.</summary>
+    static PrilaVan.SplashTutorial.TextElements Page(PrilaVan.SplashTutorialType type, int labels)
+    {
+        PrilaVan.SplashTutorial.TextElements page = new PrilaVan.SplashTutorial.TextElements { Type = type, Texts = new PrilaVan.SplashTutorial.TextInfo[labels] };
+        page.GO = new GameObject(type.ToString(), typeof(RectTransform));
+        page.GO.transform.SetParent(PrilaVan.SplashTutorial.I.transform, false);
+        page.GO.SetActive(false);
+        for (int i = 0; i < labels; i++)
+            page.Texts[i] = new PrilaVan.SplashTutorial.TextInfo { Txt = page.GO.AddComponent<Text>() };
+        return page;
+    }
+
+    static TriggerZone Zone(Transform parent, Vector3 position)
+    {
+        GameObject zone = new GameObject("Zone");
+        zone.transform.SetParent(parent, false);
+        zone.transform.position = position;
+        return zone.AddComponent<TriggerZone>();
+    }
+
+    /// <summary>
+    /// The run-and-drive lesson (NewRunDriveTutorial_GameScene1), built as the first story mission's
+    /// prefab would hold it, with its pages on the lessons' panel: once its pages are closed, the
+    /// hero walks into the car's zone, sits in the car and drives it into the target zone; the
+    /// analytics that the city's first mission set up report the seat, the checkpoint and the end,
+    /// and the first mission is completed.
+    /// </summary>
+    [Fact]
+    public void TheRunAndDriveLessonsSeatCheckpointAndEndReachItsAnalytics()
+    {
+        // The analytics of earlier tests' cities stay on the lesson's static events (nothing takes them off when a city goes).
+        foreach (string e in new[] { "PlayerSeatInVehicle", "PlayerGoToCheckpoint", "End" })
+            typeof(PrilaVan.NewRunDriveTutorial_GameScene1).GetField(e, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        City();
+        PrilaVan.SplashTutorial splash = PrilaVan.SplashTutorial.I;
+        Set(splash, "textElem", new[] { Page(PrilaVan.SplashTutorialType.Moving, 2), Page(PrilaVan.SplashTutorialType.CarSeat, 1), Page(PrilaVan.SplashTutorialType.CarDrive, 5) });
+        TriggerZone carZone = null, target = null;
+        PrilaVan.SpawnerForWaypoint spawner = null;
+        EngineLoop.Build(() =>
+        {
+            PrilaVan.NewRunDriveTutorial_GameScene1 lesson = new GameObject("RunDrive").AddComponent<PrilaVan.NewRunDriveTutorial_GameScene1>();
+            Transform root = lesson.transform;
+            Set(lesson, "m_PlayerPos", new GameObject("PlayerPos").transform);
+            Set(lesson, "m_CarTriggerZone", carZone = Zone(root, new Vector3(5, 0, 0)));
+            Set(lesson, "m_CarTargetTriggerZone", target = Zone(root, new Vector3(0, 0, 100)));
+            spawner = new GameObject("Car").AddComponent<PrilaVan.SpawnerForWaypoint>();
+            spawner.transform.SetParent(root, false);
+            Set(spawner, "m_Prefab", EngineLoop.Prefab(() => Scenes.Car(CarsKinds.GrandTur)));
+            Set(lesson, "m_CarSpawner", spawner);
+            PrilaVan.Destination home = target.gameObject.AddComponent<PrilaVan.Destination>();
+            Set(home, "m_Target", target.transform);
+            Set(lesson, "m_Tasks", new List<PrilaVan.SimpleWaypoint> { home });
+            Set(lesson, "m_HiddenTasks", new List<PrilaVan.SimpleWaypoint>());
+        });
+        Frames(1);
+        VehicleInfo car = spawner.Get().GetComponent<VehicleInfo>();
+        Collider hero = GameObject.FindWithTag("Player").GetComponent<Collider>();
+
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            splash.HideTutorial();
+            carZone.gameObject.SendMessage("OnTriggerEnter", hero);
+            splash.HideTutorial();
+            Frames(1);
+            Assert.True(PlayerController.I.VehicleControl.IsCurrentVehicle(car.gameObject));
+            target.gameObject.SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
+            Frames(1);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        const string tag = "[Log] AppMetrica event: <Mission NewTutorial> ";
+        Assert.Equal(new[] { "Игрок сел в транспорт", "Игрок доехал до точки", "Миссия завершена" },
+            System.Array.ConvertAll(System.Array.FindAll(log.ToString().Split('\n'), l => l.StartsWith(tag)), l => l.Substring(tag.Length).TrimEnd()));
+        Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSION1"));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
 }

@@ -32,6 +32,7 @@ public static partial class Scenes
     {
         GameObject go = new GameObject(name);
         go.transform.position = position;
+        go.layer = 12; // the characters' layer: KillThemAll's and ExplosionDamage.DamageMask's, not the get-up check's 29/30
         Animator anim = go.AddComponent<Animator>();
         go.AddComponent<Rigidbody>();
         CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();

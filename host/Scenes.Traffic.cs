@@ -73,6 +73,7 @@ public static partial class Scenes
     static GameObject TrafficVehicle(CarsKinds car, MotoKinds? bike)
     {
         GameObject go = new GameObject(bike == null ? car.ToString() : bike.ToString(), typeof(Rigidbody));
+        go.layer = 28; // the vehicles' layer the game itself sets (VehicleUserMover, TSTrafficAI), in ExplosionDamage.DamageMask
         go.AddComponent<BoxCollider>().size = bike == null ? new Vector3(2f, 1.5f, 4.5f) : new Vector3(0.8f, 1.4f, 2.2f);
         MeshRenderer model = new GameObject("Model", typeof(MeshFilter)).AddComponent<MeshRenderer>();
         model.sharedMaterial = new Material(Shader.Find("Vehicle"));

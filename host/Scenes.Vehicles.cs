@@ -115,6 +115,7 @@ public static partial class Scenes
     public static GameObject Bike(MotoKinds kind)
     {
         GameObject bike = new GameObject(kind.ToString());
+        bike.layer = 28; // the vehicles' layer the game itself sets (VehicleUserMover, TSTrafficAI), in ExplosionDamage.DamageMask
         bike.AddComponent<Rigidbody>().mass = 250;
         bike.AddComponent<BoxCollider>().size = new Vector3(0.8f, 1.2f, 2.2f);
         Transform model = VehicleChild(bike, "Model", Vector3.zero);
@@ -155,6 +156,7 @@ public static partial class Scenes
     public static GameObject Car(CarsKinds kind)
     {
         GameObject car = new GameObject(kind.ToString());
+        car.layer = 28; // the vehicles' layer the game itself sets (VehicleUserMover, TSTrafficAI), in ExplosionDamage.DamageMask
         car.AddComponent<Rigidbody>().mass = 1500;
         car.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4.5f);
         Transform model = VehicleChild(car, "Model", Vector3.zero);

@@ -22,7 +22,9 @@ public static partial class Scenes
 
     /// <summary>
     /// The in-game prefab of each weapon of the game's data, at "Weapons/Game/" + its name: the
-    /// firearm and its view, whose own transform is the muzzle.
+    /// firearm and its view, whose own transform is the muzzle; and the effects that
+    /// VisualEffectController makes by name: the explosion (its sound, the damage and the push
+    /// around it) and the sparks.
     /// </summary>
     static void WeaponPrefabs()
     {
@@ -40,6 +42,9 @@ public static partial class Scenes
                 });
             }
         }
+        Resources.RegisterPrefab("Game/VisualEffects/Explosion", () =>
+            new GameObject("Explosion", typeof(AudioSource), typeof(ExplosionDamage), typeof(ExplosionPhysicsForce)));
+        Resources.RegisterPrefab("Game/VisualEffects/Sparks", () => new GameObject("Sparks", typeof(ParticleSystem)));
     }
 
     /// <summary>

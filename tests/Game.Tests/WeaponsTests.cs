@@ -599,4 +599,107 @@ public class WeaponsTests : TestWorld
         Assert.Empty(ImageViewer.I.Places[1].GetComponentsInChildren<TargeterController>());
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
+
+    // Explosions: VisualEffectController makes the city's explosion (ExplosionDamage, ExplosionPhysicsForce).
+
+    /// <summary>
+    /// A car of the data lying on its side at that place: GroundVehicle keeps a car that is not
+    /// upright on its own layer, and moves an upright one to the layer named GunsCamera.
+    /// </summary>
+    static CarLife CarOnItsSide(Vector3 at)
+    {
+        CarInfo car = StaticDataObjects.Cars.CreateGameVehicleByIDAtPosition((int)CarsKinds.GrandTur, at, Quaternion.Euler(0, 0, 90));
+        Frames(1);
+        return car.LifeControl;
+    }
+
+    /// <summary>A script that makes an explosion in its frame, as the game's scripts do, with damage radii 10 and 2.</summary>
+    public class Blaster : MonoBehaviour
+    {
+        public bool Tr;
+        public int MaxDamage;
+
+        void Update()
+        {
+            VisualEffectController.AAAAAAAAAAAAAAAAAAAAAsy(new DefaultParameters(transform.position, Quaternion.identity), Tr, true, 4, 1f, 10f, 2f, MaxDamage);
+            Destroy(this);
+        }
+    }
+
+    /// <summary>An explosion there; the frame after it does its damage.</summary>
+    static void Explode(Vector3 at, bool tr, int maxDamage = -1)
+    {
+        GameObject go = new GameObject("Blaster");
+        go.transform.position = at;
+        Blaster blaster = go.AddComponent<Blaster>();
+        blaster.Tr = tr;
+        blaster.MaxDamage = maxDamage;
+        Frames(2);
+    }
+
+    [Fact]
+    public void ARocketExplodesWhereItHitsHurtingTheCharacterAndTheCarAroundByTheirDistanceAndPushingThemAway()
+    {
+        City();
+        Target wall = Box(new Vector3(50, 1, 30));
+        CharacterInfo man = Character("Man", new Vector3(54, 1, 29.5f), 100);
+        CarLife car = CarOnItsSide(new Vector3(44, 1, 29.5f));
+
+        Fire(new Vector3(50, 1, 0), wall.transform.position, true, null, new WeaponInfo(70, 0, "Decider").SetDamage(2, 100f, 300f, 1000f, 1));
+        Frames(3);
+
+        // It explodes on the wall's face at z 29.5: the man is 4 away, the car 6, of radii 10 and 2.
+        Assert.Equal(100 - 75, man.LifeControl.HP);
+        Assert.Equal(100 - 50, car.HealthPoints);
+        Assert.True(man.MoveControl.IsFallState);
+        Assert.True(man.RB.velocity.x > 0);
+        Assert.True(car.GetComponent<Rigidbody>().velocity.x < 0);
+    }
+
+    [Fact]
+    public void AnExplosionDoesFullDamageWithinItsInnerRadiusNoneFromItsRadiusOnAndNoneWithoutTr()
+    {
+        City();
+        Vector3 at = new Vector3(60, 1, 60);
+        CharacterInfo near = Character("Near", at + new Vector3(1.5f, 0, 0), 100);
+        // Its body reaches into the radius, its centre is beyond.
+        CharacterInfo far = Character("Far", at + new Vector3(-10.3f, 0, 0), 100);
+
+        Explode(at, false);
+        Assert.Equal(100, near.LifeControl.HP);
+        Assert.Equal(Vector3.zero, near.RB.velocity);
+
+        Explode(at, true);
+        Assert.Equal(0, near.LifeControl.HP);
+        Assert.Equal(100, far.LifeControl.HP);
+    }
+
+    [Fact]
+    public void ACharactersDamageIsCutToWholePointsAndUncappedWhileACarsIsCappedAtTheMaxDamage()
+    {
+        City();
+        Vector3 at = new Vector3(60, 1, 60);
+        CharacterInfo man = Character("Man", at + new Vector3(6.5f, 0, 0), 100);
+        CarLife car = CarOnItsSide(at + new Vector3(-6.5f, 0, 0));
+
+        Explode(at, true, 30);
+
+        // Both would take 43.75 of their 100.
+        Assert.Equal(100 - 43, man.LifeControl.HP);
+        Assert.Equal(100 - 30, car.HealthPoints);
+    }
+
+    [Fact]
+    public void ADestroyedCarExplodesWithTheExplosionsOwnRadiiHurtingTheCharacterBesideIt()
+    {
+        City();
+        CarLife car = StaticDataObjects.Cars.CreateGameVehicleByIDAtPosition((int)CarsKinds.GrandTur, new Vector3(60, 1, 60), Quaternion.identity).LifeControl;
+        CharacterInfo man = Character("Man", new Vector3(64, 1, 60), 100);
+
+        car.SetDamage(1000);
+        Frames(2);
+
+        Assert.False(car.gameObject.activeSelf);
+        Assert.Equal(100 - 75, man.LifeControl.HP);
+    }
 }

@@ -14,8 +14,10 @@ namespace UnityEngine
             names[2] = "Ignore Raycast";
             names[4] = "Water";
             names[5] = "UI";
-            names[8] = "Camera";
-            names[9] = "GunsCamera";
+            // Where the game's masks put them: a character cannot stand up under what is on 29 or 30
+            // (vehicles, which GroundVehicle keeps on "GunsCamera"), and explosions reach 28 to 30.
+            names[29] = "Camera";
+            names[30] = "GunsCamera";
             return names;
         }
 

@@ -17,6 +17,10 @@ public abstract class TestWorld : IDisposable
         MiniKostilMissionController.BlockStartMission = false;
         // The same random draws each run (the city's bonuses, walkers and offers draw at random).
         UnityEngine.Random.InitState(1);
+        MasterScript.rand = new System.Random(1);
+        // A fight that switched the police off (NewCoverSystem) may have been left running by an
+        // earlier test; a new start has them on.
+        PrilaVan.FMPoliceTraffic.StopPoliceEvent(false);
         DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataFolder);
         Scenes.Setup(DataFolder);

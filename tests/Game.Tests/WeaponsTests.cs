@@ -602,13 +602,10 @@ public class WeaponsTests : TestWorld
 
     // Explosions: VisualEffectController makes the city's explosion (ExplosionDamage, ExplosionPhysicsForce).
 
-    /// <summary>
-    /// A car of the data lying on its side at that place: GroundVehicle keeps a car that is not
-    /// upright on its own layer, and moves an upright one to the layer named GunsCamera.
-    /// </summary>
-    static CarLife CarOnItsSide(Vector3 at)
+    /// <summary>A car of the data at that place (GroundVehicle keeps it on the layer named GunsCamera).</summary>
+    static CarLife CarAt(Vector3 at)
     {
-        CarInfo car = StaticDataObjects.Cars.CreateGameVehicleByIDAtPosition((int)CarsKinds.GrandTur, at, Quaternion.Euler(0, 0, 90));
+        CarInfo car = StaticDataObjects.Cars.CreateGameVehicleByIDAtPosition((int)CarsKinds.GrandTur, at, Quaternion.identity);
         Frames(1);
         return car.LifeControl;
     }
@@ -643,7 +640,7 @@ public class WeaponsTests : TestWorld
         City();
         Target wall = Box(new Vector3(50, 1, 30));
         CharacterInfo man = Character("Man", new Vector3(54, 1, 29.5f), 100);
-        CarLife car = CarOnItsSide(new Vector3(44, 1, 29.5f));
+        CarLife car = CarAt(new Vector3(44, 1, 29.5f));
 
         Fire(new Vector3(50, 1, 0), wall.transform.position, true, null, new WeaponInfo(70, 0, "Decider").SetDamage(2, 100f, 300f, 1000f, 1));
         Frames(3);
@@ -680,7 +677,7 @@ public class WeaponsTests : TestWorld
         City();
         Vector3 at = new Vector3(60, 1, 60);
         CharacterInfo man = Character("Man", at + new Vector3(6.5f, 0, 0), 100);
-        CarLife car = CarOnItsSide(at + new Vector3(-6.5f, 0, 0));
+        CarLife car = CarAt(at + new Vector3(-6.5f, 0, 0));
 
         Explode(at, true, 30);
 

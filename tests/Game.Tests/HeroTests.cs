@@ -250,4 +250,46 @@ public class HeroTests : TestWorld
         Assert.Equal(CharacterGroundState.Move, mover.StateGround);
         Assert.False(mover.Input.DisableRotation);
     }
+    /// <summary>
+    /// A fallen character gets up at the mover's next check unless something on the vehicles'
+    /// layers lies over him (a car): then he stays down and loses 10 each second, while the hero
+    /// is made to get up all the same.
+    /// </summary>
+    [Fact]
+    public void AFallenManUnderACarStaysDownAndIsHurtUntilItGoesTheHeroGetsUpAnyway()
+    {
+        SceneManager.LoadScene(2);
+        Frames(1);
+        CharacterInfo man = null;
+        GameObject car = null;
+        EngineLoop.Build(() =>
+        {
+            GameObject go = Scenes.HeroBody("Man", new Vector3(20, 0, 20));
+            Scenes.CharacterWeapons(go);
+            go.GetComponent<Healther>().Health = 100;
+            man = go.GetComponent<CharacterInfo>();
+            car = new GameObject("Car", typeof(BoxCollider));
+            car.layer = LayerMask.NameToLayer("GunsCamera");
+            car.transform.position = new Vector3(20, 2, 20);
+        });
+        Frames(1);
+        man.LifeControl.HP = 100;
+        CharacterInfo hero = PlayerController.I.PlayerTarget;
+        hero.TF.position = new Vector3(20, 0, 20);
+
+        int manUp = 0, heroUp = 0;
+        man.MoveControl.BeginGetUp += () => manUp++;
+        hero.MoveControl.BeginGetUp += () => heroUp++;
+
+        man.MoveControl.SetFallState(CharacterFallState.FallBack);
+        hero.MoveControl.SetFallState(CharacterFallState.FallBack);
+        Frames(31 * 2);
+        Assert.Equal(0, manUp);
+        Assert.InRange(man.LifeControl.HP, 70, 90);
+        Assert.Equal(1, heroUp);
+
+        car.transform.position = new Vector3(20, 2, 40);
+        Frames(31 * 2);
+        Assert.Equal(1, manUp);
+    }
 }

@@ -21,11 +21,7 @@ public static partial class Scenes
     {
         GameObject player = GameObject.FindWithTag("Player");
         GameObject canvas = GameObject.Find("TutorialUI");
-        GameObject area = new GameObject("CoverFight2");
-        area.transform.position = new Vector3(0, 0, -60);
-        BoxCollider box = area.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(4, 3, 4);
+        GameObject area = CoverArea("CoverFight2", -60);
         CoverSystem cover = area.AddComponent<CoverSystem>();
         cover.player = player;
         cover.TPCam = Camera.main;
@@ -43,23 +39,8 @@ public static partial class Scenes
         CoverSystem.CoverLine line = new CoverSystem.CoverLine { linePoints = new CoverPoint[2], lineEnemies = new EnemyDude[2] };
         for (int i = 0; i < 2; i++)
         {
-            GameObject point = WeaponChild(area, "CoverPoint" + i);
-            point.transform.position = new Vector3(3 * i, 0, -65);
-            point.transform.rotation = Quaternion.Euler(0, 180, 0);
-            line.linePoints[i] = point.AddComponent<CoverPoint>();
-            line.linePoints[i].type = i == 0 ? CoverType.TALL_R : CoverType.TALL_L;
-
-            GameObject enemy = WeaponChild(area, "Enemy" + i);
-            enemy.transform.position = new Vector3(3 * i, 0, -50);
-            enemy.tag = "Team1";
-            CapsuleCollider capsule = enemy.AddComponent<CapsuleCollider>();
-            capsule.height = 1.8f;
-            capsule.center = new Vector3(0, 0.9f, 0);
-            enemy.AddComponent<Healther>().Health = 100;
-            EnemyDude dude = enemy.AddComponent<EnemyDude>();
-            dude.targetPos = WeaponChild(enemy, "TargetPos").transform;
-            dude.targetPos.localPosition = new Vector3(0, 1.2f, 0);
-            line.lineEnemies[i] = dude;
+            line.linePoints[i] = CoverSpot(area, i, -65);
+            line.lineEnemies[i] = CoverEnemy<EnemyDude>(area, i, -50);
         }
         cover.combatLines = new[] { line };
     }

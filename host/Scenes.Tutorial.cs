@@ -84,11 +84,7 @@ public static partial class Scenes
     /// </summary>
     static void TutorialCover(GameObject canvas, GameObject player, TutorialHandler handler)
     {
-        GameObject area = new GameObject("CoverFight");
-        area.transform.position = new Vector3(0, 0, -30);
-        BoxCollider box = area.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(4, 3, 4);
+        GameObject area = CoverArea("CoverFight", -30);
         TutorialCoverSystem cover = area.AddComponent<TutorialCoverSystem>();
         cover.player = player;
         cover.handler = handler;
@@ -112,22 +108,8 @@ public static partial class Scenes
         TutorialCoverSystem.CoverLine line = new TutorialCoverSystem.CoverLine { linePoints = new CoverPoint[2], lineEnemies = new TutorialEnemyDude[2] };
         for (int i = 0; i < 2; i++)
         {
-            GameObject point = WeaponChild(area, "CoverPoint" + i);
-            point.transform.position = new Vector3(3 * i, 0, -35);
-            point.transform.rotation = Quaternion.Euler(0, 180, 0);
-            line.linePoints[i] = point.AddComponent<CoverPoint>();
-            line.linePoints[i].type = i == 0 ? CoverType.TALL_R : CoverType.TALL_L;
-
-            GameObject enemy = WeaponChild(area, "Enemy" + i);
-            enemy.transform.position = new Vector3(3 * i, 0, -20);
-            enemy.tag = "Team1";
-            CapsuleCollider capsule = enemy.AddComponent<CapsuleCollider>();
-            capsule.height = 1.8f;
-            capsule.center = new Vector3(0, 0.9f, 0);
-            enemy.AddComponent<Healther>().Health = 100;
-            TutorialEnemyDude dude = enemy.AddComponent<TutorialEnemyDude>();
-            dude.targetPos = WeaponChild(enemy, "TargetPos").transform;
-            dude.targetPos.localPosition = new Vector3(0, 1.2f, 0);
+            line.linePoints[i] = CoverSpot(area, i, -35);
+            TutorialEnemyDude dude = CoverEnemy<TutorialEnemyDude>(area, i, -20);
             dude.selfTargeter = StartupChild(canvas, "Targeter" + i).AddComponent<NewTargeter>();
             dude.selfTargeter.combatCam = cover.TPCam;
             dude.selfTargeter.ImageMarkers = TutorialMarkers(dude.selfTargeter.gameObject);
@@ -236,6 +218,44 @@ public static partial class Scenes
         ShopSet(node.AI, "m_HiddenTasks", new List<PrilaVan.SimpleWaypoint>());
         node.AI.gameObject.SetActive(false);
         return node;
+    }
+
+    /// <summary>A cover fight's trigger area (4 x 3 x 4) at z.</summary>
+    static GameObject CoverArea(string name, float z)
+    {
+        GameObject area = new GameObject(name);
+        area.transform.position = new Vector3(0, 0, z);
+        BoxCollider box = area.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(4, 3, 4);
+        return area;
+    }
+
+    /// <summary>A fight line's cover point i at z, 3 m apart along +x, its back to the enemies: TALL_R, then TALL_L.</summary>
+    static CoverPoint CoverSpot(GameObject area, int i, float z)
+    {
+        GameObject point = WeaponChild(area, "CoverPoint" + i);
+        point.transform.position = new Vector3(3 * i, 0, z);
+        point.transform.rotation = Quaternion.Euler(0, 180, 0);
+        CoverPoint spot = point.AddComponent<CoverPoint>();
+        spot.type = i == 0 ? CoverType.TALL_R : CoverType.TALL_L;
+        return spot;
+    }
+
+    /// <summary>A fight line's enemy i at z, tagged Team1, with its capsule, 100 health and its aim point.</summary>
+    static T CoverEnemy<T>(GameObject area, int i, float z) where T : EnemyDude
+    {
+        GameObject enemy = WeaponChild(area, "Enemy" + i);
+        enemy.transform.position = new Vector3(3 * i, 0, z);
+        enemy.tag = "Team1";
+        CapsuleCollider capsule = enemy.AddComponent<CapsuleCollider>();
+        capsule.height = 1.8f;
+        capsule.center = new Vector3(0, 0.9f, 0);
+        enemy.AddComponent<Healther>().Health = 100;
+        T dude = enemy.AddComponent<T>();
+        dude.targetPos = WeaponChild(enemy, "TargetPos").transform;
+        dude.targetPos.localPosition = new Vector3(0, 1.2f, 0);
+        return dude;
     }
 
     static RectTransform[] TutorialMarkers(GameObject targeter)

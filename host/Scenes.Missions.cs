@@ -1,7 +1,7 @@
-// Story missions: the mission controller with its result labels and the first mission's prefab,
-// the arrow toward the mission's step, the mission tooltip, the dialog viewer with its two panels,
-// the cut-scene camera and the sun that missions switch off indoors, and the missions' AI on the hero.
-// Blank art; UI under the city's UIRoot (Scenes.Startup.cs).
+// Story missions: the mission controller with its result labels and the first mission's prefab
+// (the run-and-drive lesson), the arrow toward the mission's step, the mission tooltip, the dialog
+// viewer with its two panels, the cut-scene camera and the sun that missions switch off indoors,
+// and the missions' AI on the hero. Blank art; UI under the city's UIRoot (Scenes.Startup.cs).
 using System.Collections.Generic;
 using PrilaVan;
 using UnityEngine;
@@ -40,13 +40,9 @@ public static partial class Scenes
     /// <summary>The story missions by number (MiniKostilMissionController.MissionPath); the host makes the first.</summary>
     public static readonly string[] StoryMissionPaths = { "Missions/Mission1", "Missions/Mission2", "Missions/Mission3", "Missions/Mission4" };
 
-    /// <summary>Where the first mission's step waits for the hero: the roof of the house.</summary>
-    public static readonly Vector3 StoryRoof = new Vector3(0, 0, 40);
-
     /// <summary>
     /// "MissionController" (MiniKostilMissionController) with its labels of a mission's end under
-    /// "MissionUI", and the first mission: one sub-mission whose step (Destination) waits on the
-    /// roof, then a cut scene (CutScene1_3) whose only point ends mission 1.
+    /// "MissionUI", and the first mission: one sub-mission, the run-and-drive lesson.
     /// </summary>
     static void MissionController(GameObject ui)
     {
@@ -71,35 +67,81 @@ public static partial class Scenes
         Resources.RegisterPrefab(StoryMissionPaths[0], () =>
         {
             WholeMissionControllerSpawner mission = new GameObject("Mission1").AddComponent<WholeMissionControllerSpawner>();
-            ShopSet(mission, "m_SubMissions", new List<SubMission> { EngineLoop.Prefab(StoryPart).GetComponent<SubMission>() });
+            ShopSet(mission, "m_SubMissions", new List<SubMission> { EngineLoop.Prefab(RunDriveLesson).GetComponent<SubMission>() });
             return mission.gameObject;
         });
     }
 
-    static GameObject StoryPart()
+    /// <summary>
+    /// The first mission's sub-mission, "Mission" (NewRunDriveTutorial_GameScene1): the hero's place
+    /// at the centre, the car's zone 5 m aside with the car's spawner, two fences' spawners 20 m
+    /// ahead and the target zone 40 m ahead; its steps (Destination) wait on the lesson: in the car
+    /// (a step the hero goes back to on leaving the car), a fence down, the target reached.
+    /// </summary>
+    static GameObject RunDriveLesson()
     {
         SubMission part = new GameObject("SubMission1").AddComponent<SubMission>();
         GameObject go = WeaponChild(part.gameObject, "Mission");
         go.SetActive(false);
-        Destination roof = WeaponChild(go, "Roof").AddComponent<Destination>();
-        roof.transform.position = StoryRoof;
-        GoToHouseMission mission = go.AddComponent<GoToHouseMission>();
-        ShopSet(mission, "m_Tasks", new List<SimpleWaypoint> { roof });
-        ShopSet(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
-        ShopSet(mission, "gotoInTrigger", WeaponChild(go, "Door").AddComponent<TriggerZone>());
-        ShopSet(mission, "targetTeleport", WeaponChild(go, "Inside").transform);
-        ShopSet(mission, "looooooooook", roof.transform);
-        part.Mission = mission;
-
-        GameObject after = WeaponChild(part.gameObject, "After");
-        after.SetActive(false);
-        CutScene1_3 scene = after.AddComponent<CutScene1_3>();
-        ShopSet(scene, "m_PlayerPos", roof.transform);
-        CameraControlPoint point = new CameraControlPoint { Position = roof.transform, OnEnd = new UnityEngine.Events.UnityEvent() };
-        point.OnEnd.AddListener(scene.End);
-        part.After = after.AddComponent<CameraEffectCutScene>();
-        ShopSet(part.After, "m_ControlPoints", new List<CameraControlPoint> { point });
+        PrilaVan.NewRunDriveTutorial_GameScene1 lesson = go.AddComponent<PrilaVan.NewRunDriveTutorial_GameScene1>();
+        ShopSet(lesson, "m_PlayerPos", WeaponChild(go, "PlayerPos").transform);
+        TriggerZone carZone = LessonPlace(go, "CarZone", new Vector3(5, 0, 0)).AddComponent<TriggerZone>();
+        TriggerZone target = LessonPlace(go, "TargetZone", new Vector3(5, 0, 40)).AddComponent<TriggerZone>();
+        ShopSet(lesson, "m_CarTriggerZone", carZone);
+        ShopSet(lesson, "m_CarTargetTriggerZone", target);
+        SpawnerForWaypoint car = LessonSpawner(go, "Car", new Vector3(5, 0, 3), () => Car(CarsKinds.GrandTur));
+        ShopSet(lesson, "m_CarSpawner", car);
+        System.Func<GameObject> fence = () =>
+        {
+            GameObject one = new GameObject("Fence");
+            one.AddComponent<BoxCollider>().size = new Vector3(3, 2, 0.2f);
+            one.AddComponent<DestructibleObjectOnCollision>();
+            return one;
+        };
+        ShopSet(lesson, "m_Zabor1", LessonSpawner(go, "Fence1", new Vector3(3, 0, 20), fence));
+        ShopSet(lesson, "m_Zabor2", LessonSpawner(go, "Fence2", new Vector3(7, 0, 20), fence));
+        GameObject fences = WeaponChild(go, "Fences");
+        fences.transform.localPosition = new Vector3(5, 0, 20);
+        ShopSet(lesson, "m_Tasks", new List<SimpleWaypoint>
+        {
+            LessonStep(lesson, carZone.transform, "GoToCar_Condition", true),
+            LessonStep(lesson, fences.transform, "OnTrigger_DestroyedZabor", false),
+            LessonStep(lesson, target.transform, "DriveToHome_Condition", false)
+        });
+        ShopSet(lesson, "m_HiddenTasks", new List<SimpleWaypoint>());
+        part.Mission = lesson;
         return part.gameObject;
+    }
+
+    static GameObject LessonPlace(GameObject lesson, string name, Vector3 position)
+    {
+        GameObject place = WeaponChild(lesson, name);
+        place.transform.localPosition = position;
+        BoxCollider box = place.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(4, 3, 4);
+        return place;
+    }
+
+    static SpawnerForWaypoint LessonSpawner(GameObject lesson, string name, Vector3 position, System.Func<GameObject> prefab)
+    {
+        SpawnerForWaypoint spawner = WeaponChild(lesson, name).AddComponent<SpawnerForWaypoint>();
+        spawner.transform.localPosition = position;
+        ShopSet(spawner, "m_Prefab", EngineLoop.Prefab(prefab));
+        return spawner;
+    }
+
+    /// <summary>A step of the lesson, done anywhere once the lesson's check (a [DoNotRename] method) holds.</summary>
+    static Destination LessonStep(PrilaVan.NewRunDriveTutorial_GameScene1 lesson, Transform place, string check, bool important)
+    {
+        Destination step = WeaponChild(lesson.gameObject, check).AddComponent<Destination>();
+        ShopSet(step, "m_Target", place);
+        ShopSet(step, "m_Radius", -1f);
+        ShopSet(step, "m_ImportantTask", important);
+        ShopSet(step.m_Condition, "Target", lesson.gameObject);
+        ShopSet(step.m_Condition, "Script", typeof(PrilaVan.NewRunDriveTutorial_GameScene1).FullName);
+        ShopSet(step.m_Condition, "Event", check);
+        return step;
     }
 
     /// <summary>

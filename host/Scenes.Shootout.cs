@@ -171,7 +171,8 @@ public static partial class Scenes
 
     /// <summary>
     /// "SplashTutorial": the lessons' panel under the game's UI, its hand (its parent hidden until
-    /// a lesson), fingers, texts, buttons and background, the "HOLD" label of the shooting lessons
+    /// a lesson), fingers, texts, the car-seat button, the background that a tap closes the
+    /// driving and moving pages on, those pages and the car-seat page, the "HOLD" label of the shooting lessons
     /// and the finger, trace and eight finger points (four per enemy) of the shoot-out lesson.
     /// </summary>
     static void LessonScreen(GameObject ui)
@@ -186,11 +187,25 @@ public static partial class Scenes
         ShopSet(splash, "handCurve", AnimationCurve.Linear(0, 0, 1, 1));
         ShopSet(splash, "buttonText", StartupChild(panel, "ButtonText").AddComponent<Text>());
         ShopSet(splash, "button", StartupChild(panel, "Button").AddComponent<UIPointerDownUpElements>());
-        ShopSet(splash, "m_InteractiveButtons", StartupChild(panel, "Buttons").AddComponent<UIPointerDownUpElements>());
+        GameObject buttons = StartupChild(panel, "Buttons");
+        UIPointerDownUpElements seat = buttons.AddComponent<UIPointerDownUpElements>();
+        seat.Elements = new[] { new UIPointerDownUpElements.Element { ID = 0, Image = StartupChild(buttons, "Seat").AddComponent<Image>() } };
+        ShopSet(splash, "m_InteractiveButtons", seat);
         GameObject back = StartupChild(panel, "Background");
-        back.AddComponent<Image>();
-        ShopSet(splash, "m_BackGround", back.AddComponent<UIPointerDownUpElements>());
-        ShopSet(splash, "textElem", new PrilaVan.SplashTutorial.TextElements[0]);
+        UIPointerDownUpElements backTap = back.AddComponent<UIPointerDownUpElements>();
+        backTap.Elements = new[] { new UIPointerDownUpElements.Element { ID = 0, Image = back.AddComponent<Image>() } };
+        ShopSet(splash, "m_BackGround", backTap);
+        // The run-and-drive lesson's pages, in the order of their kinds (the panel takes page 2 for Moving).
+        int[] labels = { 5, 1, 2 };
+        PrilaVan.SplashTutorial.TextElements[] pages = new PrilaVan.SplashTutorial.TextElements[labels.Length];
+        for (int i = 0; i < pages.Length; i++)
+        {
+            pages[i] = new PrilaVan.SplashTutorial.TextElements { Type = (PrilaVan.SplashTutorialType)i, Texts = new PrilaVan.SplashTutorial.TextInfo[labels[i]] };
+            pages[i].GO = StartupChild(panel, pages[i].Type.ToString());
+            for (int j = 0; j < labels[i]; j++)
+                pages[i].Texts[j] = new PrilaVan.SplashTutorial.TextInfo { Txt = StartupChild(pages[i].GO, "Text" + j).AddComponent<Text>() };
+        }
+        ShopSet(splash, "textElem", pages);
         ShopSet(splash, "m_ForShootingTutorial", StartupChild(panel, "Hold").AddComponent<Text>());
         ShopSet(splash, "m_ForShootoutTutorial", (RectTransform)StartupChild(panel, "Finger").transform);
         ShopSet(splash, "m_ForShootoutTraceTutorial", (RectTransform)StartupChild(panel, "FingerTrace").transform);

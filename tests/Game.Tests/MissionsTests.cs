@@ -92,6 +92,7 @@ public class MissionsTests : TestWorld
     /// <summary>The city's dialog viewer (host/Scenes.Missions.cs) with its two panels.</summary>
     static DialogViewer Viewer(out UIPanelMacroDialog dialog, out UIPanelMiniDialog message)
     {
+        MiniKostilMissionController.BlockStartMission = true;
         StaticData.LoadPD();
         SceneManager.LoadScene(2);
         Frames(1);
@@ -178,8 +179,7 @@ public class MissionsTests : TestWorld
         UIPanelMiniDialog message;
         DialogViewer viewer = Viewer(out dialog, out message);
         Text text = MissionTooltip.Instance.GetComponentInChildren<Text>(true);
-        // The first mission's step is on it from the start; hidden, it goes.
-        Assert.Equal("Get on the roof", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        // Hidden, it goes.
         MissionTooltip.Hide();
         Assert.False(MissionTooltip.Instance.gameObject.activeSelf);
 
@@ -301,9 +301,13 @@ public class MissionsTests : TestWorld
         Assert.True(made == null);
     }
 
-    /// <summary>The city with its hero (host/Scenes.Hero.cs) at the city's centre.</summary>
-    static MiniKostilMissionController CityWithHero(out CharacterInfo hero)
+    /// <summary>
+    /// The city with its hero (host/Scenes.Hero.cs) at the city's centre; without
+    /// <paramref name="story"/> no story mission starts (the first one, a lesson, holds the city).
+    /// </summary>
+    static MiniKostilMissionController CityWithHero(out CharacterInfo hero, bool story = false)
     {
+        MiniKostilMissionController.BlockStartMission = !story;
         StaticData.LoadPD();
         SceneManager.LoadScene(2);
         // The traffic's spawner, while the traffic's builder waits on its classes (TRAFFIC_BUILT).
@@ -321,32 +325,116 @@ public class MissionsTests : TestWorld
         return condition();
     }
 
-    [Fact]
-    public void FirstMissionStartsWithTheCityAndItsStepTriggersOnTheRoof()
+    /// <summary>Taps the lessons' panel where its page closes (its background, or its car-seat button) once it takes taps.</summary>
+    static void Tap(string where)
     {
-        CharacterInfo hero;
-        MiniKostilMissionController missions = CityWithHero(out hero);
-        Assert.True(missions.HaveMission);
-        WholeMissionControllerSpawner mission = Object.FindObjectOfType<WholeMissionControllerSpawner>();
-        Assert.NotNull(mission);
-        Destination roof = mission.GetComponentInChildren<Destination>();
-        Assert.NotNull(roof);
-        Frames(10);
-        Assert.False(roof.IsActivated());
+        Frames(46);
+        UIPointerDownUpElements buttons = (UIPointerDownUpElements)typeof(SplashTutorial)
+            .GetField(where, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SplashTutorial.I);
+        buttons.DownTrigger(0);
+        buttons.UpTrigger(0);
+        Frames(1);
+    }
 
-        hero.TF.position = Scenes.StoryRoof;
-        Assert.True(Until(roof.IsActivated, 10));
+    static T Field<T>(object target, string field)
+    {
+        return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    /// <summary>
+    /// The hero takes the first mission's lesson (NewRunDriveTutorial_GameScene1) to its end: he
+    /// closes the moving page, walks into the car's zone, takes the car-seat page's button and
+    /// closes the driving page, breaks a fence with the car and drives it into the target zone.
+    /// After each of these steps (0 to 4) <paramref name="step"/> is told.
+    /// </summary>
+    static void PlayLesson(CharacterInfo hero, System.Action<NewRunDriveTutorial_GameScene1, int> step)
+    {
+        NewRunDriveTutorial_GameScene1 lesson = null;
+        Assert.True(Until(() => (lesson = Object.FindObjectOfType<NewRunDriveTutorial_GameScene1>()) != null, 10));
+        Frames(1);
+        step(lesson, 0);
+        Tap("m_BackGround");
+        TriggerZone carZone = Field<TriggerZone>(lesson, "m_CarTriggerZone");
+        hero.TF.position = carZone.transform.position;
+        carZone.gameObject.SendMessage("OnTriggerEnter", hero.GetComponent<Collider>());
+        step(lesson, 1);
+        Tap("m_InteractiveButtons");
+        Frames(10);
+        Tap("m_BackGround");
+        Collider car = Field<SpawnerForWaypoint>(lesson, "m_CarSpawner").Get().GetComponent<Collider>();
+        step(lesson, 2);
+        GameObject fence = Field<SpawnerForWaypoint>(lesson, "m_Zabor2").Get();
+        car.transform.position = fence.transform.position;
+        fence.SendMessage("OnCollisionEnter", new Collision(car, new Vector3(0, 0, 10), Vector3.zero));
+        Frames(1);
+        step(lesson, 3);
+        TriggerZone target = Field<TriggerZone>(lesson, "m_CarTargetTriggerZone");
+        car.transform.position = target.transform.position;
+        target.gameObject.SendMessage("OnTriggerEnter", car);
+        Frames(1);
+        step(lesson, 4);
+    }
+
+    /// <summary>
+    /// The city starts mission 1, the run-and-drive lesson: its start takes the black screen away
+    /// and shows the moving page (the game stands paused); its steps follow the hero into the car,
+    /// through a fence and into the target zone, the analytics that mission 1 set up report the
+    /// seat, the checkpoint and the end, and the mission is gone.
+    /// </summary>
+    [Fact]
+    public void FirstMissionIsTheRunAndDriveLessonWhoseStepsFollowTheHero()
+    {
+        // The analytics of earlier tests' cities stay on the lesson's static events (nothing takes them off when a city goes).
+        foreach (string e in new[] { "PlayerSeatInVehicle", "PlayerGoToCheckpoint", "End" })
+            typeof(NewRunDriveTutorial_GameScene1).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        CharacterInfo hero;
+        MiniKostilMissionController missions = CityWithHero(out hero, true);
+        Assert.True(missions.HaveMission);
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            PlayLesson(hero, (lesson, step) =>
+            {
+                string task = lesson.GetCurrentTask() == null ? null : lesson.GetCurrentTask().name;
+                switch (step)
+                {
+                    case 0:
+                        Assert.False(BlackScreen.Instance.Image.enabled);
+                        Assert.True(GameController.Paused);
+                        Assert.Equal("GoToCar_Condition", task);
+                        break;
+                    case 2:
+                        Assert.True(PlayerController.I.VehicleControl.IsCurrentVehicle(Field<VehicleInfo>(lesson, "m_VehicleInfo")));
+                        Assert.False(GameController.Paused);
+                        Assert.Equal("OnTrigger_DestroyedZabor", task);
+                        break;
+                    case 3:
+                        Assert.Equal("DriveToHome_Condition", task);
+                        break;
+                }
+            });
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        const string tag = "[Log] AppMetrica event: <Mission NewTutorial> ";
+        Assert.Equal(new[] { "Игрок сел в транспорт", "Игрок доехал до точки", "Миссия завершена" },
+            System.Array.ConvertAll(System.Array.FindAll(log.ToString().Split('\n'), l => l.StartsWith(tag)), l => l.Substring(tag.Length).TrimEnd()));
+        Assert.True(Until(() => Object.FindObjectOfType<WholeMissionControllerSpawner>() == null, 10));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
     [Fact]
     public void FinishingTheFirstMissionPaysSavesAndOffersTheNext()
     {
         CharacterInfo hero;
-        MiniKostilMissionController missions = CityWithHero(out hero);
+        MiniKostilMissionController missions = CityWithHero(out hero, true);
         int money = PlayerController.I.ControlCurrency.Money, completed = 0;
         missions.CompleteMission += id => completed = id;
-        hero.TF.position = Scenes.StoryRoof;
-        Assert.True(Until(() => completed != 0, 300));
+        PlayLesson(hero, (lesson, step) => { });
 
         Assert.Equal(1, completed);
         Assert.Equal(money + 1000, PlayerController.I.ControlCurrency.Money);
@@ -358,14 +446,69 @@ public class MissionsTests : TestWorld
         Assert.True(Until(() => MobilePhoneControl.I.State != MobilePhoneControl.MobileState.Empty, 400));
     }
 
+    /// <summary>
+    /// GoToHouseMission (a step of a later mission, with a door and a place inside) and the
+    /// CutScene1_3 after it, as one sub-mission: the door fades the screen and moves the hero
+    /// inside, where the step waiting for it ends the step; the cut scene's end completes mission 1.
+    /// </summary>
+    [Fact]
+    public void TheDoorStepMovesTheHeroInsideAndTheCutSceneAfterItCompletesMissionOne()
+    {
+        CharacterInfo hero;
+        MiniKostilMissionController missions = CityWithHero(out hero);
+        int completed = 0;
+        missions.CompleteMission += id => completed = id;
+        Transform inside = null;
+        GameObject part = EngineLoop.Prefab(() =>
+        {
+            SubMission sub = new GameObject("SubMission").AddComponent<SubMission>();
+            GameObject go = new GameObject("Mission");
+            go.transform.SetParent(sub.transform);
+            go.SetActive(false);
+            GoToHouseMission mission = go.AddComponent<GoToHouseMission>();
+            Set(mission, "targetTeleport", inside = new GameObject("Inside").transform);
+            inside.SetParent(go.transform);
+            inside.position = new Vector3(0, 0, 40);
+            Set(mission, "gotoInTrigger", go.AddComponent<TriggerZone>());
+            Set(mission, "looooooooook", inside);
+            Destination step = Step("Step", inside, null, null);
+            step.transform.SetParent(go.transform);
+            Set(step.m_Condition, "Target", go);
+            Set(step.m_Condition, "Script", "PrilaVan.GoToHouseMission");
+            Set(step.m_Condition, "Event", "CheckGotoInTrigger");
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { step });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+            sub.Mission = mission;
+            GameObject after = new GameObject("After");
+            after.transform.SetParent(sub.transform);
+            after.SetActive(false);
+            CutScene1_3 scene = after.AddComponent<CutScene1_3>();
+            Set(scene, "m_PlayerPos", inside);
+            CameraControlPoint point = new CameraControlPoint { Position = inside, OnEnd = new UnityEngine.Events.UnityEvent() };
+            point.OnEnd.AddListener(scene.End);
+            sub.After = after.AddComponent<CameraEffectCutScene>();
+            Set(sub.After, "m_ControlPoints", new List<CameraControlPoint> { point });
+            return sub.gameObject;
+        });
+        EngineLoop.Build(() => Set(new GameObject("Whole").AddComponent<WholeMissionControllerSpawner>(), "m_SubMissions", new List<SubMission> { part.GetComponent<SubMission>() }));
+        Frames(2);
+        Object.FindObjectOfType<GoToHouseMission>().gameObject.SendMessage("OnTriggerEnter", hero.GetComponent<Collider>());
+        Assert.True(Until(() => hero.TF.position == new Vector3(0, 0, 40), 100));
+        Assert.Equal(0, completed);
+        Assert.True(Until(() => completed == 1, 400));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
     [Fact]
     public void AFailedMissionAsksToTryAgainAndThenStartsOver()
     {
         CharacterInfo hero;
-        MiniKostilMissionController missions = CityWithHero(out hero);
+        MiniKostilMissionController missions = CityWithHero(out hero, true);
         int failed = -1;
         missions.FailMission += id => failed = id;
         WholeMissionControllerSpawner mission = Object.FindObjectOfType<WholeMissionControllerSpawner>();
+        // The lesson has no failure of its own: its sub-mission fails as any other, through the mission's OnMissionFailed.
+        Tap("m_BackGround");
         mission.GetComponentInChildren<SubMission>().Mission.OnMissionFailed(hero.gameObject);
 
         // Two seconds later the loss dialog asks; "Try again" ends the mission as failed.
@@ -378,6 +521,7 @@ public class MissionsTests : TestWorld
         // Three seconds later mission 1 starts over.
         Assert.True(Until(() => Object.FindObjectOfType<WholeMissionControllerSpawner>() != null, 400));
         Assert.True(missions.HaveMission);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
     [Fact]
@@ -385,7 +529,7 @@ public class MissionsTests : TestWorld
     {
         PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
         CharacterInfo hero;
-        MiniKostilMissionController missions = CityWithHero(out hero);
+        MiniKostilMissionController missions = CityWithHero(out hero, true);
         Assert.Null(Object.FindObjectOfType<WholeMissionControllerSpawner>());
         Assert.False(missions.HaveMission);
 

@@ -14,7 +14,8 @@ public abstract class TestWorld : IDisposable
     protected TestWorld()
     {
         EngineLoop.Reset();
-        // No story mission starts unless a test asks for it: the first one, a lesson, holds the city (pause, hero, walkers, police).
+        // No story mission starts unless a test asks for it: the first one, a lesson, holds the city
+        // (pause, hero, walkers, police).
         MiniKostilMissionController.BlockStartMission = true;
         // The same random draws each run (the city's bonuses, walkers and offers draw at random).
         UnityEngine.Random.InitState(1);

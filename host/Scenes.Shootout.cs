@@ -176,8 +176,9 @@ public static partial class Scenes
         UIPointerDownUpElements backTap = back.AddComponent<UIPointerDownUpElements>();
         backTap.Elements = new[] { new UIPointerDownUpElements.Element { ID = 0, Image = back.AddComponent<Image>() } };
         ShopSet(splash, "m_BackGround", backTap);
-        // The run-and-drive lesson's pages, in the order of their kinds (the panel takes page 2 for Moving).
-        int[] labels = { 5, 1, 2 };
+        // The lessons' pages, one a kind in the kinds' order (the panel takes page 2 for Moving), with
+        // the labels SetTexts fills.
+        int[] labels = { 5, 1, 2, 1 };
         PrilaVan.SplashTutorial.TextElements[] pages = new PrilaVan.SplashTutorial.TextElements[labels.Length];
         for (int i = 0; i < pages.Length; i++)
         {

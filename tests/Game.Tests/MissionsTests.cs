@@ -442,8 +442,12 @@ public class MissionsTests : TestWorld
         Assert.Equal("1000", missions.MissionUI.Completed.RewardCoinsText.text);
         Assert.False(missions.HaveMission);
 
-        // Three seconds later the second mission is offered by a call.
+        // Three seconds later the second mission is offered by a call; at five the lessons' panel
+        // points at the plus button (hidden meanwhile) and pauses the game.
         Assert.True(Until(() => MobilePhoneControl.I.State != MobilePhoneControl.MobileState.Empty, 400));
+        Assert.True(Until(() => GameController.Paused, 200));
+        Assert.True(GameObject.Find("SplashTutorial").transform.Find("PlusButton").gameObject.activeSelf);
+        Assert.False(BonusesController.Instance.PlusButton.gameObject.activeSelf);
     }
 
     /// <summary>

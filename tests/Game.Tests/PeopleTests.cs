@@ -301,4 +301,30 @@ public class PeopleTests : TestWorld
         Assert.Equal(1, told);
         Assert.All(cars, c => Assert.True(c.Get().GetComponent<GroundVehicle>().Details.PoliceFlasher.IsActive));
     }
+    /// <summary>
+    /// A walker at liberty reacts now and then (a random draw) to the hero coming within its
+    /// personal space: it may turn its head to look at him while he stands in front of it, and it
+    /// stops looking once he is away again.
+    /// </summary>
+    [Fact]
+    public void AWalkerTheHeroComesNearMayLookAtHimUntilHeLeaves()
+    {
+        WalkerController walker = Walkers().First(w => w.GetComponent<NPC_HumanAI_Controller>().currState == AI_NPC_States.FreedomState);
+        IKController.UnitLookIK look = walker.Character.IK.tl;
+        Transform hero = Player.CurrentObjectPlayerControl;
+        for (int n = 0; n < 60 && !look.LookOn; n++)
+        {
+            hero.position = walker.transform.position + walker.transform.forward * 2;
+            Frames(3);
+            if (look.LookOn) break;
+            hero.position = walker.transform.position + walker.transform.forward * 20;
+            Frames(3);
+        }
+        Assert.True(look.LookOn);
+        Assert.Equal(AI_NPC_States.FreedomState, walker.GetComponent<NPC_HumanAI_Controller>().currState);
+
+        hero.position = walker.transform.position + walker.transform.forward * 20;
+        Frames(3);
+        Assert.False(look.LookOn);
+    }
 }

@@ -39,6 +39,8 @@ public static partial class Scenes
         capsule.height = 1.8f;
         capsule.center = new Vector3(0, 0.9f, 0);
         HeroChild(go, "Hips", new Vector3(0, 1f, 0));
+        HeroChild(go, "Spine", new Vector3(0, 1.15f, 0));
+        HeroChild(go, "Chest", new Vector3(0, 1.35f, 0));
         HeroChild(go, "Head", new Vector3(0, 1.7f, 0));
         HeroChild(go, "Neck", new Vector3(0, 1.5f, 0));
         HeroChild(go, "LeftHand", new Vector3(-0.3f, 1.2f, 0.3f));

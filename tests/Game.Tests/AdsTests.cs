@@ -226,7 +226,11 @@ public class AdsTests : TestWorld, IDisposable
     public void MissionAnalyticReportsTheTeleportWindowOnceAWhileActive()
     {
         MissionAnalyticHelper.Reset();
-        EngineLoop.Build(() => new GameObject("Missions").AddComponent<MiniKostilMissionController>());
+        EngineLoop.Build(() =>
+        {
+            var controller = new GameObject("Missions").AddComponent<MiniKostilMissionController>();
+            controller.MissionUI = controller.gameObject.AddComponent<ControllerMissionUI>();
+        });
         var mission = new M2_Analytic();
 
         Assert.Equal(new[] { "<Mission Jimmy> Показалось окно телепорта", "<Mission Jimmy> Игрок телепортировался" }, Reported(() =>

@@ -37,7 +37,10 @@ public abstract class TestWorld : IDisposable
 
     public void Dispose()
     {
+        // A test fails on an exception the game's scripts threw during it.
+        int thrown = EngineLoop.ExceptionCount;
         EngineLoop.Reset();
         try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+        Assert.Equal(0, thrown);
     }
 }

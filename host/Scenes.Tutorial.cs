@@ -79,8 +79,9 @@ public static partial class Scenes
     /// The cover fight: "CoverFight" (a trigger at z -30) with TutorialCoverSystem and its one line
     /// of two cover points (TALL_R, TALL_L, their backs to the enemies) and two enemies 15 m ahead
     /// along +z (each with its life, aim point, capsule tagged Team1 and its own targeter); the
-    /// hero's cover controller and gun; on the screen the fight's pad (asleep until the fight), its
-    /// targeter, the shoot button with its label and the move-left prompt.
+    /// hero's cover controller and gun (an M-2004, its shots along the hero's forward from ahead of
+    /// his shoulders); on the screen the fight's pad (asleep until the fight), its targeter, the
+    /// shoot button with its label and the move-left prompt.
     /// </summary>
     static void TutorialCover(GameObject canvas, GameObject player, TutorialHandler handler)
     {
@@ -91,7 +92,12 @@ public static partial class Scenes
         cover.TPCam = Camera.main;
         cover.joystick = GameObject.Find("MoveJoystick");
         cover.lookTpad = GameObject.Find("LookTouchPad");
-        player.AddComponent<CoverCombatMainCharController>().gun = WeaponChild(player, "CoverGun").AddComponent<Gunfire>();
+        Gunfire gun = WeaponChild(player, "CoverGun").AddComponent<Gunfire>();
+        gun.transform.localPosition = new Vector3(0.09f, 1.5f, 1.15f);
+        gun.shootPoint = gun.transform;
+        gun.propertiesWeapon = WeaponChild(gun.gameObject, "M-2004").AddComponent<PropertiesWeapon>();
+        gun.propertiesWeapon.Type = WeaponsKinds.M_2004;
+        player.AddComponent<CoverCombatMainCharController>().gun = gun;
 
         GameObject pad = StartupChild(canvas, "CoverTouchPad");
         pad.SetActive(false);

@@ -77,11 +77,14 @@ public class NewGunFire : MonoBehaviour
         {
             GameObject gameObject = hit.collider.gameObject;
             Healther component = gameObject.GetComponentInParent<Healther>();
+            if (component != null)
+            {
+                component.SetDamage(StaticDataObjects.Weapons.GetInfo((int)propertiesWeapon.Type).Damage, false, base.gameObject, null);
+            }
             // A collider whose parent Healther is tagged Player always gets an impact effect.
             // Otherwise, colliders tagged AI get none.
             if (component != null && component.gameObject.CompareTag("Player"))
             {
-                Debug.Log("TODO: DAMAGE IN BODY DESTROYED");
                 BulletHitPoolController.I.AAAAAAAAAAAAAAAAAAAAn(hit);
             }
             else

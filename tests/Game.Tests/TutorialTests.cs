@@ -244,11 +244,16 @@ public class TutorialTests : TestWorld
         Assert.True(TutorialHandler.I.shooting);
         Assert.True(cover.ShootButton.activeSelf);
 
+        int killed = 0;
+        cover.KillOneCop += () => killed++;
         cover.ShootButton.GetComponent<EventTrigger>().OnPointerDown(Pointer(0, 0));
-        Frames(1);
+        Frames(30);
         Assert.True(anim.GetBool("fire"));
-        hero.FireCycle(); // the fire animation's event
-        Assert.Equal(hero.gun.clipSize - 1, hero.gun.currentAmmo);
+        for (int shot = 0; shot < 10 && killed == 0; shot++)
+            hero.FireCycle(); // the fire animation's event
+        Assert.Equal(1, killed);
+        Assert.True(cover.combatLines[0].lineEnemies[1].IsDead());
+        Assert.InRange(hero.gun.currentAmmo, hero.gun.clipSize - 10, hero.gun.clipSize - 1);
         Frames(60);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }

@@ -432,7 +432,6 @@ public class WeaponsTests : TestWorld
         Frames(1);
         Assert.True(anim.GetBool("fire"));
         hero.FireCycle(); // the fire animation's event
-        // The cover gun's shot only casts its ray (Gunfire's own "TODO: DAMAGE"): no health is taken.
         Assert.Equal(hero.gun.clipSize - 1, hero.gun.currentAmmo);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }

@@ -3,6 +3,7 @@
 // info tabs, the gems panel), the big map and the minimap with the icons' prefabs, the phone and
 // the black screen. Blank art; positions in screen pixels of the default 1920x1080 screen.
 // Private inspector fields are set as a scene would (ShopSet, Scenes.Shop.cs).
+// The police's stars display and siren go under the police's root (Scenes.People.cs).
 using GameMaps;
 using PrilaVan;
 using UnityEngine;
@@ -96,12 +97,33 @@ public static partial class Scenes
         panel.GemsButtonLabel = gemsButton;
 
         RectTransform stars = UIRect("PoliceStars", bar, new Vector2(1500, 1040), new Vector2(300, 60));
-        UISpritesDraw draw = stars.gameObject.AddComponent<UISpritesDraw>();
+        UIPoliceStars draw = stars.gameObject.AddComponent<UIPoliceStars>();
+        draw.OnSprite = Resources.Load<Sprite>("UI/StarOn");
+        draw.OffSprite = Resources.Load<Sprite>("UI/StarOff");
         draw.Sprites = new Image[5];
         for (int i = 0; i < draw.Sprites.Length; i++)
             draw.Sprites[i] = UIRect(UISpritesDraw.NameSprite, stars, new Vector2(1380 + 60 * i, 1040), new Vector2(50, 50)).gameObject.AddComponent<Image>();
         infoBar.PoliceStars = draw;
         panel.Stars = stars.gameObject;
+        PoliceUI(draw);
+    }
+
+    /// <summary>
+    /// Under the police's root (Scenes.People.cs), where FMPoliceInit hands them the rating's
+    /// controller: ControllerUIPolice, which shows the rating's stars, and SoundPolice, whose siren
+    /// sounds from the first star.
+    /// </summary>
+    static void PoliceUI(UIPoliceStars stars)
+    {
+        GameObject police = GameObject.Find("Police");
+        if (police == null)
+            return;
+        WeaponChild(police, "ControllerUIPolice").AddComponent<ControllerUIPolice>().Stars = stars;
+        GameObject siren = WeaponChild(police, "SoundPolice");
+        AudioSource source = siren.AddComponent<AudioSource>();
+        source.clip = new AudioClip();
+        source.loop = true;
+        ShopSet(siren.AddComponent<SoundPolice>(), "source", source);
     }
 
     static UISlider UIBar(string name, Transform parent, Vector2 position)

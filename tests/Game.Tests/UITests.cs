@@ -1,3 +1,4 @@
+using System.Linq;
 using GameMaps;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -232,5 +233,27 @@ public class UITests : TestWorld
         Frames(35);
         Assert.Equal(1, hidden);
         Assert.False(black.Image.enabled);
+    }
+    /// <summary>
+    /// Two walkers killed by the hero, a transaction window apart, make a crime rating of one star:
+    /// the info bar's stars light the first one and the siren sounds.
+    /// </summary>
+    [Fact]
+    public void ACrimeLightsThePoliceStarsAndSoundsTheSiren()
+    {
+        City();
+        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, -5);
+        Frames(2);
+        UIPoliceStars stars = GameObject.Find("PoliceStars").GetComponent<UIPoliceStars>();
+        Assert.All(stars.Sprites, s => Assert.Same(stars.OffSprite, s.sprite));
+
+        foreach (WalkerController walker in Object.FindObjectsOfType<WalkerController>().Take(2))
+        {
+            walker.Character.LifeControl.setDamage(1000, true, Player.Info.GO, Player.Info);
+            Frames(15);
+        }
+        Assert.Equal(1, ControllerMiscPolice.I.Stars);
+        Assert.Equal(new[] { stars.OnSprite, stars.OffSprite, stars.OffSprite, stars.OffSprite, stars.OffSprite }, stars.Sprites.Select(s => s.sprite));
+        Assert.True(GameObject.Find("SoundPolice").GetComponent<AudioSource>().isPlaying);
     }
 }

@@ -136,6 +136,7 @@ public static partial class Scenes
     {
         Destination step = WeaponChild(lesson.gameObject, check).AddComponent<Destination>();
         ShopSet(step, "m_Target", place);
+        MapMark(place.gameObject, "Mission", GameMaps.PriorityMapIcon.Mission, false);
         ShopSet(step, "m_Radius", -1f);
         ShopSet(step, "m_ImportantTask", important);
         ShopSet(step.m_Condition, "Target", lesson.gameObject);

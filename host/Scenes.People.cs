@@ -43,6 +43,8 @@ public static partial class Scenes
         GroundVehDetails details = car.GetComponent<GroundVehDetails>();
         details.Police = true;
         details.PoliceFlasher = new Flasher();
+        details.PoliceFlasher.MapObj = MapMark(car, "Police", GameMaps.PriorityMapIcon.Default, true);
+        details.PoliceFlasher.MapObj.enabled = false;
         return car;
     }
 

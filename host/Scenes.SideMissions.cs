@@ -45,7 +45,7 @@ public static partial class Scenes
         cars.FinalCheckpoint.position = new Vector3(40, 0, 40);
 
         // The mark over a mission's car on the map.
-        Resources.RegisterPrefab("Map/Icon", () => new GameObject("Icon").AddComponent<IconFollower>().gameObject);
+        Resources.RegisterPrefab("Map/Icon", () => MapMark(new GameObject("Icon").AddComponent<IconFollower>().gameObject, "Car", GameMaps.PriorityMapIcon.Default, true).gameObject);
 
         CheckpointsCars route = new GameObject("CheckpointsCars").AddComponent<CheckpointsCars>();
         route.MainCheckPoint = SideZone(route.gameObject, "MainCheckPoint");

@@ -3,7 +3,9 @@
 // info tabs, the gems panel), the big map and the minimap with the icons' prefabs, the phone and
 // the black screen. Blank art; positions in screen pixels of the default 1920x1080 screen.
 // Private inspector fields are set as a scene would (ShopSet, Scenes.Shop.cs).
-// The police's stars display and siren go under the police's root (Scenes.People.cs).
+// The police's stars display and siren go under the police's root (Scenes.People.cs); the maps
+// mark the places the other parts of the city built (MapMarks) and, where those are built, the
+// police cars, the story mission's steps and the side missions' car (MapMark).
 using GameMaps;
 using PrilaVan;
 using UnityEngine;
@@ -210,6 +212,37 @@ public static partial class Scenes
         control.BigMap = bigMap;
         control.MiniMap = miniMap;
         control.MapObjects = objects;
+        MapMarks();
+    }
+
+    /// <summary>
+    /// The marks on the maps of what the city holds in its places, shown at any distance: the
+    /// quest givers, the doors of the shops and of the house, the garage and the pay-and-spray.
+    /// </summary>
+    static void MapMarks()
+    {
+        foreach (OSM.OSMQuestGiver giver in Object.FindObjectsOfType<OSM.OSMQuestGiver>())
+            MapMark(giver.gameObject, "QuestGiver", PriorityMapIcon.Default, false);
+        foreach (MapInteractiveObject door in Object.FindObjectsOfType<MapInteractiveObject>())
+            MapMark(door.gameObject, door.Type.ToString(), PriorityMapIcon.Default, false);
+        foreach (GarageController garage in Object.FindObjectsOfType<GarageController>())
+            MapMark(garage.gameObject, "Garage", PriorityMapIcon.Default, false);
+        foreach (PayAndSpray spray in Object.FindObjectsOfType<PayAndSpray>())
+            MapMark(spray.gameObject, "PayAndSpray", PriorityMapIcon.Default, false);
+    }
+
+    /// <summary>
+    /// An object's mark on the big map and the minimap (its icon "Map/Icons/" + icon), shown at any
+    /// distance from the hero (a negative MaxDist); a moving object's mark follows it.
+    /// </summary>
+    static MappedObject MapMark(GameObject go, string icon, PriorityMapIcon priority, bool moves)
+    {
+        MappedObject mark = go.AddComponent<MappedObject>();
+        mark.Sprite = Resources.Load<Sprite>("Map/Icons/" + icon);
+        mark.StaticPriority = priority;
+        mark.MaxDist = -1f;
+        mark.StaticPos = mark.StaticRot = !moves;
+        return mark;
     }
 
     /// <summary>

@@ -35,27 +35,35 @@ public class UITests : TestWorld
         Frames(1);
     }
 
+    static void Tap(UIPointerDownUpElements button)
+    {
+        button.DownTrigger(0);
+        button.UpTrigger(0);
+        Frames(1);
+    }
+
+    /// <summary>
+    /// A tap on the minimap opens the big map with its camera; the weapon shop's door, 30 m from
+    /// the hero, stands on it with its icon where it is in the city. Zoomed out twice as far, the
+    /// icons are scaled twice to keep their size on the screen. The info tabs' back button closes it.
+    /// </summary>
     [Fact]
-    public void TheBigMapShowsWithItsCameraAndIconsStandOnItWhereTheirObjectsAre()
+    public void TheMinimapOpensTheBigMapWithTheCitysPlacesOnIt()
     {
         City();
+        Tap(GameObject.Find("GamePanel").GetComponent<UIGamePanel>().ButtonMiniMap);
         NewMapController map = NewMapController.I;
-        map.Show(true);
-        // The panel lies in the info tabs of the pause panel, hidden while the game runs.
-        Assert.True(map.MapPanel.activeSelf && map.MapCamera.enabled);
+        Assert.True(map.MapPanel.activeInHierarchy && map.MapCamera.enabled);
+        Sprite door = GameObject.Find("WeaponShopEntrance").GetComponent<MappedObject>().Sprite;
+        SpriteRenderer icon = GameObject.Find("MapIcons").GetComponentsInChildren<SpriteRenderer>().Single(i => i.sprite == door);
+        // Under the map's camera, at the icons' height whatever the object's.
+        Assert.Equal(new Vector3(30, 275, 0), icon.transform.position);
 
-        // Zoomed out twice as far, the icons are scaled twice to keep their size on the screen.
         map.MapCamera.orthographicSize *= 2;
         NewMapController.UpdatePositionIcons();
         Assert.Equal(2f, map.mapScaleFactor);
 
-        MapIcon icon = Object.Instantiate(PrefabsData.Get("IconMap")).GetComponent<MapIcon>();
-        icon.SetParent(GameObject.Find("MapIcons").transform);
-        icon.SetPos(new Vector3(120, 3, -40));
-        // Under the map's camera, at the icons' height whatever the object's.
-        Assert.Equal(new Vector3(120, 275, -40), icon.transform.position);
-
-        map.Show(false);
+        Tap(map.MapPanel.GetComponentInParent<TabButtonsControl>().BackButton);
         Assert.False(map.MapPanel.activeSelf || map.MapCamera.enabled);
     }
 
@@ -234,6 +242,7 @@ public class UITests : TestWorld
         Assert.Equal(1, hidden);
         Assert.False(black.Image.enabled);
     }
+
     /// <summary>
     /// Two walkers killed by the hero, a transaction window apart, make a crime rating of one star:
     /// the info bar's stars light the first one and the siren sounds.

@@ -3,6 +3,9 @@
 // info tabs, the gems panel), the big map and the minimap with the icons' prefabs, the phone and
 // the black screen. Blank art; positions in screen pixels of the default 1920x1080 screen.
 // Private inspector fields are set as a scene would (ShopSet, Scenes.Shop.cs).
+// The police's stars display and siren go under the police's root (Scenes.People.cs); the maps
+// mark the places the other parts of the city built (MapMarks) and, where those are built, the
+// police cars, the story mission's steps and the side missions' car (MapMark).
 using GameMaps;
 using PrilaVan;
 using UnityEngine;
@@ -96,12 +99,33 @@ public static partial class Scenes
         panel.GemsButtonLabel = gemsButton;
 
         RectTransform stars = UIRect("PoliceStars", bar, new Vector2(1500, 1040), new Vector2(300, 60));
-        UISpritesDraw draw = stars.gameObject.AddComponent<UISpritesDraw>();
+        UIPoliceStars draw = stars.gameObject.AddComponent<UIPoliceStars>();
+        draw.OnSprite = Resources.Load<Sprite>("UI/StarOn");
+        draw.OffSprite = Resources.Load<Sprite>("UI/StarOff");
         draw.Sprites = new Image[5];
         for (int i = 0; i < draw.Sprites.Length; i++)
             draw.Sprites[i] = UIRect(UISpritesDraw.NameSprite, stars, new Vector2(1380 + 60 * i, 1040), new Vector2(50, 50)).gameObject.AddComponent<Image>();
         infoBar.PoliceStars = draw;
         panel.Stars = stars.gameObject;
+        PoliceUI(draw);
+    }
+
+    /// <summary>
+    /// Under the police's root (Scenes.People.cs), where FMPoliceInit hands them the rating's
+    /// controller: ControllerUIPolice, which shows the rating's stars, and SoundPolice, whose siren
+    /// sounds from the first star.
+    /// </summary>
+    static void PoliceUI(UIPoliceStars stars)
+    {
+        GameObject police = GameObject.Find("Police");
+        if (police == null)
+            return;
+        WeaponChild(police, "ControllerUIPolice").AddComponent<ControllerUIPolice>().Stars = stars;
+        GameObject siren = WeaponChild(police, "SoundPolice");
+        AudioSource source = siren.AddComponent<AudioSource>();
+        source.clip = new AudioClip();
+        source.loop = true;
+        ShopSet(siren.AddComponent<SoundPolice>(), "source", source);
     }
 
     static UISlider UIBar(string name, Transform parent, Vector2 position)
@@ -188,6 +212,37 @@ public static partial class Scenes
         control.BigMap = bigMap;
         control.MiniMap = miniMap;
         control.MapObjects = objects;
+        MapMarks();
+    }
+
+    /// <summary>
+    /// The marks on the maps of what the city holds in its places, shown at any distance: the
+    /// quest givers, the doors of the shops and of the house, the garage and the pay-and-spray.
+    /// </summary>
+    static void MapMarks()
+    {
+        foreach (OSM.OSMQuestGiver giver in Object.FindObjectsOfType<OSM.OSMQuestGiver>())
+            MapMark(giver.gameObject, "QuestGiver", PriorityMapIcon.Default, false);
+        foreach (MapInteractiveObject door in Object.FindObjectsOfType<MapInteractiveObject>())
+            MapMark(door.gameObject, door.Type.ToString(), PriorityMapIcon.Default, false);
+        foreach (GarageController garage in Object.FindObjectsOfType<GarageController>())
+            MapMark(garage.gameObject, "Garage", PriorityMapIcon.Default, false);
+        foreach (PayAndSpray spray in Object.FindObjectsOfType<PayAndSpray>())
+            MapMark(spray.gameObject, "PayAndSpray", PriorityMapIcon.Default, false);
+    }
+
+    /// <summary>
+    /// An object's mark on the big map and the minimap (its icon "Map/Icons/" + icon), shown at any
+    /// distance from the hero (a negative MaxDist); a moving object's mark follows it.
+    /// </summary>
+    static MappedObject MapMark(GameObject go, string icon, PriorityMapIcon priority, bool moves)
+    {
+        MappedObject mark = go.AddComponent<MappedObject>();
+        mark.Sprite = Resources.Load<Sprite>("Map/Icons/" + icon);
+        mark.StaticPriority = priority;
+        mark.MaxDist = -1f;
+        mark.StaticPos = mark.StaticRot = !moves;
+        return mark;
     }
 
     /// <summary>

@@ -19,6 +19,14 @@ public class TriggerZone : TriggerElement, IContactEnter
         get { return transform; }
     }
 
+    /// <summary>
+    /// The conditions hold from the start, whatever Awake a subclass declares.
+    /// </summary>
+    public TriggerZone()
+    {
+        Conditions = ConditionsPredicates.AAAAAAAAAAAAAAxj;
+    }
+
     private void Awake()
     {
         InitAwake();
@@ -26,7 +34,6 @@ public class TriggerZone : TriggerElement, IContactEnter
 
     protected virtual void InitAwake()
     {
-        Conditions = ConditionsPredicates.AAAAAAAAAAAAAAxj;
     }
 
     /// <summary>

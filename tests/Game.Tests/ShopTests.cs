@@ -52,13 +52,18 @@ public class ShopTests : TestWorld
     }
 
     [Fact]
-    public void TheShopPanelSellsTheShownWeaponForItsPrice()
+    public void ThroughItsDoorTheShopPanelSellsTheShownWeaponForItsPrice()
     {
         WholeCity();
         ControllerShopWeapons shop = Object.FindObjectOfType<ControllerShopWeapons>();
         PlayerController.CurrencyControl cash = PlayerController.I.ControlCurrency;
         cash.Money = 100000;
-        shop.ActiveByID(0);
+        // The hero walks into the shop's door and says yes.
+        GameObject door = GameObject.Find("WeaponShopEntrance"), dialog = GameObject.Find("UserMessages").transform.Find("DialogMessage").gameObject;
+        Player.Info.TF.position = door.transform.position;
+        door.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        Assert.Equal(shop.WelcomeMessage, dialog.transform.Find("MainMesageOnly").GetComponent<Text>().text);
+        Click(Buttons(dialog), 1);
         Frames(1);
         Assert.True(shop.UI.gameObject.activeInHierarchy);
         int price = int.Parse(shop.UI.ButtonsStore.Buttons[0].PriceText.text);

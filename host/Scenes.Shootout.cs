@@ -152,7 +152,7 @@ public static partial class Scenes
 
     /// <summary>
     /// "SplashTutorial": the lessons' panel under the game's UI, its hand (its parent hidden until
-    /// a lesson), fingers, texts, the car-seat button, the background that a tap closes the
+    /// a lesson), fingers, texts, the car-seat and plus buttons, the background that a tap closes the
     /// driving and moving pages on, those pages and the car-seat page, the "HOLD" label of the shooting lessons
     /// and the finger, trace and eight finger points (four per enemy) of the shoot-out lesson.
     /// </summary>
@@ -170,7 +170,12 @@ public static partial class Scenes
         ShopSet(splash, "button", StartupChild(panel, "Button").AddComponent<UIPointerDownUpElements>());
         GameObject buttons = StartupChild(panel, "Buttons");
         UIPointerDownUpElements seat = buttons.AddComponent<UIPointerDownUpElements>();
-        seat.Elements = new[] { new UIPointerDownUpElements.Element { ID = 0, Image = StartupChild(buttons, "Seat").AddComponent<Image>() } };
+        // The car-seat button (0) over the vehicle's seat button, the plus button (1) over the bonuses' plus button.
+        seat.Elements = new[]
+        {
+            new UIPointerDownUpElements.Element { ID = 0, Image = UIRect("Seat", buttons.transform, new Vector2(1800, 700), new Vector2(100, 100)).gameObject.AddComponent<Image>() },
+            new UIPointerDownUpElements.Element { ID = 1, Image = UIRect("Plus", buttons.transform, PlusButtonPlace, new Vector2(90, 90)).gameObject.AddComponent<Image>() },
+        };
         ShopSet(splash, "m_InteractiveButtons", seat);
         GameObject back = StartupChild(panel, "Background");
         UIPointerDownUpElements backTap = back.AddComponent<UIPointerDownUpElements>();

@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// A phone call that offers a story mission: answering plays the call's dialog (part and number of
-/// MissionsDialogs) and starts the mission when it ends; rejecting runs the reject action.
+/// MissionsDialogs) and starts the mission when it ends; rejecting runs the reject action. It rings
+/// on the call panel that can be rejected (MobilePhoneUI), whose reject the missions' analytics hear.
 /// </summary>
 public class MissionDialogCaller : Caller
 {
@@ -13,7 +14,7 @@ public class MissionDialogCaller : Caller
     private readonly Action m_OnDialogEnd;
 
     public MissionDialogCaller(string npcName, int part, int dialog, Action onAnswer, Action onReject, Action onDialogEnd)
-        : base(npcName, MobilePhoneControl.CALL_TYPE_MOSCOW_CALLER)
+        : base(npcName, MobilePhoneControl.CALL_TYPE_SIMPSON_CALLER)
     {
         m_Part = part;
         m_Dialog = dialog;

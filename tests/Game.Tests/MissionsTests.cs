@@ -325,14 +325,14 @@ public class MissionsTests : TestWorld
         return condition();
     }
 
-    /// <summary>Taps the lessons' panel where its page closes (its background, or its car-seat button) once it takes taps.</summary>
-    static void Tap(string where)
+    /// <summary>Taps the lessons' panel where its page closes (its background, or its car-seat or plus button) once it takes taps.</summary>
+    static void Tap(string where, int id = 0)
     {
         Frames(46);
         UIPointerDownUpElements buttons = (UIPointerDownUpElements)typeof(SplashTutorial)
             .GetField(where, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SplashTutorial.I);
-        buttons.DownTrigger(0);
-        buttons.UpTrigger(0);
+        buttons.DownTrigger(id);
+        buttons.UpTrigger(id);
         Frames(1);
     }
 
@@ -448,6 +448,47 @@ public class MissionsTests : TestWorld
         Assert.True(Until(() => GameController.Paused, 200));
         Assert.True(GameObject.Find("SplashTutorial").transform.Find("PlusButton").gameObject.activeSelf);
         Assert.False(BonusesController.Instance.PlusButton.gameObject.activeSelf);
+
+        // The page's plus button opens the bonuses in its place; their cancel button closes them,
+        // the game runs on and the call rings.
+        Tap("m_InteractiveButtons", 1);
+        UIBonusesPanel bonuses = BonusesController.Instance.UIPanel;
+        Assert.True(bonuses.gameObject.activeSelf);
+        Assert.True(BonusesController.Instance.PlusButton.gameObject.activeSelf);
+        bonuses.transform.Find("Cancel").GetComponent<Button>().onClick.Invoke();
+        Assert.False(bonuses.gameObject.activeSelf);
+        Assert.False(GameController.Paused);
+        Assert.True(Until(() => GameObject.Find("MobilePhoneUI").transform.Find("MobilePhonePanel").gameObject.activeSelf, 20 * 30));
+    }
+
+    /// <summary>
+    /// With mission 1 done, the call offering mission 2 rings on the call panel; its reject button
+    /// ends it, mission 2's analytics hear the call skipped and no mission starts.
+    /// </summary>
+    [Fact]
+    public void TheCallOfferingMissionTwoIsRejectedWithItsButton()
+    {
+        PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
+        CharacterInfo hero;
+        MiniKostilMissionController missions = CityWithHero(out hero, true);
+        GameObject panel = GameObject.Find("MobilePhoneUI").transform.Find("MobilePhonePanel").gameObject;
+        Assert.True(Until(() => panel.activeSelf, 20 * 30));
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            UIPointerDownUpElements buttons = panel.GetComponentInChildren<UIPointerDownUpElements>();
+            buttons.DownTrigger(1);
+            buttons.UpTrigger(1);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Contains("AppMetrica event: <Mission Jimmy> Игрок скипнул звонок", log.ToString());
+        Assert.False(panel.activeSelf);
+        Assert.False(missions.HaveMission);
     }
 
     /// <summary>

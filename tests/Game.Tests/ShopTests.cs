@@ -70,6 +70,11 @@ public class ShopTests : TestWorld
         Click(shop.UI.ButtonsStore.BuyButtonsTrigger, 0);
         Assert.Equal(100000 - price, cash.Money);
         Assert.Equal(shop.StatusMessage(StatusModelShop.Bought), shop.UI.ButtonsStore.Buttons[0].Message.text);
+
+        // Its close button leaves the shop and the city runs on.
+        shop.UI.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+        Assert.False(shop.UI.gameObject.activeInHierarchy);
+        Assert.False(GameController.Paused);
     }
 
     [Fact]

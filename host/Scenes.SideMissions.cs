@@ -1,7 +1,8 @@
 // Side missions and quest givers in the city: the mission timer (OSMTimeController), the mission
 // and quest-giver controls, four quest givers (IDs 0 to 3, as StaticData.QuestGiverIDs) each with
 // its entry zone, the places of the car steal (WaypointsCars) and of the checkpoints route
-// (CheckpointsCars), the giver's panel, the task panel, and the task events reaching OSMAnalytics.
+// (CheckpointsCars), the giver's panel, the task panel, the running mission's progress
+// (OSMMissionUI), and the task events reaching OSMAnalytics.
 using UnityEngine;
 using UnityEngine.UI;
 using OSM;
@@ -72,7 +73,13 @@ public static partial class Scenes
         giverUI.MissionIcon = SideUI<Image>(giverPanel, "MissionIcon");
         giverUI.MissionIcon1 = SideUI<Image>(giverPanel, "MissionIcon1");
         giverUI.MissionIcon2 = SideUI<Image>(giverPanel, "MissionIcon2");
+        // Accept on the offer, Cancel on either page (offer or wait), as the scene wires them.
+        Transform pages = giverPanel.transform.Find("PanelOSMQuestGiverUI");
+        UIRect("Accept", giverPanel.transform.Find("PanelAvailable"), new Vector2(1060, 200), new Vector2(180, 90))
+            .gameObject.AddComponent<Button>().onClick.AddListener(giverUI.AcceptMission);
+        UIRect("Cancel", pages, new Vector2(860, 200), new Vector2(180, 90)).gameObject.AddComponent<Button>().onClick.AddListener(giverUI.CancelMission);
 
+        // The task panel; the info tabs' right panel (Scenes.UI.cs) takes it in and its tab opens it.
         GameObject tasks = StartupChild(canvas, "TasksPanel");
         tasks.SetActive(false);
         GameObject card = StartupChild(tasks, "Task");
@@ -88,11 +95,40 @@ public static partial class Scenes
         task.ProgressCount = SideUI<Slider>(card, "ProgressCount");
         task.ProgressTimer = SideUI<Slider>(card, "ProgressTimer");
         task.TimerPanel = StartupChild(card, "TimerPanel");
+        UIRect("SkipButton", card.transform, new Vector2(1700, 200), new Vector2(180, 90)).gameObject.AddComponent<Button>().onClick.AddListener(task.ClickSkipButton);
+        SideMissionUI(canvas);
 
         GameObject events = new GameObject("TaskEvents");
         events.AddComponent<OSMChangeDelegate>();
         events.AddComponent<OSMEventsWrapper>();
         StartupChild(events, "Analytics").AddComponent<OSMAnalytics>();
+    }
+
+    /// <summary>
+    /// "OSMMissionUI", the running side mission's progress on the screen: its panel
+    /// (hidden until a mission starts), the count, timer and their bars, the mission's icon and two
+    /// target marks, the info panel and the info button that shows it again (a tap on the panel
+    /// hides it).
+    /// </summary>
+    static void SideMissionUI(GameObject canvas)
+    {
+        OSMMissionUI ui = StartupChild(canvas, "OSMMissionUI").AddComponent<OSMMissionUI>();
+        GameObject panel = StartupChild(ui.gameObject, "PanelOSMMissionUI");
+        ShopSet(ui, "PanelOSMMissionUI", panel);
+        ShopSet(ui, "Count", SideUI<Text>(panel, "Count"));
+        ShopSet(ui, "Timer", SideUI<Text>(panel, "Timer"));
+        ShopSet(ui, "ProgressCount", SideUI<Slider>(panel, "ProgressCount"));
+        ShopSet(ui, "ProgressTimer", SideUI<Slider>(panel, "ProgressTimer"));
+        ShopSet(ui, "IconMission", SideUI<Image>(panel, "IconMission"));
+        ShopSet(ui, "Targets", new[] { SideUI<Image>(panel, "Target0"), SideUI<Image>(panel, "Target1") });
+        RectTransform info = UIRect("InfoPanel", panel.transform, new Vector2(960, 900), new Vector2(600, 150));
+        ShopSet(ui, "InfoPanel", info.gameObject);
+        ShopSet(ui, "AddInfo", SideUI<Text>(info.gameObject, "AddInfo"));
+        info.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.ShowInfo(false));
+        RectTransform button = UIRect("InfoButton", panel.transform, new Vector2(1300, 900), new Vector2(90, 90));
+        ShopSet(ui, "InfoButton", button.gameObject);
+        button.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.ShowInfo(true));
+        panel.SetActive(false);
     }
 
     /// <summary>A child entry zone with a trigger box around its place.</summary>

@@ -29,7 +29,8 @@ public static partial class Scenes
     /// <summary>
     /// The game panel's fields that are not the weapons' (Scenes.Weapons.cs): the hero's controls
     /// of the "HeroControls" canvas, the vehicle's panel, the enter button, the minimap button with
-    /// the info tabs it opens (on the pause panel, with the gems panel), the stars and the info bar.
+    /// the info tabs it opens (on the pause panel, with the gems panel; their right panel holds the
+    /// side missions' task panel and the tabs of it and of the map), the stars and the info bar.
     /// </summary>
     static void GamePanelParts(GameObject game, GameObject pause)
     {
@@ -58,9 +59,17 @@ public static partial class Scenes
         tabs.BackButton = UIButtons(UIRect("Back", info, new Vector2(100, 1000), new Vector2(120, 80)), 1);
         panel.InfoGame = tabs;
         RightPanel right = UIRect("RightPanel", info, new Vector2(1700, 540), new Vector2(400, 1080)).gameObject.AddComponent<RightPanel>();
-        right.Panels = new GameObject[0];
-        right.PanelButtons = new Image[0];
+        // Its panel is the side missions' task panel (the city has them), opened by its tab; the map's
+        // tab shows the map again.
+        GameObject side = GameObject.Find("SideMissionsCanvas");
+        right.Panels = side != null ? new[] { side.transform.Find("TasksPanel").gameObject } : new GameObject[0];
+        foreach (GameObject tasks in right.Panels)
+            tasks.transform.SetParent(right.transform, false);
+        RectTransform tasksTab = UIRect("TasksButton", right.transform, new Vector2(1700, 900), new Vector2(200, 80));
+        right.PanelButtons = new[] { tasksTab.gameObject.AddComponent<Image>() };
+        tasksTab.gameObject.AddComponent<Button>().onClick.AddListener(() => right.SelectedPanel(0));
         right.MapButton = UIRect("MapButton", right.transform, new Vector2(1700, 1000), new Vector2(200, 80)).gameObject.AddComponent<Image>();
+        right.MapButton.gameObject.AddComponent<Button>().onClick.AddListener(() => right.SelectedPanel(-1));
         right.SettingsPanel = UIRect("Settings", right.transform, new Vector2(1700, 540), new Vector2(400, 800)).gameObject;
 
         RectTransform gems = UIRect("GemsPanel", pause.transform, new Vector2(960, 540), new Vector2(1200, 800));

@@ -3,6 +3,7 @@ using System.IO;
 using OSM;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class SideMissionsTests : TestWorld
@@ -114,12 +115,42 @@ public class SideMissionsTests : TestWorld
         // The hero walks into the giver's zone.
         giver.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
         Assert.Equal(offer.Name, OSMQuestGiverUI.I.Name.text);
-        OSMQuestGiverUI.I.CancelMission();
+        OSMQuestGiverUI.I.transform.Find("PanelOSMQuestGiverUI/Cancel").GetComponent<Button>().onClick.Invoke();
+        Assert.False(OSMQuestGiverUI.I.gameObject.activeSelf);
 
         OSMQuestGiver waiting = GameObject.Find("QuestGiver2").GetComponent<OSMQuestGiver>();
         Assert.Equal(OSMQuestGiverState.Wait, waiting.Info.State);
         OSMQuestGiverControl.m_QuestGiverEntered(waiting);
         Assert.StartsWith("00:5", OSMQuestGiverUI.I.TimerWait.text);
+    }
+
+    /// <summary>
+    /// The hero takes giver 0's mission with its panel's Accept button: the mission's progress
+    /// shows on the screen, and the info tabs (the minimap button) show it on their task tab.
+    /// </summary>
+    [Fact]
+    public void AMissionTakenFromItsGiverShowsItsProgressAndItsTaskCard()
+    {
+        StaticData.LoadPD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+        OSMQuestGiver giver = GameObject.Find("QuestGiver0").GetComponent<OSMQuestGiver>();
+        OSMMissionInfo offer = giver.Info.MissionInfo;
+        giver.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        OSMQuestGiverUI.I.transform.Find("PanelAvailable/Accept").GetComponent<Button>().onClick.Invoke();
+        Frames(2);
+        Assert.True(OSMMissionControl.CheckIsTask);
+        Transform progress = GameObject.Find("OSMMissionUI").transform.Find("PanelOSMMissionUI");
+        Assert.True(progress.gameObject.activeSelf);
+        Assert.Equal("0 / " + offer.TargetCount, progress.Find("Count").GetComponent<Text>().text);
+
+        UIPointerDownUpElements map = GameObject.Find("ButtonMiniMap").GetComponent<UIPointerDownUpElements>();
+        map.DownTrigger(0);
+        map.UpTrigger(0);
+        Transform right = GameObject.Find("RightPanel").transform;
+        Assert.False(right.Find("TasksPanel").gameObject.activeSelf);
+        right.Find("TasksButton").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(offer.Name, right.Find("TasksPanel/Task/Name").GetComponent<Text>().text);
     }
 
     /// <summary>

@@ -1,9 +1,9 @@
 // The vehicles' part of the city: the controllers the scripts reach as X.I (the wrecks left by
 // destroyed vehicles, the races on two tracks, for cars and bikes, the garage, the mediator that
-// hands the vehicle buttons to the driven car), the spawner of parked vehicles (one spawn point
-// that always fills), a pay-and-spray zone, and the car and bike prefabs the static data loads by
-// path ("Vehicles/Cars/Game/" + the car's name, "Vehicles/Bikes/Game/"...) with their wrecks and
-// effects, as the vehicle scripts read them. No level geometry; blank art.
+// hands the vehicle buttons to the driven car, the bike riders' clips), the spawner of parked
+// vehicles (one spawn point that always fills), a pay-and-spray zone, and the car and bike prefabs
+// the static data loads by path ("Vehicles/Cars/Game/" + the car's name, "Vehicles/Bikes/Game/"...)
+// with their wrecks and effects, as the vehicle scripts read them. No level geometry; blank art.
 using UnityEngine;
 
 public static partial class Scenes
@@ -23,6 +23,7 @@ public static partial class Scenes
         };
         race.CheckPointPrefab = EngineLoop.Prefab(() => new GameObject("CheckPoint", typeof(ParticleSystem))).GetComponent<ParticleSystem>();
         new GameObject("VehicleControlMediator").AddComponent<VehicleControlMediator>();
+        MotoRiderClips();
 
         VehicleSpawnersController spawner = new GameObject("VehicleSpawnersController").AddComponent<VehicleSpawnersController>();
         VehicleChild(spawner.gameObject, "SpawnPoint", new Vector3(10, 0, 10));
@@ -44,6 +45,26 @@ public static partial class Scenes
         controller.GaragePosition = controller.InnerGarageTZ.TF;
         controller.PlayerPosition = VehicleChild(garage, "PlayerPosition", new Vector3(4, 0, 0));
         controller.carDoor = VehicleChild(garage, "Door", Vector3.zero).gameObject.AddComponent<DoorLerped>();
+    }
+
+    /// <summary>
+    /// "MotoAnimationClips": the riders' clips of each kind of bike (CategoryMoto 1 to 3, in that
+    /// order), six a kind (blank clips, each put in place of the clip its Awake names).
+    /// </summary>
+    static void MotoRiderClips()
+    {
+        GameObject go = new GameObject("MotoAnimationClips");
+        go.SetActive(false);
+        MotoAnimationClips clips = go.AddComponent<MotoAnimationClips>();
+        clips.AnimationArrays = new MotoAnimationClips.AnimationArray[3];
+        for (int i = 0; i < clips.AnimationArrays.Length; i++)
+        {
+            clips.AnimationArrays[i].Name = ((CategoryMoto)(i + 1)).ToString();
+            clips.AnimationArrays[i].AnimationClips = new AnimationInfo[6];
+            for (int j = 0; j < 6; j++)
+                clips.AnimationArrays[i].AnimationClips[j].Clip = new AnimationClip();
+        }
+        go.SetActive(true);
     }
 
     /// <summary>The lap of RaceSteps checkpoints 40 apart along +z from z 100; the start grid at z 60 (the player's place, one rival's).</summary>

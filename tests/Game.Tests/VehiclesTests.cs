@@ -269,14 +269,18 @@ public class VehiclesTests : TestWorld
     }
 
     [Fact]
-    public void The_hero_rides_a_motorbike_forward_with_the_gas_button_and_gets_off()
+    public void The_hero_gets_on_a_parked_motorbike_with_the_get_in_button_rides_it_with_the_gas_button_and_gets_off()
     {
         CityCar(CarsKinds.GrandTur, new Vector3(0, 0, -50));
         MotoInfo bike = (MotoInfo)VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.MOTORCYCLE, (int)MotoKinds.Jumper, new Vector3(2, 0, 0));
-        Frames(1);
+        Frames(Seconds(1f));
+        Assert.True(UIGamePanel.I.CEB.gameObject.activeSelf);
+        UIPointerDownUpElements buttons = GameObject.Find("ButtonsCharControl").GetComponent<UIPointerDownUpElements>();
+        Player.Info.Anim.SetRootMotion(new Vector3(0, 0, 2));
+        buttons.DownTrigger(1);
+        buttons.UpTrigger(1);
+        Frames(Seconds(3f));
         VehicleUserMover control = PlayerController.I.VehicleControl;
-        control.SitInVehicle(bike);
-        Frames(1);
         Assert.True(control.IsCurrentVehicle(bike) && control.IsMotoKind(MotoKinds.Jumper));
 
         UIGamePanel.I.ButtonsVehicleControl.DownTrigger(0);
@@ -284,8 +288,9 @@ public class VehiclesTests : TestWorld
         UIGamePanel.I.ButtonsVehicleControl.UpTrigger(0);
         Assert.True(bike.TF.position.z > 1f);
 
-        control.ExitVehicle();
-        Frames(2);
+        UIGamePanel.I.VehicleSeatButton.DownTrigger(0);
+        UIGamePanel.I.VehicleSeatButton.UpTrigger(0);
+        Frames(Seconds(3f));
         Assert.False(control.IsInVehicle());
         Assert.Null(Player.Info.TF.parent);
     }

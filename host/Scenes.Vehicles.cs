@@ -214,6 +214,24 @@ public static partial class Scenes
         }
         car.AddComponent<VehicleEffectReceiver>();
         car.AddComponent<CarFliper>();
+        if (kind == CarsKinds.Tank) TankTurret(car);
         return car;
+    }
+
+    /// <summary>
+    /// The tank's turret (PrilaVan.MoveTowerTank): the tower, under it the "Pivot" that a tank's
+    /// spawner turns (TankConstructor), the gun (PropertiesWeapon, with the turret's own blank view)
+    /// and its fire point.
+    /// </summary>
+    static void TankTurret(GameObject tank)
+    {
+        Transform tower = VehicleChild(tank, "Tower", new Vector3(0, 1.5f, 0));
+        Transform pivot = VehicleChild(tower.gameObject, "Pivot", Vector3.zero);
+        PrilaVan.MoveTowerTank turret = tank.AddComponent<PrilaVan.MoveTowerTank>();
+        ShopSet(turret, "m_Tower", tower);
+        ShopSet(turret, "m_TowerPivot", pivot);
+        ShopSet(turret, "m_Weapon", VehicleChild(pivot.gameObject, "Gun", new Vector3(0, 0, 1)).gameObject.AddComponent<PropertiesWeapon>());
+        ShopSet(turret, "m_FirePivot", VehicleChild(pivot.gameObject, "FirePivot", new Vector3(0, 0, 3)));
+        ShopSet(turret, "m_VI", tank.GetComponent<CarInfo>());
     }
 }

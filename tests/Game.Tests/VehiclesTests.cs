@@ -125,21 +125,17 @@ public class VehiclesTests : TestWorld
     [Fact]
     public void A_tank_spawned_with_a_turret_turn_turns_its_pivot_so()
     {
-        GameObject tank = new GameObject("Tank", typeof(Spawned));
-        GameObject hull = new GameObject("Hull");
-        hull.transform.SetParent(tank.transform);
-        GameObject pivot = new GameObject("Pivot");
-        pivot.transform.SetParent(new GameObject("Turret").transform);
-        pivot.transform.parent.SetParent(hull.transform);
+        CarInfo tank = CityCar(CarsKinds.Tank, new Vector3(0, 0, 10));
+        GameObject spawner = new GameObject("TankSpawner", typeof(Spawned));
+        spawner.GetComponent<Spawned>().Instance = tank.GO;
         Transform reference = new GameObject("Reference").transform;
         reference.localRotation = Quaternion.Euler(0f, 45f, 0f);
-        tank.GetComponent<Spawned>().Instance = hull;
-        TankConstructor constructor = tank.AddComponent<TankConstructor>();
+        TankConstructor constructor = spawner.AddComponent<TankConstructor>();
         BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
         typeof(TankConstructor).GetField("m_RotationTower", own).SetValue(constructor, reference);
         typeof(TankConstructor).GetField("m_SetRotationTowerOnSpawn", own).SetValue(constructor, true);
         Frames(1);
-        Assert.Equal(reference.localRotation, pivot.transform.localRotation);
+        Assert.Equal(reference.localRotation, tank.TF.Find("Pivot", true).localRotation);
     }
 
     /// <summary>The city, the hero at its centre, and a car of the data spawned in it.</summary>
@@ -268,11 +264,9 @@ public class VehiclesTests : TestWorld
         Assert.Equal(0f, car.Controller.gasInput);
     }
 
-    [Fact]
-    public void The_hero_gets_on_a_parked_motorbike_with_the_get_in_button_rides_it_with_the_gas_button_and_gets_off()
+    /// <summary>The hero beside a parked vehicle: its get-in button shows; he taps it and walks to the door, and gets in.</summary>
+    static void GetInWithTheButton()
     {
-        CityCar(CarsKinds.GrandTur, new Vector3(0, 0, -50));
-        MotoInfo bike = (MotoInfo)VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.MOTORCYCLE, (int)MotoKinds.Jumper, new Vector3(2, 0, 0));
         Frames(Seconds(1f));
         Assert.True(UIGamePanel.I.CEB.gameObject.activeSelf);
         UIPointerDownUpElements buttons = GameObject.Find("ButtonsCharControl").GetComponent<UIPointerDownUpElements>();
@@ -280,6 +274,24 @@ public class VehiclesTests : TestWorld
         buttons.DownTrigger(1);
         buttons.UpTrigger(1);
         Frames(Seconds(3f));
+    }
+
+    [Fact]
+    public void The_hero_gets_in_a_parked_tank_with_the_get_in_button_and_its_turret_sets_five_stars()
+    {
+        CarInfo tank = CityCar(CarsKinds.Tank, new Vector3(2.5f, 0, 0));
+        GetInWithTheButton();
+        Assert.True(PlayerController.I.VehicleControl.IsCurrentVehicle(tank));
+        Assert.Equal(5, ControllerMiscPolice.I.Stars);
+        Assert.False(ControllerMiscPolice.I.IsTakeRating);
+    }
+
+    [Fact]
+    public void The_hero_gets_on_a_parked_motorbike_with_the_get_in_button_rides_it_with_the_gas_button_and_gets_off()
+    {
+        CityCar(CarsKinds.GrandTur, new Vector3(0, 0, -50));
+        MotoInfo bike = (MotoInfo)VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.MOTORCYCLE, (int)MotoKinds.Jumper, new Vector3(2, 0, 0));
+        GetInWithTheButton();
         VehicleUserMover control = PlayerController.I.VehicleControl;
         Assert.True(control.IsCurrentVehicle(bike) && control.IsMotoKind(MotoKinds.Jumper));
 

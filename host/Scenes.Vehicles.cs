@@ -1,9 +1,10 @@
 // The vehicles' part of the city: the controllers the scripts reach as X.I (the wrecks left by
-// destroyed vehicles, the races on two tracks, for cars and bikes, the garage, the mediator that
-// hands the vehicle buttons to the driven car, the bike riders' clips), the spawner of parked
-// vehicles (one spawn point that always fills), a pay-and-spray zone, and the car and bike prefabs
-// the static data loads by path ("Vehicles/Cars/Game/" + the car's name, "Vehicles/Bikes/Game/"...)
-// with their wrecks and effects, as the vehicle scripts read them. No level geometry; blank art.
+// destroyed vehicles, the races on two tracks, for cars and bikes, the mediator that hands the
+// vehicle buttons to the driven car, the bike riders' clips), the spawner of parked vehicles (one
+// spawn point that always fills), a pay-and-spray zone, and the car and bike prefabs the static
+// data loads by path ("Vehicles/Cars/Game/" + the car's name, "Vehicles/Bikes/Game/"...) with their
+// wrecks and effects, as the vehicle scripts read them. No level geometry; blank art. The garage is
+// the house's (Scenes.Shop.cs).
 using UnityEngine;
 
 public static partial class Scenes
@@ -36,15 +37,6 @@ public static partial class Scenes
         spray.AddComponent<BoxCollider>().size = new Vector3(8, 4, 8);
         spray.AddComponent<TriggerZone>();
         spray.AddComponent<PayAndSpray>();
-
-        GameObject garage = new GameObject("Garage");
-        garage.transform.position = new Vector3(-30, 0, 30);
-        GarageController controller = garage.AddComponent<GarageController>();
-        controller.GarageTZ = VehicleZone(garage, "GarageZone", Vector3.zero);
-        controller.InnerGarageTZ = VehicleZone(garage, "InnerGarageZone", new Vector3(0, 0, 6));
-        controller.GaragePosition = controller.InnerGarageTZ.TF;
-        controller.PlayerPosition = VehicleChild(garage, "PlayerPosition", new Vector3(4, 0, 0));
-        controller.carDoor = VehicleChild(garage, "Door", Vector3.zero).gameObject.AddComponent<DoorLerped>();
     }
 
     /// <summary>
@@ -87,13 +79,6 @@ public static partial class Scenes
             };
             return track;
         });
-    }
-
-    static TriggerZone VehicleZone(GameObject parent, string name, Vector3 local)
-    {
-        Transform t = VehicleChild(parent, name, local);
-        t.gameObject.AddComponent<BoxCollider>().size = new Vector3(6, 4, 6);
-        return t.gameObject.AddComponent<TriggerZone>();
     }
 
     static Transform VehicleChild(GameObject parent, string name, Vector3 local)

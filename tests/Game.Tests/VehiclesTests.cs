@@ -372,11 +372,20 @@ public class VehiclesTests : TestWorld
     }
 
     [Fact]
-    public void The_garage_keeps_the_heros_car_across_a_save_and_gives_it_back_with_him_in_it()
+    public void The_garage_door_opens_to_the_heros_car_the_garage_keeps_it_across_a_save_and_gives_it_back_with_him_in_it()
     {
-        CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(-30, 0, 36));
+        CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(12, 0, -36));
         Color color = car.Details.ModelRenderer.material.color;
-        Assert.True(GarageController.I.PackVehicle(car));
+        GameObject.Find("GarageTZ").SendMessage("OnTriggerEnter", car.GetComponent<BoxCollider>());
+        Frames(Seconds(5.5f));
+        Assert.True(GarageController.I.carDoor.isOpen);
+
+        car.TF.position = new Vector3(12, 0, -26);
+        GameObject.Find("InnerGarageTZ").SendMessage("OnTriggerEnter", car.GetComponent<BoxCollider>());
+        Frames(1);
+        UIPointerDownUpElements buttons = GameObject.Find("UserMessages").transform.Find("DialogMessage/Buttons").GetComponent<UIPointerDownUpElements>();
+        buttons.DownTrigger(1);
+        buttons.UpTrigger(1);
         Frames(1);
         Assert.True(car == null);
         Assert.False(PlayerController.I.VehicleControl.IsInVehicle());
@@ -392,7 +401,7 @@ public class VehiclesTests : TestWorld
         Frames(1);
         VehicleInfo back = PlayerController.I.VehicleControl.GetVehicle();
         Assert.Equal((int)CarsKinds.GrandTur, back.ID.ID);
-        Assert.Equal(new Vector3(-30, 0, 36), back.TF.position);
+        Assert.Equal(new Vector3(12, 0, -26), back.TF.position);
         Assert.Equal(color, back.DetailsVehicle.ModelMaterial.color);
     }
 }

@@ -307,6 +307,26 @@ public class VehiclesTests : TestWorld
         Assert.Null(Player.Info.TF.parent);
     }
 
+    [Fact]
+    public void A_car_bought_with_the_car_shops_buy_button_stands_beside_the_shop_with_the_hero_in_it()
+    {
+        SceneManager.LoadScene(2);
+        Frames(2);
+        PlayerController.I.ControlCurrency.Money = 100000;
+        ControllerShopVehicles.I.ActiveByID(0);
+        Frames(1);
+        UIShopAndHouse shop = ControllerShopVehicles.I.UI;
+        Assert.True(shop.gameObject.activeInHierarchy);
+        int price = int.Parse(shop.ButtonsStore.Buttons[0].PriceText.text);
+        shop.ButtonsStore.BuyButtonsTrigger.DownTrigger(0);
+        shop.ButtonsStore.BuyButtonsTrigger.UpTrigger(0);
+        Frames(2);
+        VehicleInfo car = PlayerController.I.VehicleControl.GetVehicle();
+        Assert.Equal(new Vector3(6, 0, 40), car.TF.position);
+        Assert.Equal(100000 - price, PlayerController.I.ControlCurrency.Money);
+        Assert.False(shop.gameObject.activeInHierarchy);
+    }
+
     /// <summary>
     /// The hero with this money has a damaged car in the pay-and-spray and, once it stands,
     /// answers the repaint dialog by paying money; the number of repaints made.

@@ -1,9 +1,10 @@
 // The vehicles' part of the city: the controllers the scripts reach as X.I (the wrecks left by
-// destroyed vehicles, the races on two tracks, for cars and bikes, the garage, the mediator that
-// hands the vehicle buttons to the driven car), the spawner of parked vehicles (one spawn point
-// that always fills), a pay-and-spray zone, and the car and bike prefabs the static data loads by
-// path ("Vehicles/Cars/Game/" + the car's name, "Vehicles/Bikes/Game/"...) with their wrecks and
-// effects, as the vehicle scripts read them. No level geometry; blank art.
+// destroyed vehicles, the races on two tracks, for cars and bikes, the mediator that hands the
+// vehicle buttons to the driven car, the bike riders' clips), the spawner of parked vehicles (one
+// spawn point that always fills), a pay-and-spray zone, and the car and bike prefabs the static
+// data loads by path ("Vehicles/Cars/Game/" + the car's name, "Vehicles/Bikes/Game/"...) with their
+// wrecks and effects, as the vehicle scripts read them. No level geometry; blank art. The garage is
+// the house's (Scenes.Shop.cs).
 using UnityEngine;
 
 public static partial class Scenes
@@ -23,6 +24,7 @@ public static partial class Scenes
         };
         race.CheckPointPrefab = EngineLoop.Prefab(() => new GameObject("CheckPoint", typeof(ParticleSystem))).GetComponent<ParticleSystem>();
         new GameObject("VehicleControlMediator").AddComponent<VehicleControlMediator>();
+        MotoRiderClips();
 
         VehicleSpawnersController spawner = new GameObject("VehicleSpawnersController").AddComponent<VehicleSpawnersController>();
         VehicleChild(spawner.gameObject, "SpawnPoint", new Vector3(10, 0, 10));
@@ -35,15 +37,26 @@ public static partial class Scenes
         spray.AddComponent<BoxCollider>().size = new Vector3(8, 4, 8);
         spray.AddComponent<TriggerZone>();
         spray.AddComponent<PayAndSpray>();
+    }
 
-        GameObject garage = new GameObject("Garage");
-        garage.transform.position = new Vector3(-30, 0, 30);
-        GarageController controller = garage.AddComponent<GarageController>();
-        controller.GarageTZ = VehicleZone(garage, "GarageZone", Vector3.zero);
-        controller.InnerGarageTZ = VehicleZone(garage, "InnerGarageZone", new Vector3(0, 0, 6));
-        controller.GaragePosition = controller.InnerGarageTZ.TF;
-        controller.PlayerPosition = VehicleChild(garage, "PlayerPosition", new Vector3(4, 0, 0));
-        controller.carDoor = VehicleChild(garage, "Door", Vector3.zero).gameObject.AddComponent<DoorLerped>();
+    /// <summary>
+    /// "MotoAnimationClips": the riders' clips of each kind of bike (CategoryMoto 1 to 3, in that
+    /// order), six a kind (blank clips, each put in place of the clip its Awake names).
+    /// </summary>
+    static void MotoRiderClips()
+    {
+        GameObject go = new GameObject("MotoAnimationClips");
+        go.SetActive(false);
+        MotoAnimationClips clips = go.AddComponent<MotoAnimationClips>();
+        clips.AnimationArrays = new MotoAnimationClips.AnimationArray[3];
+        for (int i = 0; i < clips.AnimationArrays.Length; i++)
+        {
+            clips.AnimationArrays[i].Name = ((CategoryMoto)(i + 1)).ToString();
+            clips.AnimationArrays[i].AnimationClips = new AnimationInfo[6];
+            for (int j = 0; j < 6; j++)
+                clips.AnimationArrays[i].AnimationClips[j].Clip = new AnimationClip();
+        }
+        go.SetActive(true);
     }
 
     /// <summary>The lap of RaceSteps checkpoints 40 apart along +z from z 100; the start grid at z 60 (the player's place, one rival's).</summary>
@@ -66,13 +79,6 @@ public static partial class Scenes
             };
             return track;
         });
-    }
-
-    static TriggerZone VehicleZone(GameObject parent, string name, Vector3 local)
-    {
-        Transform t = VehicleChild(parent, name, local);
-        t.gameObject.AddComponent<BoxCollider>().size = new Vector3(6, 4, 6);
-        return t.gameObject.AddComponent<TriggerZone>();
     }
 
     static Transform VehicleChild(GameObject parent, string name, Vector3 local)
@@ -193,6 +199,24 @@ public static partial class Scenes
         }
         car.AddComponent<VehicleEffectReceiver>();
         car.AddComponent<CarFliper>();
+        if (kind == CarsKinds.Tank) TankTurret(car);
         return car;
+    }
+
+    /// <summary>
+    /// The tank's turret (PrilaVan.MoveTowerTank): the tower, under it the "Pivot" that a tank's
+    /// spawner turns (TankConstructor), the gun (PropertiesWeapon, with the turret's own blank view)
+    /// and its fire point.
+    /// </summary>
+    static void TankTurret(GameObject tank)
+    {
+        Transform tower = VehicleChild(tank, "Tower", new Vector3(0, 1.5f, 0));
+        Transform pivot = VehicleChild(tower.gameObject, "Pivot", Vector3.zero);
+        PrilaVan.MoveTowerTank turret = tank.AddComponent<PrilaVan.MoveTowerTank>();
+        ShopSet(turret, "m_Tower", tower);
+        ShopSet(turret, "m_TowerPivot", pivot);
+        ShopSet(turret, "m_Weapon", VehicleChild(pivot.gameObject, "Gun", new Vector3(0, 0, 1)).gameObject.AddComponent<PropertiesWeapon>());
+        ShopSet(turret, "m_FirePivot", VehicleChild(pivot.gameObject, "FirePivot", new Vector3(0, 0, 3)));
+        ShopSet(turret, "m_VI", tank.GetComponent<CarInfo>());
     }
 }

@@ -125,21 +125,17 @@ public class VehiclesTests : TestWorld
     [Fact]
     public void A_tank_spawned_with_a_turret_turn_turns_its_pivot_so()
     {
-        GameObject tank = new GameObject("Tank", typeof(Spawned));
-        GameObject hull = new GameObject("Hull");
-        hull.transform.SetParent(tank.transform);
-        GameObject pivot = new GameObject("Pivot");
-        pivot.transform.SetParent(new GameObject("Turret").transform);
-        pivot.transform.parent.SetParent(hull.transform);
+        CarInfo tank = CityCar(CarsKinds.Tank, new Vector3(0, 0, 10));
+        GameObject spawner = new GameObject("TankSpawner", typeof(Spawned));
+        spawner.GetComponent<Spawned>().Instance = tank.GO;
         Transform reference = new GameObject("Reference").transform;
         reference.localRotation = Quaternion.Euler(0f, 45f, 0f);
-        tank.GetComponent<Spawned>().Instance = hull;
-        TankConstructor constructor = tank.AddComponent<TankConstructor>();
+        TankConstructor constructor = spawner.AddComponent<TankConstructor>();
         BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
         typeof(TankConstructor).GetField("m_RotationTower", own).SetValue(constructor, reference);
         typeof(TankConstructor).GetField("m_SetRotationTowerOnSpawn", own).SetValue(constructor, true);
         Frames(1);
-        Assert.Equal(reference.localRotation, pivot.transform.localRotation);
+        Assert.Equal(reference.localRotation, tank.TF.Find("Pivot", true).localRotation);
     }
 
     /// <summary>The city, the hero at its centre, and a car of the data spawned in it.</summary>
@@ -268,15 +264,35 @@ public class VehiclesTests : TestWorld
         Assert.Equal(0f, car.Controller.gasInput);
     }
 
+    /// <summary>The hero beside a parked vehicle: its get-in button shows; he taps it and walks to the door, and gets in.</summary>
+    static void GetInWithTheButton()
+    {
+        Frames(Seconds(1f));
+        Assert.True(UIGamePanel.I.CEB.gameObject.activeSelf);
+        UIPointerDownUpElements buttons = GameObject.Find("ButtonsCharControl").GetComponent<UIPointerDownUpElements>();
+        Player.Info.Anim.SetRootMotion(new Vector3(0, 0, 2));
+        buttons.DownTrigger(1);
+        buttons.UpTrigger(1);
+        Frames(Seconds(3f));
+    }
+
     [Fact]
-    public void The_hero_rides_a_motorbike_forward_with_the_gas_button_and_gets_off()
+    public void The_hero_gets_in_a_parked_tank_with_the_get_in_button_and_its_turret_sets_five_stars()
+    {
+        CarInfo tank = CityCar(CarsKinds.Tank, new Vector3(2.5f, 0, 0));
+        GetInWithTheButton();
+        Assert.True(PlayerController.I.VehicleControl.IsCurrentVehicle(tank));
+        Assert.Equal(5, ControllerMiscPolice.I.Stars);
+        Assert.False(ControllerMiscPolice.I.IsTakeRating);
+    }
+
+    [Fact]
+    public void The_hero_gets_on_a_parked_motorbike_with_the_get_in_button_rides_it_with_the_gas_button_and_gets_off()
     {
         CityCar(CarsKinds.GrandTur, new Vector3(0, 0, -50));
         MotoInfo bike = (MotoInfo)VehiclesMiscStaticData.CreateGameVehicleByIDAtPosition((int)CategoryVehicle.MOTORCYCLE, (int)MotoKinds.Jumper, new Vector3(2, 0, 0));
-        Frames(1);
+        GetInWithTheButton();
         VehicleUserMover control = PlayerController.I.VehicleControl;
-        control.SitInVehicle(bike);
-        Frames(1);
         Assert.True(control.IsCurrentVehicle(bike) && control.IsMotoKind(MotoKinds.Jumper));
 
         UIGamePanel.I.ButtonsVehicleControl.DownTrigger(0);
@@ -284,10 +300,31 @@ public class VehiclesTests : TestWorld
         UIGamePanel.I.ButtonsVehicleControl.UpTrigger(0);
         Assert.True(bike.TF.position.z > 1f);
 
-        control.ExitVehicle();
-        Frames(2);
+        UIGamePanel.I.VehicleSeatButton.DownTrigger(0);
+        UIGamePanel.I.VehicleSeatButton.UpTrigger(0);
+        Frames(Seconds(3f));
         Assert.False(control.IsInVehicle());
         Assert.Null(Player.Info.TF.parent);
+    }
+
+    [Fact]
+    public void A_car_bought_with_the_car_shops_buy_button_stands_beside_the_shop_with_the_hero_in_it()
+    {
+        SceneManager.LoadScene(2);
+        Frames(2);
+        PlayerController.I.ControlCurrency.Money = 100000;
+        ControllerShopVehicles.I.ActiveByID(0);
+        Frames(1);
+        UIShopAndHouse shop = ControllerShopVehicles.I.UI;
+        Assert.True(shop.gameObject.activeInHierarchy);
+        int price = int.Parse(shop.ButtonsStore.Buttons[0].PriceText.text);
+        shop.ButtonsStore.BuyButtonsTrigger.DownTrigger(0);
+        shop.ButtonsStore.BuyButtonsTrigger.UpTrigger(0);
+        Frames(2);
+        VehicleInfo car = PlayerController.I.VehicleControl.GetVehicle();
+        Assert.Equal(new Vector3(6, 0, 40), car.TF.position);
+        Assert.Equal(100000 - price, PlayerController.I.ControlCurrency.Money);
+        Assert.False(shop.gameObject.activeInHierarchy);
     }
 
     /// <summary>
@@ -355,11 +392,20 @@ public class VehiclesTests : TestWorld
     }
 
     [Fact]
-    public void The_garage_keeps_the_heros_car_across_a_save_and_gives_it_back_with_him_in_it()
+    public void The_garage_door_opens_to_the_heros_car_the_garage_keeps_it_across_a_save_and_gives_it_back_with_him_in_it()
     {
-        CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(-30, 0, 36));
+        CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(12, 0, -36));
         Color color = car.Details.ModelRenderer.material.color;
-        Assert.True(GarageController.I.PackVehicle(car));
+        GameObject.Find("GarageTZ").SendMessage("OnTriggerEnter", car.GetComponent<BoxCollider>());
+        Frames(Seconds(5.5f));
+        Assert.True(GarageController.I.carDoor.isOpen);
+
+        car.TF.position = new Vector3(12, 0, -26);
+        GameObject.Find("InnerGarageTZ").SendMessage("OnTriggerEnter", car.GetComponent<BoxCollider>());
+        Frames(1);
+        UIPointerDownUpElements buttons = GameObject.Find("UserMessages").transform.Find("DialogMessage/Buttons").GetComponent<UIPointerDownUpElements>();
+        buttons.DownTrigger(1);
+        buttons.UpTrigger(1);
         Frames(1);
         Assert.True(car == null);
         Assert.False(PlayerController.I.VehicleControl.IsInVehicle());
@@ -375,7 +421,7 @@ public class VehiclesTests : TestWorld
         Frames(1);
         VehicleInfo back = PlayerController.I.VehicleControl.GetVehicle();
         Assert.Equal((int)CarsKinds.GrandTur, back.ID.ID);
-        Assert.Equal(new Vector3(-30, 0, 36), back.TF.position);
+        Assert.Equal(new Vector3(12, 0, -26), back.TF.position);
         Assert.Equal(color, back.DetailsVehicle.ModelMaterial.color);
     }
 }

@@ -284,6 +284,14 @@ public class VehiclesTests : TestWorld
         Assert.True(PlayerController.I.VehicleControl.IsCurrentVehicle(tank));
         Assert.Equal(5, ControllerMiscPolice.I.Stars);
         Assert.False(ControllerMiscPolice.I.IsTakeRating);
+
+        // Its fire button shows and fires the turret's gun.
+        PropertiesWeapon gun = tank.TF.Find("Gun", true).GetComponent<PropertiesWeapon>();
+        int rounds = gun.Ammo.Ammo.FullAmmo;
+        Assert.True(UIGamePanel.I.VehicleButtonAttack.gameObject.activeInHierarchy);
+        GameObject.Find("VehicleAttack").GetComponent<UIPointerDownUpElements>().DownTrigger(2);
+        Frames(3);
+        Assert.True(gun.Ammo.Ammo.FullAmmo < rounds);
     }
 
     [Fact]

@@ -20,6 +20,8 @@ public static class Program
         }
         Directory.CreateDirectory(dataFolder);
         Scenes.Setup(dataFolder);
+        // The player at the host's screen skips the tutorial (Scenes.HostTaps); tests tap for themselves.
+        Scenes.HostPlays = true;
         SceneManager.LoadScene(0);
 
         for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++)

@@ -30,8 +30,6 @@ public static partial class Scenes
         canvas.AddComponent<Canvas>();
         MenuScript menu = canvas.AddComponent<MenuScript>();
         menu.MenuPanel = StartupChild(canvas, "MenuPanel");
-        // As the scene's SkipTutorial box: the start goes on to the city, not to the tutorial.
-        menu.SkipTutorial = true;
         menu.LoadingPanel = StartupLoadingPanel(canvas.transform);
     }
 
@@ -78,6 +76,18 @@ public static partial class Scenes
         return panel;
     }
 
+    /// <summary>Set by the start (Program): its player taps what HostTaps hands him; tests tap for themselves.</summary>
+    public static bool HostPlays;
+
+    /// <summary>In the host's run, the player taps the button the given seconds after it shows.</summary>
+    static void HostTaps(Button button, float after)
+    {
+        if (!HostPlays) return;
+        HostPlayerConsent player = button.gameObject.AddComponent<HostPlayerConsent>();
+        player.Accept = button;
+        player.After = after;
+    }
+
     static GameObject StartupChild(GameObject parent, string name)
     {
         GameObject child = new GameObject(name, typeof(RectTransform));
@@ -87,7 +97,8 @@ public static partial class Scenes
 }
 
 /// <summary>
-/// The player at the host's screen: a second after the consent window shows, taps Accept.
+/// The player at the host's screen: a second after the consent window shows, taps Accept (and,
+/// in the host's run, a few seconds into the tutorial, its Skip: Scenes.HostTaps).
 /// </summary>
 public class HostPlayerConsent : MonoBehaviour
 {

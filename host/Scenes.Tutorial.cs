@@ -64,6 +64,8 @@ public static partial class Scenes
             viewer.Places[i] = (RectTransform)StartupChild(canvas, ((ImageViewerPlace)i).ToString()).transform;
         Button skip = StartupChild(canvas, "Skip").AddComponent<Button>();
         skip.onClick.AddListener(controller.SkipLevel);
+        // The opening cut scene waits for its clip's events (art, not played): the host's player skips.
+        HostTaps(skip, 3f);
 
         // The arrow on the screen toward the active checkpoint, as the missions' one.
         controller.arrow2 = MissionArrow(canvas);

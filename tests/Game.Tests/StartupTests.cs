@@ -49,7 +49,7 @@ public class StartupTests : TestWorld
     }
 
     [Fact]
-    public void StartAsksConsentThenTheMenuLoadsDataAndSavesAndOpensTheCity()
+    public void StartAsksConsentThenTheMenuLoadsDataAndSavesAndOpensTheTutorialWhoseSkipOpensTheCity()
     {
         string frames = StartupFramesInLog(() =>
         {
@@ -58,10 +58,14 @@ public class StartupTests : TestWorld
             Assert.Equal(0, Scene);
             Assert.Equal(-1, HandlerGDPR.GDPR);
 
-            FramesUntilScene(2);
-            Assert.Equal(2, Scene);
+            FramesUntilScene(3);
+            Assert.Equal(3, Scene);
             Assert.Equal(1, HandlerGDPR.GDPR);
             Assert.NotNull(StaticData.PD.OpenedWeapons);
+            GameObject.Find("TutorialUI/Skip").GetComponent<Button>().onClick.Invoke();
+            FramesUntilScene(2);
+            Assert.Equal(2, Scene);
+            Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
             Assert.Same(GameMenu.Instance, Object.FindObjectOfType<GameMenu>());
             Assert.Same(GameController.Instance, Object.FindObjectOfType<GameController>());
             Frames(60);
@@ -71,10 +75,11 @@ public class StartupTests : TestWorld
         Assert.Equal("", frames);
     }
 
-    /// <summary>From scene 0 (consent kept from before) through the menu to the city.</summary>
+    /// <summary>From scene 0 (consent and tutorial kept from before) through the menu to the city.</summary>
     static void ToTheCity()
     {
         PlayerPrefs.SetInt("GDPR", 1);
+        PlayerPrefs.SetInt("Tutorial", 1);
         SceneManager.LoadScene(0);
         FramesUntilScene(2);
         Frames(2);
@@ -152,10 +157,12 @@ public class StartupTests : TestWorld
     }
 
     [Fact]
-    public void SecondStartReadsBackTheFirstOnesSaves()
+    public void SecondStartReadsBackTheFirstOnesSavesAndSkipsTheTutorialTheFirstSkipped()
     {
         PlayerPrefs.SetInt("GDPR", 1);
         SceneManager.LoadScene(0);
+        FramesUntilScene(3);
+        GameObject.Find("TutorialUI/Skip").GetComponent<Button>().onClick.Invoke();
         FramesUntilScene(2);
         PlayerData pd = StaticData.PD;
         pd.Money = 1234;
@@ -173,6 +180,7 @@ public class StartupTests : TestWorld
         pd.OpenedSkinWeapons[2].Clear();
         SceneManager.LoadScene(0);
         FramesUntilScene(2);
+        Assert.Equal(2, Scene);
 
         pd = StaticData.PD;
         Assert.Equal(1234, pd.Money);

@@ -20,7 +20,9 @@ public static class Program
         }
         Directory.CreateDirectory(dataFolder);
         Scenes.Setup(dataFolder);
-        // The player at the host's screen skips the tutorial (Scenes.HostTaps); tests tap for themselves.
+        // A phone plays online (ads show), and the player at the host's screen skips the tutorial
+        // (Scenes.HostTaps); the tests stay offline and tap for themselves.
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Scenes.HostPlays = true;
         SceneManager.LoadScene(0);
 

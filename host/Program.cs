@@ -20,10 +20,12 @@ public static class Program
         }
         Directory.CreateDirectory(dataFolder);
         Scenes.Setup(dataFolder);
-        // A phone plays online (ads show), and the player at the host's screen skips the tutorial
-        // (Scenes.HostTaps); the tests stay offline and tap for themselves.
+        // A phone plays online (ads show), the player at the host's screen skips the tutorial
+        // (Scenes.HostTaps) and the promo asks the promo server's stand-in (stubs/PromoServer); the
+        // tests stay offline, tap for themselves and have no promo server unless a test sets one.
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Scenes.HostPlays = true;
+        Scenes.PromoServer = true;
         SceneManager.LoadScene(0);
 
         for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++)

@@ -1,5 +1,8 @@
 // Ads, analytics and the promo browser: the objects that hold InitAdCernel (its ad backend a child),
 // AdGenerator, ControllerAdBonus, PromoSDK with the browser's bridge, and AnalyticGameTime.
+// The promo server is stubs/PromoServer (copied beside the host as PromoServer/), read through file://.
+using System;
+using System.IO;
 using System.Reflection;
 using Advertising;
 using UnityEngine;
@@ -13,11 +16,17 @@ public static partial class Scenes
     public static void AdObjects(HandlerGDPR gdpr)
     {
         GameObject services = new GameObject("Services");
-        services.AddComponent<PromoSDK>();
+        PromoSDK promo = services.AddComponent<PromoSDK>();
+        // An Android phone, as an Android build's SetPlatform (UNITY_ANDROID) makes it: the promo reads its Android keys.
+        AdField(promo, "platform", Enum.ToObject(typeof(PromoSDK).GetNestedType("Platform", BindingFlags.NonPublic), 1));
+        if (PromoServer) AdField(promo, "m_JsonUrlTag", new Uri(Path.Combine(AppContext.BaseDirectory, "PromoServer") + "/").AbsoluteUri);
         services.AddComponent<AnalyticGameTime>().LimitTimers = new float[] { 60, 300, 600 };
         new GameObject("InAppBrowserBridge").AddComponent<InAppBrowserBridge>().transform.SetParent(services.transform);
         AdCernel(services.transform, gdpr);
     }
+
+    /// <summary>Set by the start (Program): PromoSDK asks the promo server's stand-in, not its own server.</summary>
+    public static bool PromoServer;
 
     /// <summary>The city's ad objects; its InitAdCernel removes itself when the one of scene 0 is alive.</summary>
     static partial void CityAds()

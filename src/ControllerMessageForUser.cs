@@ -36,11 +36,11 @@ public class ControllerMessageForUser : MonoBehaviour
       return;
     }
     I = this;
+    ControllerFocusApplication.ChangeFocus+=OnChangeFocus;
   }
   void Start()
   {
     UIMessagePanel.Button.Callback += PleaseClose;
-    ControllerFocusApplication.ChangeFocus+=OnChangeFocus;
   }
   void OnDestroy(){
     // The event is static, so without this it would keep calling into a destroyed component.

@@ -17,6 +17,7 @@ public class AdsTests : TestWorld, IDisposable
     void IDisposable.Dispose()
     {
         Application.internetReachability = NetworkReachability.NotReachable;
+        Scenes.PromoServer = false;
         // A closed promo browser is a plain return of focus, which leaves the city paused: the
         // game's and the audio's static pause is lifted for the tests after.
         GameController.SetPause_t(false);
@@ -277,18 +278,32 @@ public class AdsTests : TestWorld, IDisposable
     }
 
     [Fact]
-    public void TheCityOpensThePromoAtItsStartWhenItMay()
+    public void TheCityOpensThePromoItsServerAsksForAndThePauseMessageTappedResumesTheGame()
     {
-        Promo("{\"needShowPage\": true, \"urlAndroid\": \"https://promo.example/page\"}");
-        StaticData.ChangeTutorialOnGame = false;
+        FieldInfo data = typeof(PromoSDK).GetField("data", Statics);
+        data.SetValue(null, Activator.CreateInstance(data.FieldType));
+        PromoSDK.IsOneShot = false;
+        Scenes.PromoServer = true;
+        PlayerPrefs.SetInt("GDPR", 1);
+        PlayerPrefs.SetInt("Tutorial", 1);
+        SceneManager.LoadScene(0);
         var active = new List<bool>();
         PromoSDK.BrowserActive += active.Add;
-
-        SceneManager.LoadScene(2);
+        for (int i = 0; i < 200 && SceneManager.GetActiveScene().buildIndex != 2; i++)
+            Frames(1);
         Frames(2);
 
         Assert.Equal(new[] { true, false }, active);
-        Assert.True(PromoSDK.IsOneShot);
+        Assert.True(GameController.Paused);
+        UIMessageForUser message = ControllerMessageForUser.I.UIMessagePanel;
+        Assert.True(message.gameObject.activeSelf);
+        Assert.Equal("Pause", message.OnlyMessage.text);
+
+        message.Button.DownTrigger(0);
+        message.Button.UpTrigger(0);
+        Assert.False(GameController.Paused);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(message.gameObject.activeSelf);
     }
 
     [Theory]

@@ -17,8 +17,6 @@ public static partial class Scenes
     {
         GameObject services = new GameObject("Services");
         PromoSDK promo = services.AddComponent<PromoSDK>();
-        // An Android phone, as an Android build's SetPlatform (UNITY_ANDROID) makes it: the promo reads its Android keys.
-        AdField(promo, "platform", Enum.ToObject(typeof(PromoSDK).GetNestedType("Platform", BindingFlags.NonPublic), 1));
         if (PromoServer) AdField(promo, "m_JsonUrlTag", new Uri(Path.Combine(AppContext.BaseDirectory, "PromoServer") + "/").AbsoluteUri);
         services.AddComponent<AnalyticGameTime>().LimitTimers = new float[] { 60, 300, 600 };
         new GameObject("InAppBrowserBridge").AddComponent<InAppBrowserBridge>().transform.SetParent(services.transform);

@@ -67,6 +67,10 @@ public static partial class Scenes
         // The opening cut scene waits for its clip's events (art, not played): the host's player skips.
         HostTaps(skip, 3f);
 
+        // The game's messages, as in the city: the "Pause" message resumes the game the promo paused.
+        ShopCommon();
+        ShopMessages(canvas.transform);
+
         // The arrow on the screen toward the active checkpoint, as the missions' one.
         controller.arrow2 = MissionArrow(canvas);
 

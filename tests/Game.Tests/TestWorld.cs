@@ -35,6 +35,18 @@ public abstract class TestWorld : IDisposable
             EngineLoop.RunFrame();
     }
 
+    /// <summary>The hero walks into a building's door (its zone) and says yes to the dialog it asks.</summary>
+    protected static void EnterThroughTheDoor(string door)
+    {
+        GameObject zone = GameObject.Find(door);
+        Player.Info.TF.position = zone.transform.position;
+        zone.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        UIPointerDownUpElements buttons = GameObject.Find("UserMessages").transform.Find("DialogMessage/Buttons").GetComponent<UIPointerDownUpElements>();
+        buttons.DownTrigger(1);
+        buttons.UpTrigger(1);
+        Frames(1);
+    }
+
     public void Dispose()
     {
         // A test fails on an exception the game's scripts threw during it.

@@ -394,8 +394,7 @@ public class TutorialTests : TestWorld
         ControllerShopWeapons shop = Object.FindObjectOfType<ControllerShopWeapons>();
         UIPointerDownUpElements buy = shop.UI.ButtonsStore.BuyButtonsTrigger;
         TutorialAnimations glow = buy.GetComponent<TutorialAnimations>();
-        shop.ActiveByID(0);
-        Frames(1);
+        EnterThroughTheDoor("WeaponShopEntrance");
         Assert.Same(glow.ListSpriteSwipeImage[0], glow.Target.sprite);
         Frames(20);
         Assert.Same(glow.ListSpriteSwipeImage[1], glow.Target.sprite);
@@ -420,7 +419,7 @@ public class TutorialTests : TestWorld
         City();
         ControllerShopClothes shop = Object.FindObjectOfType<ControllerShopClothes>();
         TutorialAnimations glow = shop.UI.ButtonsStore.BuyButtonsTrigger.GetComponent<TutorialAnimations>();
-        shop.ActiveByID(0);
+        EnterThroughTheDoor("ClothesShopEntrance");
         GameController.SetPause_t(true);
         Assert.Equal(0f, Time.timeScale);
         PrilaVan.KostylForTutorial.I.HitTutorCloth();

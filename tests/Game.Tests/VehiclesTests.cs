@@ -321,8 +321,7 @@ public class VehiclesTests : TestWorld
         SceneManager.LoadScene(2);
         Frames(2);
         PlayerController.I.ControlCurrency.Money = 100000;
-        ControllerShopVehicles.I.ActiveByID(0);
-        Frames(1);
+        EnterThroughTheDoor("CarShopEntrance");
         UIShopAndHouse shop = ControllerShopVehicles.I.UI;
         Assert.True(shop.gameObject.activeInHierarchy);
         int price = int.Parse(shop.ButtonsStore.Buttons[0].PriceText.text);

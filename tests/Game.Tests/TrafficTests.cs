@@ -16,25 +16,16 @@ public class TrafficTests : TestWorld
     }
 
     /// <summary>
-    /// The city with the hero at a place, no police cars on the lanes and cars only in the
-    /// traffic (the stand-in's motorbike rides by itself); the test plays the physics, moving
-    /// the cars, and the seed picks them.
+    /// The city with the hero at a place and no police cars on the lanes; the seed picks the
+    /// traffic's vehicles.
     /// </summary>
-    static void City(Vector3 hero)
+    static void City(Vector3 hero, int seed = 1)
     {
-        VehiclesMiscStaticData.Prefabs();
-        VehiclesMiscStaticData.MiscInformationVehicle[] bikes = VehiclesMiscStaticData.GetIdentifiersCategory((int)CategoryVehicle.MOTORCYCLE);
-        bool[] inTraffic = bikes.Select(b => b.UsedInDefaultTraffic).ToArray();
-        foreach (VehiclesMiscStaticData.MiscInformationVehicle bike in bikes)
-            bike.UsedInDefaultTraffic = false;
-        Random.InitState(1);
+        Random.InitState(seed);
         SceneManager.LoadScene(2);
         Object.FindObjectOfType<PrilaVan.FMPoliceTraffic>().SpawnStop = true;
         Player.CurrentObjectPlayerControl.position = hero;
-        Frames(1);   // the spawner takes its cars in Start
-        for (int i = 0; i < bikes.Length; i++)
-            bikes[i].UsedInDefaultTraffic = inTraffic[i];
-        Frames(1);
+        Frames(2);   // the spawner takes its vehicles in Start
     }
 
     [Fact]
@@ -95,66 +86,89 @@ public class TrafficTests : TestWorld
     }
 
     /// <summary>
-    /// Moves a car along its heading by the speed its inputs ask for, as the engine would; its
-    /// body is held so that only this moves it (a motorbike's controller would ride it too).
+    /// Plays for frames the wheels' part that the stand-in leaves out, for the cars among these:
+    /// each is turned toward its next point, its driven wheels' torque speeds its body up and the
+    /// brakes slow it, and the body carries it. A motorbike's controller rides it by itself.
     /// </summary>
-    static void Drive(GroundVehicle car, int frames)
+    static void Drive(int frames, params GroundVehicle[] cars)
     {
-        car.RB.constraints = RigidbodyConstraints.FreezeAll;
         for (int i = 0; i < frames; i++)
         {
-            Frames(1);
-            CarInputOutputData io = car.AI.CarIOData;
-            Vector3 to = car.Navigation.waypoints[car.Navigation.currentWaypoint].point;
-            to.y = car.TF.position.y;
-            if (io.gasInput > 0f && (to - car.TF.position).sqrMagnitude > 0.01f)
+            foreach (GroundVehicle car in cars)
             {
-                car.TF.rotation = Quaternion.LookRotation(to - car.TF.position);
-                car.TF.position = Vector3.MoveTowards(car.TF.position, to, 10f * io.gasInput / 30f);
+                GtaStyleCarController gta = car.GetComponent<GtaStyleCarController>();
+                if (gta == null) continue;
+                Vector3 to = car.Navigation.waypoints[car.Navigation.currentWaypoint].point;
+                to.y = car.TF.position.y;
+                if ((to - car.TF.position).sqrMagnitude > 0.01f)
+                    car.TF.rotation = Quaternion.LookRotation(to - car.TF.position);
+                float push = 0f, hold = 0f;
+                foreach (GtaStyleCarController.MyWheel wheel in new[] { gta.p_FrontLeft, gta.p_FrontRight, gta.p_RearLeft, gta.p_RearRight })
+                {
+                    push += wheel.WC.motorTorque / wheel.WC.radius;
+                    hold += wheel.WC.brakeTorque / wheel.WC.radius;
+                }
+                float speed = Mathf.Max(0f, Vector3.Dot(car.RB.velocity, car.TF.forward) + push / car.RB.mass * Time.deltaTime);
+                car.RB.velocity = car.TF.forward * Mathf.MoveTowards(speed, 0f, hold / car.RB.mass * Time.deltaTime);
             }
+            Frames(1);
         }
     }
 
-    /// <summary>The rear car on lane 0, the others taken away, no more spawns.</summary>
-    static GroundVehicle RearCar()
+    /// <summary>The front car on lane 0, the others taken away, no more spawns.</summary>
+    static GroundVehicle FrontCar()
     {
         TSTrafficSpawner.I.IsSpawningOnDistance = false;
-        GroundVehicle car = Active().OrderBy(c => c.TF.position.x).First();
+        GroundVehicle car = Active().OrderBy(c => c.TF.position.x).Last();
         foreach (GroundVehicle other in Active().Where(c => c != car))
             TSTrafficSpawner.I.DespawnVehicle(other);
         return car;
     }
 
     [Fact]
-    public void CarFollowsItsLane()
+    public void TrafficGoesOverTheJunctionAtTheSpeedItReads()
     {
-        City(new Vector3(-60, 0, 0));
-        GroundVehicle car = RearCar();
-        int start = car.Navigation.currentWaypointOnCar;
-        Drive(car, 60);
-        Assert.True(car.AI.CarIOData.gasInput > 0f);
-        Assert.Equal(0, car.Navigation.currentLane);
-        Assert.True(car.Navigation.currentWaypointOnCar > start);
+        City(new Vector3(-60, 0, 0), 22);
+        TSTrafficSpawner.I.IsSpawningOnDistance = false;
+        Player.CurrentObjectPlayerControl.position = new Vector3(-30, 0, 15);   // off the road, near enough to keep both
+        GroundVehicle[] cars = Active().OrderByDescending(c => c.TF.position.x).ToArray();
+        MotoInfo bike = Assert.IsType<MotoInfo>(cars[0]);   // FlashA at -26, a car behind it at -96
+        Assert.Equal(MotoKinds.FlashA, bike.Kind);
+        Assert.Equal(CategoryVehicle.MOTORCYCLE, bike.VehicleType);
+        Assert.IsType<CarInfo>(cars[1]);
+
+        int frames = 0;
+        while (cars.Any(c => c.Navigation.currentLane == 0) && frames < 30 * 20)
+        {
+            Vector3[] from = cars.Select(c => c.TF.position).ToArray();
+            Drive(3, cars);   // 0.1 s
+            frames += 3;
+            for (int i = 0; i < cars.Length; i++)
+                if (cars[i].Navigation.currentLane == 0)
+                    Assert.Equal(Vector3.Distance(from[i], cars[i].TF.position) * 36f, cars[i].AI.CarIOData.speed, 2f);
+        }
+        Assert.True(frames <= 30 * 15);   // both over the junction, the car 100 m behind at 25 km/h and more
         // Points left behind are free again.
-        Assert.Equal(0, Lane(0).points[start].reservationID);
+        Assert.All(Lane(0).points, p => Assert.Equal(0, p.reservationID));
     }
 
     [Fact]
     public void CarWaitsAtRedAndGoesOnGreen()
     {
-        // The hero comes for the spawner's second round (10 s), when east turns yellow.
+        // The hero comes for the spawner's second round (10 s), when east turns yellow; the front
+        // car comes 16 m short of the junction.
         City(new Vector3(500, 0, 500));
         Frames(285);
         Player.CurrentObjectPlayerControl.position = new Vector3(-60, 0, 0);
         Frames(15);
-        GroundVehicle car = RearCar();
-        Drive(car, 30 * 15);   // east is red from 13 to 26 s: the car stays short of the junction
+        GroundVehicle car = FrontCar();
+        Drive(30 * 15, car);   // east is red from 13 to 26 s: the car stays short of the junction
         Assert.Equal(0, car.Navigation.currentLane);
         Assert.False(car.Navigation.travelingOnConector);
         Assert.True(car.TF.position.x < -10f);
         Assert.Equal(0f, car.AI.CarIOData.gasInput);
 
-        Drive(car, 30 * 8);    // east green again from 26 s: it goes over the junction into lane 1
+        Drive(30 * 8, car);    // east green again from 26 s: it goes over the junction into lane 1
         Assert.Equal(1, car.Navigation.currentLane);
     }
 
@@ -167,7 +181,7 @@ public class TrafficTests : TestWorld
         Assert.True(cars.Length >= 2);
         GroundVehicle rear = cars[0], front = cars[cars.Length - 1];
         front.RB.constraints = RigidbodyConstraints.FreezeAll;   // a motorbike would ride off by itself
-        Drive(rear, 30 * 9);   // the front one stands: nobody moves it
+        Drive(30 * 22, rear);   // the front one stands: nobody moves it; the rear slows as it nears
         Assert.Equal(0f, rear.AI.CarIOData.gasInput);
         Assert.InRange(front.TF.position.x - rear.TF.position.x, rear.AI.carDepth, 20f);
     }

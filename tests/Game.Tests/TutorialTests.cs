@@ -62,11 +62,7 @@ public class TutorialTests : TestWorld
         PlayerPrefs.SetInt("Tutorial", 0);
         SceneManager.LoadScene(0);
         for (int i = 0; i < 600 && Scene != 3; i++)
-        {
             Frames(1);
-            MenuScript menu = Object.FindObjectOfType<MenuScript>();
-            if (menu != null) menu.SkipTutorial = false;
-        }
         Assert.Equal(3, Scene);
         Frames(1);
     }

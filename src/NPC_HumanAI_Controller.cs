@@ -82,9 +82,12 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base
 
     /// <summary>
     /// Clears every handler and starts the relevant task; a walker calls it on each activation.
+    /// A fight begun before (a cop spawned into a chase, before his Start) is stopped, so its gun
+    /// goes back and the next fight draws it through the character's weapon binding.
     /// </summary>
     public void StartCollerdIsCop()
     {
+        fightHandler.fightCtrl.NPC_AI_StopControl();
         fightHandler.ResetFight();
         fearHandler.Reset();
         freedomHandler.Cancel();

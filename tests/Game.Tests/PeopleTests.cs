@@ -125,8 +125,12 @@ public class PeopleTests : TestWorld
         return police;
     }
 
+    /// <summary>
+    /// Two walkers killed: one star, and the foot patrol chases the hero, those who came with the
+    /// star too; the hero walks up to one of them, 8 m off, who shoots him.
+    /// </summary>
     [Fact]
-    public void KillingWalkersGivesAStarAndPoliceChase()
+    public void KillingWalkersGivesAStarAndPoliceChaseAndShoot()
     {
         WalkerController[] walkers = Walkers();
         ControllerMiscPolice police = KillTwo(walkers);
@@ -135,6 +139,12 @@ public class PeopleTests : TestWorld
         Assert.NotEmpty(cops);
         Assert.Contains(cops, c => c.Character.NPC_AI.fightHandler.points.agroSomething > 0);
         Assert.True(police.YOU_SEE);
+
+        WalkerController cop = cops.First(c => c.Character.NPC_AI.currState == AI_NPC_States.FightingState);
+        Player.Info.TF.position = cop.transform.position + new Vector3(0, 0, 8);
+        Frames(30 * 5);
+        Assert.Same(Player.Info.TF, cop.Character.CombatControl.Target);
+        Assert.True(Player.Info.LifeControl.HP < 100);
     }
 
     /// <summary>

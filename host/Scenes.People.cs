@@ -3,7 +3,9 @@
 // passengers of cars (PeopleForCarController), the hero's death and respawn (WalkLifeController,
 // with its hurt flash panel and the respawn place at the city's centre), and the police root that
 // FMPoliceInit wires (ControllerMiscPolice, EventsHandlerPolice, the police on foot, who chase
-// from the first star, and in police cars, from the second). Blank art.
+// from the first star, and in police cars, from the second; the cars' crews come from a second,
+// Army-type FMPoliceController that spawns no one on foot, so they leave the foot patrol's cap
+// alone). Blank art.
 using PrilaVan;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,21 +27,28 @@ public static partial class Scenes
         WeaponChild(police, "ControllerMiscPolice").AddComponent<ControllerMiscPolice>();
         WeaponChild(police, "EventsHandlerPolice").AddComponent<EventsHandlerPolice>();
         FMPoliceController onFoot = WeaponChild(police, "FMPoliceController").AddComponent<FMPoliceController>();
-        ShopSet(onFoot, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(PeopleWalker) });
+        List<GameObject> cops = new List<GameObject> { EngineLoop.Prefab(PeopleWalker) };
+        ShopSet(onFoot, "m_PolicePrefabs", cops);
         ShopSet(onFoot, "m_ActionStar", 1);
         ShopSet(onFoot, "m_EndActionStar", 5);
         FMPoliceTraffic inCars = WeaponChild(police, "FMPoliceTraffic").AddComponent<FMPoliceTraffic>();
         ShopSet(inCars, "m_PolicePrefabs", new List<GameObject> { EngineLoop.Prefab(PeoplePoliceCar) });
         ShopSet(inCars, "m_ActionStar", 2);
         ShopSet(inCars, "m_EndActionStar", 5);
-        ShopSet(inCars, "m_Passangers", onFoot);
+        FMPoliceController crews = WeaponChild(police, "FMPoliceControllerCars").AddComponent<FMPoliceController>();
+        ShopSet(crews, "Type", FMPoliceController.PoliceWalkerType.Army);
+        ShopSet(crews, "m_PolicePrefabs", cops);
+        ShopSet(crews, "m_ActionStar", 2);
+        ShopSet(crews, "m_EndActionStar", 5);
+        ShopSet(crews, "m_IsSpawningOnDistance", false);
+        ShopSet(inCars, "m_Passangers", crews);
         police.AddComponent<FMPoliceInit>();
     }
 
     /// <summary>A police car of the traffic, with its flasher (blank: no lamp, no siren).</summary>
     static GameObject PeoplePoliceCar()
     {
-        GameObject car = TrafficVehicle(CarsKinds.Police1, null);
+        GameObject car = Car(CarsKinds.Police1);
         GroundVehDetails details = car.GetComponent<GroundVehDetails>();
         details.Police = true;
         details.PoliceFlasher = new Flasher();
@@ -49,12 +58,13 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// "MetaLanes": four footpaths around the square of 80 m about the city's centre, each joined
-    /// at its end to the start of the next, so a walker can go round.
+    /// "MetaLanes": four footpaths around the square of 70 m about the city's centre, each joined
+    /// at its end to the start of the next, so a walker can go round. Their middles lie 35 m from
+    /// the centre, where the hero starts: inside the walkers' and the patrol's spawn ring (30 to 40 m).
     /// </summary>
     static void PeopleLanes()
     {
-        Vector3[] corners = { new Vector3(-40, 0, -40), new Vector3(40, 0, -40), new Vector3(40, 0, 40), new Vector3(-40, 0, 40) };
+        Vector3[] corners = { new Vector3(-35, 0, -35), new Vector3(35, 0, -35), new Vector3(35, 0, 35), new Vector3(-35, 0, 35) };
         LaneController[] lanes = new LaneController[4];
         for (int i = 0; i < 4; i++)
         {

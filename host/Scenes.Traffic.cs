@@ -38,12 +38,6 @@ public static partial class Scenes
         spawner.AddComponent<TSTrafficSpawner>().manager = manager;
     }
 
-    /// <summary>A vehicle of the traffic (the police's car too): the city's car or motorbike prefab.</summary>
-    static GameObject TrafficVehicle(CarsKinds car, MotoKinds? bike)
-    {
-        return bike == null ? Car(car) : Bike(bike.Value);
-    }
-
     /// <summary>A straight lane from start to end, its points TrafficStep apart.</summary>
     static TSLaneInfo TrafficLane(Vector3 start, Vector3 end)
     {

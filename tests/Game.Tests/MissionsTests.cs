@@ -1086,6 +1086,9 @@ public class MissionsTests : TestWorld
     {
         CharacterInfo hero;
         CityWithHero(out hero);
+        // Only the police cars: the foot patrol that walks round the centre stays home.
+        PrilaVan.FMPoliceController.SetSpawnStopAll(true);
+        PrilaVan.FMPoliceController.DespawnAllControllers();
         ZedShootCops shooter = null;
         CarLife[] police = new CarLife[3];
         EngineLoop.Build(() =>

@@ -6,14 +6,19 @@ using Xunit;
 public class PeopleTests : TestWorld
 {
     /// <summary>
-    /// The city's footpaths come joined end to start once MetaLanesController wakes, and a walker
-    /// standing anywhere finds the lane point nearest to it, the one it walks on from.
+    /// The city's footpaths come joined end to start once MetaLanesController wakes, walkers and
+    /// the foot patrol come out on them round the hero where he starts, and a walker standing
+    /// anywhere finds the lane point nearest to it, the one it walks on from.
     /// </summary>
     [Fact]
     public void CityLanesAreJoinedAndAWalkerFindsItsNearestLanePoint()
     {
         SceneManager.LoadScene(2);
         Frames(1);
+        Assert.Equal(Vector3.zero, Player.CurrentObjectPlayerControl.position);
+        WalkerController[] people = Object.FindObjectsOfType<WalkerController>();
+        Assert.Contains(people, w => !w.GetComponent<NPC_HumanAI_Townspeople>().IsCop);
+        Assert.Contains(people, w => w.GetComponent<NPC_HumanAI_Townspeople>().IsCop);
         MetaLanesController net = MetaLanesController.I;
         Assert.Same(net.lanes[1], net.lanes[0].lanesFromEnd[0].targetLane);
         Assert.Same(net.lanes[3], net.lanes[0].lanesFromStart[0].targetLane);
@@ -49,14 +54,13 @@ public class PeopleTests : TestWorld
     }
 
     /// <summary>
-    /// The city with the hero 5 m south of its centre, the walkers spawned round it (the seed
-    /// picks their places and tempers).
+    /// The city as it starts, the walkers spawned round the hero at its centre (the seed picks
+    /// their places and tempers).
     /// </summary>
     static WalkerController[] Walkers()
     {
         Random.InitState(1);
         SceneManager.LoadScene(2);
-        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, -5);
         Frames(2);
         return Object.FindObjectsOfType<WalkerController>().Where(w => !w.GetComponent<NPC_HumanAI_Townspeople>().IsCop).ToArray();
     }
@@ -148,20 +152,21 @@ public class PeopleTests : TestWorld
     }
 
     /// <summary>
-    /// The hero hides 70 m from the cops who chase him (past their sight of 50 m, short of their
-    /// leaving at 85 m): unseen, the rating falls by the stars every 10 s; the star itself goes
-    /// only when the rating is spent, after 100 s, and then the cops let him be and go back to
-    /// their round.
+    /// The hero hides 70 m from a cop who chases him, away from the city's centre (past the cops'
+    /// sight of 50 m, short of their leaving at 85 m): unseen, the rating falls by the stars every
+    /// 10 s; the star itself goes only when the rating is spent, after 100 s, and then the cop lets
+    /// him be and goes back to his round.
     /// </summary>
     [Fact]
     public void WhenTheRatingIsSpentTheStarGoesAndTheCopsLetTheHeroBe()
     {
         ControllerMiscPolice police = KillTwo(Walkers());
         Frames(60);
-        WalkerController[] cops = Cops().Where(c => c.GetComponent<NPC_HumanAI_Controller>().currState == AI_NPC_States.FightingState).ToArray();
+        WalkerController[] cops = Cops().Where(c => c.GetComponent<NPC_HumanAI_Controller>().currState == AI_NPC_States.FightingState).Take(1).ToArray();
         Assert.NotEmpty(cops);
         int rating = police.CrimeRating.CurrentRating;
-        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, -110);
+        Vector3 at = cops[0].transform.position;
+        Player.CurrentObjectPlayerControl.position = at + at.normalized * 70;
         Frames(30 * 12);
         Assert.False(police.YOU_SEE);
         Assert.Equal(rating - 1, police.CrimeRating.CurrentRating);
@@ -215,9 +220,9 @@ public class PeopleTests : TestWorld
     }
 
     /// <summary>
-    /// The hero kills a cop: two stars. The police cars that drive round him (cops inside) turn
-    /// their flashers on and chase him; the one he stands by on foot stops and lets its cops out,
-    /// who go for him.
+    /// The police cars that drive round the hero (cops inside) leave the foot patrol its full three
+    /// at no star. The hero kills a cop: two stars. The cars turn their flashers on and chase him;
+    /// the one he stands by on foot stops and lets its cops out, who go for him.
     /// </summary>
     [Fact]
     public void AtTwoStarsPoliceCarsChaseAndTheNearOneLetsItsCopsOut()
@@ -228,6 +233,7 @@ public class PeopleTests : TestWorld
         GroundVehicle[] cars = Object.FindObjectsOfType<GroundVehicle>().Where(v => v.Details.Police).ToArray();
         Assert.NotEmpty(cars);
         Assert.All(cars, c => Assert.True(c.Details.IsAnyPassenger() && c.AI.Mode == TSTrafficAI.AIMode.Traffic));
+        Assert.Equal(3, Cops().Count(c => !c.Character.GetCarControl.CharInVehicle));
 
         Cops().First(c => !c.Character.GetCarControl.CharInVehicle).Character.LifeControl.setDamage(1000, true, Player.Info.GO, Player.Info);
         Frames(40);

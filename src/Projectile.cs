@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A bullet taken from the projectile pool: set at the muzzle, it sweeps a ray over each step of
-/// its flight and hands what the ray found to the hit manager, which ends it through SetHit.
+/// A bullet taken from the projectile pool: set at the muzzle, it sweeps a thin sphere over each
+/// step of its flight and hands what it found to the hit manager, which ends it through SetHit.
 /// Rocket changes the cast, the flight and the effects.
 /// </summary>
 public class Projectile : MonoBehaviour, IProjectile, IEffectDealer
@@ -54,7 +54,11 @@ public class Projectile : MonoBehaviour, IProjectile, IEffectDealer
     protected virtual void Init()
     {
         castHits = new CastHitsInfo();
-        m_CastData.PhysicsCast = PhysicsCast.Ray;
+        // A thin sphere, not a ray: like the rocket's capsule it also finds the bodies the step
+        // starts inside (at distance 0), so a shot fired point blank hurts what its muzzle is in;
+        // the shooter's own body is passed over by the hit manager.
+        m_CastData.PhysicsCast = PhysicsCast.Sphere;
+        m_CastData.Radius = 0.01f;
         m_CastData.CountCast = PhysicsCountCast.All;
         m_CastData.Layers = -1;
         m_CastData.QueryTrigger = QueryTriggerInteraction.Collide;

@@ -119,12 +119,13 @@ public class WeaponsTests : TestWorld
         Target near = Box(new Vector3(0, 1, 10));
         Target far = Box(new Vector3(20, 1, 60));
 
-        Fire(new Vector3(0, 1, 0), near.transform.position, true, null);
+        // From beside the hero, who stands at the centre.
+        Fire(new Vector3(2, 1, 0), near.transform.position, true, null);
         Frames(1);
         // A vehicle takes half of it.
         Assert.Equal(50, near.Taken);
 
-        Fire(new Vector3(0, 1, 0), far.transform.position, false, null);
+        Fire(new Vector3(2, 1, 0), far.transform.position, false, null);
         Frames(3);
         Assert.Equal(0, far.Taken);
         Frames(12);
@@ -136,9 +137,9 @@ public class WeaponsTests : TestWorld
     public void ABulletPassesThroughItsShooterAndStopsAtTheFirstThingItHits()
     {
         City();
-        Target shooter = Box(new Vector3(0, 1, 0));
-        Target first = Box(new Vector3(0, 1, 10));
-        Target behind = Box(new Vector3(0, 1, 20));
+        Target shooter = Box(new Vector3(2, 1, 0));
+        Target first = Box(new Vector3(2, 1, 10));
+        Target behind = Box(new Vector3(2, 1, 20));
 
         Fire(shooter.transform.position, behind.transform.position, true, shooter);
         Frames(2);
@@ -271,6 +272,14 @@ public class WeaponsTests : TestWorld
         Assert.Equal(900, target.LifeControl.HP);
         Assert.Equal(100, shooter.LifeControl.HP);
         Assert.Equal(16, pistol.Ammo.CurCountAmmoInCage);
+
+        // Point blank, the muzzle already inside the target's body: the shot hurts it all the same.
+        target.transform.position = new Vector3(20.2f, 0, 0.3f);
+        Frames(15);
+        Assert.True(gun.Attack());
+        Frames(2);
+        Assert.Equal(800, target.LifeControl.HP);
+        Assert.Equal(100, shooter.LifeControl.HP);
     }
 
     [Fact]

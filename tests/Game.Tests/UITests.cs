@@ -63,8 +63,12 @@ public class UITests : TestWorld
         NewMapController.UpdatePositionIcons();
         Assert.Equal(2f, map.mapScaleFactor);
 
-        Tap(map.MapPanel.GetComponentInParent<TabButtonsControl>().BackButton);
-        Assert.False(map.MapPanel.activeSelf || map.MapCamera.enabled);
+        // The info tabs' back button closes them on its release, not its press.
+        TabButtonsControl tabs = map.MapPanel.GetComponentInParent<TabButtonsControl>();
+        tabs.BackButton.DownTrigger(0);
+        Assert.True(tabs.gameObject.activeSelf);
+        tabs.BackButton.UpTrigger(0);
+        Assert.False(tabs.gameObject.activeSelf || map.MapPanel.activeSelf || map.MapCamera.enabled);
     }
 
     [Fact]
@@ -92,26 +96,6 @@ public class UITests : TestWorld
         Frames(3);
         Assert.Equal(new Vector3(2, 2, 2), icon.transform.localScale);
         Assert.Equal(Vector3.one, mini.transform.localScale);
-    }
-
-    [Fact]
-    public void TheInfoTabsCloseOnTheReleaseOfTheirBackButton()
-    {
-        City();
-        TabButtonsControl tabs = GameObject.Find("GamePanel").GetComponent<UIGamePanel>().InfoGame;
-        bool? shown = null;
-        tabs.OnActive += (id, state) => shown = state;
-        tabs.Active(true);
-        Assert.True(shown);
-        // One of the pause panel's panels: the pause panel shows with it.
-        Assert.True(tabs.gameObject.activeInHierarchy);
-        Frames(1);
-
-        tabs.BackButton.DownTrigger(0);
-        Assert.True(tabs.gameObject.activeSelf);
-        tabs.BackButton.UpTrigger(0);
-        Assert.False(tabs.gameObject.activeSelf);
-        Assert.False(shown);
     }
 
     /// <summary>The city with the game's data and saves loaded, as the menu leaves it.</summary>

@@ -52,7 +52,7 @@ public static partial class Scenes
         panel.VehicleSeatButton = UIButtons(UIRect("VehicleSeat", vehicle.transform, new Vector2(1800, 700), new Vector2(100, 100)), 1);
         panel.ButtonsVehicleControl = UIButtons(UIRect("VehicleControl", vehicle.transform, new Vector2(200, 200), new Vector2(400, 200)), 4);
         // The tank's fire button (element 2, the one MoveTowerTank fires on), shown while in a tank.
-        RectTransform fire = UIRect("VehicleAttack", vehicle.transform, new Vector2(1750, 450), new Vector2(200, 200));
+        RectTransform fire = UIRect("VehicleAttack", vehicle.transform, new Vector2(1550, 450), new Vector2(200, 200));
         UIPointerDownUpElements fireButtons = UIButtons(fire, 1);
         fireButtons.Elements[0].ID = (int)TabPanelButtons.Jump;
         panel.VehicleButtonAttack = fire.gameObject.AddComponent<ButtonAttack>();

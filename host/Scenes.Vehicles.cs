@@ -205,8 +205,8 @@ public static partial class Scenes
 
     /// <summary>
     /// The tank's turret (PrilaVan.MoveTowerTank): the tower, under it the "Pivot" that a tank's
-    /// spawner turns (TankConstructor), the gun (PropertiesWeapon, with the turret's own blank view)
-    /// and its fire point.
+    /// spawner turns (TankConstructor), the gun (PropertiesWeapon, with the view it fires through,
+    /// which the weapon attaches at the fire point) and its fire point.
     /// </summary>
     static void TankTurret(GameObject tank)
     {
@@ -215,7 +215,9 @@ public static partial class Scenes
         PrilaVan.MoveTowerTank turret = tank.AddComponent<PrilaVan.MoveTowerTank>();
         ShopSet(turret, "m_Tower", tower);
         ShopSet(turret, "m_TowerPivot", pivot);
-        ShopSet(turret, "m_Weapon", VehicleChild(pivot.gameObject, "Gun", new Vector3(0, 0, 1)).gameObject.AddComponent<PropertiesWeapon>());
+        GameObject gun = VehicleChild(pivot.gameObject, "Gun", new Vector3(0, 0, 1)).gameObject;
+        gun.AddComponent<ViewFireArm>();
+        ShopSet(turret, "m_Weapon", gun.AddComponent<PropertiesWeapon>());
         ShopSet(turret, "m_FirePivot", VehicleChild(pivot.gameObject, "FirePivot", new Vector3(0, 0, 3)));
         ShopSet(turret, "m_VI", tank.GetComponent<CarInfo>());
     }

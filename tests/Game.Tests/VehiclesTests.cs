@@ -285,13 +285,19 @@ public class VehiclesTests : TestWorld
         Assert.Equal(5, ControllerMiscPolice.I.Stars);
         Assert.False(ControllerMiscPolice.I.IsTakeRating);
 
-        // Its fire button shows and fires the turret's gun.
+        // Its fire button shows and fires the turret's gun from its fire point, hurting a walker 15 m ahead.
         PropertiesWeapon gun = tank.TF.Find("Gun", true).GetComponent<PropertiesWeapon>();
+        Transform fire = tank.TF.Find("FirePivot", true);
+        GameObject walker = ((GameObject[])typeof(WalkerMetaController).GetField("walkerPrefabs", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(Object.FindObjectOfType<WalkerMetaController>()))[0];
+        CharacterInfo ahead = Object.Instantiate(walker, fire.position + fire.forward * 15 - Vector3.up * fire.position.y, fire.rotation).GetComponent<CharacterInfo>();
         int rounds = gun.Ammo.Ammo.FullAmmo;
         Assert.True(UIGamePanel.I.VehicleButtonAttack.gameObject.activeInHierarchy);
         GameObject.Find("VehicleAttack").GetComponent<UIPointerDownUpElements>().DownTrigger(2);
         Frames(3);
         Assert.True(gun.Ammo.Ammo.FullAmmo < rounds);
+        Frames(Seconds(1f));
+        Assert.True(ahead.LifeControl.HP < 100);
     }
 
     [Fact]

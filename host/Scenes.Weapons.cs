@@ -100,7 +100,7 @@ public static partial class Scenes
     /// The weapon parts of the game panel ("GamePanel", when the game's UIGamePanel is on it): the
     /// attack button (buttons 0 and 1), the weapon in hand with its ammo (buttons 0-2: previous,
     /// next, the choice on the pause panel) and the sniper's aim button; on the pause panel
-    /// ("PausePanel") one button a weapon subtype. Returns the game panel.
+    /// ("PausePanel") one button a weapon subtype and its Close. Returns the game panel.
     /// </summary>
     static UIGamePanel WeaponPanels()
     {
@@ -129,7 +129,8 @@ public static partial class Scenes
             button.Label = UIRect("Label", b, new Vector2(b.position.x, 500), new Vector2(110, 30)).gameObject.AddComponent<Text>();
             UIRect("Button", b, b.position, b.sizeDelta).gameObject.AddComponent<Button>();
         }
-        choice.gameObject.AddComponent<UIPanelChooseWeaponInPause>();
+        UIPanelChooseWeaponInPause inPause = choice.gameObject.AddComponent<UIPanelChooseWeaponInPause>();
+        UIRect("Close", choice, new Vector2(1820, 1000), new Vector2(90, 90)).gameObject.AddComponent<Button>().onClick.AddListener(() => inPause.Active(false));
         return panel;
     }
 

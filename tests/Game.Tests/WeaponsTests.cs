@@ -195,6 +195,16 @@ public class WeaponsTests : TestWorld
         Assert.Equal(WeaponsKinds.Fists, control.CurrentTypeWeapon);
         Press(panel.ButtonsChooseWeapon, 0);
         Assert.Equal(WeaponsKinds.M_2004, control.CurrentTypeWeapon);
+        // Button 2 opens the choice on the pause panel; its pistol's button, then its Close.
+        Press(panel.ButtonsChooseWeapon, 2);
+        Transform choice = GameObject.Find("ChooseWeaponInPause").transform;
+        Assert.Equal(0f, Time.timeScale);
+        choice.Find("PISTOL/Button").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        choice.Find("Close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Frames(1);
+        Assert.False(choice.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(WeaponsKinds.G_17, control.CurrentTypeWeapon);
     }
 
     [Fact]

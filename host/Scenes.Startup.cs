@@ -98,7 +98,8 @@ public static partial class Scenes
 
 /// <summary>
 /// The player at the host's screen: a second after the consent window shows, taps Accept (and,
-/// in the host's run, a few seconds into the tutorial, its Skip: Scenes.HostTaps).
+/// in the host's run, a few seconds into the tutorial, the game's "Pause" message if it is up,
+/// then the tutorial's Skip: Scenes.HostTaps).
 /// </summary>
 public class HostPlayerConsent : MonoBehaviour
 {
@@ -114,6 +115,14 @@ public class HostPlayerConsent : MonoBehaviour
         After -= Time.unscaledDeltaTime;
         if (After <= 0f)
         {
+            // The game's message ("Pause") lies over the screen: he taps it first, then what is under it.
+            UIMessageForUser message = ControllerMessageForUser.I != null ? ControllerMessageForUser.I.UIMessagePanel : null;
+            if (message != null && message.gameObject.activeInHierarchy)
+            {
+                message.Button.DownTrigger(0);
+                message.Button.UpTrigger(0);
+                return;
+            }
             Accept.onClick.Invoke();
             enabled = false;
         }

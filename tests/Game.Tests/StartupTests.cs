@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -48,29 +49,55 @@ public class StartupTests : TestWorld
             @"   at (GameController|GameMenu|MenuScript|StaticData\w*|SaveDataController|PlayerData|UIPanelLoading|SceneLoadAnalytics|HandlerGDPR|AudioSettings|AudioController|TimeManager|TimerController|ControllerFocusApplication|DataParser)\..*"));
     }
 
+    /// <summary>The host's own first start (online, the promo server asked, the host's player tapping) to the city's first lesson page tapped away.</summary>
     [Fact]
     public void StartAsksConsentThenTheMenuLoadsDataAndSavesAndOpensTheTutorialWhoseSkipOpensTheCity()
     {
-        string frames = StartupFramesInLog(() =>
+        FieldInfo promo = typeof(PromoSDK).GetField("data", BindingFlags.Static | BindingFlags.NonPublic);
+        promo.SetValue(null, System.Activator.CreateInstance(promo.FieldType));
+        PromoSDK.IsOneShot = false;
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Scenes.HostPlays = Scenes.PromoServer = true;
+        MiniKostilMissionController.BlockStartMission = false;
+        string frames;
+        try
         {
-            SceneManager.LoadScene(0);
-            Frames(5);
-            Assert.Equal(0, Scene);
-            Assert.Equal(-1, HandlerGDPR.GDPR);
+            frames = StartupFramesInLog(() =>
+            {
+                SceneManager.LoadScene(0);
+                Frames(5);
+                Assert.Equal(0, Scene);
+                Assert.Equal(-1, HandlerGDPR.GDPR);
 
-            FramesUntilScene(3);
-            Assert.Equal(3, Scene);
-            Assert.Equal(1, HandlerGDPR.GDPR);
-            Assert.NotNull(StaticData.PD.OpenedWeapons);
-            GameObject.Find("TutorialUI/Skip").GetComponent<Button>().onClick.Invoke();
-            FramesUntilScene(2);
-            Assert.Equal(2, Scene);
-            Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
-            Assert.Same(GameMenu.Instance, Object.FindObjectOfType<GameMenu>());
-            Assert.Same(GameController.Instance, Object.FindObjectOfType<GameController>());
-            Frames(60);
-            Assert.False(GameMenu.Instance.PausePanel.gameObject.activeSelf);
-        });
+                FramesUntilScene(3);
+                Assert.Equal(3, Scene);
+                Assert.Equal(1, HandlerGDPR.GDPR);
+                Assert.NotNull(StaticData.PD.OpenedWeapons);
+                FramesUntilScene(2, 400);
+                Assert.Equal(2, Scene);
+                Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+                Assert.Same(GameMenu.Instance, Object.FindObjectOfType<GameMenu>());
+                Assert.Same(GameController.Instance, Object.FindObjectOfType<GameController>());
+                Frames(60);
+                Assert.False(GameMenu.Instance.PausePanel.gameObject.activeSelf);
+
+                // The first lesson page tapped away, the city runs with its sound.
+                UIPointerDownUpElements page = (UIPointerDownUpElements)typeof(PrilaVan.SplashTutorial)
+                    .GetField("m_BackGround", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PrilaVan.SplashTutorial.I);
+                Assert.True(GameController.Paused);
+                page.DownTrigger(0);
+                page.UpTrigger(0);
+                Assert.Equal(1f, Time.timeScale);
+                Assert.False(AudioController.IsPause);
+            });
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Scenes.HostPlays = Scenes.PromoServer = false;
+            GameController.SetPause_t(false);
+            AudioController.Pause(false);
+        }
         Assert.Equal(2, Scene);
         Assert.Equal("", frames);
     }

@@ -142,7 +142,7 @@ public static partial class Scenes
         details.IKPointRearR = VehicleChild(bike, "RearR", new Vector3(0.2f, 0.9f, -0.8f));
         details.Doors = new[] { VehicleChild(bike, "Door0", new Vector3(-0.8f, 0, 0)), VehicleChild(bike, "Door1", new Vector3(0.8f, 0, -0.4f)) };
         bike.AddComponent<TSNavigation>();
-        bike.AddComponent<TSTrafficAI>();
+        bike.AddComponent<TSTrafficAI>().carDepth = bike.GetComponent<BoxCollider>().size.z;
         bike.AddComponent<RMCRealisticMotorcycleController>();
         bike.AddComponent<VehicleEffectReceiver>();
         return bike;
@@ -179,7 +179,7 @@ public static partial class Scenes
         for (int i = 0; i < details.Seats; i++)
             details.Doors[i] = VehicleChild(car, "Door" + i, new Vector3(i % 2 == 0 ? -1.2f : 1.2f, 0, i < 2 ? 0.5f : -0.7f));
         car.AddComponent<TSNavigation>();
-        car.AddComponent<TSTrafficAI>();
+        car.AddComponent<TSTrafficAI>().carDepth = car.GetComponent<BoxCollider>().size.z;
         GtaStyleCarController controller = car.AddComponent<GtaStyleCarController>();
         controller.gearSpeed = new float[] { 40, 70, 100, 130, 150, 170 };
         controller.engineTorqueCurve = new AnimationCurve[controller.gearSpeed.Length];

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -210,5 +211,28 @@ public class TrafficTests : TestWorld
         Assert.True(nav.ReserveTraficLane(ref point, ref east));
         nav.ReleaseReservations();
         Assert.Equal(0, east.carsReserved);
+    }
+
+    [Fact]
+    public void LaterCarsStandOnNoPointAnotherCarHolds()
+    {
+        City(Vector3.zero);   // the hero stands at the junction, as the host's start has him
+        HashSet<GroundVehicle> came = new HashSet<GroundVehicle>(Active());
+        int first = came.Count;
+        for (int frame = 0; frame < 30 * 30; frame++)   // 30 s: the spawner brings cars in every 10 s
+        {
+            Drive(1, Active());
+            GroundVehicle[] cars = Active();
+            came.UnionWith(cars);
+            foreach (GroundVehicle car in cars)
+                foreach (GroundVehicle other in cars.Where(o => o != car))
+                    foreach (TSNavigation.TSReservedPoints held in other.Navigation.reservedPoints.Where(r => r.point.reservationID == other.Navigation.myID))
+                    {
+                        Vector3 at = car.TF.InverseTransformPoint(held.point.point);
+                        Assert.False(Mathf.Abs(at.z) < car.Details.SizeVeh.z / 2 && Mathf.Abs(at.x) < car.Details.SizeVeh.x / 2,
+                            car.name + " stands on a point that " + other.name + " holds");
+                    }
+        }
+        Assert.True(came.Count > first);
     }
 }

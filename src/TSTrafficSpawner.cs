@@ -136,6 +136,10 @@ public class TSTrafficSpawner : MonoBehaviour
 			distance += lanePoint.distanceToNextPoint;
 			pointsCount++;
 		}
+		if (laneInfo.points[point + pointsCount].reservationID != 0)
+		{
+			return false;
+		}
 		// The car sits in the middle of the covered run, facing the next point. Example: point 5
 		// and pointsCount 3 give current 6 and next 7.
 		int nextIndex = point + pointsCount / 2 + 1;

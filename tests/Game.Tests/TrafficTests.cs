@@ -216,7 +216,7 @@ public class TrafficTests : TestWorld
     [Fact]
     public void LaterCarsStandOnNoPointAnotherCarHolds()
     {
-        City(Vector3.zero);   // the hero stands at the junction, as the host's start has him
+        City(new Vector3(20, 0, 0));   // east of the junction, where new cars come in one behind another
         HashSet<GroundVehicle> came = new HashSet<GroundVehicle>(Active());
         int first = came.Count;
         for (int frame = 0; frame < 30 * 30; frame++)   // 30 s: the spawner brings cars in every 10 s

@@ -92,6 +92,10 @@ public class AI_Ctrl_TasksFear {
         ctrlWalker.AI.TypeMove = TypeLinearMove.Run;
         ctrlWalker.AI.Resume();
 		
+        if(posRunCor != null)
+        {
+            handler.ctrl.StopCoroutine(posRunCor);
+        }
         posRunCor = handler.ctrl.StartCoroutine(UpdatePosRun());
 
         SetCurrFearScenario(setScenario);

@@ -146,12 +146,13 @@ public class AI_Ctrl_TasksFightHandler
     }
 
     /// <summary>
-    /// Stores only whether a target is set: any non-null value stores the current player object,
-    /// and the getter returns the player whenever something is stored.
+    /// Stores the target transform that was set. A target tagged "Player" (the hero, or the car he
+    /// drives) stands for the player, so the getter then returns what the player controls now.
     /// </summary>
     class CTargetHandler
     {
         private Transform targetTransform;
+        private bool targetIsPlayer;
 
         public Transform Target
         {
@@ -161,7 +162,7 @@ public class AI_Ctrl_TasksFightHandler
                 {
                     return null;
                 }
-                return Player.CurrentObjectPlayerControl;
+                return targetIsPlayer ? Player.CurrentObjectPlayerControl : targetTransform;
             }
 
             set
@@ -172,7 +173,8 @@ public class AI_Ctrl_TasksFightHandler
                 }
                 else
                 {
-                    this.targetTransform = Player.CurrentObjectPlayerControl;
+                    this.targetTransform = value;
+                    this.targetIsPlayer = value.CompareTag("Player");
                 }
             }
         }

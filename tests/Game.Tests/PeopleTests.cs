@@ -202,6 +202,32 @@ public class PeopleTests : TestWorld
     }
 
     /// <summary>
+    /// A cop who fights the hero keeps on him through a car: while the hero sits in it the car is
+    /// the cop's target, and once he gets out with the seat button the hero is again.
+    /// </summary>
+    [Fact]
+    public void ACopFightingTheHeroKeepsOnHimInACarAndOutOfIt()
+    {
+        Walkers();
+        WalkerController cop = Cops().First();
+        NPC_HumanAI_Controller npc = cop.GetComponent<NPC_HumanAI_Controller>();
+        cop.AI.SetPosition(Player.Info.TF.position + new Vector3(0, 0, 8));
+        cop.Character.LifeControl.setDamage(40, true, Player.Info.GO, Player.Info);
+        CarInfo car = StaticDataObjects.Cars.CreateGameVehicleByIDAtPosition((int)CarsKinds.GrandTur, new Vector3(3, 0, 0), Quaternion.identity);
+        Frames(1);
+        PlayerController.I.VehicleControl.SitInVehicle(car);
+        Frames(2);
+        Assert.Equal(AI_NPC_States.FightingState, npc.currState);
+        Assert.Same(car.TF, npc.fightHandler.targetTF);
+
+        UIGamePanel.I.VehicleSeatButton.DownTrigger(0);
+        UIGamePanel.I.VehicleSeatButton.UpTrigger(0);
+        Frames(2);
+        Assert.Equal(AI_NPC_States.FightingState, npc.currState);
+        Assert.Same(Player.Info.TF, npc.fightHandler.targetTF);
+    }
+
+    /// <summary>
     /// A light hit leaves a cop below his anger; a walker without a gun, hit as hard, gets no anger
     /// at all.
     /// </summary>

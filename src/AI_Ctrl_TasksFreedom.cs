@@ -29,6 +29,7 @@ public class AI_Ctrl_TasksFreedom
         // This stops every coroutine on ctrl, including the handler's distance check and the fight
         // check.
         FreedomStatus.ctrl.StopAllCoroutines();
+        CVRP_checkFight = null;
 
         DisableLookAtTF_IK();
         

@@ -37,7 +37,7 @@ public class AnalyticGameTime : MonoBehaviour {
             return;
         }
         instanceCreated = true;
-        if (transform.root == null)
+        if (transform.parent == null)
             DontDestroyOnLoad(this.gameObject);
         // The session is reported only when ManualSession is set.
         if (ManualSession && !sessionReported)

@@ -50,6 +50,9 @@ namespace AnimationIK {
 
 			Vector3 targetPos = AimTarget.position;
 
+			Quaternion spineStart = spine.rotation;
+			Quaternion chestStart = chest.rotation;
+
 			// Runs three passes. The direction is re-measured after the spine turn, so the chest
 			// corrects only the error that remains.
 			for(int i = 0; i < 3; ++i) {
@@ -67,12 +70,13 @@ namespace AnimationIK {
 				result = Quaternion.FromToRotation(forward, diff);
 
 				q = spine.rotation;
+				result = Quaternion.Slerp(Quaternion.identity, result, 0.5f);
 				// Applies the correction in world space on top of the spine's current rotation
 				// (result * q), expanded inline.
-				r.x = ((result.w * q.x + result.x * q.w + result.y * q.z - result.z * q.y) * 0.5f);
-				r.y = ((result.w * q.y + result.y * q.w + result.z * q.x - result.x * q.z) * 0.5f);
-				r.z = ((result.w * q.z + result.z * q.w + result.x * q.y - result.y * q.x) * 0.5f);
-				r.w = ((result.w * q.w - result.x * q.x - result.y * q.y - result.z * q.z) * 0.5f);
+				r.x = (result.w * q.x + result.x * q.w + result.y * q.z - result.z * q.y);
+				r.y = (result.w * q.y + result.y * q.w + result.z * q.x - result.x * q.z);
+				r.z = (result.w * q.z + result.z * q.w + result.x * q.y - result.y * q.x);
+				r.w = (result.w * q.w - result.x * q.x - result.y * q.y - result.z * q.z);
 
 				spine.rotation = r;
 
@@ -96,6 +100,12 @@ namespace AnimationIK {
 				r.w = (result.w * q.w - result.x * q.x - result.y * q.y - result.z * q.z);
 
 				chest.rotation = r;
+			}
+
+			if(IKPositionWeight < 1f) {
+				Quaternion chestEnd = chest.rotation;
+				spine.rotation = Quaternion.Slerp(spineStart, spine.rotation, IKPositionWeight);
+				chest.rotation = Quaternion.Slerp(chestStart, chestEnd, IKPositionWeight);
 			}
 		}
 	}

@@ -366,7 +366,7 @@ public class AnimationsInCanvas : MonoBehaviour {
     protected virtual IEnumerator AAAAAAAAAAAAAAAAAAAAmo() {
         if ((SpeedPlayAnim == 0 && !RandomSpeed) || ((MinSpeedPlayAnim == 0 && MaxSpeedPlayAnim == 0 && RandomSpeed))) {
             Debug.LogError(this.GetType() + " error: speed anim 0");
-            yield return null;
+            yield break;
         }
 
         // Fade steps advance once per frame.
@@ -403,7 +403,7 @@ public class AnimationsInCanvas : MonoBehaviour {
     protected virtual IEnumerator AAAAAAAAAAAAAAAAAmw() {
         if ((SpeedPlayAnim == 0 && !RandomSpeed) || ((MinSpeedPlayAnim == 0 && MaxSpeedPlayAnim == 0 && RandomSpeed))) {
             Debug.LogError(this.GetType() + " error: speed anim 0");
-            yield return null;
+            yield break;
         }
 
         AAAAAAAAAAAAAAAAki = new WaitForEndOfFrame();

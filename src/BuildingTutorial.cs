@@ -26,6 +26,7 @@ public class BuildingTutorial : MonoBehaviour, ITutorialScheme {
     /// </summary>
     int current;
     private bool isEnd = false;
+    private bool isStarted = false;
     private bool HomePanelClose;
 
     void Start()
@@ -130,8 +131,14 @@ public class BuildingTutorial : MonoBehaviour, ITutorialScheme {
             }
         }
         // Accepting always restarts from the first step.
+        if(isStarted)
+        {
+            StepsForTutorial[current].HighlightedElement.HighlightElement(false,AnimationsInCanvas.TypeAnimation.SwipeImage);
+            StepsForTutorial[current].HighlightedElement.RemoveButtonCallback(NextStep);
+        }
         current = 0;
         RunStep();
+        isStarted = true;
     }
     /// <summary>
     /// Stop tutorial

@@ -47,6 +47,10 @@ public class CarFliper : MonoBehaviour
         {
             Target = GetComponentInChildren<Rigidbody>();
         }
+        else if (thisRB != null)
+        {
+            targRB = thisRB.transform;
+        }
     }
 
     private void Update()

@@ -54,17 +54,19 @@ public class CharacterEffectReceiver : EffectReceiver<MyEffect>, IEffectReceiver
             // Effects that are not DamageEffect are ignored here.
             if (dmgEffect == null)
                 return;
+            var originalDamage = dmgEffect.Damage;
             // With no target, or a target without CharacterLimb, damage passes at full strength.
             if (target != null)
             {
                 var limb = target.GetComponent<CharacterLimb>();
                 float percent = limb == null ? 1 : limb.PercentDamage;
-                // The effect object itself is scaled in place, so a shared DamageEffect keeps the
-                // multiplied value for later receivers; a limb with 0.5 turns 20 damage into 10.
+                // The effect object is scaled only for this call and restored afterwards, so a
+                // shared DamageEffect keeps its value; a limb with 0.5 turns 20 damage into 10.
                 dmgEffect.Damage *= percent;
 
             }
             dmgEffect.SetDamage(dmgReceiver);
+            dmgEffect.Damage = originalDamage;
         }
     }
 

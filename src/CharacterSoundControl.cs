@@ -151,8 +151,13 @@ public class CharacterSoundControl : MonoBehaviour
     private IEnumerator PlayingIndicator()
     {
         // A null clip still needs a short wait so the playing flag is cleared.
+        int startedCounter = soundCounter;
         yield return new WaitForSeconds(npc_PlayAudioClip == null ? .01f : npc_PlayAudioClip.length);
         
+        if (startedCounter != soundCounter)
+        {
+            yield break;
+        }
         soundNowPlaying = false;
         currentPrioritySound = CharacterConstSounds.countNames;        
     }
@@ -268,12 +273,12 @@ public class CharacterSoundControl : MonoBehaviour
             return false;
         }
         
+        newPrioritySound = (int)priority;
         if (!CheckSoundPriority())
         {
             return false;
         }
 
-        newPrioritySound = (int)priority;
         npc_PlayAudioClip = GetSoundClip(sound);
         
         PlayFoundClip();

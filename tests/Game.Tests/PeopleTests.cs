@@ -110,6 +110,20 @@ public class PeopleTests : TestWorld
         Assert.Same(Player.Info.transform, npc.fearHandler.dangerTF);
     }
 
+    /// <summary>The hit that kills a walker frightens it first; its voice still gives its death cry.</summary>
+    [Fact]
+    public void AWalkerShotDeadCriesItsDeathCry()
+    {
+        WalkerController walker = Walkers().First();
+        AudioSource voice = walker.GetComponent<AudioSource>();
+
+        walker.Character.LifeControl.setDamage(1000, true, Player.Info.GO, Player.Info);
+        Frames(2);
+
+        NPC_AI_Main main = walker.GetComponent<NPC_AI_Main>();
+        Assert.Same(NPC_HumanSoundsData.GetSoundClip((int)main.npc_AI_Gender, (int)main.npc_AI_VoiceSelect, (int)NPC_HumanSoundList.death), voice.clip);
+    }
+
     static WalkerController[] Cops()
     {
         return Object.FindObjectsOfType<WalkerController>().Where(w => w.GetComponent<NPC_HumanAI_Townspeople>().IsCop).ToArray();

@@ -180,7 +180,7 @@ public class ChooseWeaponController : MonoBehaviour
   {
     ChooseWeaponData data = new ChooseWeaponData();
     data.SubType = (WeaponsSubTypes)gw.Info.Type;
-    data.Set(gw, (int)weapon.CurrentTypeWeapon);
+    data.Set(gw, (int)weapon.CurrentSubTypeWeapon);
     return data;
   }
   void ChooseWeaponWithGame()

@@ -137,6 +137,9 @@ public class ClothInventory
         if (!Clothes.TryGetObjectByType((int)clothKind, out info))
             return;
 
+        if (!HasCloth(clothKind))
+            return;
+
         if (info.SlotType == ClothesSlotType.BODY)
         {
             WearOffModel(clothKind);

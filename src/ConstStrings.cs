@@ -11,6 +11,7 @@ public class ConstStrings
     public static void LangChanged()
     {
         GetInCar = StaticData.RUL ? "Сядь в тачку" : "Get in the car";
+        GetInMoto = StaticData.RUL ? "Сядь на мотоцикл" : "Get on the motorcycle";
         GetInVeh = StaticData.RUL ? "Сядь в траспорт" : "Get in the vehicle";
     }
 }

@@ -11,7 +11,7 @@ public class ControllerMessageForUser : MonoBehaviour
   bool prevUseJ;
   public string[] RusEng_AppPause;
 
-  int prevJ;
+  int prevJ = -1;
 
   public void ShowMessage(string message, TypeMessageForUser type = TypeMessageForUser.Message)
   {
@@ -19,10 +19,12 @@ public class ControllerMessageForUser : MonoBehaviour
 
     // prevJ is -1 when no joystick was recorded, 1 if it was shown, 0 if hidden. It is restored on
     // refocus.
-    prevJ = -1;
     if (MobileJoystick.I!=null)
     {
-      prevJ = MobileJoystick.I.IsShow ? 1 : 0;
+      if (prevJ == -1)
+      {
+        prevJ = MobileJoystick.I.IsShow ? 1 : 0;
+      }
       MobileJoystick.I.Hide();
     }
     UIMessagePanel.AddMessage(message, type);

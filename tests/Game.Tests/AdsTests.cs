@@ -306,6 +306,25 @@ public class AdsTests : TestWorld, IDisposable
         Assert.False(message.gameObject.activeSelf);
     }
 
+    [Fact]
+    public void TheOfflineWarningShownTwiceGivesTheJoystickBackOnceTapped()
+    {
+        SceneManager.LoadScene(2);
+        Frames(2);
+        Assert.True(MobileJoystick.I.IsShow);
+        // Every 120 s offline InitAdCernel warns again, the first warning still open.
+        ControllerMessageForUser.I.ShowMessage("Unable to connect to the internet", TypeMessageForUser.MessageWithIcon);
+        ControllerMessageForUser.I.ShowMessage("Unable to connect to the internet", TypeMessageForUser.MessageWithIcon);
+        UIMessageForUser message = ControllerMessageForUser.I.UIMessagePanel;
+        Assert.True(message.gameObject.activeSelf);
+        Assert.False(MobileJoystick.I.IsShow);
+
+        message.Button.DownTrigger(0);
+        message.Button.UpTrigger(0);
+        Assert.False(message.gameObject.activeSelf);
+        Assert.True(MobileJoystick.I.IsShow);
+    }
+
     [Theory]
     [InlineData("{\"needShowPage\": \"false\", \"urlAndroid\": \"https://promo.example/page\"}")]
     [InlineData("{\"needShowPage\": true, \"urlAndroid\": ")]

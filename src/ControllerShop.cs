@@ -37,7 +37,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IBuild
       }
 
       DataCategory[] shop = new DataCategory[size];
-      for (int i = categories.Count - 1, j = i; i >= 0; i--) {
+      for (int i = categories.Count - 1, j = size - 1; i >= 0; i--) {
         t = categories[i];
         if (t.Visible != 1) { continue; }
 

@@ -18,19 +18,10 @@ public class ControllerUIPolice : MonoBehaviour
 			return;
 		}
 
-		// misc must be assigned through Misc before this Awake runs.
-		misc.Change += (o, e) =>
-		{
-			if (Stars != null)
-			{
-				Stars.SetStars(e.CrimeLevel);
-			}
-		};
-
 		// Status 1 resyncs the displayed stars from the current level.
 		Stars.Activity += (obj, e) =>
 		{
-			if(e.Status == 1)
+			if(e.Status == 1 && misc != null)
 			{
 				Stars.SetStars(misc.Stars);
 			}
@@ -40,13 +31,36 @@ public class ControllerUIPolice : MonoBehaviour
 	public ControllerMiscPolice Misc
 	{
 		get { return misc; }
-		set { misc = value; }
+		set
+		{
+			if (misc == value)
+			{
+				return;
+			}
+			misc = value;
+			if (misc == null)
+			{
+				return;
+			}
+
+			// Stars follow crime level changes of the assigned misc.
+			misc.Change += (o, e) =>
+			{
+				if (Stars != null)
+				{
+					Stars.SetStars(e.CrimeLevel);
+				}
+			};
+		}
 	}
 
 	void Start()
 	{
 		// Update stars
-		Stars.SetStars(misc.Stars);
+		if (misc != null)
+		{
+			Stars.SetStars(misc.Stars);
+		}
 	}
 	public UIPoliceStars Stars;
 	public UISlider Busted;

@@ -439,7 +439,7 @@ public class CoverSystem : MonoBehaviour
 			isLocked = true;
 			PlayerController.I.DisablingPlayer();
 			AICharCtrl.SetTarget(combatLines[currentLine].linePoints[defaultStartingPointIndex].transform);
-			lastCoverPoint = 0;
+			lastCoverPoint = defaultStartingPointIndex;
 			// Disabling the collider makes the trigger fire only once.
 			base.GetComponent<BoxCollider>().enabled = false;
 		}

@@ -25,7 +25,8 @@ public class DropOnEvents : MonoBehaviour
 
     private void Awake() 
     {
-        dropItems = new CharacterDropItems(defaultDrop, 5);
+        if (dropItems == null)
+            dropItems = new CharacterDropItems(defaultDrop, 5);
     }
 
     /// <summary>

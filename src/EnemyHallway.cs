@@ -48,6 +48,8 @@ public class EnemyHallway : MonoBehaviour
 
 	private float shootingTimer;
 
+	private Coroutine shootingDelayRoutine;
+
 	private float hideTimer;
 
 	private CoverType coverType;
@@ -116,6 +118,7 @@ public class EnemyHallway : MonoBehaviour
 		{
 			selfHealther.OnDeath -= HandleDeath;
 		}
+		shootingDelayRoutine = null;
 	}
 
 	private void Update()
@@ -159,12 +162,15 @@ public class EnemyHallway : MonoBehaviour
 				actionState = ActionState.RELOAD_GUN;
 				break;
 			case ActionState.STICK_OUT:
-				// Firing lasts 1.5 to 2.0 seconds once SHOOTING begins.
-				shootingTimer = 1.5f + UnityEngine.Random.Range(0f, 0.5f);
-				isFiringAnimation = anim.StartFire();
-				// NextDouble is in [0, 1), so the lean-out lasts 1 to just under 2 seconds before
-				// firing.
-				StartCoroutine(StartShootingAfterDelay((float)(MasterScript.rand.NextDouble() + 1.0)));
+				if (shootingDelayRoutine == null)
+				{
+					// Firing lasts 1.5 to 2.0 seconds once SHOOTING begins.
+					shootingTimer = 1.5f + UnityEngine.Random.Range(0f, 0.5f);
+					isFiringAnimation = anim.StartFire();
+					// NextDouble is in [0, 1), so the lean-out lasts 1 to just under 2 seconds before
+					// firing.
+					shootingDelayRoutine = StartCoroutine(StartShootingAfterDelay((float)(MasterScript.rand.NextDouble() + 1.0)));
+				}
 				break;
 			}
 		}
@@ -178,7 +184,11 @@ public class EnemyHallway : MonoBehaviour
 	private IEnumerator StartShootingAfterDelay(float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		actionState = ActionState.SHOOTING;
+		shootingDelayRoutine = null;
+		if (actionState == ActionState.STICK_OUT)
+		{
+			actionState = ActionState.SHOOTING;
+		}
 	}
 
 	public bool IsDead()

@@ -100,7 +100,12 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable
         // Kept so _HANDLE can restore the default distance after car or menu layouts change it.
         camOriginalPos = this.camTrans.localPosition;
         currentCamPos = camOriginalPos;
-        _SetState(this.CurrentState);
+        // Start from a state whose exit does nothing, so the configured state is fully applied.
+        var startState = this.CurrentState;
+        var startPrev = this.PrevState;
+        this.CurrentState = startState == CameraState.LOCK ? CameraState.AUTO : CameraState.LOCK;
+        _SetState(startState);
+        this.PrevState = startPrev;
     }
 
     private void OnEnable()

@@ -281,7 +281,14 @@ public class GarageController : MonoBehaviour
             string[] vehicleParams = vehicle.Split(identifierSeparatorKey);
             if (vehicleParams.Length < TOTAL_PARAM)
                 return;
-            category = (CategoryVehicle)Enum.Parse(typeof(CategoryVehicle), vehicleParams[0], true);
+            try
+            {
+                category = (CategoryVehicle)Enum.Parse(typeof(CategoryVehicle), vehicleParams[0], true);
+            }
+            catch (ArgumentException)
+            {
+                return;
+            }
 
             name = vehicleParams[1];
 

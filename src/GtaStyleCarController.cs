@@ -489,7 +489,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
         bool emissionEnabled;
         // Player mode keeps the particle objects active and toggles emission. AI mode toggles the
         // objects and leaves emission on. psWheelsPlayer makes each switch run once.
-        if (!AIController && !psWheelsPlayer) {
+        if (particleInit && !AIController && !psWheelsPlayer) {
             psWheelsPlayer = true;
             FrontLeft.emisMod.enabled = RearRight.emisMod.enabled = RearLeft.emisMod.enabled = FrontRight.emisMod.enabled = emissionEnabled = false;
             FrontLeft.Asphalt.SetActive (true);
@@ -510,7 +510,7 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
             UpdateWheelParticle (FrontRight);
             UpdateWheelParticle (RearLeft);
             UpdateWheelParticle (RearRight);
-        } else {
+        } else if (particleInit) {
             if (FrontLeft.Asphalt.activeSelf)
                 FrontLeft.Asphalt.SetActive (false);
             if (FrontRight.Asphalt.activeSelf)
@@ -717,19 +717,22 @@ public class GtaStyleCarController : MonoBehaviour, ILinkToController<CarInputOu
     /// </summary>
     public void CheckFlipped() {
         if(Speed < 5f && !rb.isKinematic) {
-            if(selfTrans.eulerAngles.z < 300 && selfTrans.eulerAngles.z > 60) {
+            bool rolled = selfTrans.eulerAngles.z < 300 && selfTrans.eulerAngles.z > 60;
+            bool pitched = selfTrans.eulerAngles.x < 300 && selfTrans.eulerAngles.x > 60;
+            if(!rolled && !pitched) resetTime = 0f;
+            if(rolled) {
                 resetTime += TimeDeltaTime;
                 if(resetTime > 3) {
                     GetComponent<CarLife>().SetDamage(200f);
                 }
             }
-            if(selfTrans.eulerAngles.x < 300 && selfTrans.eulerAngles.x > 60) {
+            if(pitched) {
                 resetTime += TimeDeltaTime;
                 if(resetTime > 3) {
                     GetComponent<CarLife>().SetDamage(200f);
                 }
             }
-        }
+        } else resetTime = 0f;
     }
 #region CollisionEnter
     private void OnCollisionEnter (Collision collision) {

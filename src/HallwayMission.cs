@@ -184,7 +184,7 @@ public class HallwayMission : MonoBehaviour
 		{
 			// Only living enemies whose post is directly left or right of the player's current
 			// point are activated.
-			if (!enemyHallway.IsDead() && !(enemyHallway.positionPointTemp == null) && (enemyHallway.positionPointTemp == CurrentCoverPoint.LeftNode || enemyHallway.positionPointTemp == CurrentCoverPoint.RightNode))
+			if ((bool)enemyHallway && !enemyHallway.IsDead() && !(enemyHallway.positionPointTemp == null) && (enemyHallway.positionPointTemp == CurrentCoverPoint.LeftNode || enemyHallway.positionPointTemp == CurrentCoverPoint.RightNode))
 			{
 				enemyHallway.SetActive();
 			}

@@ -325,7 +325,7 @@ public class IKController : MonoBehaviour
 				
 				bool isRot = forBone.forRot!=null;
 				if (isRot){
-					animator.SetIKRotationWeight(gl, forBone.wRot);
+					animator.SetIKRotationWeight(gl, forBone.stepRot);
 					animator.SetIKRotation(gl, forBone.forRot.rotation);
 				}
 				
@@ -357,9 +357,9 @@ public class IKController : MonoBehaviour
 		
 		public void Reset()
 		{
-			// Only stepPos is cleared; stepRot keeps its value.
 			endMove = false;
 			forBone.stepPos = 0f;
+			forBone.stepRot = 0f;
 		}
 		
 		int _MultingBlend = 1, _IntType;

@@ -459,7 +459,10 @@ private void SetDefaultVariable()
             if (prevTimeForCheckOnNavMesh >= 0.5f)
             {
                 prevTimeForCheckOnNavMesh = 0;
-                ReInitAI();
+                if (!Agent.isOnNavMesh)
+                {
+                    ReInitAI();
+                }
 
                 if (Agent.isOnNavMesh)
                 {

@@ -77,6 +77,10 @@ public class MainCharacterHallwayController : CheatKostilForAnimatorLoop
 	public void StartShooting()
 	{
 		SetFireAnimation(true);
+		if (this.OnStartShootingAnimation != null)
+		{
+			this.OnStartShootingAnimation();
+		}
 	}
 
 	public void StopShooting()

@@ -88,6 +88,11 @@ public class ManagerUserMessages : MonoBehaviour
 
     void OnDestroy()
     {
+        if (I != this)
+        {
+            return;
+        }
+
         // With false, TryDestroy only unsubscribes from the panels.
         TryDestroy(false);
 

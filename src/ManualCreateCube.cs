@@ -33,8 +33,8 @@ public class ManualCreateCube : MonoBehaviour
         }
         for (int i = 0; i < mhv.Length; i++)
         {
-            // Each index fills the vertex, texture and normal slots alike, e.g. 1/1/1.
-            text += string.Format("f {0}/{0}/{0} {1}/{1}/{1} {2}/{2}/{2}\n", mhv[i].x, mhv[i].y, mhv[i].z);
+            // Each index fills the vertex slot only, e.g. 1, as the file has no texture or normal lines.
+            text += string.Format("f {0} {1} {2}\n", mhv[i].x, mhv[i].y, mhv[i].z);
         }
 
 

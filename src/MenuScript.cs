@@ -50,7 +50,7 @@ public class MenuScript : MonoBehaviour
     {
         UserAnalytics.SendEvent("Возвращение в меню при ошибке загрузки");
         MenuPanel.SetActive(true);
-        LoadingPanel.Active(true);
+        LoadingPanel.gameObject.SetActive(false);
     }
 
     /// <summary>

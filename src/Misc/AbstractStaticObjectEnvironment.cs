@@ -87,9 +87,10 @@ namespace Misc
 
         void OnDestroy()
             {
-            // Removes the entry by ID even if another clone now owns it, leaving that clone
-            // unregistered.
-            elems.Remove(innerID);
+            // Removes the entry by ID only if this clone still owns it.
+            AbstractStaticObjectEnvironment env;
+            if (elems.TryGetValue(innerID, out env) && env == this)
+                elems.Remove(innerID);
             }
 
         }

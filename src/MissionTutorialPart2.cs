@@ -158,8 +158,7 @@ Container.transform.SetParent(null, true);
 			door.SetParent(Container.transform, true);
 		}
 
-		// Null when the previous step was skipped. Only in that case is a car spawned here and
-		// vehInf set.
+		// Null when the previous step was skipped. Only in that case is a car spawned here.
 		if (manager.Global.PlayerCar == null)
 		{
 			var pi = prefabCar;
@@ -172,6 +171,7 @@ Container.transform.SetParent(null, true);
 
 			manager.Global.PlayerCar = comp;
 		}
+		vehInf = manager.Global.PlayerCar;
 		target = manager.Global.PlayerCar.TF;
 
 		PrepareScene();

@@ -212,8 +212,9 @@ public class MobilePhoneControl : MonoBehaviour
         RepositionCurrentCaller();
         // Must be set before WaitState, which schedules the next ring with curYI.
         curYI = yiRestart;
+        Caller rejectedCaller = currentCaller;
         WaitState();
-        currentCaller.Cancel();
+        rejectedCaller.Cancel();
     }
     private void RepositionCurrentCaller()
     {
@@ -221,8 +222,10 @@ public class MobilePhoneControl : MonoBehaviour
         {
             int i = CallersList.IndexOf(currentCaller);
             if (i != -1)
+            {
                 CallersList.RemoveAt(i);
-            CallersList.Add(currentCaller);
+                CallersList.Add(currentCaller);
+            }
         }
     }
     private void MakeCallFromMoscow()

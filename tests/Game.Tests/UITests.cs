@@ -208,6 +208,25 @@ public class UITests : TestWorld
     }
 
     [Fact]
+    public void RejectingACallCancelsThatCallerNotTheNextInLine()
+    {
+        PhoneCity();
+        GameObject panel = GameObject.Find("MobilePhoneUI").transform.Find("MobilePhonePanel").gameObject;
+        CountingCaller zed = new CountingCaller("Zed"), rat = new CountingCaller("Rat");
+        MobilePhoneControl.I.AddCaller(zed, 0f);
+        MobilePhoneControl.I.AddCaller(rat, 0f);
+        Frames(3);
+        Assert.True(panel.activeSelf);
+
+        UIPointerDownUpElements buttons = panel.GetComponentInChildren<UIPointerDownUpElements>();
+        buttons.DownTrigger(1);
+        buttons.UpTrigger(1);
+        Assert.False(panel.activeSelf);
+        Assert.Equal(1, zed.Cancelled);
+        Assert.Equal(0, rat.Cancelled);
+    }
+
+    [Fact]
     public void TheBlackScreenFadesInAndOutAndIgnoresAFadeAskedWhileOneRuns()
     {
         City();

@@ -91,6 +91,25 @@ public class MonoCycleLifeControl : MonoBehaviour
 		listAddEvents.Clear();
 	}
 
+	private void OnEnable()
+	{
+		IMonoCycleLife item;
+		for (int i = events.Count - 1; i >= 0; i--)
+		{
+			item = events[i];
+
+			if (item == null) continue;
+
+			try
+			{
+				item.Enable();
+			}
+			catch
+			{
+			}
+		}
+	}
+
 	private void OnDisable()
 	{
 		IMonoCycleLife item;
@@ -103,7 +122,7 @@ public class MonoCycleLifeControl : MonoBehaviour
 			// A throwing listener is ignored, so the rest are still notified.
 			try
 			{
-				item.Enable();
+				item.Disable();
 			}
 			catch
 			{

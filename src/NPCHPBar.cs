@@ -76,6 +76,8 @@ public class NPCHPBar : MonoBehaviour {
     /// </summary>
     public void Set(GameObject target)
     {
+        if (npcHealther != null)
+            npcHealther.OnChangeHealth -= ProcessHealChange;
         npcHealther =  target.GetComponent<Healther>();
         if (npcHealther)
         {

@@ -53,18 +53,20 @@ public class NPC_AI_Main : MonoBehaviour {
     }
 
     private void NPC_AI_Method_HumanAI() {
-        gameObject.AddComponent<NPC_HumanAI_Controller>();
-        gameObject.AddComponent<WalkerController>();
-        gameObject.AddComponent<CharacterSoundControl>();
-        // The AudioSource is kept so other code can play through it.
-        npc_AudioSource = gameObject.AddComponent<AudioSource>();
-        gameObject.AddComponent<AI_Debug>();
+        if (npc_AI_Occupation == NPC_AI_MOccupation.Townspeople) {
+            gameObject.AddComponent<NPC_HumanAI_Controller>();
+            gameObject.AddComponent<WalkerController>();
+            gameObject.AddComponent<CharacterSoundControl>();
+            // The AudioSource is kept so other code can play through it.
+            npc_AudioSource = gameObject.AddComponent<AudioSource>();
+            gameObject.AddComponent<AI_Debug>();
 
-        // Stays silent until something plays it. spatialBlend 1 makes it fully 3D, so loudness
-        // depends on distance.
-        npc_AudioSource.playOnAwake = false;
-        npc_AudioSource.volume = 0.7f;
-        npc_AudioSource.spatialBlend = 1;
+            // Stays silent until something plays it. spatialBlend 1 makes it fully 3D, so loudness
+            // depends on distance.
+            npc_AudioSource.playOnAwake = false;
+            npc_AudioSource.volume = 0.7f;
+            npc_AudioSource.spatialBlend = 1;
+        }
 
         switch (npc_AI_Occupation) {
             case NPC_AI_MOccupation.ItsEmpty: {

@@ -332,6 +332,7 @@ public class NewCoverSystem : MonoBehaviour
         if (!inCombat)
         {
             FlyingCamera.OnFlyEnd -= HandleFlyEnd;
+            isCameraFlying = false;
             FlyingCamera.AAAAAAAAAAAAAAAAgn();
         }
     }

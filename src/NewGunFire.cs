@@ -40,7 +40,7 @@ public class NewGunFire : MonoBehaviour
 
     public void FindWeapon()
     {
-        if (propertiesWeapon != null)
+        if (propertiesWeapon == null)
         {
             propertiesWeapon = GetComponentInChildren<PropertiesWeapon>();
         }

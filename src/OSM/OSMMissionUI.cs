@@ -51,6 +51,15 @@ namespace OSM
             OSMMissionControl.MissionComplete += m_MissionComplete;
         }
 
+        private void OnDestroy()
+        {
+            OSMMissionControl.MissionStart -= m_MissionStart;
+            OSMMissionControl.MissionUpdate -= m_Move;
+            OSMMissionControl.MissionFail -= E_MissionFail;
+            OSMMissionControl.MissionCancel -= E_MissionFail;
+            OSMMissionControl.MissionComplete -= m_MissionComplete;
+        }
+
         private void E_MissionFail()
         {
             Active(false);

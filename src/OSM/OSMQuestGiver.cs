@@ -229,6 +229,19 @@ namespace OSM
             OSMMissionControl.MissionRestart -= Restart;
         }
 
+        private void OnDestroy()
+        {
+            if (View != null)
+            {
+                View.Enter -= OnEnter;
+                OSMQuestGiverControl.OffViewAllQuestGivers -= View.Active;
+
+                OSMQuestGiverControl.Change -= m_Static_Change;
+            }
+
+            OnDisableMission();
+        }
+
         /// <summary>
         /// Entries are ignored while lockZone is set. A giver in NoReady only logs a warning.
         /// </summary>

@@ -173,8 +173,8 @@ namespace OSM
         }
 
         /// <summary>
-        /// Handles every giver's change, not only this one. This view is hidden while any mission
-        /// runs and shown again when any giver reaches Wait or Ready.
+        /// Handles the change of the giver last entered (the control's Current), not only this one.
+        /// This view is hidden while its mission runs and shown again when it reaches Wait or Ready.
         /// </summary>
         private void m_Static_Change(OSMQuestGiverInfo info1)
         {

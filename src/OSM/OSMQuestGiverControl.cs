@@ -104,7 +104,7 @@ namespace OSM
 
         public static void m_Change(OSMQuestGiver owner)
         {
-            if (Change != null) Change(owner.Info);
+            if (Change != null && owner == Current) Change(owner.Info);
         }
     }
 }

@@ -115,7 +115,7 @@ namespace OSM
             // если ожидает, закидываем данные
             else if (info.State == OSMQuestGiverState.Wait)
             {
-                // Show is redrawn whenever any giver changes while this panel waits. Hide removes
+                // Show is redrawn whenever the current giver changes while this panel waits. Hide removes
                 // this handler.
                 OSMQuestGiverControl.Change += Show;
 

@@ -125,6 +125,33 @@ public class SideMissionsTests : TestWorld
     }
 
     /// <summary>
+    /// The panel of a waiting giver the hero walked up to keeps showing that giver's wait while
+    /// another giver's wait runs out and it offers a new mission.
+    /// </summary>
+    [Fact]
+    public void AWaitingGiversPanelKeepsItsGiverWhileAnotherGiverGetsReady()
+    {
+        StaticData.LoadPD();
+        StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.Ticks;
+        StaticData.PD.QuestGiverTimers[3] = DateTime.UtcNow.AddSeconds(-50).Ticks;
+        StaticData.SavePD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+        OSMQuestGiver waiting = GameObject.Find("QuestGiver2").GetComponent<OSMQuestGiver>();
+        OSMQuestGiver other = GameObject.Find("QuestGiver3").GetComponent<OSMQuestGiver>();
+        Assert.Equal(OSMQuestGiverState.Wait, other.Info.State);
+        waiting.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        Transform panel = OSMQuestGiverUI.I.transform;
+        Assert.True(panel.Find("PanelNotAvailable").gameObject.activeSelf);
+
+        Frames(11 * 30);
+        Assert.Equal(OSMQuestGiverState.Ready, other.Info.State);
+        Assert.True(panel.Find("PanelNotAvailable").gameObject.activeSelf);
+        Assert.False(panel.Find("PanelAvailable").gameObject.activeSelf);
+        Assert.StartsWith("00:4", OSMQuestGiverUI.I.TimerWait.text);
+    }
+
+    /// <summary>
     /// The hero takes giver 0's mission with its panel's Accept button: the mission's progress
     /// shows on the screen, and the info tabs (the minimap button) show it on their task tab.
     /// </summary>

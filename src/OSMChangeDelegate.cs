@@ -19,6 +19,7 @@ public class OSMChangeDelegate : MonoBehaviour
 
 	void OnDestroy()
 	{
+		SetSubscriptions(false);
 		// The static event is shared by every instance. Replacing it also drops handlers that
 		// OSMEventsWrapper components added.
 		ChangeState = (ref TaskParams a) => { }; // Защита - не разрешить статичному эвенту стать null.

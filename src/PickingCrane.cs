@@ -96,6 +96,7 @@ public class PickingCrane : MonoBehaviour
 				else
 				{
 					shoulder.localRotation = Quaternion.Euler(0, startAngle, 0);
+					Move(Mathf.Max(2f, currPos - upPos), 0);
 				}
 			}
 			else

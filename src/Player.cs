@@ -67,6 +67,11 @@ public class Player : MonoBehaviour
         Info.Inventory.Clothes.AddAndWearCloth(ClothKinds.Worker);
     }
 
+    void Update()
+    {
+        UpdateCurrentPosition();
+    }
+
     void UpdateCurrentPosition()
     {
         // Keeps the last known position when there is no controlled transform.

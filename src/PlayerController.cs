@@ -55,7 +55,8 @@ public class PlayerController : MonoBehaviour
     }
     void OnDestroy()
     {
-        GlobalEventInGame.ResetGlobalEvents();        
+        if (I == this)
+            GlobalEventInGame.ResetGlobalEvents();        
     }
 
     // Use this for initialization
@@ -248,6 +249,7 @@ public class PlayerController : MonoBehaviour
             if(Healther != null)
             {
                 OnOffEvents(false);
+                _activeHealth = false;
             }
             Healther = _h;
             Active(true);
@@ -466,9 +468,9 @@ public class PlayerController : MonoBehaviour
 
         void InitSetting()
         {
-            // PD.Clothes is read by index 0..Count-1, so its keys must be contiguous from 0. A
+            // PD.Clothes is read by its keys, which need not be contiguous. A
             // value of 1 means the item is owned.
-            for (int i = 0; i < StaticData.PD.Clothes.Count; i++)
+            foreach (int i in new System.Collections.Generic.List<int>(StaticData.PD.Clothes.Keys))
             {
                 int f = StaticData.PD.Clothes[i];
                 if (f == 1)
@@ -477,7 +479,7 @@ public class PlayerController : MonoBehaviour
                 }
             }
             // ClothesOnHero is indexed by slot and holds a cloth id, or -1 for an empty slot.
-            for (int i = 0; i < StaticData.PD.ClothesOnHero.Count; i++)
+            foreach (int i in new System.Collections.Generic.List<int>(StaticData.PD.ClothesOnHero.Keys))
             {
                 int f = StaticData.PD.ClothesOnHero[i];
                 if (f > -1)

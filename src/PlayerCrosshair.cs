@@ -63,7 +63,7 @@ public class PlayerCrosshair : MonoBehaviour
 	private Renderer meshChanged;
 	private Animator playerAnimator;
 
-	private float weaponRange; // дальнобойность оружия
+	private float weaponRange = 100; // дальнобойность оружия
 
 	private float ScreenWidthMax, ScreenHeightMax;
 	private float ScreenWidthMin, ScreenHeightMin;
@@ -76,7 +76,7 @@ public class PlayerCrosshair : MonoBehaviour
 		Instance = this;
 		playerHealther = Player.Info.LifeControl;
 		inv = Player.Info.Inventory;
-		DPI = 1f / Screen.dpi;
+		DPI = Screen.dpi > 0 ? 1f / Screen.dpi : 1f / DPI;
 		Crosshair = GetComponent<TargetCrosshair> ();
 		playerTrans = transform;
 

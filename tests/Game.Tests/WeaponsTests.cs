@@ -249,6 +249,24 @@ public class WeaponsTests : TestWorld
         Assert.Equal(health, Hero.LifeControl.HP);
     }
 
+    /// <summary>
+    /// Firing with nothing locked, the crosshair locks the NPC in front (tagged AI, its skin shown
+    /// to the crosshair by its NPC_AI_Main), and the lock holds after the button is let go.
+    /// </summary>
+    [Fact]
+    public void FiringLocksTheNPCInFrontAndTheLockHoldsAfterTheButtonIsLetGo()
+    {
+        City();
+        CharacterInfo target = Character("Target", new Vector3(0, 0, 10), 1000);
+        target.tag = "AI";
+        target.gameObject.AddComponent<NPC_AI_Main>();
+        Armed(WeaponsKinds.G_17, 34);
+
+        HoldAttack(5);
+
+        Assert.Same(target.transform, PlayerCrosshair.Instance.TARGET);
+    }
+
     [Fact]
     public void AnEmptyWeaponDoesNotFire()
     {

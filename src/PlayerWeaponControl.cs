@@ -460,7 +460,7 @@ public class PlayerWeaponControl : IChooseWeapon
     /// </summary>
     public void ChangeCharacter(CharacterInfo CHARACTER)
     {
-        if (this.CHARACTER != null)
+        if (this.CHARACTER != null && this.weaponInventory != null)
         {
             // Detaches from the old inventory before the reference is replaced.
             Listeners(false);

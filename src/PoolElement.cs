@@ -104,8 +104,9 @@ public class PoolElement<T> : IGetElement<T> where T : class
         {
             if (elements[i] == elem)
             {
-                elements[i] = null;
                 CountElements--;
+                elements[i] = elements[CountElements];
+                elements[CountElements] = null;
                 return;
             }
         }

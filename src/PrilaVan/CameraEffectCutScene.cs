@@ -263,7 +263,7 @@ namespace PrilaVan
                 }
 
                 m_CameraTF.position = LTvec;
-                m_CameraTF.rotation = Quaternion.Slerp(m_CameraTF.rotation, curPoint.Target == null ? curPoint.Position.rotation : Quaternion.LookRotation(LTvec - curPoint.Target.position, m_CameraTF.up), lt);
+                m_CameraTF.rotation = Quaternion.Slerp(m_CameraTF.rotation, curPoint.Target == null ? curPoint.Position.rotation : Quaternion.LookRotation(curPoint.Target.position - LTvec, m_CameraTF.up), lt);
             }
 
             m_Timer += fixPeriod;

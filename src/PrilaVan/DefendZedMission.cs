@@ -278,6 +278,7 @@ namespace PrilaVan
 		private void ClearEvents()
 		{
 			Weapons.SniperRifleControl.I.OnTarget -= PlayerModifySight;
+			Player.Info.Inventory.Weapons.ChangeCurrentWeapon -= PlayerChooseWeapons;
 			originalZed.LifeControl.OnDeath -= MissionFailedZedDead;
 			PlayerController.I.ControlHealth.Healther.OnDeath -= MissionFailedPlayerDead;
 			SetPoliceStatus();

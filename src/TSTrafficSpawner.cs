@@ -349,6 +349,7 @@ public class TSTrafficSpawner : MonoBehaviour
 				TSPoints lanePoint = laneInfo.points[i];
 				bool isReserved = lanePoint.reservationID != 0;
 				int skipIndex = i;
+				int startIndex = i;
 				if (laneInfo.points[i + 3].reservationID != 0)
 				{
 					skipIndex = i + 3;
@@ -377,7 +378,7 @@ public class TSTrafficSpawner : MonoBehaviour
 						lane2 = laneInfo,
 						point2 = lanePoint,
 						lane = laneIndex,
-						point = i
+						point = startIndex
 					});
 					spawnPointCount++;
 				}

@@ -288,6 +288,7 @@ public class SoundPolice : MonoBehaviour
         id = AudioController.Register(source, false);
 		if (miscV != null)
 		{
+			miscV.Change -= Misc_Change;
 			miscV.Change += Misc_Change;
 		}
     }
@@ -636,6 +637,7 @@ namespace PrilaVan
 
                     bool isPointUsed = point2.reservationID != 0;
                     int nextPoint = point;
+                    int startPoint = point;
 
                     // Moves the scan to the furthest reserved point among the next three, and the
                     // loop's increment resumes past it. The jump applies even when the current
@@ -669,7 +671,7 @@ namespace PrilaVan
                             lane2 = lane,
                             point2 = point2,
                             lane = lane2,
-                            point = point
+                            point = startPoint
                         });
                     }
                 }

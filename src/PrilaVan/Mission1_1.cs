@@ -230,7 +230,7 @@ namespace PrilaVan
         {
             get
             {
-                if (m_ZedShootCops == null)
+                if (m_ZedShootCops == null && m_Zed != null)
                 {
                     m_ZedShootCops = m_Zed.GetComponent<ZedShootCops>();
                 }

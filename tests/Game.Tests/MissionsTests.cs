@@ -1120,6 +1120,31 @@ public class MissionsTests : TestWorld
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
+    /// <summary>Mission1_1 without a Zed to shoot the cops still ends once its time on the run is up.</summary>
+    [Fact]
+    public void ChaseWithoutZedEndsWhenItsTimeIsUp()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        Mission1_1 mission = null;
+        EngineLoop.Build(() =>
+        {
+            mission = new GameObject("Mission1_1").AddComponent<Mission1_1>();
+            SwitchTrigger enough = new GameObject("Enough").AddComponent<SwitchTrigger>();
+            Set(mission, "Enough", enough);
+            Set(mission, "PokatyshkyInSec", 1f);
+            Set(mission, "m_Police", new IObjectForWaypoint[0]);
+            Set(mission, "m_Tasks", new List<SimpleWaypoint> { When(enough, "IsActive") });
+            Set(mission, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(10);
+        Assert.Equal(4, ControllerMiscPolice.I.Stars);
+        // The driving lesson's page that it opens closes on a tap.
+        Tap("m_BackGround");
+        Assert.True(Until(() => mission == null, 90));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
     /// <summary>Answers the open dialog message with its button (0 cancel, 1 accept).</summary>
     static void Answer(int button)
     {

@@ -114,7 +114,7 @@ namespace PrilaVan
                 }
             }
 
-            if (AI.GetTarget != null && AI.HuntTarget)
+            if (AI.GetTarget == TargetCharacter.TF && AI.HuntTarget)
             {
                 // Runs above 50 (about 7.1 units) and walks below 40 (about 6.3 units). In between
                 // the current mode is kept, so the gait does not flip every frame near one
@@ -204,6 +204,11 @@ namespace PrilaVan
         void Update()
         {
             UpdateFollow();
+        }
+
+        void OnDestroy()
+        {
+            Cleanup();
         }
     }
 }

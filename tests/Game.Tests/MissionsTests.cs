@@ -729,6 +729,34 @@ public class MissionsTests : TestWorld
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
+    /// <summary>A bot that chased the hero goes after its next chase step's target once the first step ends.</summary>
+    [Fact]
+    public void BotChasingTheHeroTurnsToTheNextChaseStepsTarget()
+    {
+        CharacterInfo hero;
+        CityWithHero(out hero);
+        Destination meet = null;
+        GameObject other = null;
+        IBotMission mission = null;
+        EngineLoop.Build(() =>
+        {
+            meet = Step("Meet", null, null, null);
+            ChasePlayer follow = new GameObject("Follow").AddComponent<ChasePlayer>();
+            Bind(follow.m_Condition, meet);
+            other = Zed(new Vector3(-20f, 0f, 0f));
+            ChaseTarget chase = new GameObject("Chase").AddComponent<ChaseTarget>();
+            Set(chase, "m_Target", other.transform);
+            Bind(chase.m_Condition, Step("Never", null, null, null));
+            mission = BotMission(new Vector3(10f, 0f, 0f), follow, chase);
+        });
+        Frames(10);
+        CharacterInfo bot = Bot(mission);
+        Assert.Same(hero.TF, bot.AI.GetTarget);
+
+        meet.Check(new DestinationData(meet.transform.position));
+        Assert.True(Until(() => bot.AI.GetTarget == other.transform, 10));
+    }
+
     /// <summary>A Kill step has the bot attack its target; once the target dies the step ends and the bot stops.</summary>
     [Fact]
     public void KillStepSetsTheBotOnItsTargetUntilTheTargetDies()

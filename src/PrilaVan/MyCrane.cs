@@ -147,8 +147,8 @@ namespace PrilaVan
             }
             else
             {
-                if (currAngle - startAngle < 0.01f || currAngle - startAngle > -0.01f
-                    || currPos - upPos < 0.01f || currPos - upPos > -0.01f)
+                if (currAngle - startAngle > 0.01f || currAngle - startAngle < -0.01f
+                    || currPos - upPos > 0.01f || currPos - upPos < -0.01f)
                 {
                     // Turns back toward startAngle the shorter way at 0.2 times rotSpeed (24°/s at
                     // the default 120), while raising the magnet at least twice vertSpeed. Within
@@ -164,6 +164,7 @@ namespace PrilaVan
                     else
                     {
                         shoulder.localRotation = Quaternion.Euler(0f, startAngle, 0f);
+                        Rotate(Mathf.Max(2f, currPos - upPos), 0f);
                     }
                 }
                 else
@@ -316,7 +317,10 @@ namespace PrilaVan
         public void Attach(GameObject cont1)
         {
             cont = cont1.transform;
-            oldParent = cont.parent;
+            if (cont.parent != magnet)
+            {
+                oldParent = cont.parent;
+            }
             cont.SetParent(magnet);
         }
 

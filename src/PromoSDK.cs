@@ -120,6 +120,10 @@ public class PromoSDK : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if (I != this)
+		{
+			return;
+		}
 		BrowserActive = null;
 		isInit = false;
 	}

@@ -29,6 +29,7 @@ public class RaceController : MonoBehaviour
     public TSTrafficAI[] NpcAIs;
 
     RaceState raceState;
+    GameObject track;
     float teleportTimer;
     float countdownTimer;
     float outOfVehicleTimer;
@@ -134,7 +135,7 @@ public class RaceController : MonoBehaviour
         returnPosition = Player.Info.TF.position;
         // The player is returned 2 units along X from where the race was started.
         returnPosition.x += 2f;
-        GameObject track = Instantiate(Tracks[trackIndex]) as GameObject;
+        track = Instantiate(Tracks[trackIndex]) as GameObject;
         path = track.GetComponentInChildren<WayPointsPathInfo>();
         path.StartPositions.AAAAAAAAAAAAAAAAAAAp();
         SecsToStart = 5;
@@ -261,6 +262,10 @@ public class RaceController : MonoBehaviour
         if (RaceNow)
         {
             Destroy(CheckPoint.gameObject);
+            Destroy(track);
+            PlayerController.I.VehicleControl.OutVeh -= OnPlayerExitVehicle;
+            PlayerController.I.VehicleControl.InVeh -= OnPlayerEnterVehicle;
+            Player.Info.LifeControl.OnDeath -= OnPlayerDeath;
             RaceNow = false;
             RaceIsSteady = false;
             PlayerController.I.VehicleControl.ForceExitVehicle(false);
@@ -322,6 +327,7 @@ public class RaceController : MonoBehaviour
     {
         if (vehicle == PlayerVeh)
         {
+            PlayerController.I.VehicleControl.InVeh -= OnPlayerEnterVehicle;
             PlayerController.I.VehicleControl.InVeh += OnPlayerEnterVehicle;
             playerInVehicle = false;
             // Gives the player 10 seconds to get back into the race vehicle.

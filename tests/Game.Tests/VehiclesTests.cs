@@ -405,6 +405,27 @@ public class VehiclesTests : TestWorld
     }
 
     [Fact]
+    public void A_race_the_hero_walks_out_of_ends_leaving_no_track_and_his_later_death_interrupts_nothing()
+    {
+        HeroInCar(CarsKinds.GrandTur, new Vector3(0, 0, 20));
+        OSM.OSMMissionControl.StartMission(OSM.OSMMissionControl.GetRandom(3, new[] { OSM.OSMTypeMission.AutoRace }));
+        Frames(Seconds(5.2f));
+        Assert.True(RaceController.I.RaceNow);
+        Assert.NotNull(GameObject.Find("CarTrack(Clone)"));
+
+        PlayerController.I.VehicleControl.ExitVehicle();
+        Frames(Seconds(11f));
+        Assert.False(RaceController.I.RaceNow);
+        Assert.Null(GameObject.Find("CarTrack(Clone)"));
+
+        int interrupts = 0;
+        RaceController.I.OnInterruptRace += () => interrupts++;
+        Player.Info.LifeControl.SetDamage(100000f, true, null, null);
+        Frames(1);
+        Assert.Equal(0, interrupts);
+    }
+
+    [Fact]
     public void The_garage_door_opens_to_the_heros_car_the_garage_keeps_it_across_a_save_and_gives_it_back_with_him_in_it()
     {
         CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(12, 0, -36));

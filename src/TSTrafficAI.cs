@@ -480,7 +480,7 @@ public class TSTrafficAI : MonoBehaviour
             TSBrakeSpeeds lastBreakSpeed = new TSBrakeSpeeds() { point = currenPoint, distance = dist.x * dist.x + dist.y * dist.y + dist.z * dist.z };
             if (lastBreakSpeed.distance < potentialMaxSpeedDistance)
             {
-                if (lane_MaxSpeed > carSpeed)
+                if (lane_MaxSpeed < carSpeed)
                 {
                     frontalObstacleDetected += 1;
                 }
@@ -501,6 +501,7 @@ public class TSTrafficAI : MonoBehaviour
         {
             isUpsideDown = false;
             forcedRespawn = false;
+            upsideDownTimer = 0f;
         }
         else
         {
@@ -1042,6 +1043,7 @@ public class TSTrafficAI : MonoBehaviour
                 if (cyclicRoute)
                 {
                     _WhatPath = 0;
+                    SetTarget(waypoints.Path[_WhatPath].Position);
                 }
                 else
                 {
@@ -1794,7 +1796,7 @@ public class TSTrafficAI : MonoBehaviour
             {
                 nearestPlayerTransformList.RemoveAt(index);
             }
-            sensorSurrondedByWaypoint = false;
+            sensorSurrondedByWaypoint = nearestPlayerTransformList.Count > 0;
             // Leaving the sensor opens a 5-second window in which the lane-change and proximity
             // checks stay active.
             overTakingTime_ = 5f;

@@ -228,8 +228,8 @@ public class TSTrafficSpawner : MonoBehaviour
 		}
 		GameObject peopleObject;
 		bool extraPassenger = false;
-		// The first person is required. With chance 0.5 one more is tried, and finding nobody then
-		// is not a failure, so at most two board.
+		// The first person is tried, and finding nobody leaves the car empty. With chance 0.5 one
+		// more is tried, and finding nobody then is not a failure, so at most two board.
 		while (true)
 		{
 			if (PeopleForCarController.Instance.AAAAAAAAAAAAAAAAAAAAki(out peopleObject))
@@ -239,7 +239,7 @@ public class TSTrafficSpawner : MonoBehaviour
 			}
 			else if (!extraPassenger)
 			{
-				return false;
+				break;
 			}
 			if (!extraPassenger)
 			{

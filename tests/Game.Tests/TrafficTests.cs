@@ -86,6 +86,24 @@ public class TrafficTests : TestWorld
         Assert.Equal(0f, Lane(0).totalOcupation, 3);
     }
 
+    [Fact]
+    public void CarsSpawnedWithNoPassengerToSpareAlsoGoWhenFar()
+    {
+        Random.InitState(1);
+        SceneManager.LoadScene(2);
+        Object.FindObjectOfType<PrilaVan.FMPoliceTraffic>().SpawnStop = true;
+        PeopleForCarController.Instance.MaxPassengers = 0;   // every passenger is taken
+        Player.CurrentObjectPlayerControl.position = new Vector3(-60, 0, 0);
+        Frames(2);
+        Assert.NotEmpty(Active());
+
+        Player.CurrentObjectPlayerControl.position = new Vector3(0, 0, 5000);
+        TSTrafficSpawner.I.IsSpawningOnDistance = false;
+        Frames(40);
+        Assert.Empty(Active());
+        Assert.All(Lane(0).points, p => Assert.Equal(0, p.reservationID));
+    }
+
     /// <summary>
     /// Plays for frames the wheels' part that the stand-in leaves out, for the cars among these:
     /// each is turned toward its next point, its driven wheels' torque speeds its body up and the

@@ -21,6 +21,7 @@ public class TargeterController : MonoBehaviour {
     private float targetHeight;
 
 	private CapsuleCollider capsule;
+	private GameObject measuredTarget;
 
     void Awake()
 	{
@@ -67,6 +68,14 @@ public class TargeterController : MonoBehaviour {
         }
         if (target != null)
 		{
+			if (target != measuredTarget)
+			{
+				measuredTarget = target;
+				capsule = null;
+				targetHeight = 0;
+				targetWidth = 0;
+				TurnOn(false);
+			}
 			myTransform.position = combatCam.WorldToScreenPoint(target.transform.position);
 			// A zero width or height means the size is not measured yet. It is retried every frame
 			// until a CapsuleCollider is found. Until then the markers stay hidden and all corners

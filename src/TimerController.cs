@@ -27,6 +27,9 @@ public class TimerController : MonoBehaviour
     // Identificator Control
     int LastCreatedID = NULL_ID;
 
+    // Index of the timer whose action is running in Update, or -1
+    int updateIndex = -1;
+
     // Переменная для временного хранения таймера 
     TimerData temp;
     bool _pause = false;
@@ -91,6 +94,7 @@ public class TimerController : MonoBehaviour
                     if (temp.ID == LastCreatedID) LastCreatedID--;
                     Timers.RemoveAt(i);
                     timersCount--;
+                    if (i < updateIndex) updateIndex--;
                     break;
                 }
             }
@@ -155,13 +159,15 @@ public class TimerController : MonoBehaviour
             // less fires on the next Update.
             if (temp.CounterTimer <= temp.Timer)
             {
-                if (temp.ID == LastCreatedID) LastCreatedID--;
                 // The timer is removed before its action runs, so the callback can set a new
                 // timer.
                 Timers.RemoveAt(i);
                 timersCount--;
+                updateIndex = i;
                 if (temp.ActionOn != null)
                     temp.ActionOn();
+                i = updateIndex;
+                updateIndex = -1;
             }
             else
             {

@@ -28,6 +28,25 @@ public class StartupTests : TestWorld
         Assert.Equal(1, fired);
     }
 
+    /// <summary>A timer's action may stop another timer, and a fired timer's ID stops no timer set after it.</summary>
+    [Fact]
+    public void TimerActionStopsAnotherAndAFiredTimersIdStopsNoLaterTimer()
+    {
+        EngineLoop.Build(() => new GameObject("Timers").AddComponent<TimerController>());
+        int fired = 0;
+        int slow = TimerController.SetTimer(0.5f, () => fired += 10);
+        TimerController.SetTimer(0.2f, () => TimerController.StopTimer(slow));
+        Frames(30);
+        Assert.Equal(0, fired);
+
+        int once = TimerController.SetTimer(0.1f, () => { });
+        Frames(10);
+        TimerController.SetTimer(0.5f, () => fired++);
+        TimerController.StopTimer(once);
+        Frames(30);
+        Assert.Equal(1, fired);
+    }
+
     static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
 
     /// <summary>Runs frames until the scene is loaded (at most n).</summary>

@@ -124,6 +124,7 @@ namespace TrafficLightSpace
 			aaa.lightTime = time;
 			aa.Add(aaa);
 			this.info.lights = aa.ToArray();
+			this.info.CountLights = this.info.lights.Length;
 		}
 	}
 }

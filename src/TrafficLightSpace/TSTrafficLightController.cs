@@ -35,7 +35,7 @@ namespace TrafficLightSpace
 							for(int j = 0; j < curInfo.CountPointsNormalLight; ++j){
 								TSPointReference temp = curInfo.pointsNormalLight[j];
 								if(temp.isConnector == -1) {
-									temp.point2.reservationID = curInfo.trafficLightID;
+									temp.point2.reservationID = 0;
 								}else {
 									temp.point2.reservationID = 0;
 									temp.connector2.connectorReservedByTrafficLight =false;

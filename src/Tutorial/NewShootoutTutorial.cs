@@ -55,7 +55,7 @@ namespace Tutorial
         private Coroutine flickCrtn;
         private bool haveTarget;
 
-        private bool dontHaveTarget;
+        private bool dontHaveTarget = true;
         private bool firstShelter = true;
 
 		/// <summary>
@@ -340,6 +340,9 @@ namespace Tutorial
 
             if (NewCoverSystem.Instance != null)
                 NewCoverSystem.Instance.OnRunning -= OnRun;
+
+            if (m_ListSOMI != null && m_ListSOMI.Count > 0 && m_ListSOMI[0].Health != null)
+                m_ListSOMI[0].Health.OnDeath -= OnDeathTarget;
 
             // The targeter is parented outside this object, so it has to be destroyed explicitly.
             if (m_TargeterController != null && m_TargeterController.gameObject != null)

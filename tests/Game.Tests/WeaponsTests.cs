@@ -602,6 +602,22 @@ public class WeaponsTests : TestWorld
     }
 
     [Fact]
+    public void BeforeTheShootoutLessonStartsTheCrosshairLockingOnSomeoneLeavesTheAttackButtonAlone()
+    {
+        City();
+        CharacterInfo passer = Character("Passer", new Vector3(0, 0, 10), 1000);
+        // A pedestrian, which the crosshair may lock on.
+        passer.tag = "AI";
+        passer.gameObject.AddComponent<NPC_AI_Main>();
+        Armed(WeaponsKinds.G_17, 34);
+
+        HoldAttack(30);
+        Assert.True(PlayerCrosshair.Instance.HAS_TARGET);
+        Assert.False(PrilaVan.SplashTutorial.I.GetShootingText().gameObject.activeSelf);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
     public void TheShootingLessonMarksTheVehiclesInTurnAndEndsWhenBothAreDestroyed()
     {
         City();

@@ -26,7 +26,7 @@ public class UIButtonChooseWeapon : MonoBehaviour
     public bool FullDisable
     {
         get { return !this.gameObject.activeSelf; }
-        set { this.gameObject.SetActive(value); }
+        set { this.gameObject.SetActive(!value); }
     }
 
     public void SetRaycast(bool state)

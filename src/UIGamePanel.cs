@@ -159,6 +159,22 @@ public class UIGamePanel : MonoBehaviour
         PrilaVan.MoveTowerTank.PlayerSeatInTank -= MoveTowerTank_PlayerSeatInTank;
     }
 
+    private void OnDestroy()
+    {
+        if (PlayerController.Can && PlayerController.I != null)
+        {
+            PlayerController.I.VehicleControl.ActivityVehicle -= SwitchCharAndVehc;
+            PlayerController.I.VehicleControl.SetVeh -= updateSeatIcon;
+            PlayerController.I.VehicleControl.SetVehIcon -= updateSeatIcon;
+        }
+
+        GlobalEventInGame.PlayerIsDeath -= PlayerIsDeath;
+        GlobalEventInGame.PlayerRespawn -= PlayerTrueRespawn;
+
+        if (UIPausePanel.I)
+            UIPausePanel.I.Activity -= UIPausePanel_Activity;
+    }
+
     void UIPausePanel_Activity(int id, bool act)
     {
         gameObject.SetActive(!act);

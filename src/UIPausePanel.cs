@@ -18,6 +18,7 @@ public class UIPausePanel : MonoBehaviour
     bool isActive = false;
     bool _init = false;
     int current = -1;
+    bool switching = false;
     private void AwakeMobile()
     {
         if (ShopAndHouse != null)
@@ -64,12 +65,14 @@ public class UIPausePanel : MonoBehaviour
         {
             if(allPanels[current].Priority >= 0)
                 stack.Push(current);
+            switching = true;
             allPanels[current].Active(false);
+            switching = false;
         }
 
         int old = -1;
         current = state ? id : -1;
-        if (stack.Count > 0 && (int)stack.Peek() != id && !state)
+        if (stack.Count > 0 && (int)stack.Peek() != id && !state && !switching)
         {
             old = (int)stack.Pop();
         }

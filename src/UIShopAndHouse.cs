@@ -656,13 +656,25 @@ public class UIShopAndHouse : IPanelElementUI
     {
         // The preview camera and cached models follow the panel's visibility.
         ModelView.Active(true);
+        if (SetItem == (Action)SetShopItem && PlayerController.Can)
+        {
+            PlayerController.I.ControlCurrency.ChangeMoney -= OnChangeMoney;
+            PlayerController.I.ControlCurrency.ChangeGems  -= OnChangeGems;
+            PlayerController.I.ControlCurrency.ChangeMoney += OnChangeMoney;
+            PlayerController.I.ControlCurrency.ChangeGems  += OnChangeGems;
+            OnChangeMoney(PlayerController.I.ControlCurrency.Money);
+            OnChangeGems(PlayerController.I.ControlCurrency.Gems);
+        }
     }
 
     void OnDisable()
     {
         ModelView.Active(false);
         if (PlayerController.Can)
+        {
             PlayerController.I.ControlCurrency.ChangeMoney -= OnChangeMoney;
+            PlayerController.I.ControlCurrency.ChangeGems  -= OnChangeGems;
+        }
     }
     #endregion
 

@@ -78,6 +78,32 @@ public class ShopTests : TestWorld
     }
 
     [Fact]
+    public void BackFromTheGemsPanelTheShopShowsAndFollowsTheBalances()
+    {
+        WholeCity();
+        ControllerShopWeapons shop = Object.FindObjectOfType<ControllerShopWeapons>();
+        PlayerController.CurrencyControl cash = PlayerController.I.ControlCurrency;
+        cash.Gems = 0;
+        GameObject door = GameObject.Find("WeaponShopEntrance"), dialog = GameObject.Find("UserMessages").transform.Find("DialogMessage").gameObject;
+        door.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        Click(Buttons(dialog), 1);
+        Frames(1);
+        // The last pistol costs gems: too few of them opens the gems panel over the shop.
+        Click(shop.UI.Items.PrevNextButtons, 0);
+        Click(shop.UI.ButtonsStore.BuyButtonsTrigger, 1);
+        UIGemsPanel gems = UIPausePanel.I.GemsPanel;
+        Assert.True(gems.gameObject.activeSelf);
+        Assert.False(shop.UI.gameObject.activeSelf);
+
+        cash.Gems = 100;
+        Click(gems.BackButton, 0);
+        Assert.True(shop.UI.gameObject.activeSelf);
+        Assert.Equal("100", shop.UI.ShopHead.Gems.Label.text);
+        cash.Money = 12345;
+        Assert.Equal("12345", shop.UI.ShopHead.Money.Label.text);
+    }
+
+    [Fact]
     public void TooLittleMoneyOrGemsIsRefusedAndNothingIsTaken()
     {
         WholeCity();

@@ -95,7 +95,7 @@ namespace UserMessages
 		{
 			if (IsBuild_) return NotThisIsBuilt();
 
-			period = new Period(30);
+			period = new Period(day);
 			return this;
 		}
 
@@ -515,9 +515,9 @@ public class AdGenerator : MonoBehaviour {
 	    bool Can = isCanShow || log;
 	    if (Can) {
 		    if (first_method == 0)
-				Can = Start_Interstitial(log, callBack) || Start_Rewarded(log, callBack);
+				Can = CanShowing_Interstitial(log) ? Start_Interstitial(log, callBack) : Start_Rewarded(log, callBack);
 		    else
-				Can = Start_Rewarded(log, callBack) || Start_Interstitial(log, callBack);
+				Can = CanShowing_Rewarded(log) ? Start_Rewarded(log, callBack) : Start_Interstitial(log, callBack);
 	    }
 	    else if (callBack != null) {
 		    callBack(false);

@@ -119,6 +119,14 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
             startSeat++;
         }
 
+        // Seats already held are skipped; those without a free seat stay in the queue.
+        int maxSeat = GetComponent<GroundVehDetails>().Seats;
+        bool[] seatOk = new bool[maxSeat];
+        for (int i = Passengers.Count - 1; i >= 0; i--)
+        {
+            seatOk[Passengers[i].Seat] = true;
+        }
+
         // Walking backwards gives the last queued character the lowest seat. For example, queue
         // [A, player, B] yields player 0, B 1, A 2. The player's queue entry is dropped here, not
         // added twice.
@@ -129,8 +137,12 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
                 QueuePassengers.RemoveAt(i); continue;
             }
 
+            while (startSeat < maxSeat && seatOk[startSeat]) startSeat++;
+            if (startSeat >= maxSeat) continue;
+
             pass = QueuePassengers[i];
             pass.Seat = startSeat;
+            seatOk[startSeat] = true;
             startSeat++;
 
             Passengers.Add(pass);

@@ -44,10 +44,11 @@ public sealed class VehicleEffectReceiver : EffectReceiver<MyEffect>, IEffectRec
         {
             var dmg = effect as DamageEffect;
             if (dmg == null) return;
-            // Scales the passed effect itself, so a reused effect shrinks each time: 100 becomes
-            // 50, then 25.
+            // Scales the passed effect for this hit only, then restores its stored damage.
+            var originalDamage = dmg.Damage;
             dmg.Damage *= eff.Percent;
             dmg.SetDamage(dmgReceiver);
+            dmg.Damage = originalDamage;
         }
     }
 

@@ -70,8 +70,8 @@ public class VisibilityChecker : MonoBehaviour
                 Ray ray = new Ray(character.position, direction);
                 RaycastHit hit;
 
-                // Луч дистанцией distance на всех слоях кроме layerName
-                if (!Physics.Raycast(ray, out hit, distance, ~(1 << LayerMask.NameToLayer(layerName))))
+                // Луч до цели на всех слоях кроме layerName
+                if (!Physics.Raycast(ray, out hit, direction.magnitude, ~(1 << LayerMask.NameToLayer(layerName))))
                 {
                     // Сравниваем углы: Дуга в градусах между вектором forward и вектором к Цели
                     float vMod = Vector3.Dot(character.forward, direction.normalized);

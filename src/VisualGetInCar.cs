@@ -170,7 +170,12 @@ public class VisualGetInCar: MonoBehaviour
       if(inVehicle) return false;
 
       if(vehicle != null)
+      {
+         // A different vehicle during the walk ends the current seat process first.
+         if(currentMode == GetVehicleMode.SeatProcess && vehicle != targetVehicle)
+            Mode = GetVehicleMode.None;
          SetTargetVehicle(vehicle);
+      }
       if(targetVehicle == null) return false;
 
       //если кресло занято
@@ -878,6 +883,8 @@ public class VisualGetInCar: MonoBehaviour
    {
       // Stops the seat and exit routines so none of them runs on after the object is gone.
       StopAllCoroutines();
+      if(currentMode == GetVehicleMode.SeatProcess && targetVehicle != null)
+         targetVehicle.LifeControlVehicle.OnDeath -= OnSeatDeath;
    }
 
    private void SubscribeSeatProcess()

@@ -207,6 +207,13 @@ public class WalkLifeController : MonoBehaviour
         // Drops every subscriber so handlers from this scene do not outlive it. The no-op keeps
         // Invoke null-safe.
         PlayerRespawn = (a, b) => { };
+
+        GlobalEventInGame.PlayerIsDeath -= OnPlayerIsDeath;
+        GlobalEventInGame.PlayerRespawn -= ResetVisualDamage;
+        if (PlayerController.I != null)
+        {
+            PlayerController.I.ControlHealth.OnTakeDamage -= PrepairingVisualDamage;
+        }
     }
 
     private void Awake()

@@ -17,6 +17,10 @@ public class AudioListenerController : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
+		if (Player.CurrentObjectPlayerControl == null)
+		{
+			return;
+		}
 		_trans.position = Player.CurrentObjectPlayerControl.position;
 		_trans.rotation = FreeLookCam.I.thisTrans.rotation;
 	}

@@ -430,6 +430,10 @@ public class TSTrafficSpawner : MonoBehaviour
 
 	private void Update()
 	{
+		if (Player.CurrentObjectPlayerControl == null)
+		{
+			return;
+		}
 		playerPosition = Player.CurrentObjectPlayerControl.position;
 		// timeScale is 1, so the multiplications leave the timers as they are.
 		float timeScale = 1f;

@@ -15,6 +15,10 @@ public class Tracker : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
+		if (Player.CurrentObjectPlayerControl == null)
+		{
+			return;
+		}
 		Vector3 position = Player.CurrentObjectPlayerControl.position;
 		if (fixX)
 		{

@@ -414,6 +414,10 @@ public sealed class WalkerMetaController : MonoBehaviour
             // Recomputed each frame so radius changes in the inspector apply at once.
             SetupSqrDist();
             //target position setup
+            if (Player.CurrentObjectPlayerControl == null)
+            {
+                return;
+            }
             targPos = Player.CurrentObjectPlayerControl.position;
             float TimeDeltaTime = TimeManager.TimeDeltaTime;
             float timeMulti = UseMultiTime ? CalculateTimeMulti(TimeDeltaTime) : 1.0f;

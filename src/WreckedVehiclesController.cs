@@ -71,6 +71,10 @@ public class WreckedVehiclesController : MonoBehaviour
 
     void Update ()
     {
+        if (Player.CurrentObjectPlayerControl == null)
+        {
+            return;
+        }
         var playerPosition = Player.CurrentObjectPlayerControl.position;
         
         // пробегаемся по матрице

@@ -132,7 +132,7 @@ public class WeaponDataInit
                 .SetDamage(2, 100f, 300f, 1000f, 1)
                 .SetHandling(5, false, false)
         })
-        { Name = StaticData.RUL ? "Винтовки" : "Sniper Rifles" };
+        { Name = StaticData.RUL ? "Гранаты" : "Grenades" };
 
         // Callers get this array order, not the order of the numbers in the trailing comments.
         WeaponData[] datas =

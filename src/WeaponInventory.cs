@@ -107,7 +107,7 @@ public class WeaponInventory
     {
         int subType = (int)index;
         // The default counts as held for its subtype even though it is not stored in the families.
-        return Weapons.CheckCurrentChosenSubtype(subType) || defaultWeapon.Info.Type == subType;
+        return Weapons.CheckCurrentChosenSubtype(subType) || (defaultWeapon != null && defaultWeapon.Info.Type == subType);
     }
     public bool HasCurrentWeaponByType(WeaponsKinds index)
     {
@@ -115,7 +115,7 @@ public class WeaponInventory
         int subtype;
         // && binds tighter than ||, so the default's Info.ID check applies even when SubtypeByType
         // fails.
-        return StaticDataObjects.Weapons.SubtypeByType(type, out subtype) && Weapons.CheckCurrentChosenSubtype(subtype) || defaultWeapon.Info.ID == type;
+        return StaticDataObjects.Weapons.SubtypeByType(type, out subtype) && Weapons.CheckCurrentChosenSubtype(subtype) || (defaultWeapon != null && defaultWeapon.Info.ID == type);
     }
     public bool HasWeaponByType(WeaponsKinds type) => Weapons.CheckByType((int)type);
     public int GetAll(ref GlobalWeapon[] array) => Weapons.GetAllWeapons(ref array);

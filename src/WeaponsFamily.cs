@@ -4,8 +4,8 @@
 public sealed class WeaponsFamily : ImprovedObjectsFamily<GlobalWeapon>, IGenericPoolByIntID<GlobalWeapon>, IGetElementByID<int, GlobalWeapon>, IReturnElementByID<int, GlobalWeapon>
 {
 	/// <summary>
-	/// Counts only weapons with Available &gt; 0, not stored entries. AddObject, RemoveObject and
-	/// GetAll depend on this value.
+	/// Counts only weapons with Available &gt; 0, not stored entries. AddObject and RemoveObject
+	/// depend on this value.
 	/// </summary>
 	public override int Count {
 			get
@@ -110,11 +110,15 @@ public sealed class WeaponsFamily : ImprovedObjectsFamily<GlobalWeapon>, IGeneri
         }
         var MaxCount = allCurrentChoosedInFamilies.Length;
         var Count = 0;
-        for (var i = this.Count - 1; i >= 0; i--)
+        for (var i = lastIndex - 1; i >= 0; i--)
         {
             if (curCount + Count >= MaxCount)
             {
                 break;
+            }
+            if (Objects[i].Available <= 0)
+            {
+                continue;
             }
             allCurrentChoosedInFamilies[curCount + Count] = Objects[i];
             Count++;

@@ -80,7 +80,10 @@ public class WreckedVehiclesController : MonoBehaviour
         // пробегаемся по матрице
         for (int counterCategory = VehiclesMiscStaticData.CountCategoryVehicle, i = 0; i < counterCategory; i++)
         {
-            var categoryWrecks = wrecksByCategory[i];
+            if (!wrecksByCategory.TryGetValue(i, out var categoryWrecks))
+            {
+                continue;
+            }
             currentIds = vehicleIds[i];
             for (int j = 0; j < currentIds.Length; j++)
             {

@@ -33,16 +33,16 @@ namespace Weapons
 					GameObject slot;
 					if (PlayerController.I.PlayerTarget.Inventory.Slots.GetSlot(5, out slot))
 					{
-						PropertiesWeapon component = slot.GetComponent<PropertiesWeapon>();
-						if (component != null)
+						PropertiesWeapon weapon = slot.GetComponent<PropertiesWeapon>();
+						if (weapon != null)
 						{
-							component.ViewControl.TargetAim = null;
+							weapon.ViewControl.TargetAim = null;
 						}
 					}
 					FreeLookCam.I.Smoothly = true;
 					// Restores the look speed saved on entering On, which Rotate scales down while
 					// zoomed.
-					FreeLookCam.I.TurnSpeed = this.tmp;
+					FreeLookCam.I.TurnSpeed = this.savedTurnSpeed;
 					this.SniperRifleUI.Active(false);
 					break;
 				}
@@ -51,20 +51,20 @@ namespace Weapons
 					base.enabled = true;
 					this.SwitchCameras(false);
 					PlayerController.I.PlayerTarget.CombatControl.Target = PlayerCrosshair.Instance.AIMPOINT;
-					GameObject slot2;
-					if (PlayerController.I.PlayerTarget.Inventory.Slots.GetSlot(5, out slot2))
+					GameObject slot;
+					if (PlayerController.I.PlayerTarget.Inventory.Slots.GetSlot(5, out slot))
 					{
-						PropertiesWeapon component2 = slot2.GetComponent<PropertiesWeapon>();
-						if (component2 != null)
+						PropertiesWeapon weapon = slot.GetComponent<PropertiesWeapon>();
+						if (weapon != null)
 						{
-							component2.ViewControl.TargetAim = this.FirstCameraTransform;
+							weapon.ViewControl.TargetAim = this.FirstCameraTransform;
 						}
 					}
 					// Each entry into On starts at the widest view, multiplier 1.
 					this.FirstCamera.fieldOfView = this.MaxZoom;
 					this.multiplierZoom = 1f;
 					FreeLookCam.I.Smoothly = false;
-					this.tmp = FreeLookCam.I.TurnSpeed;
+					this.savedTurnSpeed = FreeLookCam.I.TurnSpeed;
 					this.SniperRifleUI.Active(true);
 					break;
 				}
@@ -133,35 +133,35 @@ namespace Weapons
 			}
 			PlayerController.I.PlayerTarget.CombatControl.InputData.Aim = 1;
 			// Zooming in slows turning: at multiplier 3 the look speed is 0.8 × saved / 3.
-			FreeLookCam.I.TurnSpeed = 0.8f * this.tmp / this.multiplierZoom;
-			float num = this.TurnSpeedX * deltaX / this.multiplierZoom;
+			FreeLookCam.I.TurnSpeed = 0.8f * this.savedTurnSpeed / this.multiplierZoom;
+			float pitchDelta = this.TurnSpeedX * deltaX / this.multiplierZoom;
 			this.oldEulersCamera = this.FirstCameraTransform.localEulerAngles;
-			float num2 = this.oldEulersCamera.x + num;
+			float pitch = this.oldEulersCamera.x + pitchDelta;
 			// Wraps the pitch into [0, 360), e.g. -10 becomes 350.
-			num2 -= (float)Math.Floor((double)(num2 / 360f)) * 360f;
+			pitch -= (float)Math.Floor(pitch / 360f) * 360f;
 			// Below 180 the pitch is capped at MinAngleX. Above, it stays at or over 360 -
 			// MaxAngleX. With the defaults that is 0..45 and 315..360.
-			if (num2 < 180f)
+			if (pitch < 180f)
 			{
-				if (num2 >= this.MinAngleX)
+				if (pitch >= this.MinAngleX)
 				{
-					num2 = this.MinAngleX;
+					pitch = this.MinAngleX;
 				}
 			}
-			else if (num2 < 360f - this.MaxAngleX)
+			else if (pitch < 360f - this.MaxAngleX)
 			{
-				num2 = 360f - this.MaxAngleX;
+				pitch = 360f - this.MaxAngleX;
 			}
-			this.oldEulersCamera.x = num2;
+			this.oldEulersCamera.x = pitch;
 			this.FirstCameraTransform.localEulerAngles = this.oldEulersCamera;
-			RaycastHit[] obj = null;
+			RaycastHit[] hits = null;
 			Debug.DrawRay(this.FirstCameraTransform.position, this.FirstCameraTransform.forward, Color.blue, 5000f);
 			// RaycastAll returns hits in no set order. OnTarget is called only when something lies
 			// within 1000 units.
-			obj = Physics.RaycastAll(this.FirstCameraTransform.position, this.FirstCameraTransform.forward, 1000f);
-			if (obj.Length > 0)
+			hits = Physics.RaycastAll(this.FirstCameraTransform.position, this.FirstCameraTransform.forward, 1000f);
+			if (hits.Length > 0)
 			{
-				this.OnTarget(obj);
+				this.OnTarget(hits);
 			}
 		}
 
@@ -198,18 +198,18 @@ namespace Weapons
 		private void UpdateZoomUI()
 		{
 			this.SniperRifleUI.SetZoomText(this.multiplierZoom);
-			float num = this.multiplierZoom * this.MinZoom / this.MaxZoom;
+			float sliderValue = this.multiplierZoom * this.MinZoom / this.MaxZoom;
 			// Exact checks pin the ends to 0 and 1. Otherwise multiplier 1 would place the slider
 			// at 1/3.
 			if (this.multiplierZoom == 1f)
 			{
-				num = 0f;
+				sliderValue = 0f;
 			}
 			if (this.multiplierZoom == this.MaxZoom / this.MinZoom)
 			{
-				num = 1f;
+				sliderValue = 1f;
 			}
-			this.SniperRifleUI.SetSliderValue(num);
+			this.SniperRifleUI.SetSliderValue(sliderValue);
 		}
 
 		private void EnterSniperMode()
@@ -275,7 +275,7 @@ namespace Weapons
 
 		private bool isEditor;
 
-		private float tmp;
+		private float savedTurnSpeed;
 
 		public Action<RaycastHit[]> OnTarget = delegate(RaycastHit[] rh)
 		{

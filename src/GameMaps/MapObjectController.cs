@@ -22,9 +22,9 @@ namespace GameMaps
         public static MapObjectController I;
         List<MapObject> listInWorkSpace = new List<MapObject>();
         MapObject mapObject;
-        Vector3 temp;
-        Vector3 temp1;
-        static Vector3 cachedVector3 = new Vector3();
+        Vector3 offset;
+        Vector3 playerPos;
+        static Vector3 arrowStartScale = new Vector3();
         int minPriority;
 
         [ContextMenu("test")]
@@ -77,11 +77,11 @@ namespace GameMaps
             for (int i = listInWorkSpace.Count - 1; i >= 0; --i)
                 if (listInWorkSpace[i].MetricaInfo == data) return;
 
-            MapObject tmp;
-            if (mapObjectsPool.TryGet(out tmp))
+            MapObject pooled;
+            if (mapObjectsPool.TryGet(out pooled))
             {
-                tmp.SetMappedObject(data);
-                listInWorkSpace.Add(tmp);
+                pooled.SetMappedObject(data);
+                listInWorkSpace.Add(pooled);
                 
             }
             
@@ -95,14 +95,14 @@ namespace GameMaps
             // Null or destroyed objects are ignored. Only the first match is removed, which is
             // enough because Register never adds duplicates.
             if (data == null || data.gameObject == null) return;
-            MapObject tmp;
+            MapObject entry;
             for (int i = listInWorkSpace.Count - 1; i >= 0; --i)
             {
-                tmp = listInWorkSpace[i];
-                if (tmp.MetricaInfo == data)
+                entry = listInWorkSpace[i];
+                if (entry.MetricaInfo == data)
                 {
-                    tmp.Reset();
-                    mapObjectsPool.Return(tmp);
+                    entry.Reset();
+                    mapObjectsPool.Return(entry);
                     listInWorkSpace.RemoveAt(i);
                     break;
                 }
@@ -115,7 +115,7 @@ namespace GameMaps
             // Minimap units per metre. For example, orthographic size 40 gives 100 / 40 = 2.5.
             // Sizes at or below 1e-05 count as 1, so there is no division by zero.
             MiniMapIcon.realToMinimapCoeff = SIZE_MINIMAP / (size > 1e-05f ? size : 1f);
-            temp1 = Player.CurrentObjectPlayerControl.position;
+            playerPos = Player.CurrentObjectPlayerControl.position;
             // Iterates backwards so RemoveAt inside the loop does not skip the next entry.
             for (int i = listInWorkSpace.Count - 1; i >= 0; --i)
             {
@@ -135,36 +135,36 @@ namespace GameMaps
                 mapObject.SetPriorityBaseApha(mapObject.MetricaInfo.Priority < minPriority ? 0f : 1f);
                 if (!mapObject.MetricaInfo.isAlwaysVisible)
                 {
-                    temp = mapObject.MetricaInfo.Pos;
-                    temp.x -= temp1.x;
-                    temp.y -= temp1.y;
-                    temp.z -= temp1.z;
+                    offset = mapObject.MetricaInfo.Pos;
+                    offset.x -= playerPos.x;
+                    offset.y -= playerPos.y;
+                    offset.z -= playerPos.z;
                     // Squared distance is compared with squared MaxDist to skip the square root.
                     // For example, MaxDist 25 means visible under 625.
-                    mapObject.MetricaInfo.CurDist = temp.x * temp.x + temp.y * temp.y + temp.z * temp.z;
+                    mapObject.MetricaInfo.CurDist = offset.x * offset.x + offset.y * offset.y + offset.z * offset.z;
                     wasShow = mapObject.MetricaInfo.CurDist < mapObject.MetricaInfo.MaxDist * mapObject.MetricaInfo.MaxDist;
                     mapObject.Show(wasShow);
                 }
                 mapObject.Show(wasShow);
 
-                mapObject.DrawIconForMap(temp1);
+                mapObject.DrawIconForMap(playerPos);
             }
             // The arrow keeps its own height and follows the player only in x and z.
-            temp1.y = playerMapArrow.position.y;
-            playerMapArrow.position = temp1;
+            playerPos.y = playerMapArrow.position.y;
+            playerMapArrow.position = playerPos;
             Vector3 euler = Player.CurrentObjectPlayerControl.rotation.eulerAngles;
             // Camera yaw minus player yaw, so the arrow matches the minimap, which is rotated by
             // camera yaw.
             playerMinimapArrow.localRotation = Quaternion.Euler(0f, 0f, FreeLookCam.I.camTrans.eulerAngles.y - euler.y);
             playerMapArrow.localRotation = Quaternion.Euler(90f, 0f, -euler.y);
-            // cachedVector3 holds the arrow's starting scale, captured in Start.
-            playerMapArrow.localScale = NewMapController.I.mapScaleFactor * cachedVector3;
+            // arrowStartScale holds the arrow's starting scale, captured in Start.
+            playerMapArrow.localScale = NewMapController.I.mapScaleFactor * arrowStartScale;
         }
 
-        bool MakenRandomHero(out MapObject obj)
+        bool CreateMapObject(out MapObject created)
         {
-            obj = new MapObject();
-            return obj != null;
+            created = new MapObject();
+            return created != null;
         }
 
         void Awake()
@@ -173,14 +173,14 @@ namespace GameMaps
             // the first instance's pool is ever used.
             if (I == null) I = this;
             else { EditorDebugError._Dublicate(GetType(), I.gameObject, gameObject, false); Destroy(this); return; }
-            mapObjectsPool = new ObjectsPool<MapObject>(MakenRandomHero, 20);
+            mapObjectsPool = new ObjectsPool<MapObject>(CreateMapObject, 20);
         }
 
         // Use this for initialization
         void Start()
         {
             // Falls back to unit scale when no arrow is assigned.
-            cachedVector3 = playerMapArrow == null ? TransEx.V3One : playerMapArrow.localScale;
+            arrowStartScale = playerMapArrow == null ? TransEx.V3One : playerMapArrow.localScale;
         }
 
         // Update is called once per frame

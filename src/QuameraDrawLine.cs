@@ -49,40 +49,40 @@ public class QuameraDrawLine : MonoBehaviour
             stepCount = (startValue - endValue) / createPointAfterDistance;
             direction = -1;
         }
-        float num = (lineEndPoint.position - lineStartPoint.position).magnitude;
-        Vector3 b = (lineEndPoint.position - lineStartPoint.position).normalized;
+        float lineLength = (lineEndPoint.position - lineStartPoint.position).magnitude;
+        Vector3 lineDirection = (lineEndPoint.position - lineStartPoint.position).normalized;
         linesCount = (int)stepCount;
         Debug.Log("LINEDRAW: need draw lines = " + linesCount);
 
-        // One extra point sits exactly on the start, so the total is num2 + 1 objects.
-        GameObject def;
+        // One extra point sits exactly on the start, so the total is pointCount + 1 objects.
+        GameObject startPoint;
         if (prefab == null)
-            def = new GameObject(pointNames);
+            startPoint = new GameObject(pointNames);
         else
-            def = Object.Instantiate(prefab);
+            startPoint = Object.Instantiate(prefab);
 
-        def.transform.SetParent(putPointsHere.transform);
-        def.transform.position = lineStartPoint.position;
+        startPoint.transform.SetParent(putPointsHere.transform);
+        startPoint.transform.position = lineStartPoint.position;
         // Rounds up. A length of 10 with spacing 3 gives 3, then 4, so loop points fall at 3, 6, 9
         // and 12, and the last lies past the end point.
-        int num2 = (int)(num / createPointAfterDistance);
-        if (num2 * createPointAfterDistance < num)
+        int pointCount = (int)(lineLength / createPointAfterDistance);
+        if (pointCount * createPointAfterDistance < lineLength)
         {
-            num2++;
+            pointCount++;
         }
-        for (int i = 0; i < num2; i++)
+        for (int i = 0; i < pointCount; i++)
         {
-            GameObject gameObject;
+            GameObject point;
             if (prefab == null)
-                gameObject = new GameObject(pointNames);
+                point = new GameObject(pointNames);
             else
-                gameObject = Object.Instantiate(prefab);
+                point = Object.Instantiate(prefab);
 
-            gameObject.transform.SetParent(putPointsHere.transform);
+            point.transform.SetParent(putPointsHere.transform);
             // Using i + 1 keeps the first loop point one spacing from the start, since the start
             // is already covered.
-            gameObject.transform.position =
-                lineStartPoint.position + b * createPointAfterDistance * (i + 1);
+            point.transform.position =
+                lineStartPoint.position + lineDirection * createPointAfterDistance * (i + 1);
         }
         Debug.Log("LINEDRAW: DONE");
     }

@@ -29,17 +29,17 @@ public class RightPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// num is a Panels index or -1 for the map; PanelButtons must be at least as long as Panels.
+    /// panelIndex is a Panels index or -1 for the map; PanelButtons must be at least as long as Panels.
     /// Selected buttons get half-transparent black.
     /// </summary>
-    public void SelectedPanel(int num)
+    public void SelectedPanel(int panelIndex)
     {
         for (int i = 0; i < Panels.Length; i++)
         {
-            Panels[i].SetActive(i == num);
-            if (PanelButtons[i] != null) PanelButtons[i].color = (i == num ? SelectedColor : DefaultColor);
+            Panels[i].SetActive(i == panelIndex);
+            if (PanelButtons[i] != null) PanelButtons[i].color = (i == panelIndex ? SelectedColor : DefaultColor);
         }
-        MapButton.color = num == -1 ? SelectedColor : DefaultColor;
+        MapButton.color = panelIndex == -1 ? SelectedColor : DefaultColor;
     }
 
     public void ActiveSettingsPanel(bool status)

@@ -160,35 +160,35 @@ public class CameraViewModel : MonoBehaviour
         modelTransform.localRotation = TransEx.RotZero;
         // MeshRenderers are preferred, with any Renderer as the fallback. The model needs at least
         // one active renderer.
-        Renderer[] componentsInChildren = modelObject.GetComponentsInChildren<MeshRenderer>(false);
-        if (componentsInChildren == null || componentsInChildren.Length == 0)
+        Renderer[] renderers = modelObject.GetComponentsInChildren<MeshRenderer>(false);
+        if (renderers == null || renderers.Length == 0)
         {
-            componentsInChildren = modelObject.GetComponentsInChildren<Renderer>(false);
+            renderers = modelObject.GetComponentsInChildren<Renderer>(false);
         }
-        Renderer modelPlaceComponent = componentsInChildren[0];
-        Bounds a = modelPlaceComponent.bounds;
+        Renderer firstRenderer = renderers[0];
+        Bounds bounds = firstRenderer.bounds;
         // Each renderer moves to the GunsCamera layer.
-        modelPlaceComponent.gameObject.layer = modelLayer;
-        Vector3 a2 = a.center;
-        for (int i = 1; i < componentsInChildren.Length; i++)
+        firstRenderer.gameObject.layer = modelLayer;
+        Vector3 pivot = bounds.center;
+        for (int i = 1; i < renderers.Length; i++)
         {
-            componentsInChildren[i].gameObject.layer = modelLayer;
-            Bounds rhs = componentsInChildren[i].bounds;
-            a.Encapsulate(rhs);
-            a2 += rhs.center;
+            renderers[i].gameObject.layer = modelLayer;
+            Bounds rendererBounds = renderers[i].bounds;
+            bounds.Encapsulate(rendererBounds);
+            pivot += rendererBounds.center;
         }
         // The pivot is the mean of the renderer centres, not the centre of the combined bounds.
         // Centres (0,0,0) and (4,0,0) give a pivot of (2,0,0).
-        a2 /= (float)componentsInChildren.Length;
-        cameraPivot.position = a2;
-        Vector3 v = a.size;
-        // Largest bounds extent. For size (2,1,3): num = 3, the camera sits at local z -6, and
+        pivot /= renderers.Length;
+        cameraPivot.position = pivot;
+        Vector3 size = bounds.size;
+        // Largest bounds extent. For size (2,1,3): largestExtent = 3, the camera sits at local z -6, and
         // orthographicSize is 1.5.
-        float num = (v.x > v.y) ? ((v.x > v.z) ? v.x : v.z) : ((v.y > v.z) ? v.y : v.z);
+        float largestExtent = (size.x > size.y) ? ((size.x > size.z) ? size.x : size.z) : ((size.y > size.z) ? size.y : size.z);
         Vector3 localPosition = default;
         localPosition.x = (localPosition.y = 0f);
-        localPosition.z = -num * 2f;
+        localPosition.z = -largestExtent * 2f;
         cameraTransform.localPosition = localPosition;
-        viewCamera.orthographicSize = num * 0.5f;
+        viewCamera.orthographicSize = largestExtent * 0.5f;
     }
 }

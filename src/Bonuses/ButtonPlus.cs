@@ -32,9 +32,8 @@ namespace Bonuses
             Scale = Knopka.localScale;
             m_TimerOn = new MasterTimer(0f, RestartSeconds, 1f);
             m_TimerPreogress = new MasterTimer(0f, Duration, 1f);
-            int @int = PlayerPrefs.GetInt("PlusScaling", 0);
             // Only an exact match with the limit disables the button here.
-            if (@int == CountScaleBetweenSession)
+            if (PlayerPrefs.GetInt("PlusScaling", 0) == CountScaleBetweenSession)
             {
                 enabled = false;
             }
@@ -61,10 +60,10 @@ namespace Bonuses
             m_TimerOn.AAANNNNAME_NO_TIMERSSSSS();
             // Resets to unit scale, not to the Scale value saved in Start.
             Knopka.localScale = Vector3.one;
-            int num = PlayerPrefs.GetInt("PlusScaling", 0);
-            num++;
-            PlayerPrefs.SetInt("PlusScaling", num);
-            if (num == CountScaleBetweenSession)
+            int releaseCount = PlayerPrefs.GetInt("PlusScaling", 0);
+            releaseCount++;
+            PlayerPrefs.SetInt("PlusScaling", releaseCount);
+            if (releaseCount == CountScaleBetweenSession)
             {
                 enabled = false;
             }

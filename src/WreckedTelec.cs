@@ -9,9 +9,9 @@ public class WreckedTelec : MonoBehaviour
 	/// </summary>
 	public void SpawnCrushed()
 	{
-		Vector3 vector =  base.transform.position;
-		vector.y += 0.94f;
-		GameObject gameObject = Object.Instantiate( Crushed, vector,  base.transform.rotation);
-		gameObject.transform.SetParent( base.transform.parent);
+		Vector3 position =  base.transform.position;
+		position.y += 0.94f;
+		GameObject spawned = Object.Instantiate( Crushed, position,  base.transform.rotation);
+		spawned.transform.SetParent( base.transform.parent);
 	}
 }

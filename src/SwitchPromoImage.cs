@@ -35,7 +35,7 @@ public class SwitchPromoImage : MonoBehaviour
 		// 1024×768 (1.33) gives 4:3.
 		if (this.pl == PlatformAR.AR0)
 		{
-			if ((float)Screen.width / (float)Screen.height > 1.55f)
+			if ((float)Screen.width / Screen.height > 1.55f)
 			{
 				this.pl = PlatformAR.AR16_9;
 				return;
@@ -98,10 +98,10 @@ public class SwitchPromoImage : MonoBehaviour
 				PlayerPrefs.SetInt(this.m_LoadImagesKey, this.m_FixedImageShowCount);
 				PlayerPrefs.Save();
 			}
-			int num = PlayerPrefs.GetInt(this.m_LoadImagesKey);
-			if (num > 0)
+			int showsLeft = PlayerPrefs.GetInt(this.m_LoadImagesKey);
+			if (showsLeft > 0)
 			{
-				PlayerPrefs.SetInt(this.m_LoadImagesKey, --num);
+				PlayerPrefs.SetInt(this.m_LoadImagesKey, --showsLeft);
 				PlayerPrefs.Save();
 				return this.m_FixedImageID;
 			}
@@ -112,14 +112,14 @@ public class SwitchPromoImage : MonoBehaviour
 	private Sprite FindSprite(string atlasName, string spriteName)
 	{
 		// The PlayerPrefs key doubles as the Resources folder name.
-		Sprite[] array = Resources.LoadAll<Sprite>(this.m_LoadImagesKey + "/" + atlasName);
-		if (array != null)
+		Sprite[] sprites = Resources.LoadAll<Sprite>(this.m_LoadImagesKey + "/" + atlasName);
+		if (sprites != null)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < sprites.Length; i++)
 			{
-				if (array[i].name == spriteName)
+				if (sprites[i].name == spriteName)
 				{
-					return array[i];
+					return sprites[i];
 				}
 			}
 		}

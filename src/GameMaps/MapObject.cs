@@ -19,7 +19,7 @@ namespace GameMaps
         public readonly MiniMapIcon MiniMapIcon;
         public bool isVisible;
         bool animationActive;
-        static Quaternion quaternion = Quaternion.Euler(90f, 0f, 0f);
+        static Quaternion mapIconRotation = Quaternion.Euler(90f, 0f, 0f);
 
         public AnimationIcon()
         {
@@ -42,13 +42,13 @@ namespace GameMaps
             if (value != null)
             {
                 Vector3 scale;
-                Vector3 tmp = value.bounds.extents;
+                Vector3 extents = value.bounds.extents;
                 // For example, a sprite with x extent 0.5 gives 39.2 / (0.5 * 4) = 19.6.
-                scale.x = PIXELS_PER_UNIT / (tmp.x * 4f);//Расчет делается так, потому что иначе в эдиторе нормально, а в конечном билде вылезает баг, из-за которого спрайт сильно увеличивается по осе y
-                scale.y = PIXELS_PER_UNIT / (tmp.y * 4f);
+                scale.x = PIXELS_PER_UNIT / (extents.x * 4f);//Расчет делается так, потому что иначе в эдиторе нормально, а в конечном билде вылезает баг, из-за которого спрайт сильно увеличивается по осе y
+                scale.y = PIXELS_PER_UNIT / (extents.y * 4f);
                 scale.z = PIXELS_PER_UNIT;
                 MapIcon.Trans.localScale = scale;
-                MapIcon.Trans.rotation = quaternion;
+                MapIcon.Trans.rotation = mapIconRotation;
                 // Stored so DrawIconForMap can multiply it by the map scale factor each frame.
                 MapIcon.baseScale = scale;
             }
@@ -118,11 +118,11 @@ namespace GameMaps
     {
         float marker = -1f;
         public MappedObject MetricaInfo;
-        AnimationIcon iconTemp;
+        AnimationIcon icon;
 
         public MapObject(MappedObject obj = null)
         {
-            iconTemp = new AnimationIcon();
+            icon = new AnimationIcon();
             SetMappedObject(obj);
         }
         
@@ -131,7 +131,7 @@ namespace GameMaps
         /// </summary>
         public void Reset()
         {
-            if (!iconTemp.isNotInit())
+            if (!icon.isNotInit())
             {
                 SetMappedObject(null);
                 Show(false);
@@ -143,46 +143,46 @@ namespace GameMaps
             MetricaInfo = value;
             // The instance is reused from the pool, so leftover transform data is cleared before
             // the new object's data is applied.
-            iconTemp.ResetLocalAllData();
+            icon.ResetLocalAllData();
             bool isNull = value == null;
-            iconTemp.SetIcon(isNull ? null : value.Sprite);
+            icon.SetIcon(isNull ? null : value.Sprite);
             if(!isNull)
             {
                 // The sibling index follows Priority. In UI, later siblings draw on top.
-                iconTemp.SetIndex(value.Priority);
-                iconTemp.CustomizePulsing(value.isPulsing);
-                iconTemp.SetMapScaleable(value.isMapScaleable);
+                icon.SetIndex(value.Priority);
+                icon.CustomizePulsing(value.isPulsing);
+                icon.SetMapScaleable(value.isMapScaleable);
             }
         }
 
         public void SetPriorityBaseApha(float value)
         {
             if (marker == value) return;
-            iconTemp.MiniMapIcon.Set(value);
+            icon.MiniMapIcon.Set(value);
         }
 
         public void Show(bool state)
         {
             // ActiveSelf is also checked, so an icon switched off elsewhere is switched back on.
-            if ((iconTemp.isVisible != state) || iconTemp.MiniMapIcon.ActiveSelf != state)
+            if ((icon.isVisible != state) || icon.MiniMapIcon.ActiveSelf != state)
             {
-                iconTemp.MapIcon.Active(state);
-                iconTemp.MiniMapIcon.Active(state);
-                iconTemp.isVisible = state;
+                icon.MapIcon.Active(state);
+                icon.MiniMapIcon.Active(state);
+                icon.isVisible = state;
             }
         }
 
         public void DrawIconForMap(Vector3 moveOffset)
         {
             // Hidden icons are not moved or scaled.
-            if (!iconTemp.isVisible) return;
-            if (iconTemp.MapIcon.isScaleable)
+            if (!icon.isVisible) return;
+            if (icon.MapIcon.isScaleable)
             {
-                iconTemp.MapIcon.SetScale(NewMapController.I.mapScaleFactor * iconTemp.MapIcon.baseScale);
+                icon.MapIcon.SetScale(NewMapController.I.mapScaleFactor * icon.MapIcon.baseScale);
             }
-            iconTemp.MapIcon.SetPos(MetricaInfo.Pos);
+            icon.MapIcon.SetPos(MetricaInfo.Pos);
             // The minimap takes an offset from the player. The big map takes the world position.
-            iconTemp.MiniMapIcon.SetPos(MetricaInfo.Pos - moveOffset);
+            icon.MiniMapIcon.SetPos(MetricaInfo.Pos - moveOffset);
         }
     }
 }

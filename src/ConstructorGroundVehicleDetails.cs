@@ -13,20 +13,20 @@ public class ConstructorGroundVehicleDetails : MonoBehaviour
 
 	private void Start()
 	{
-		IInstanceGetObject<GameObject> component = GetComponent<IInstanceGetObject<GameObject>>();
-		if (component != null)
+		IInstanceGetObject<GameObject> spawner = GetComponent<IInstanceGetObject<GameObject>>();
+		if (spawner != null)
 		{
-			GroundVehDetails component2 = component.Get().GetComponent<GroundVehDetails>();
-			if (component2 != null)
+			GroundVehDetails vehicleDetails = spawner.Get().GetComponent<GroundVehDetails>();
+			if (vehicleDetails != null)
 			{
 				// Seat blocking and the colour flag are always copied to the spawned vehicle.
-				component2.BlockSeat = BlockSeat;
-				component2.IsSpecialColor = isSpecialColor;
+				vehicleDetails.BlockSeat = BlockSeat;
+				vehicleDetails.IsSpecialColor = isSpecialColor;
 				// The colour index is written only when the flag is set, leaving the vehicle's own
 				// colour otherwise.
 				if (isSpecialColor)
 				{
-					component2.SpecialColor = specialColor;
+					vehicleDetails.SpecialColor = specialColor;
 				}
 			}
 		}

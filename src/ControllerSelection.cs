@@ -30,10 +30,10 @@ public abstract class ControllerSelection<T, T2> : MonoBehaviour, ISelectionCate
         {
             if (categories[i].ID == category)
             {
-                T tmp = categories[i];
-                for (int j = tmp.Models.Count - 1; j >= 0; j--)
+                T matchedCategory = categories[i];
+                for (int j = matchedCategory.Models.Count - 1; j >= 0; j--)
                 {
-                    var it = tmp.Models[j];
+                    var it = matchedCategory.Models[j];
                     if (it.ID == id && it.ADD_ID == add_ID)
                     { return it; }
                 }

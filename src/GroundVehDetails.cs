@@ -51,10 +51,10 @@ public abstract class GroundVehDetails : VehicleDetails
 		if (!(cld == null))
 		{
 			// Inactive colliders are included too, so parts enabled later also ignore cld.
-			Collider[] componentsInChildren = GetComponentsInChildren<Collider>(includeInactive: true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			Collider[] colliders = GetComponentsInChildren<Collider>(includeInactive: true);
+			for (int i = 0; i < colliders.Length; i++)
 			{
-				Physics.IgnoreCollision(cld, componentsInChildren[i], ignore);
+				Physics.IgnoreCollision(cld, colliders[i], ignore);
 			}
 		}
 	}
@@ -66,12 +66,12 @@ public abstract class GroundVehDetails : VehicleDetails
 		vehT.rotation = TransEx.RotZero;
 		vehT.position = TransEx.V3Zero;
 		Bounds result = new Bounds(TransEx.V3Zero, TransEx.V3Zero);
-		Collider[] componentsInChildren = vehT.GetComponentsInChildren<Collider>();
-		for (int i = componentsInChildren.Length - 1; i >= 0; i--)
+		Collider[] colliders = vehT.GetComponentsInChildren<Collider>();
+		for (int i = colliders.Length - 1; i >= 0; i--)
 		{
-			if (!componentsInChildren[i].isTrigger)
+			if (!colliders[i].isTrigger)
 			{
-				result.Encapsulate(componentsInChildren[i].bounds);
+				result.Encapsulate(colliders[i].bounds);
 			}
 		}
 		vehT.rotation = rotation;
@@ -81,10 +81,10 @@ public abstract class GroundVehDetails : VehicleDetails
 
 	public void ChangeRandomColor()
 	{
-		Color value = default(Color);
-		if (VehiclesMiscStaticData.GetColorRandom(base.ID.Type, base.ID.ID, out value))
+		Color color = default(Color);
+		if (VehiclesMiscStaticData.GetColorRandom(base.ID.Type, base.ID.ID, out color))
 		{
-			ModelRenderer.material.color = value;
+			ModelRenderer.material.color = color;
 		}
 		InitColor = true;
 	}
@@ -152,13 +152,12 @@ public abstract class GroundVehDetails : VehicleDetails
 
 	private void AddAimPoint(Vector3 pos)
 	{
-		Transform transform = TransformExtensions.FindNextGeneration(base.transform, "AimPoint");
-		if (transform == null)
+		Transform aimPoint = TransformExtensions.FindNextGeneration(base.transform, "AimPoint");
+		if (aimPoint == null)
 		{
-			GameObject obj = new GameObject("AimPoint");
-			transform = obj.transform;
-			transform.SetParent(base.transform, worldPositionStays: true);
-			transform.position = pos;
+			aimPoint = new GameObject("AimPoint").transform;
+			aimPoint.SetParent(base.transform, worldPositionStays: true);
+			aimPoint.position = pos;
 		}
 	}
 
@@ -183,9 +182,9 @@ public abstract class GroundVehDetails : VehicleDetails
 
 	public void ChangeToSpecialColor(int col)
 	{
-		Color value = default(Color);
-		VehiclesMiscStaticData.GetColor(base.ID.Type, base.ID.ID, col, out value);
-		ModelRenderer.material.color = value;
+		Color color = default(Color);
+		VehiclesMiscStaticData.GetColor(base.ID.Type, base.ID.ID, col, out color);
+		ModelRenderer.material.color = color;
 	}
 
 	public override bool TryGetEntrance(Transform targ, out Transform outEnter)
@@ -235,7 +234,7 @@ public abstract class GroundVehDetails : VehicleDetails
 	{
 		// The exit lies half the vehicle's width plus 0.5 beside it. For example, a width of 2
 		// gives 1.5.
-		Vector3 vector = thisVehInfo.TF.right * (SizeVeh.x * 0.5f + 0.5f);
+		Vector3 sideOffset = thisVehInfo.TF.right * (SizeVeh.x * 0.5f + 0.5f);
 		if (door > Doors.Length - 1)
 		{
 			door = Doors.Length - 1;
@@ -245,7 +244,7 @@ public abstract class GroundVehDetails : VehicleDetails
 		position.x = x;
 		// Pow(-1, door + 3) is -1 for even doors and +1 for odd ones, so even doors probe left and
 		// odd doors probe right. Mask -5 checks every layer except layer 2, with a 1 m reach.
-		bool isFree = !Physics.Raycast(position, vector * Mathf.Pow(-1f, door + 3), out var _, 1f, -5, QueryTriggerInteraction.Ignore);
+		bool isFree = !Physics.Raycast(position, sideOffset * Mathf.Pow(-1f, door + 3), out var _, 1f, -5, QueryTriggerInteraction.Ignore);
 		if (!isFree)
 		{
 			// If the chosen side is blocked, the other doors are tried from last to first, and the
@@ -256,7 +255,7 @@ public abstract class GroundVehDetails : VehicleDetails
 				{
 					position = Doors[i].position;
 					position.x = x;
-					isFree = !Physics.Raycast(position, vector * Mathf.Pow(-1f, i + 3), out var _, 1f, -5, QueryTriggerInteraction.Ignore);
+					isFree = !Physics.Raycast(position, sideOffset * Mathf.Pow(-1f, i + 3), out var _, 1f, -5, QueryTriggerInteraction.Ignore);
 					if (isFree)
 					{
 						door = i;
@@ -265,7 +264,7 @@ public abstract class GroundVehDetails : VehicleDetails
 				}
 			}
 		}
-		pos = position + vector * Mathf.Pow(-1f, door + 3);
+		pos = position + sideOffset * Mathf.Pow(-1f, door + 3);
 		isFree = true;
 		return isFree;
 	}

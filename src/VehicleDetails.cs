@@ -155,8 +155,8 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
     public virtual bool AddPassenger(GameObject pass, TypeOfPassengers type = TypeOfPassengers.NoMatter, bool force = false)
     {
         // Duplicates are checked against the seated list only.
-        int num = Passengers.FindIndex(obj => obj.CharInfo.GO == pass);
-        if(num != -1) // Если пассажир есть
+        int index = Passengers.FindIndex(obj => obj.CharInfo.GO == pass);
+        if(index != -1) // Если пассажир есть
         {
             return false;
         }
@@ -290,10 +290,10 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
     {
         // This does nothing for characters not in the seated list, such as those left in the
         // queue.
-        int num = Passengers.FindIndex(obj => obj.CharInfo.GO == pass.GO);
-        if(num == -1) return;
+        int index = Passengers.FindIndex(obj => obj.CharInfo.GO == pass.GO);
+        if(index == -1) return;
 
-        Passengers[num].InVeh = true;
+        Passengers[index].InVeh = true;
         pass.GetCarControl.CharInVehicle = true;
         pass.GetCarControl.AAAAAAAAAAAAAAAAAAAoi(GetComponent<VehicleInfo>());
 
@@ -309,7 +309,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
             StartCoroutine(returnAI(4.0f));
         }
 
-        interfacePass.SitIn(pass, thisVehInfo, Passengers[num].Seat);
+        interfacePass.SitIn(pass, thisVehInfo, Passengers[index].Seat);
 
         addPass(pass.GO);
     }
@@ -434,13 +434,13 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
     /// <returns></returns>
     public bool IsPassenger(GameObject passenger)
     {
-        int num = Passengers.FindIndex(obj => obj.CharInfo.GO == passenger);
-        return num == -1 ? false : true;
+        int index = Passengers.FindIndex(obj => obj.CharInfo.GO == passenger);
+        return index == -1 ? false : true;
     }
     public bool PlayerIsPassenger()
     {
-        int num = Passengers.FindIndex(obj => obj.CharInfo.GO == Player.Info.GO);
-        return num == -1 ? false : true;
+        int index = Passengers.FindIndex(obj => obj.CharInfo.GO == Player.Info.GO);
+        return index == -1 ? false : true;
     }
     public bool IsAnyPassenger()
     {
@@ -477,13 +477,13 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers,  IVehicleDida
     {
         if (Passengers.Count > 0)
         {
-            int num = Passengers.FindIndex(obj => obj.Seat == 0);
-            if (num < 0) return;
+            int riderIndex = Passengers.FindIndex(obj => obj.Seat == 0);
+            if (riderIndex < 0) return;
             // Expects this vehicle's GroundVehDetails to be a MotoDetails. Only the left foot of
             // the seat 0 rider is driven.
             MotoDetails MD = thisVehInfo.GO.GetComponent<GroundVehDetails>() as MotoDetails;
 
-            IKController IK = Passengers[num].CharInfo.IK;
+            IKController IK = Passengers[riderIndex].CharInfo.IK;
             IK.Local.leftFoot.DirectionIK = toGround; IK.Local.leftFoot.SetTarget(MD.IKPointLeg, true, .7f, 1f);
         }
     }

@@ -156,12 +156,12 @@ public class VehicleUserMover
 		// the player's.
 		currentVehicle.GO.tag = "Wreck";
 		currentVehicle.GO.layer = 28;
-		GroundVehicle component = currentVehicle.GetComponent<GroundVehicle>();
-		if (component.linkToController != null)
+		GroundVehicle groundVehicle = currentVehicle.GetComponent<GroundVehicle>();
+		if (groundVehicle.linkToController != null)
 		{
-			component.linkToController.ResetInput();
-			component.linkToController.SetAIController(true);
-			component.linkToController.Reset1(false, false);
+			groundVehicle.linkToController.ResetInput();
+			groundVehicle.linkToController.SetAIController(true);
+			groundVehicle.linkToController.Reset1(false, false);
 		}
 	}
 	private void TakeVehicleControl(GroundVehicle vehicle)
@@ -186,11 +186,11 @@ public class VehicleUserMover
 		currentVehicle = vehicle;
 		// Traffic navigation and AI are switched off before control is taken, so they do not steer
 		// while the player drives.
-		GroundVehicle component = currentVehicle.GetComponent<GroundVehicle>();
-		component.Navigation.killYourself(true);
-		component.Navigation.enabled = false;
-		component.AI.Mode = TSTrafficAI.AIMode.None;
-		component.AI.enabled = false;
+		GroundVehicle groundVehicle = currentVehicle.GetComponent<GroundVehicle>();
+		groundVehicle.Navigation.killYourself(true);
+		groundVehicle.Navigation.enabled = false;
+		groundVehicle.AI.Mode = TSTrafficAI.AIMode.None;
+		groundVehicle.AI.enabled = false;
 		TakeVehicleControl(vehicle as GroundVehicle);
 		Vector3 sizeVeh = vehicle.DetailsVehicle.SizeVeh;
 		if (vehicle.VehicleType == CategoryVehicle.MOTORCYCLE)
@@ -218,17 +218,17 @@ public class VehicleUserMover
 		{
 			return;
 		}
-		float num = Time.time;
+		float now = Time.time;
 		if (active)
 		{
 			// There is at most one ad per 180 seconds. On entry a roll of 0 shows the ad now, and
 			// 1 defers it to the next exit. -1 means no ad is pending.
-			if (num >= lastAdTime + 180f)
+			if (now >= lastAdTime + 180f)
 			{
 				adRoll = UnityEngine.Random.Range(0, 2);
 				if (adRoll == 0)
 				{
-					lastAdTime = num;
+					lastAdTime = now;
 					adRoll = -1;
 					AdGenerator.ShowAnyAd(true, -1, null);
 				}
@@ -237,7 +237,7 @@ public class VehicleUserMover
 		else if (adRoll == 1)
 		{
 			// Shows the ad deferred by a roll of 1 and restarts the 180 second wait.
-			lastAdTime = num;
+			lastAdTime = now;
 			adRoll = -1;
 			AdGenerator.ShowAnyAd(true, -1, null);
 		}
@@ -246,11 +246,11 @@ public class VehicleUserMover
 	{
 		// Set briefly because ReleaseVehicleToAI reads currentVehicle, then cleared.
 		currentVehicle = vehicle;
-		GroundVehicle component = vehicle.GetComponent<GroundVehicle>();
+		GroundVehicle groundVehicle = vehicle.GetComponent<GroundVehicle>();
 		ReleaseVehicleToAI();
 		currentVehicle = null;
-		component.AI.enabled = false;
-		component.Navigation.enabled = false;
+		groundVehicle.AI.enabled = false;
+		groundVehicle.Navigation.enabled = false;
 		// The left vehicle is stopped dead.
 		vehicle.RB.velocity = TransEx.V3Zero;
 		isInVehicle = false;

@@ -88,9 +88,9 @@ public abstract class TemplateStaticData<T, T2> where T : IdentifierClass where 
         // A second call with the same type appends rather than replaces, e.g. 3 existing plus 2
         // new gives 5 prefabs.
         if (PrefabsData.ContainsKey(type)) {
-            var list2 = new List<PrefabInfo>(PrefabsData[type].Prefabs);
-            list2.AddRange(new_category.Prefabs);
-            PrefabsData[type].Prefabs = list2.ToArray();
+            var mergedPrefabs = new List<PrefabInfo>(PrefabsData[type].Prefabs);
+            mergedPrefabs.AddRange(new_category.Prefabs);
+            PrefabsData[type].Prefabs = mergedPrefabs.ToArray();
         }
         else {
             PrefabsData.Add(type, new_category);

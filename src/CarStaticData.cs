@@ -74,14 +74,14 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
 
 	public CarInfo CreateGameVehicleByIDAtPosition(int ID, Vector3 pos, Quaternion qua){
 		// A null here means no game prefab for this ID. It is reported and null is returned.
-		GameObject r = GetPrefab (ID, StaticDataObjects.GAME);
+		GameObject prefab = GetPrefab (ID, StaticDataObjects.GAME);
 
-		if (r == null) {
+		if (prefab == null) {
 			UserAnalytics.SendEvent("ERROR:{ CarStaticData.CreateGameVehicleByIDAtPosition error: " + ((CarsKinds)ID).ToString() + " not exist }");
 			return null;
 		}
 
-		GameObject _output = GameObject.Instantiate (r, pos, qua);
+		GameObject _output = GameObject.Instantiate (prefab, pos, qua);
 		if (_output == null)
 			return null;
 

@@ -102,13 +102,13 @@ public class VehiclesMiscStaticData
 	/// Linear search. Returns null when the category or the ID is absent.
 	/// </summary>
 	public static MiscInformationVehicle GetIdentifier(int category, int id){
-		MiscInformationVehicle[] m = GetIdentifiersCategory(category);
-		if (m == null)
+		MiscInformationVehicle[] items = GetIdentifiersCategory(category);
+		if (items == null)
 			return null;
 
-		for (int i = 0; i < m.Length; i++) {
-			if (m [i].ID == id)
-				return m [i];
+		for (int i = 0; i < items.Length; i++) {
+			if (items [i].ID == id)
+				return items [i];
 		}
 
 		return null;

@@ -581,7 +581,7 @@ public class ControllerOfferEvents : MonoBehaviour
         };
 
         TypeOffer type = TypeOffer.FillAmmo;
-        OfferControl controlHelpActionArmor = new OffersBuilder(type, ShowTypeOffer.Ad, m_MsgTypeChangeAmmo)
+        OfferControl controlHelpActionAmmo = new OffersBuilder(type, ShowTypeOffer.Ad, m_MsgTypeChangeAmmo)
                  .SetMessageInfo("Мало патронов", "Добавление патронов")
                  .AdditionalConditions(thereAreRewardedAds)
                  .SetPeriod(periodAmmo)
@@ -618,7 +618,7 @@ public class ControllerOfferEvents : MonoBehaviour
                     )
                 .Build();
 
-        addOffers(type.ToInt32(), new OfferControl[] { controlHelpActionArmor });
+        addOffers(type.ToInt32(), new OfferControl[] { controlHelpActionAmmo });
     }
 
     void Awake_ammo03()
@@ -983,7 +983,7 @@ public class ControllerOfferEvents : MonoBehaviour
     /// GroundVehicle is tracked; other kinds leave curVeh null, so repair offers never apply to
     /// them.
     /// </summary>
-    void Awake_fullActiveReviews(VehicleInfo obj)
+    void Awake_fullActiveReviews(VehicleInfo vehicle)
     {
         if (curVeh != null)
         {
@@ -992,9 +992,9 @@ public class ControllerOfferEvents : MonoBehaviour
             waitRepair(false);
         }
 
-        if (obj == null) return;
+        if (vehicle == null) return;
 
-        GroundVehicle gv = obj as GroundVehicle;
+        GroundVehicle gv = vehicle as GroundVehicle;
 
         if (gv != null)
         {
@@ -1017,7 +1017,7 @@ public class ControllerOfferEvents : MonoBehaviour
     /// see no vehicle. Leaving a live tank at five stars offers crime clearing at once, still
     /// subject to the cooldown.
     /// </summary>
-    void Add_starsOffers(VehicleInfo obj)
+    void Add_starsOffers(VehicleInfo vehicle)
     {
         if (curVeh != null)
         {
@@ -1067,11 +1067,11 @@ public class ControllerOfferEvents : MonoBehaviour
     /// </summary>
     void setupControlVehAndTank(MonoBehaviour c, LifeArgs args)
     {
-        CarLife fire = c as CarLife;
-        if (fire != null)
+        CarLife carLife = c as CarLife;
+        if (carLife != null)
         {
             int hp = (int)args.Health.Value;
-            waitRepair(hp > 0 && fire.IsFire);
+            waitRepair(hp > 0 && carLife.IsFire);
         }
     }
 
@@ -1271,9 +1271,9 @@ public class ControllerOfferEvents : MonoBehaviour
                     cleanAllActiveModules();
                 }
 
-                bool Show = item.Show(cleanActiveOffers);
+                bool shown = item.Show(cleanActiveOffers);
 
-                if (Show)
+                if (shown)
                 {
                     // m_OfferArgs is one shared record, so any close logs the data of the most
                     // recently shown offer.
@@ -1289,7 +1289,7 @@ public class ControllerOfferEvents : MonoBehaviour
                     m_TimeBetweenOffers.Start();
                 }
 
-                return Show;
+                return shown;
             }
         }
 

@@ -741,8 +741,7 @@ public class ControllerOfferEvents : MonoBehaviour
     {
         if (ars.ChangeLevel)
         {
-            bool isStars = this.isStars() && !checkEq(0, 19);
-            waitPoliceStars(isStars);
+            waitPoliceStars(this.isStars() && !checkEq(0, 19));
         }
     }
 
@@ -1393,9 +1392,7 @@ public class ControllerOfferEvents : MonoBehaviour
     {
         if (t != TypeOffer.RepairTank) return false;
 
-        int k = loadReview(t.ToString());
-
-        return checkReview(countShow, k);
+        return checkReview(countShow, loadReview(t.ToString()));
     }
 
     bool checkReview(int countShow, int load)
@@ -1425,7 +1422,6 @@ public class ControllerOfferEvents : MonoBehaviour
 
     int loadReview(string key, int defau = 0)
     {
-        int review = PlayerPrefs.GetInt("OfferByReview" + key, defau);
-        return review;
+        return PlayerPrefs.GetInt("OfferByReview" + key, defau);
     }
 }

@@ -384,7 +384,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
     private bool isFullBody(VehicleInfo c)
     {
-        return checkEq(c, 0, 19);
+        return checkEq(c, (int)CategoryVehicle.CAR, (int)CarsKinds.Tank);
     }
 
     private bool isStars()
@@ -727,9 +727,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                          )
             .Build();
 
-        // Registered under literal key 0. showOffer finds it through
-        // TypeOffer.RemoveCrimeLevel.ToInt32(), so the two must be equal.
-        addOffers(0, new OfferControl[] { controlHelpStars });
+        addOffers(TypeOffer.RemoveCrimeLevel.ToInt32(), new OfferControl[] { controlHelpStars });
     }
 
     /// <summary>
@@ -741,7 +739,7 @@ public class ControllerOfferEvents : MonoBehaviour
     {
         if (ars.ChangeLevel)
         {
-            waitPoliceStars(this.isStars() && !checkEq(0, 19));
+            waitPoliceStars(this.isStars() && !checkEq((int)CategoryVehicle.CAR, (int)CarsKinds.Tank));
         }
     }
 
@@ -884,9 +882,8 @@ public class ControllerOfferEvents : MonoBehaviour
         offers[1] = builder.Build();
 
         // Both RepairTank variants share one key and are told apart by ShowType. A second entry
-        // with the same ShowType would never be reached. Lookups use TypeOffer.ToInt32(), so this
-        // literal must equal RepairTank's value.
-        addOffers(2, offers);
+        // with the same ShowType would never be reached.
+        addOffers(TypeOffer.RepairTank.ToInt32(), offers);
 
         builder.Builder(TypeOffer.RepairCar, ShowTypeOffer.Ad, TypeUserMessage.Offer)
               .SetMessageInfo("Транспорт горит", "Починка транспорта")
@@ -906,9 +903,7 @@ public class ControllerOfferEvents : MonoBehaviour
                                   })
               );
         offers = new OfferControl[] { builder.Build() };
-        // Literal key 1 must equal TypeOffer.RepairCar's integer value for showOffer to find this
-        // offer.
-        addOffers(1, offers);
+        addOffers(TypeOffer.RepairCar.ToInt32(), offers);
     }
 
     /// <summary>

@@ -206,8 +206,7 @@ private bool CheckNoActiveState
 {
     get
     {
-	    bool result = State == AIStateControl.NoActive;
-	    return result;
+	    return State == AIStateControl.NoActive;
     }
 }
 
@@ -346,16 +345,16 @@ private bool CheckReachedTarget(Vector3 newTargetAtPosition)
 		float speedTargetY = input.DeltaMove.y;
 		float speedTargetZ = input.DeltaMove.z;
 		
-		float num1 = -radiusPrX;
-		float num2 = -radiusPrY;
-		float num3 = -radiusPrZ;
+		float fromTargetX = -radiusPrX;
+		float fromTargetY = -radiusPrY;
+		float fromTargetZ = -radiusPrZ;
 		
 		// time is the fraction of the step at which the bot passes closest to the point. For
 		// example, from (0,0,0) with step (1,0,0) and point (0.6,0,0.2): time = 0.6. The miss is
 		// 0.2, squared 0.04, which is under 1, so DeltaMove becomes (0.6,0.2).
-		float num4 = (float)(num1 * speedTargetX + num2 * speedTargetY + num3 * speedTargetZ);
-		float num5 = -1.0f / sqrSpeed;
-		float time = num4 * num5;
+		float dot = fromTargetX * speedTargetX + fromTargetY * speedTargetY + fromTargetZ * speedTargetZ;
+		float negInvSqrSpeed = -1.0f / sqrSpeed;
+		float time = dot * negInvSqrSpeed;
 
 
 		if (time >= 0 && time <= 1)
@@ -442,9 +441,7 @@ private void SetDefaultVariable()
 		
 	    if (countCheckOnNavMesh < 5)
 	    {
-		    bool isBreake = !Agent.isOnNavMesh;
-		    
-		    if (isBreake)
+		    if (!Agent.isOnNavMesh)
             {
                 ReInitAI();
 
@@ -501,7 +498,7 @@ private void SetDefaultVariable()
 		    bool isTargetEmpty = false;     //Цель пуста?
 		    bool isTargetdepart = false;    //Цель далеко ушла и её нужно искать?
 		    bool isTargetAtLookTarget = false; //Достигнут LookTarget
-		    bool isAImove = false;         //Если нужно остановиться то отключаем передвижение
+		    bool isTargetReached = false;         //Если нужно остановиться то отключаем передвижение
 		
 		    // Events are raised only after ProcessMotor, so handlers see this frame's movement
 		    // already applied.
@@ -599,11 +596,11 @@ private void SetDefaultVariable()
 				    {
 					    if (CheckReachedTarget(Agent.pathEndPosition))
 					    {
-						    isOnNavMeshPath = isAImove = true;
+						    isOnNavMeshPath = isTargetReached = true;
 					    }
 					    else if (Agent.remainingDistance <= StoppingDistance)
 					    {
-						    isOnNavMeshPath = isAImove = true;
+						    isOnNavMeshPath = isTargetReached = true;
 					    }
 				    }
 			    }
@@ -678,7 +675,7 @@ private void SetDefaultVariable()
 			    
 			    // The order matters when several flags are set: reach first, then stop, then
 			    // resume.
-			    if (isAImove)
+			    if (isTargetReached)
 			    {
 				    SetReachTarget();
 			    }

@@ -17,13 +17,13 @@ namespace PrilaVan
             {
                 if (!m_Character.GetCarControl.CharInVehicle)
                 {
-                    MissionAI component = m_Character.GetComponent<MissionAI>();
+                    MissionAI missionAI = m_Character.GetComponent<MissionAI>();
                     // Characters with MissionAI are put into Follow before they get the target;
                     // others fall back to the base AI.
-                    if ((bool)component)
+                    if (missionAI)
                     {
-                        component.SetBehaviour(MissionAI.TemporaryKostilBehaviour.Follow);
-                        component.SetTarget(task.Target());
+                        missionAI.SetBehaviour(MissionAI.TemporaryKostilBehaviour.Follow);
+                        missionAI.SetTarget(task.Target());
                     }
                     else
                     {
@@ -33,15 +33,15 @@ namespace PrilaVan
                     return;
                 }
                 VehicleInfo vehicleInfo = m_Character.GetCarControl.AAAAAAAAAAAAAApo();
-                TSTrafficAI component2 = vehicleInfo.GetComponent<TSTrafficAI>();
+                TSTrafficAI trafficAI = vehicleInfo.GetComponent<TSTrafficAI>();
                 task.Check(new ChaseTargetData(m_Character.TF));
                 // Target and destination are set only when switching into Chaser, so later calls
                 // keep the chase that is already running.
-                if (component2.behaviorSelector != TSTrafficAI.AIMode.Chaser)
+                if (trafficAI.behaviorSelector != TSTrafficAI.AIMode.Chaser)
                 {
-                    component2.SetTarget(task.Target());
-                    component2.SetChaseTarget(task.Target());
-                    component2.behaviorSelector = TSTrafficAI.AIMode.Chaser;
+                    trafficAI.SetTarget(task.Target());
+                    trafficAI.SetChaseTarget(task.Target());
+                    trafficAI.behaviorSelector = TSTrafficAI.AIMode.Chaser;
                 }
             }
         }
@@ -180,9 +180,9 @@ namespace PrilaVan
         public static void DoAction(CharacterInfo m_Character, SimpleWaypoint task)
         {
             // Matching uses the exact runtime type, so unlisted types and subclasses do nothing.
-            if (map.TryGetValue(task.GetType(), out var value))
+            if (map.TryGetValue(task.GetType(), out var behaviour))
             {
-                value.DoAction(m_Character, task);
+                behaviour.DoAction(m_Character, task);
             }
         }
     }

@@ -120,7 +120,7 @@ public class CoverSystem : MonoBehaviour
 	{
 		// ShootButton is optional; without it triggerButton stays null and the button methods do
 		// nothing.
-		if ((bool)ShootButton)
+		if (ShootButton)
 		{
 			triggerButton = ShootButton.GetComponent<EventTrigger>();
 		}
@@ -415,16 +415,16 @@ public class CoverSystem : MonoBehaviour
 	/// </summary>
 	private void OnReachedTarget()
 	{
-		bool flag = true;
+		bool allDead = true;
 		screenPointEnemy = null;
 		targeter.target = (screenPointEnemy = null);
 		tpad.Unlocker();
 		EnemyDude[] lineEnemies = combatLines[currentLine].lineEnemies;
 		foreach (EnemyDude enemyDude in lineEnemies)
 		{
-			flag = flag && enemyDude.IsDead();
+			allDead = allDead && enemyDude.IsDead();
 		}
-		if (flag)
+		if (allDead)
 		{
 			CombatWinTransition();
 			Debug.LogError("какая машина");
@@ -463,23 +463,23 @@ public class CoverSystem : MonoBehaviour
 			return;
 		}
 		RaycastHit raycastHit = default(RaycastHit);
-		RaycastHit[] array = Physics.RaycastAll(TPCam.ScreenPointToRay(NewPos), 1000f);
-		for (int i = 0; i < array.Length; i++)
+		RaycastHit[] hits = Physics.RaycastAll(TPCam.ScreenPointToRay(NewPos), 1000f);
+		for (int i = 0; i < hits.Length; i++)
 		{
-			if (!(array[i].collider.gameObject.GetComponentInParent<EnemyDude>() != null) || !array[i].collider.CompareTag("Team1") || array[i].collider.gameObject.GetComponentInParent<EnemyDude>().IsDead())
+			if (!(hits[i].collider.gameObject.GetComponentInParent<EnemyDude>() != null) || !hits[i].collider.CompareTag("Team1") || hits[i].collider.gameObject.GetComponentInParent<EnemyDude>().IsDead())
 			{
 				continue;
 			}
 			if (raycastHit.collider != null)
 			{
-				if (raycastHit.distance > array[i].distance)
+				if (raycastHit.distance > hits[i].distance)
 				{
-					raycastHit = array[i];
+					raycastHit = hits[i];
 				}
 			}
 			else
 			{
-				raycastHit = array[i];
+				raycastHit = hits[i];
 			}
 		}
 		if (raycastHit.collider != null)
@@ -655,7 +655,7 @@ public class CoverSystem : MonoBehaviour
 
 	private void CombatStart()
 	{
-		if ((bool)ShootButton)
+		if (ShootButton)
 		{
 			ShootButton.SetActive(true);
 		}
@@ -664,7 +664,7 @@ public class CoverSystem : MonoBehaviour
 
 	private void CombatEnd()
 	{
-		if ((bool)ShootButton)
+		if (ShootButton)
 		{
 			ShootButton.SetActive(false);
 		}
@@ -686,22 +686,22 @@ public class CoverSystem : MonoBehaviour
 			return;
 		}
 		DisableButton();
-		EventTrigger.Entry entry = new EventTrigger.Entry();
-		entry.eventID = EventTriggerType.PointerDown;
-		entry.callback.RemoveAllListeners();
-		entry.callback.AddListener(delegate
+		EventTrigger.Entry downEntry = new EventTrigger.Entry();
+		downEntry.eventID = EventTriggerType.PointerDown;
+		downEntry.callback.RemoveAllListeners();
+		downEntry.callback.AddListener(delegate
 		{
 			RefreshButton(true);
 		});
-		EventTrigger.Entry entry2 = new EventTrigger.Entry();
-		entry2.eventID = EventTriggerType.PointerUp;
-		entry2.callback.RemoveAllListeners();
-		entry2.callback.AddListener(delegate
+		EventTrigger.Entry upEntry = new EventTrigger.Entry();
+		upEntry.eventID = EventTriggerType.PointerUp;
+		upEntry.callback.RemoveAllListeners();
+		upEntry.callback.AddListener(delegate
 		{
 			RefreshButton(false);
 		});
-		triggerButton.triggers.Add(entry);
-		triggerButton.triggers.Add(entry2);
+		triggerButton.triggers.Add(downEntry);
+		triggerButton.triggers.Add(upEntry);
 	}
 
 	private void DisableButton()

@@ -173,12 +173,12 @@ public class TutorialCoverSystem : MonoBehaviour
         if (result == 0 && !moveButtonAvaliable)
         {
             RaycastEnemy(tpad.PrevPoint);
-            bool flag = (targetEnemy != null);//включается ли кнопка стрельбы в тьюторе либо он уже включен
-            ButtonFireText.enabled = flag;
+            bool hasTarget = (targetEnemy != null);//включается ли кнопка стрельбы в тьюторе либо он уже включен
+            ButtonFireText.enabled = hasTarget;
             if (OnTestKostili)
             {
                 if (ClickChooseCop != null)
-                    ClickChooseCop.Invoke(flag);
+                    ClickChooseCop.Invoke(hasTarget);
             }
         }
         else if (result == 2 && moveButtonAvaliable && MoveToLeftShelvingTutor.activeSelf)//при нажатии на стрелочки хода влево
@@ -506,18 +506,18 @@ public class TutorialCoverSystem : MonoBehaviour
         hits = Physics.RaycastAll(TPCam.ScreenPointToRay(position), 1000f);
 
         float minRaycastEnemyDistance = Mathf.Infinity;
-        TutorialEnemyDude raycastEnemy = null, raycastEnemy2;
+        TutorialEnemyDude raycastEnemy = null, hitEnemy;
         for (int i = 0; i < hits.Length; i++)
         {
             RaycastHit hit = hits[i];
-            var h = hit.collider.gameObject;
-            raycastEnemy2 = h.GetComponentInParent<TutorialEnemyDude>();
+            var hitObject = hit.collider.gameObject;
+            hitEnemy = hitObject.GetComponentInParent<TutorialEnemyDude>();
             // Keeps the nearest hit on a living enemy. The Team1 tag is checked on the hit
             // collider, while the enemy component may sit on a parent.
-            if (minRaycastEnemyDistance > hit.distance && raycastEnemy2 != null && h.CompareTag("Team1") && !raycastEnemy2.IsDead())
+            if (minRaycastEnemyDistance > hit.distance && hitEnemy != null && hitObject.CompareTag("Team1") && !hitEnemy.IsDead())
             {
                 minRaycastEnemyDistance = hit.distance;
-                raycastEnemy = raycastEnemy2;
+                raycastEnemy = hitEnemy;
             }
         }
         if (hits.Length == 0 || raycastEnemy == null)
@@ -554,7 +554,7 @@ public class TutorialCoverSystem : MonoBehaviour
 
     void AfterDeath()
     {
-        bool tempBool = true;
+        bool allDead = true;
 
         targetEnemy = null;
 
@@ -570,9 +570,9 @@ public class TutorialCoverSystem : MonoBehaviour
         // An empty line counts as cleared and advances at once.
         foreach (TutorialEnemyDude dude in combatLines[lineCount].lineEnemies)
         {
-            tempBool = tempBool && dude.IsDead();
+            allDead = allDead && dude.IsDead();
         }
-        if (tempBool)
+        if (allDead)
         {
             MoveToLeftShelvingTutor.SetActive(false);
             ImageViewer.I.AfterDead();

@@ -162,12 +162,12 @@ namespace PrilaVan
 
         #region ВЫХОД ИЗ МАШИНЫ
 
-        void OutOfVeh(VehicleInfo obj)
+        void OutOfVeh(VehicleInfo vehicle)
         {
             // Once the port trigger is reached, leaving the van no longer shows the warning.
             if (isEndTarget)
                 return;
-            if (veh1 == obj && veh1 != null)
+            if (veh1 == vehicle && veh1 != null)
             {
                 // The player leaving van 1 brings back the "get in the van" objective.
                 MissionTooltip.Show();
@@ -175,9 +175,9 @@ namespace PrilaVan
             }
         }
 
-        void SetMissionFail(GameObject killer)
+        void SetMissionFail(GameObject deadObject)
         {
-            OnMissionFailed(killer);
+            OnMissionFailed(deadObject);
             DestroyShopElements();
         }
         #endregion
@@ -266,7 +266,7 @@ namespace PrilaVan
         /// <summary>
         /// Analytics - Игрок умер
         /// </summary>
-        void PlayerDeadAnalytics(GameObject obj)
+        void PlayerDeadAnalytics(GameObject deadObject)
         {
             // Only the analytics handler removes itself, so PlayerDead fires once. SetMissionFail
             // stays subscribed until RemoveEvents.
@@ -293,9 +293,9 @@ namespace PrilaVan
         /// <summary>
         /// Когда игрок сел в фургон 1
         /// </summary>
-        void PlayerInVeh(GameObject killer, GameObject victum)
+        void PlayerInVeh(GameObject passenger, GameObject vehicle)
         {
-            if (killer == Player.Info.GO)
+            if (passenger == Player.Info.GO)
             {
                 // The first argument is compared with the player, so only the player boarding van
                 // 1 raises the police level to 3 stars. The handler then removes itself, so this
@@ -543,7 +543,7 @@ namespace PrilaVan
         /// <summary>
         /// Зашли в триггер магазина
         /// </summary>
-        void PlayerInTriggerShop(int obj)
+        void PlayerInTriggerShop(int shopID)
         {
             csc.Enter -= PlayerInTriggerShop;
             //give deposit!
@@ -962,7 +962,7 @@ namespace PrilaVan
         /// <summary>
         /// Окончание взаимодействия с шопом
         /// </summary>
-        void OutEndShopTrigger(VehicleInfo obj)
+        void OutEndShopTrigger(VehicleInfo vehicle)
         {
             // Only the Shop block restores the star display. It does so once, when Zed enters a
             // vehicle, and then the handler removes itself.
@@ -1132,14 +1132,13 @@ namespace PrilaVan
         /// </summary>
         void CheckingCarsByZed()
         {
-            bool v1 = IsPlayerInVehicle();
-            bool v2 = m_Zed.GetCarControl.CharInVehicle;
+            bool playerInVehicle = IsPlayerInVehicle();
+            bool zedInVehicle = m_Zed.GetCarControl.CharInVehicle;
 
             if (m_BlockType == Block.Shop)
             {
                 // In the Shop block, the dialog starts once both the player and Zed are on foot.
-                bool isOk = !v1 && !v2;
-                if (isOk)
+                if (!playerInVehicle && !zedInVehicle)
                 {
                     GoToZed();
                 }
@@ -1148,7 +1147,7 @@ namespace PrilaVan
             // newV is 1 only while the player is in a vehicle and Zed is not. noZed starts at -1,
             // so the first call always takes one of the two branches below. Condition_ZedNeedInVeh
             // reads the same flag.
-            int newV = v1 && !v2 ? 1 : 0;
+            int newV = playerInVehicle && !zedInVehicle ? 1 : 0;
             if (newV != noZed)
             {
                 noZed = newV;
@@ -1183,13 +1182,13 @@ namespace PrilaVan
             // stays as assigned in the inspector.
             m_Zed = m_ZedSpawner.Get().GetComponent<CharacterInfo>();
             AddListenerToZedSpawner(true);
-            CharacterInventory csm = m_Zed.Inventory;
-            if (csm != null)
+            CharacterInventory zedInventory = m_Zed.Inventory;
+            if (zedInventory != null)
             {
-                csm.Weapons.AddOrActivateWeapon(WeaponsKinds.M_2004);
-                csm.Weapons.SetCurrentWeapon(WeaponsKinds.M_2004);
-                csm.Weapons.AddWeaponData(WeaponsKinds.M_2004, false);
-                csm.Weapons.CurrentWeapon.SkinID = 0;
+                zedInventory.Weapons.AddOrActivateWeapon(WeaponsKinds.M_2004);
+                zedInventory.Weapons.SetCurrentWeapon(WeaponsKinds.M_2004);
+                zedInventory.Weapons.AddWeaponData(WeaponsKinds.M_2004, false);
+                zedInventory.Weapons.CurrentWeapon.SkinID = 0;
             }
         }
 

@@ -137,13 +137,13 @@ namespace PrilaVan
 			originalZed.transform.position = zedStartPoint.position;
 			originalZed.transform.rotation = zedStartPoint.rotation;
 		}
-		private void SetActiveZed(bool cho)
+		private void SetActiveZed(bool active)
 		{
-			originalZed.gameObject.SetActive(cho);
+			originalZed.gameObject.SetActive(active);
 		}
-		private void SetHealthControll(bool cho)
+		private void SetHealthControll(bool immortal)
 		{
-			originalZed.GetComponent<Healther>().Immortal = cho;
+			originalZed.GetComponent<Healther>().Immortal = immortal;
 		}
 		private void SetCrouchStatus()
 		{
@@ -209,14 +209,14 @@ namespace PrilaVan
 		}
 
 		#region Logick
-		private void PlayerModifySight(RaycastHit[] target)
+		private void PlayerModifySight(RaycastHit[] hits)
 		{
 			// Only the first Rigidbody in Zed's hierarchy counts; a hit on any other child body is
 			// ignored.
 			Rigidbody rb = originalZed.GetComponentInChildren<Rigidbody>();
-			for (int i = 0; i < target.Length; i++)
+			for (int i = 0; i < hits.Length; i++)
 			{
-				if (target[i].rigidbody == (rb))
+				if (hits[i].rigidbody == (rb))
 				{
 					// Bubble 20 and the objective change happen once, and the handler removes
 					// itself on the first match.
@@ -231,9 +231,9 @@ namespace PrilaVan
 			}
 		}
 
-		private void SetBlackList(bool cho)
+		private void SetBlackList(bool show)
 		{
-			if(cho)
+			if(show)
 			{
 				RectTransform rectTransform = Instantiate(m_NPCHPBar).GetComponent<RectTransform>();
 				rectTransform.GetComponent<NPCHPBar>().Set(originalZed.GO);
@@ -286,7 +286,7 @@ namespace PrilaVan
 			TooltipShow(false);
 			SetBlackList(false);
 		}
-		private void MissionFailedZedDead(GameObject killer)
+		private void MissionFailedZedDead(GameObject deadObject)
 		{
 			// Failure waits for a 2 s fade to black. The handler unsubscribes immediately, so a
 			// repeated death event cannot start a second fade.

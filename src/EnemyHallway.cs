@@ -82,13 +82,13 @@ public class EnemyHallway : MonoBehaviour
 	private void OnEnable()
 	{
 		anim = body.GetComponent<EnemyHallwayAnimator>();
-		if ((bool)selfHealther)
+		if (selfHealther)
 		{
 			// Paired with the removal in OnDisable so that re-enabling does not add a second
 			// handler.
 			selfHealther.OnDeath += HandleDeath;
 		}
-		if ((bool)coverPoint)
+		if (coverPoint)
 		{
 			coverTransform = coverPoint.selfTransform;
 			coverType = coverPoint.type;
@@ -98,7 +98,7 @@ public class EnemyHallway : MonoBehaviour
 			// With no cover point assigned, the enemy uses the TALL_B pose.
 			coverType = CoverType.TALL_B;
 		}
-		if ((bool)Player.Info.TF)
+		if (Player.Info.TF)
 		{
 			playerTransform = Player.Info.TF;
 		}
@@ -114,7 +114,7 @@ public class EnemyHallway : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)selfHealther)
+		if (selfHealther)
 		{
 			selfHealther.OnDeath -= HandleDeath;
 		}
@@ -139,11 +139,11 @@ public class EnemyHallway : MonoBehaviour
 				}
 				characterInfo.CombatControl.Target = playerTransform;
 				characterInfo.CombatControl.InputData.Attack = 1;
-				Vector3 b = playerTransform.position;
+				Vector3 lookPoint = playerTransform.position;
 				// Flattening the target height keeps the turn to yaw only, so the body never tilts
 				// up or down.
-				b.y = selfTransform.position.y;
-				selfTransform.rotation = Quaternion.Lerp(selfTransform.rotation, Quaternion.LookRotation(b - selfTransform.position), Time.deltaTime * 2f);
+				lookPoint.y = selfTransform.position.y;
+				selfTransform.rotation = Quaternion.Lerp(selfTransform.rotation, Quaternion.LookRotation(lookPoint - selfTransform.position), Time.deltaTime * 2f);
 				break;
 			case ActionState.RELOAD_GUN:
 				if (hideTimer > 0f)
@@ -196,7 +196,7 @@ public class EnemyHallway : MonoBehaviour
 		return state == EnemyHallwayState.DEAD;
 	}
 
-	private void HandleDeath(GameObject killer)
+	private void HandleDeath(GameObject deadObject)
 	{
 		// Removing the handler first means a second death event from the same subscription does
 		// nothing.
@@ -209,15 +209,15 @@ public class EnemyHallway : MonoBehaviour
 		// inside them.
 		state = EnemyHallwayState.DEAD;
 		MoveToDeadLayer();
-		if ((bool)coverPoint)
+		if (coverPoint)
 		{
 			coverPoint.PointIsFree();
 		}
-		if ((bool)positionPointTemp)
+		if (positionPointTemp)
 		{
 			positionPointTemp.PointIsFree();
 		}
-		if ((bool)targetMarker)
+		if (targetMarker)
 		{
 			targetMarker.SetActive(false);
 		}
@@ -226,7 +226,7 @@ public class EnemyHallway : MonoBehaviour
 			this.OnDeath();
 		}
 		capsuleCollider.enabled = false;
-		if ((bool)targeter)
+		if (targeter)
 		{
 			targeter.gameObject.SetActive(false);
 		}
@@ -254,7 +254,7 @@ public class EnemyHallway : MonoBehaviour
 	[DoNotRename]
 	public void DisableEnemy()
 	{
-		if ((bool)targeter)
+		if (targeter)
 		{
 			targeter.gameObject.SetActive(false);
 		}
@@ -282,7 +282,7 @@ public class EnemyHallway : MonoBehaviour
 			isFiringAnimation = false;
 			state = EnemyHallwayState.PREPARE;
 			actionState = ActionState.HIDE;
-			if ((bool)targeter)
+			if (targeter)
 			{
 				targeter.gameObject.SetActive(true);
 			}
@@ -313,7 +313,7 @@ public class EnemyHallway : MonoBehaviour
 		{
 			targeter = targetMarker.GetComponent<NewTargeter>();
 		}
-		if ((bool)targeter)
+		if (targeter)
 		{
 			targeter.highlighted = false;
 		}
@@ -323,7 +323,7 @@ public class EnemyHallway : MonoBehaviour
 	{
 		if (state == EnemyHallwayState.ACTIVE)
 		{
-			int num = anim.GetCoverSide();
+			int coverSide = anim.GetCoverSide();
 		}
 	}
 
@@ -352,7 +352,7 @@ public class EnemyHallway : MonoBehaviour
 
 	public void SetTargetMarkerActive(bool active)
 	{
-		if ((bool)targeter)
+		if (targeter)
 		{
 			targeter.gameObject.SetActive(active);
 		}
@@ -360,7 +360,7 @@ public class EnemyHallway : MonoBehaviour
 
 	private void StartReload()
 	{
-		if ((bool)anim)
+		if (anim)
 		{
 			anim.SetReload(true);
 		}
@@ -368,7 +368,7 @@ public class EnemyHallway : MonoBehaviour
 
 	private void EndReload()
 	{
-		if ((bool)anim)
+		if (anim)
 		{
 			anim.SetReload(false);
 		}

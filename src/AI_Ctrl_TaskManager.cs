@@ -43,7 +43,7 @@ public class AI_Ctrl_TaskManager
 		// Assigned before the early returns below, so it changes even when the call then does
 		// nothing.
 		controller.irresistibleForce = force;
-		bool flag = true;
+		bool canStart = true;
 		useSimpleTask = false;
 		if (state == AI_NPC_States.NullState)
 		{
@@ -59,9 +59,9 @@ public class AI_Ctrl_TaskManager
 		}
 		if (state != AI_NPC_States.NullState)
 		{
-			flag = TrySwitchState(state, force);
+			canStart = TrySwitchState(state, force);
 		}
-		if (flag)
+		if (canStart)
 		{
 			StartStateTask(controller.currState, task, force, useSimpleTask);
 		}

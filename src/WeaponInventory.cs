@@ -130,10 +130,10 @@ public class WeaponInventory
             return false;
         }
 
-        GlobalWeapon go = Weapons.GetObjectByType((int)index);
-        if (go != null)
+        GlobalWeapon weapon = Weapons.GetObjectByType((int)index);
+        if (weapon != null)
         {
-            go.SkinID = value;
+            weapon.SkinID = value;
             return true;
         }
 
@@ -216,13 +216,13 @@ public class WeaponInventory
     /// </summary>
     public void AddAmmoMagazines(int count)
     {
-        GlobalWeapon[] array = AllWeapons;
-        int n = GetAll(ref array);
-        for (int i = 0; i < n; i++)
+        GlobalWeapon[] ownedWeapons = AllWeapons;
+        int ownedCount = GetAll(ref ownedWeapons);
+        for (int i = 0; i < ownedCount; i++)
         {
-            if (array[i] != null)
+            if (ownedWeapons[i] != null)
             {
-                array[i].AddAmmo(count * array[i].Info.MaxCountAmmoInCage);
+                ownedWeapons[i].AddAmmo(count * ownedWeapons[i].Info.MaxCountAmmoInCage);
             }
         }
     }
@@ -483,13 +483,13 @@ public class WeaponInventory
             return;
         }
 
-        GlobalWeapon[] array = AllWeapons;
-        int count = GetAll(ref array);
+        GlobalWeapon[] ownedWeapons = AllWeapons;
+        int count = GetAll(ref ownedWeapons);
         for (int i = 0; i < count; i++)
         {
-            if (array[i] != null)
+            if (ownedWeapons[i] != null)
             {
-                array[i].SetCooldownPerShot(value);
+                ownedWeapons[i].SetCooldownPerShot(value);
             }
         }
     }
@@ -500,13 +500,13 @@ public class WeaponInventory
             return;
         }
 
-        GlobalWeapon[] array = AllWeapons;
-        int count = GetAll(ref array);
+        GlobalWeapon[] ownedWeapons = AllWeapons;
+        int count = GetAll(ref ownedWeapons);
         for (int i = 0; i < count; i++)
         {
-            if (array[i] != null)
+            if (ownedWeapons[i] != null)
             {
-                array[i].SetSwapingCooldown(value);
+                ownedWeapons[i].SetSwapingCooldown(value);
             }
         }
     }

@@ -35,29 +35,29 @@ public class DataParser
             var arrStr = data.Split(new[] { separatorSumbols });
             foreach (var s in arrStr)
             {
-                var arr2 = s.Split(new[] { separatorBetweenKeyValue });
-                if (arr2.Length != 2)
+                var keyValue = s.Split(new[] { separatorBetweenKeyValue });
+                if (keyValue.Length != 2)
                 {
                     EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is null", false);
                     continue;
                 }
-                if (string.IsNullOrEmpty(arr2[1])) continue;
-                var t1 = default(T1);
-                bool b = TryParsePropertis(arr2[0], ref t1);
-                if (!b || result.ContainsKey(t1)) continue;
-                var strValues = arr2[1].Split(new[] { separatorBetweenListValues });
+                if (string.IsNullOrEmpty(keyValue[1])) continue;
+                var key = default(T1);
+                bool parsed = TryParsePropertis(keyValue[0], ref key);
+                if (!parsed || result.ContainsKey(key)) continue;
+                var strValues = keyValue[1].Split(new[] { separatorBetweenListValues });
                 var lenValues = strValues.Length;
                 if (lenValues == 0) continue;
                 var values = new List<T2>(lenValues);
                 // The key is kept even if none of its values parse, which leaves an empty list.
-                result.Add(t1, values);
+                result.Add(key, values);
                 for (int i = 0; i < lenValues; i++)
                 {
-                    var t2 = default(T2);
-                    b = TryParsePropertis(strValues[i], ref t2);
+                    var value = default(T2);
+                    parsed = TryParsePropertis(strValues[i], ref value);
                     // Values that fail to parse are dropped, so the list can be shorter than the
                     // text.
-                    if (b) values.Add(t2);
+                    if (parsed) values.Add(value);
                 }
             }
         }
@@ -125,13 +125,13 @@ public class DataParser
     {
         if (!string.IsNullOrEmpty(str))
         {
-            var arr = str.Split(new[] { separatorBetweenListValues });
-            var result = new T[arr.Length];
-            for (int i = 0; i < arr.Length; i++)
+            var fields = str.Split(new[] { separatorBetweenListValues });
+            var result = new T[fields.Length];
+            for (int i = 0; i < fields.Length; i++)
             {
-                var tt = default(T);
-                TryParsePropertis(arr[i], ref tt);
-                result[i] = tt;
+                var value = default(T);
+                TryParsePropertis(fields[i], ref value);
+                result[i] = value;
             }
             return result;
         }
@@ -247,14 +247,14 @@ public class DataParser
         return false;
     }
 
-    private static bool TryParsePair<T1, T2>(Dictionary<T1, T2> rresult, string arr0, string arr1)
+    private static bool TryParsePair<T1, T2>(Dictionary<T1, T2> result, string keyText, string valueText)
     {
-        var t1 = default(T1);
+        var key = default(T1);
         // A repeated key is rejected before its value is parsed, so the first occurrence wins.
-        if (!TryParsePropertis(arr0, ref t1) || rresult.ContainsKey(t1)) return false;
-        var t2 = default(T2);
-        if (!TryParsePropertis(arr1, ref t2)) return false;
-        rresult.Add(t1, t2);
+        if (!TryParsePropertis(keyText, ref key) || result.ContainsKey(key)) return false;
+        var value = default(T2);
+        if (!TryParsePropertis(valueText, ref value)) return false;
+        result.Add(key, value);
         return true;
     }
     #region [ParseDictionaryWithPair]
@@ -270,9 +270,9 @@ public class DataParser
             var arrStr = data.Split(new[] { separatorBetweenValues });
             foreach (var s in arrStr)
             {
-                var arr = s.Split(new[] { separatorBetweenKeyValue });
-                if (arr.Length != 2) EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is null", false);
-                else if(!TryParsePair(result, arr[0], arr[1])) EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is BAD", false);
+                var keyValue = s.Split(new[] { separatorBetweenKeyValue });
+                if (keyValue.Length != 2) EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is null", false);
+                else if(!TryParsePair(result, keyValue[0], keyValue[1])) EditorDebugError.ErrorMore(typeof(DataParser), "record(key=value) is BAD", false);
             }
         }
         return result;
@@ -309,8 +309,8 @@ public class DataParser
     public static Dictionary<T1, T2> ParsePairBytes<T1, T2>(byte[] values, char separatorBetweenKeyValue = '=', char separatorBetweenValues = '|')
     {
         // Null or empty bytes give an empty dictionary rather than an exception.
-        var value = values != null && values.Length != 0 ? Encoding.UTF8.GetString(values) : string.Empty;
-        return ParsePairValues<T1, T2>(value, separatorBetweenKeyValue, separatorBetweenValues);
+        var text = values != null && values.Length != 0 ? Encoding.UTF8.GetString(values) : string.Empty;
+        return ParsePairValues<T1, T2>(text, separatorBetweenKeyValue, separatorBetweenValues);
     }
 
 

@@ -251,7 +251,8 @@ public class WeaponsTests : TestWorld
 
     /// <summary>
     /// Firing with nothing locked, the crosshair locks the NPC in front (tagged AI, its skin shown
-    /// to the crosshair by its NPC_AI_Main), and the lock holds after the button is let go.
+    /// to the crosshair by its NPC_AI_Main), and the lock holds after the button is let go; the
+    /// city's shootout lesson, not started yet, lets the lock be without a fault.
     /// </summary>
     [Fact]
     public void FiringLocksTheNPCInFrontAndTheLockHoldsAfterTheButtonIsLetGo()
@@ -598,22 +599,6 @@ public class WeaponsTests : TestWorld
         Reach(mission.CurrentCoverPoint);
         Assert.Same(hips[1].gameObject, marker.target);
         Assert.True(marker.highlighted);
-        Assert.Equal(0, EngineLoop.ExceptionCount);
-    }
-
-    [Fact]
-    public void BeforeTheShootoutLessonStartsTheCrosshairLockingOnSomeoneLeavesTheAttackButtonAlone()
-    {
-        City();
-        CharacterInfo passer = Character("Passer", new Vector3(0, 0, 10), 1000);
-        // A pedestrian, which the crosshair may lock on.
-        passer.tag = "AI";
-        passer.gameObject.AddComponent<NPC_AI_Main>();
-        Armed(WeaponsKinds.G_17, 34);
-
-        HoldAttack(30);
-        Assert.True(PlayerCrosshair.Instance.HAS_TARGET);
-        Assert.False(PrilaVan.SplashTutorial.I.GetShootingText().gameObject.activeSelf);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 

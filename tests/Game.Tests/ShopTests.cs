@@ -84,10 +84,7 @@ public class ShopTests : TestWorld
         ControllerShopWeapons shop = Object.FindObjectOfType<ControllerShopWeapons>();
         PlayerController.CurrencyControl cash = PlayerController.I.ControlCurrency;
         cash.Gems = 0;
-        GameObject door = GameObject.Find("WeaponShopEntrance"), dialog = GameObject.Find("UserMessages").transform.Find("DialogMessage").gameObject;
-        door.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
-        Click(Buttons(dialog), 1);
-        Frames(1);
+        EnterThroughTheDoor("WeaponShopEntrance");
         // The last pistol costs gems: too few of them opens the gems panel over the shop.
         Click(shop.UI.Items.PrevNextButtons, 0);
         Click(shop.UI.ButtonsStore.BuyButtonsTrigger, 1);

@@ -88,6 +88,9 @@ public class DoorLerped : MonoBehaviour {
 			StopCoroutine(DoorMovement);
 		}
         set(doorClosed.position, doorClosed.rotation, doorClosed.localScale);
+		if (OnCloseEnd != null) {
+			OnCloseEnd();
+		}
     }
 	
 	private IEnumerator step() {
@@ -103,16 +106,15 @@ public class DoorLerped : MonoBehaviour {
 
         float timePassed = 0f;
 		// Time is cut by the progress already made along the path, so a reversed door finishes in
-		// proportion. Example: doorTime 5 with the door halfway gives 2.5 s. Rotation is not
-		// measured. An unchanged part counts as done (1), so with nothing to move timeCap is 0 and
-		// the loop is skipped.
+		// proportion. Example: doorTime 5 with the door halfway gives 2.5 s. An unchanged part
+		// counts as done (1), so with nothing to move timeCap is 0 and the loop is skipped.
 		float timeCap = doorTime - doorTime * (!open ? Mathf.Min(
             new[] { chPos ? getLerpedValue(doorOpened.position, doorClosed.position, doorObj.position) : 1f,
-                1f,
+                chRot ? getLerpedValue(doorOpened.rotation, doorClosed.rotation, doorObj.rotation) : 1f,
                 chSca ? getLerpedValue(doorOpened.localScale, doorClosed.localScale, doorObj.localScale) : 1f,
                 1f }) :
             Mathf.Min(new[] {   chPos ? getLerpedValue(doorClosed.position, doorOpened.position, doorObj.position) : 1f,
-                                1f,
+                                chRot ? getLerpedValue(doorClosed.rotation, doorOpened.rotation, doorObj.rotation) : 1f,
                                 chSca ? getLerpedValue(doorClosed.localScale, doorOpened.localScale, doorObj.localScale) : 1f,
                                 1f }));        
         while (timePassed < timeCap) {
@@ -126,6 +128,10 @@ public class DoorLerped : MonoBehaviour {
         }
         set(enPos, enRot, enSca);
         state = open ? State.Open : State.Close;
+        Action onEnd = open ? OnOpenEnd : OnCloseEnd;
+        if (onEnd != null) {
+            onEnd();
+        }
     }
 
     private void set(Vector3 position, Quaternion rotation, Vector3 scale) {
@@ -149,6 +155,17 @@ public class DoorLerped : MonoBehaviour {
             return 0;
         }
         return (point.x * B.x + point.y * B.y + point.z * B.z) / dot;
+    }
+    /// <summary>
+    /// The share of the turn from A to B that rotation has made, where 0 is A and 1 is B. It
+    /// returns 0 when A equals B.
+    /// </summary>
+    private float getLerpedValue(Quaternion A, Quaternion B, Quaternion rotation) {
+        float angle = Quaternion.Angle(A, B);
+        if (angle == 0) {
+            return 0;
+        }
+        return Quaternion.Angle(A, rotation) / angle;
     }
     private enum State {
 		Close,

@@ -430,9 +430,12 @@ public class VehiclesTests : TestWorld
     {
         CarInfo car = HeroInCar(CarsKinds.GrandTur, new Vector3(12, 0, -36));
         Color color = car.Details.ModelRenderer.material.color;
+        int opened = 0;
+        GarageController.I.carDoor.OnOpenEnd += () => opened++;
         GameObject.Find("GarageTZ").SendMessage("OnTriggerEnter", car.GetComponent<BoxCollider>());
         Frames(Seconds(5.5f));
         Assert.True(GarageController.I.carDoor.isOpen);
+        Assert.Equal(1, opened);
 
         car.TF.position = new Vector3(12, 0, -26);
         GameObject.Find("InnerGarageTZ").SendMessage("OnTriggerEnter", car.GetComponent<BoxCollider>());

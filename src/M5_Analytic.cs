@@ -60,20 +60,27 @@ public class M5_Analytic : AbstractMissionAnalytic
     }
 
     /// <summary>
-    /// The id is not checked, so every mission start from the controller is logged under this tag
-    /// and stops call logging.
+    /// Start and complete events are shared across missions; this analytic is made for mission 4
+    /// (MiniKostilMissionController.BeginMission), so only id 4 is logged here.
     /// </summary>
     private void MissionStart(int id)
     {
+        if (id != 4)
+        {
+            return;
+        }
+
         Message("Миссия с подрывом началась");
         ActiveCallerAnalytic(false);
     }
 
-    /// <summary>
-    /// Any mission completion from the controller is logged here, because id is ignored.
-    /// </summary>
     private void Complete(int id)
     {
+        if (id != 4)
+        {
+            return;
+        }
+
         Message("Миссия завершена");
     }
 

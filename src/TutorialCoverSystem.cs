@@ -392,6 +392,10 @@ public class TutorialCoverSystem : MonoBehaviour
             charController.Unsheltered();
             imp.SetTarget(combatLines[lineCount].linePoints[i].gameObject.transform);
             coverTargetLookPos = currentCoverPoint.transform.position;
+            foreach (TutorialEnemyDude dude in combatLines[lineCount].lineEnemies)
+            {
+                dude.OnDeath += AfterDeath;
+            }
         }
     }
 

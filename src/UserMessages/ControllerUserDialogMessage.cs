@@ -70,8 +70,9 @@ namespace UserMessages
             // The ad-backed accept button is enabled only if a video ad can be shown right now,
             // checked on every call.
             _MessageGameOver.UIParams.isAccept = AdGenerator.CanShowReward();
-            // The same params object is reused, so each call overwrites the callbacks of the
-            // previous one.
+            // The same params object is reused, so an open prompt is hidden (running its own
+            // OnCancel) before this call overwrites the callbacks.
+            ManagerUserMessages.Hide();
             _MessageGameOver.OnAccept = onAccept;
             _MessageGameOver.OnCancel = onCancel;
             Show(_MessageGameOver);
@@ -80,6 +81,7 @@ namespace UserMessages
         public void ShowLossMessage(Action onAccept, Action onCancel)
         {
             _MessageLossComplited.UIParams.isAccept = AdGenerator.CanShowReward();
+            ManagerUserMessages.Hide();
             _MessageLossComplited.OnAccept = onAccept;
             _MessageLossComplited.OnCancel = onCancel;
             Show(_MessageLossComplited);

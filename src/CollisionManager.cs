@@ -36,8 +36,6 @@ public class CollisionManager
                 if (ch.TF != null) ch.TF.LookAt(vehicle.TF);
                 if (ch.MoveControl != null) ch.MoveControl.SetFallState(CharacterFallState.FallBack);
             }
-
-            if (ch.MoveControl != null) ch.MoveControl.SetFallState(CharacterFallState.FallBack);
         }
     }
 }

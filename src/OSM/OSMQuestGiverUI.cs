@@ -39,8 +39,12 @@ namespace OSM
         public void Show(OSMQuestGiverInfo info)
         {
             this.Active(true);
-            // Stops a countdown left running by an earlier wait panel before this one is filled.
+            // Stops a countdown left running by an earlier wait panel before this one is filled, and
+            // detaches the handlers that panel attached, so each redraw leaves at most one of each.
             OSMTimeController.I.StopTimer();
+            OSMTimeController.I.TimedEvent -= OnChangeTime;
+            OSMTimeController.I.TimerEnd -= OnTimerEnd;
+            OSMQuestGiverControl.Change -= Show;
 
             if (!PanelOSMQuestGiverUI.activeSelf)
             {
@@ -115,8 +119,8 @@ namespace OSM
             // если ожидает, закидываем данные
             else if (info.State == OSMQuestGiverState.Wait)
             {
-                // Show is redrawn whenever the current giver changes while this panel waits. Hide removes
-                // this handler.
+                // Show is redrawn whenever the current giver changes while this panel waits. The next
+                // Show or Hide removes this handler.
                 OSMQuestGiverControl.Change += Show;
 
                 // Remaining wait is the delay minus the time since BeginTimeDelay: 600 s with 250
@@ -166,7 +170,7 @@ namespace OSM
 
         /// <summary>
         /// The countdown and the Change handler are cleaned up only when the not-available panel is
-        /// showing, which is the only case where Show set them up.
+        /// showing, which is the only case where the last Show left them set up.
         /// </summary>
         public void Hide()
         {

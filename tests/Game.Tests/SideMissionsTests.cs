@@ -152,6 +152,49 @@ public class SideMissionsTests : TestWorld
     }
 
     /// <summary>
+    /// A waiting giver's panel redrawn by its giver's changes, once closed, stays closed at the
+    /// next change.
+    /// </summary>
+    [Fact]
+    public void AWaitingGiversPanelRedrawnByItsChangesStaysClosedAfterCancel()
+    {
+        StaticData.LoadPD();
+        StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.Ticks;
+        StaticData.SavePD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+        OSMQuestGiver waiting = GameObject.Find("QuestGiver2").GetComponent<OSMQuestGiver>();
+        waiting.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        for (int i = 0; i < 3; i++)
+            OSMQuestGiverControl.m_Change(waiting);
+
+        OSMQuestGiverUI.I.transform.Find("PanelOSMQuestGiverUI/Cancel").GetComponent<Button>().onClick.Invoke();
+        OSMQuestGiverControl.m_Change(waiting);
+        Assert.False(OSMQuestGiverUI.I.gameObject.activeSelf);
+    }
+
+    /// <summary>
+    /// A waiting giver's panel redraws when the giver gets ready; closed then, it stays closed at
+    /// the giver's next change.
+    /// </summary>
+    [Fact]
+    public void AGiversPanelRedrawnToReadyStaysClosedAfterCancel()
+    {
+        StaticData.LoadPD();
+        StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.AddSeconds(-57).Ticks;
+        StaticData.SavePD();
+        SceneManager.LoadScene(2);
+        Frames(2);
+        OSMQuestGiver giver = GameObject.Find("QuestGiver2").GetComponent<OSMQuestGiver>();
+        giver.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
+        // The giver's last 3 s of wait run out and the panel redraws with its new mission.
+        Frames(5 * 30);
+        OSMQuestGiverUI.I.transform.Find("PanelOSMQuestGiverUI/Cancel").GetComponent<Button>().onClick.Invoke();
+        OSMQuestGiverControl.m_Change(giver);
+        Assert.False(OSMQuestGiverUI.I.gameObject.activeSelf);
+    }
+
+    /// <summary>
     /// The hero takes giver 0's mission with its panel's Accept button: the mission's progress
     /// shows on the screen, and the info tabs (the minimap button) show it on their task tab.
     /// </summary>

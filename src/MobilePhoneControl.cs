@@ -21,6 +21,8 @@ public class MobilePhoneControl : MonoBehaviour
 
     private List<Caller> CallersList;
     private Caller currentCaller;
+    // The type 0 caller whose NewUI panel is showing; OnRejectClick has already moved currentCaller on.
+    private Caller ringingCaller;
     private Coroutine BetweenCallsCoroutine;
     private Coroutine MoscowCallingCoroutine;
 
@@ -152,7 +154,7 @@ public class MobilePhoneControl : MonoBehaviour
         }
         if (NewUI != null)
         {
-            NewUI.Answer += OnAnswerClick;
+            NewUI.Answer += OnNewUIAnswerClick;
         }
         // Re-enabling resumes ringing from the queue. Disabling sets Busy, so AddCaller only
         // queues and a due StartAgain reschedules instead of ringing.
@@ -168,7 +170,7 @@ public class MobilePhoneControl : MonoBehaviour
         }
         if (NewUI != null)
         {
-            NewUI.Answer -= OnAnswerClick;
+            NewUI.Answer -= OnNewUIAnswerClick;
         }
         State = MobileState.Busy;
     }
@@ -201,6 +203,12 @@ public class MobilePhoneControl : MonoBehaviour
         currentCaller.Start();
         if (AnswerToCallEvent != null)
             AnswerToCallEvent();
+    }
+
+    private void OnNewUIAnswerClick()
+    {
+        currentCaller = ringingCaller;
+        OnAnswerClick();
     }
 
     private void OnRejectClick()
@@ -286,11 +294,13 @@ public class MobilePhoneControl : MonoBehaviour
     private IEnumerator StartOperatorCallDelay()
     {
         // The alert rings for 2 seconds before the panel opens. OnRejectClick runs first, so the
-        // queue is rotated and the next ring scheduled even while the panel waits for an answer.
+        // queue is rotated and the next ring scheduled even while the panel waits for an answer;
+        // the panel shows, and its answer starts, the caller that rang (ringingCaller).
         yield return yiCalling;
         PlayCallingAlert(false);
+        ringingCaller = currentCaller;
         OnRejectClick();
-        NewUI.SetCaller(currentCaller.NpcName);
+        NewUI.SetCaller(ringingCaller.NpcName);
         NewUI.Active(true);
     }
 

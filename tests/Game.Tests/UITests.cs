@@ -149,7 +149,7 @@ public class UITests : TestWorld
     class CountingCaller : Caller
     {
         public int Started, Cancelled;
-        public CountingCaller(string name) : base(name, MobilePhoneControl.CALL_TYPE_SIMPSON_CALLER) { }
+        public CountingCaller(string name, int type = MobilePhoneControl.CALL_TYPE_SIMPSON_CALLER) : base(name, type) { }
         public override void Start() { Started++; }
         public override void Cancel() { Cancelled++; }
     }
@@ -224,6 +224,24 @@ public class UITests : TestWorld
         Assert.False(panel.activeSelf);
         Assert.Equal(1, zed.Cancelled);
         Assert.Equal(0, rat.Cancelled);
+    }
+
+    [Fact]
+    public void TheMissionCallPanelShowsAndAnswersTheCallerThatRangNotTheNextInLine()
+    {
+        PhoneCity();
+        CountingCaller zed = new CountingCaller("Zed", MobilePhoneControl.CALL_TYPE_MOSCOW_CALLER);
+        CountingCaller rat = new CountingCaller("Rat", MobilePhoneControl.CALL_TYPE_MOSCOW_CALLER);
+        MobilePhoneControl.I.AddCaller(zed, 0f);
+        MobilePhoneControl.I.AddCaller(rat, 0f);
+        // The 2-second ring, then the panel opens.
+        Frames(3 + 2 * 30 + 2);
+        PrilaVan.UIPanelNewMobile newUI = Object.FindObjectOfType<PrilaVan.UIPanelNewMobile>();
+        Assert.Contains("Zed", newUI.transform.Find("Header").GetComponent<Text>().text);
+
+        Tap(newUI.GetComponentInChildren<UIPointerDownUpElements>());
+        Assert.Equal(1, zed.Started);
+        Assert.Equal(0, rat.Started);
     }
 
     [Fact]

@@ -17,10 +17,10 @@ namespace PrilaVan
 		private void Start()
 		{
 			IsMissionEnd = true;
-			ProcessingEvents();
 			// If a sniper rifle is already owned, the mission does not listen to the shop and
 			// CheckBuyWeapon is true from the start.
 			buyWeapon = Tutorial.CharacterHelper.IsPlayerHasMinAmountAmmo(WeaponsSubTypes.SNIPER, 10, false);
+			ProcessingEvents();
 			if (!buyWeapon)
 			{
 				House.ShopWeapon.BuyEvent += WeaponBuy;

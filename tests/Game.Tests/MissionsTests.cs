@@ -799,8 +799,9 @@ public class MissionsTests : TestWorld
 
     /// <summary>
     /// The shop steps: GetRiffleMission's step (its condition reads CheckBuyWeapon) ends only once a
-    /// sniper rifle is bought, and the mission goes with its tooltip; GetWeaponMission finds a rifle
-    /// already owned, and a failure removes it.
+    /// sniper rifle is bought, and the mission goes with its tooltip; a second GetRiffleMission then
+    /// shows no tooltip and its step ends at once; GetWeaponMission finds a rifle already owned, and
+    /// a failure removes it.
     /// </summary>
     [Fact]
     public void RifleStepEndsOnASniperBoughtAndTheWeaponMissionFindsOneOwned()
@@ -829,6 +830,17 @@ public class MissionsTests : TestWorld
         Frames(1);
         Assert.True(rifle == null);
         Assert.Equal(string.Empty, MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+
+        EngineLoop.Build(() =>
+        {
+            rifle = new GameObject("GetRiffle").AddComponent<GetRiffleMission>();
+            bought = When(rifle, "CheckBuyWeapon");
+            Set(rifle, "m_Tasks", new List<SimpleWaypoint> { bought });
+            Set(rifle, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(1);
+        Assert.Equal(string.Empty, MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+        Assert.True(Until(bought.IsActivated, 10));
 
         GetWeaponMission weapon = null;
         EngineLoop.Build(() =>

@@ -46,6 +46,7 @@ namespace PrilaVan
                 IsMissionEnd = true;
 
                 PlayerController.I.VehicleControl.OutVeh -= OnPlayerExitVehicle;
+                PlayerController.I.ControlHealth.Healther.OnDeath -= OnCharacterDeath;
 
                 MiniKostilMissionController.I.COMPLETE_MISSION(4);
 
@@ -55,6 +56,9 @@ namespace PrilaVan
             else
             {
                 IsMissionEnd = true;
+
+                PlayerController.I.VehicleControl.OutVeh -= OnPlayerExitVehicle;
+                PlayerController.I.ControlHealth.Healther.OnDeath -= OnCharacterDeath;
 
                 ResetLocalWaypoint();
                 Destroy(gameObject);

@@ -936,7 +936,9 @@ public class MissionsTests : TestWorld
     /// <summary>
     /// PersuitMission: four stars and four cops armed and set on the hero; its steps end once the
     /// hero sits in the mission's car (not another), once the stars are gone, then once Zed is home,
-    /// which completes story mission 4 and takes Zed away.
+    /// which completes story mission 4 and takes Zed away; the hero dying later leaves it be. A second
+    /// chase failed with Zed seated in the car no longer takes him out when the hero leaves it, nor
+    /// fails again when the hero dies.
     /// </summary>
     [Fact]
     public void ChaseMissionSetsCopsOnTheHeroAndEndsWithZedHomeAfterTheStarsAreGone()
@@ -997,6 +999,33 @@ public class MissionsTests : TestWorld
         Frames(1);
         Assert.True(PlayerPrefs.HasKey("COMPLETE_MISSION4"));
         Assert.True(zed == null);
+
+        PersuitMission failed = null;
+        EngineLoop.Build(() =>
+        {
+            zed = Zed(new Vector3(3f, 0f, 0f)).GetComponent<CharacterInfo>();
+            failed = new GameObject("Persuit").AddComponent<PersuitMission>();
+            Set(failed, "m_Zed", zed);
+            Set(failed, "CarSpawner", car);
+            Set(failed, "m_Policemans", cops);
+            Set(failed, "m_Tasks", new List<SimpleWaypoint> { When(failed, "ZedInHome") });
+            Set(failed, "m_HiddenTasks", new List<SimpleWaypoint>());
+        });
+        Frames(2);
+        failed.FirstSeatInVehAXAXAXAX();
+        int failures = 0;
+        failed.OnMissionFailed += o => failures++;
+        failed.OnMissionFailed(hero.GO);
+        Frames(1);
+        Assert.True(failed == null);
+        PlayerController.I.VehicleControl.ExitVehicle();
+        Frames(2);
+        Assert.True(zed.GetCarControl.CharInVehicle);
+
+        hero.LifeControl.setDamage(100000, true);
+        Frames(2);
+        Assert.True(mission != null);
+        Assert.Equal(1, failures);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 

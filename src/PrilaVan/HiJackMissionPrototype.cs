@@ -964,8 +964,8 @@ namespace PrilaVan
         /// </summary>
         void OutEndShopTrigger(VehicleInfo vehicle)
         {
-            // Only the Shop block restores the star display. It does so once, when Zed enters a
-            // vehicle, and then the handler removes itself.
+            // Apart from a failure, only the Shop block restores the star display. It does so once,
+            // when Zed enters a vehicle, and then the handler removes itself.
             if (m_BlockType != Block.Shop)
                 return;
 
@@ -1038,6 +1038,7 @@ namespace PrilaVan
         void RemoveEvents()
         {
             AddListenerPlayerDead(false);
+            AddListenerGetOutOfVeh(false);
             ResetLocalWaypoint();
             ConnectTo(false);
             TooltipShow(false, null);
@@ -1062,8 +1063,9 @@ namespace PrilaVan
             else
             {
                 // A failure in any block destroys the stored vans and Zed, so the next attempt
-                // spawns them again.
+                // spawns them again, and shows the stars the Shop block may have hidden.
                 st.RemoveData();
+                SoundCarLogic(false);
             }
             IsMissionEnd = true;
             RemoveEvents();

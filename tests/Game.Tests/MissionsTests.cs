@@ -1335,7 +1335,9 @@ public class MissionsTests : TestWorld
     /// to fight the hero (the NPC task manager's fighting state) and the vans can be neither hurt
     /// nor boarded until the last guard dies, then the hero boarding the first van
     /// brings three stars; the next block (losing the police) takes the same vans, seats Zed in the
-    /// second and ends once the stars are gone.
+    /// second and ends once the stars are gone, after which the hero leaving the van brings no
+    /// objective back. The shop block, started with the hero in a van, hides the stars until the
+    /// hero's death fails it.
     /// </summary>
     [Fact]
     public void HijackBlocksKeepTheirVansTheGuardsBlockThemUntilDeadAndTheNextEndsWithoutStars()
@@ -1380,6 +1382,16 @@ public class MissionsTests : TestWorld
         Assert.False(escape == null);
         ControllerMiscPolice.I.Stars = 0;
         Assert.True(Until(() => escape == null, 20));
+        PlayerController.I.VehicleControl.ExitVehicle();
+        Frames(2);
+        Assert.Equal(string.Empty, MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
+
+        PlayerController.I.VehicleControl.SitInVehicle(vans[0]);
+        HiJackMissionPrototype shop = HiJackBlock(1, new CharacterInfo[0], false, "CheckBuyCloth");
+        Assert.False(UIGamePanel.I.Stars.activeSelf);
+        hero.LifeControl.setDamage(100000, true);
+        Assert.True(Until(() => shop == null, 20));
+        Assert.True(UIGamePanel.I.Stars.activeSelf);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 }

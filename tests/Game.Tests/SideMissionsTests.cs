@@ -152,43 +152,25 @@ public class SideMissionsTests : TestWorld
     }
 
     /// <summary>
-    /// A waiting giver's panel redrawn by its giver's changes, once closed, stays closed at the
-    /// next change.
+    /// A giver's panel redrawn by its giver's changes, while it waits (60 s left) or as it gets ready
+    /// (3 s left, run out), once closed stays closed at the giver's next change.
     /// </summary>
-    [Fact]
-    public void AWaitingGiversPanelRedrawnByItsChangesStaysClosedAfterCancel()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(57)]
+    public void AGiversPanelRedrawnByItsChangesStaysClosedAfterCancel(int secondsWaited)
     {
         StaticData.LoadPD();
-        StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.Ticks;
-        StaticData.SavePD();
-        SceneManager.LoadScene(2);
-        Frames(2);
-        OSMQuestGiver waiting = GameObject.Find("QuestGiver2").GetComponent<OSMQuestGiver>();
-        waiting.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
-        for (int i = 0; i < 3; i++)
-            OSMQuestGiverControl.m_Change(waiting);
-
-        OSMQuestGiverUI.I.transform.Find("PanelOSMQuestGiverUI/Cancel").GetComponent<Button>().onClick.Invoke();
-        OSMQuestGiverControl.m_Change(waiting);
-        Assert.False(OSMQuestGiverUI.I.gameObject.activeSelf);
-    }
-
-    /// <summary>
-    /// A waiting giver's panel redraws when the giver gets ready; closed then, it stays closed at
-    /// the giver's next change.
-    /// </summary>
-    [Fact]
-    public void AGiversPanelRedrawnToReadyStaysClosedAfterCancel()
-    {
-        StaticData.LoadPD();
-        StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.AddSeconds(-57).Ticks;
+        StaticData.PD.QuestGiverTimers[2] = DateTime.UtcNow.AddSeconds(-secondsWaited).Ticks;
         StaticData.SavePD();
         SceneManager.LoadScene(2);
         Frames(2);
         OSMQuestGiver giver = GameObject.Find("QuestGiver2").GetComponent<OSMQuestGiver>();
         giver.transform.Find("View").gameObject.SendMessage("OnTriggerEnter", Player.Info.GetComponent<Collider>());
-        // The giver's last 3 s of wait run out and the panel redraws with its new mission.
+        for (int i = 0; i < 3; i++)
+            OSMQuestGiverControl.m_Change(giver);
         Frames(5 * 30);
+
         OSMQuestGiverUI.I.transform.Find("PanelOSMQuestGiverUI/Cancel").GetComponent<Button>().onClick.Invoke();
         OSMQuestGiverControl.m_Change(giver);
         Assert.False(OSMQuestGiverUI.I.gameObject.activeSelf);

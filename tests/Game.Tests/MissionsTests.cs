@@ -812,13 +812,14 @@ public class MissionsTests : TestWorld
         PlayerController.I.ControlCurrency.Money = 100000;
         GetRiffleMission rifle = null;
         Trigger bought = null;
-        EngineLoop.Build(() =>
+        void BuildRifle() => EngineLoop.Build(() =>
         {
             rifle = new GameObject("GetRiffle").AddComponent<GetRiffleMission>();
             bought = When(rifle, "CheckBuyWeapon");
             Set(rifle, "m_Tasks", new List<SimpleWaypoint> { bought });
             Set(rifle, "m_HiddenTasks", new List<SimpleWaypoint>());
         });
+        BuildRifle();
         Frames(10);
         Assert.Equal("Buy Sniper Riffle!", MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
         Assert.True(OnSale(WeaponsKinds.Stack_1798).Buy(CurrencyType.MONEY));
@@ -831,13 +832,7 @@ public class MissionsTests : TestWorld
         Assert.True(rifle == null);
         Assert.Equal(string.Empty, MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
 
-        EngineLoop.Build(() =>
-        {
-            rifle = new GameObject("GetRiffle").AddComponent<GetRiffleMission>();
-            bought = When(rifle, "CheckBuyWeapon");
-            Set(rifle, "m_Tasks", new List<SimpleWaypoint> { bought });
-            Set(rifle, "m_HiddenTasks", new List<SimpleWaypoint>());
-        });
+        BuildRifle();
         Frames(1);
         Assert.Equal(string.Empty, MissionTooltip.Instance.AAAAAAAAAAAAAAAAAde());
         Assert.True(Until(bought.IsActivated, 10));
